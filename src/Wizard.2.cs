@@ -1,0 +1,627 @@
+using Aspose.Email.Mapi;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Windows.Forms;
+using StringPool = ResourceStrings.StringPool;
+
+namespace QuadeRio
+{
+    public partial class Wizard : Form
+    {
+        private void OnBrowseClick(object sender, EventArgs e)
+        {
+            try
+            {
+                // The previous results are cleared before the dialog opens, so cancelling still
+                // leaves the folder list empty.
+                folderInfos.Clear();
+                loadingPicture.Visible = false;
+                DialogResult dlgRes = openFileDialog.ShowDialog();
+                if (dlgRes == DialogResult.Cancel) return;
+                loadingGroup.Visible = true;
+                countTextBox.Text = StringPool.DecodeString(25130);
+                isLoaded = true;
+                loadingPicture.Visible = false;
+                treeViewLeftMenu.Nodes.Clear();
+                actionButton.Visible = true;
+                // RunWorkerAsync throws InvalidOperationException while the worker is still busy.
+                // The catch then only hides the loading group, and the controls changed above stay
+                // as they are.
+                backgroundWorker.RunWorkerAsync();
+            }
+            catch (Exception exx)
+            {
+                loadingGroup.Visible = false;
+            }
+
+        }
+        private void HandleFormClosing(object sender, FormClosingEventArgs e)
+        {
+            // Closing goes ahead only on Yes. Any other answer sets e.Cancel and keeps the wizard
+            // open.
+            string strMsgTxt = StringPool.DecodeString(25191);
+            MessageBoxButtons btnMsg = MessageBoxButtons.YesNo;
+            DialogResult result = MessageBox.Show(strMsgTxt, messageCaption, btnMsg, MessageBoxIcon.Question);
+            if (result == DialogResult.Yes)
+            {
+                // Every running process whose lowercased name contains the pool text is killed,
+                // including ones this wizard did not start.
+                foreach (Process proc in Process.GetProcesses())
+                {
+                    string test = proc.ProcessName.ToLower();
+                    if (test.Contains(StringPool.DecodeString(25232)))
+                        proc.Kill();
+                }
+            }
+            else
+            {
+                e.Cancel = true;
+            }
+        }
+
+        private void OpenHelpLink(object sender, EventArgs e)
+        {
+            // Process.Start with a single string goes through the shell on .NET Framework, so the
+            // target opens in its associated program.
+            Process about = Process.Start(StringPool.DecodeString(25265));
+        }
+
+        private void RunExternalTool(object sender, EventArgs e)
+        {
+            if (File.Exists(StringPool.DecodeString(25308)))
+            {
+                // WaitForExit blocks the UI thread until the tool exits. loadImportTable therefore
+                // runs only after the tool has finished. Nothing runs when the tool file is
+                // absent.
+                Process p = Process.Start(StringPool.DecodeString(25308), executableArguments);
+                p.WaitForExit();
+                bool readit = loadImportTable();
+            }
+        }
+
+        private void OnPlaceholderClick(object sender, EventArgs e)
+        {
+
+        }
+        #region DGSet
+
+        /// <summary>
+        /// Safe to call from the background worker. Off the UI thread it re-enters itself through a
+        /// synchronous Invoke, so the controls are only touched on the thread that owns them.
+        /// Exceptions are swallowed.
+        /// </summary>
+        private void HideLoadingIndicators()
+        {
+            try
+            {
+                if (!dataGrid.InvokeRequired)
+                {
+                    actionButton.Visible = false;
+                    cancelRequested = false;
+                    loadingGroup.Visible = false;
+                }
+                else
+                {
+                    HideIndicatorsHandler doit = new HideIndicatorsHandler(HideLoadingIndicators);
+                    object result = this.Invoke(doit);
+                }
+            }
+            catch (Exception exsd)
+            {
+            }
+        }
+        #endregion
+
+        #region MultAfterData 
+        /// <summary>
+        /// Runs when the tree has been filled and follows the same Invoke pattern as
+        /// HideLoadingIndicators to reach the UI thread.
+        /// </summary>
+        private void FinishTreeLoad()
+        {
+            try
+            {
+                if (!dataGrid.InvokeRequired)
+                {
+                    actionButton.Visible = false;
+                    cancelRequested = false;
+                    loadingGroup.Visible = false;
+                    // Sorting comes before selection so that the node selected is the first one in
+                    // sorted order.
+                    treeViewLeftMenu.Sort();
+                    if (treeViewLeftMenu.Nodes.Count > 0)
+                    {
+                        currentSubject = treeViewLeftMenu.Nodes[0].FullPath;
+                        treeViewLeftMenu.ExpandAll();
+                        treeViewLeftMenu.SelectedNode = treeViewLeftMenu.Nodes[0];
+                        treeViewLeftMenu.Focus();
+                        fileSelected = true;
+                    }
+                    else
+                    {
+                        // With an empty tree the subject falls back to selectedFolderPath.
+                        // fileSelected is set in both cases, so later steps treat the file as
+                        // chosen even when it produced no folders.
+                        currentSubject = selectedFolderPath;
+                        treeViewLeftMenu.ExpandAll();
+                        treeViewLeftMenu.Focus();
+                        fileSelected = true;
+                    }
+                }
+                else
+                {
+                    CompletionHandler doit = new CompletionHandler(FinishTreeLoad);
+                    object result = this.Invoke(doit);
+                }
+            }
+            catch (Exception exsd)
+            {
+
+            }
+        }
+        #endregion
+        #region NsfimportLogic
+        /// <summary>
+        /// Returns the major version read from the file, or 0 when the file is missing, the marker
+        /// is absent or the number does not parse. On success it also writes the path into
+        /// odataProvider and leaves it untouched otherwise.
+        /// </summary>
+        int ReadPathAndCount(string fileName, ref string odataProvider)
+        {
+            int majorVersion = 0;
+
+            try
+            {
+                if (System.IO.File.Exists(fileName))
+                {
+                    byte[] bytes = System.IO.File.ReadAllBytes(fileName);
+                    string fileTxt = Encoding.UTF8.GetString(bytes);
+                    try
+                    {
+                        string[] arrRes = System.Text.RegularExpressions.Regex.Split(fileTxt, StringPool.DecodeString(9696));
+                        if (arrRes.Length > 0)
+                        {
+                            string valTxt = arrRes[1];
+                            arrRes = System.Text.RegularExpressions.Regex.Split(valTxt, StringPool.DecodeString(9705));
+                            if (arrRes.Length > 1)
+                            {
+                                string majorVers = arrRes[1];
+                                arrRes = System.Text.RegularExpressions.Regex.Split(majorVers, StringPool.DecodeString(9708));
+                                if (arrRes.Length > 0)
+                                    majorVersion = Convert.ToInt32(arrRes[0]);
+                            }
+                        }
+                    }
+                    catch { }
+                    // The path is read inside its own catch, so a failed version read does not
+                    // stop it, and a failed path read does not lose the version.
+                    try
+                    {
+                        string[] arrRes1 = System.Text.RegularExpressions.Regex.Split(fileTxt, StringPool.DecodeString(9729));
+                        if (arrRes1.Length > 0)
+                        {
+                            string valTxt = arrRes1[1];
+                            arrRes1 = System.Text.RegularExpressions.Regex.Split(valTxt, StringPool.DecodeString(9705));
+                            if (arrRes1.Length > 1)
+                            {
+                                string val1 = arrRes1[1];
+                                arrRes1 = System.Text.RegularExpressions.Regex.Split(val1, StringPool.DecodeString(9708));
+                                if (arrRes1.Length > 0)
+                                {
+                                    string valServerUrl = string.Empty;
+                                    string valDbName = arrRes1[0];
+                                    // With more than two pieces after the terminator split, the
+                                    // last piece is checked for the closing quote; otherwise the
+                                    // first piece is. That chosen piece is used only for this
+                                    // quote check.
+                                    int lngth = arrRes1.Length - 1;
+                                    if (lngth > 1)
+                                        valServerUrl = arrRes1[lngth];
+                                    else
+                                        valServerUrl = arrRes1[0];
+                                    // An empty first piece throws here, and the catch leaves
+                                    // odataProvider unchanged.
+                                    if (valDbName[0] == '"')
+                                        if (valServerUrl[valServerUrl.Length - 1] == '"')
+                                            if (lngth == 1)
+                                            {
+                                                valDbName = valDbName.Remove(0, 1);
+                                                valDbName = valDbName.Remove(valDbName.Length - 1, 1);
+                                            }
+                                            else
+                                            {
+                                                string tempPath = string.Empty;
+                                                for (int i = 0; i < lngth; i++)
+                                                {
+                                                    tempPath += arrRes1[i];
+                                                    if (i == 0)
+                                                        tempPath = valDbName.Remove(0, 1);
+                                                }
+
+                                                tempPath = tempPath.Remove(tempPath.Length - 1, 1);
+                                                valDbName = tempPath;
+                                            }
+                                    // One leading slash and one trailing slash are removed, so
+                                    // /a/b/ becomes a/b. An empty result is not written back.
+                                    if (valDbName.Length > 0)
+                                    {
+
+                                        if (valDbName[0] == '/')
+                                            valDbName = valDbName.Remove(0, 1);
+                                        if (valDbName[valDbName.Length - 1] == '/')
+                                            valDbName = valDbName.Remove(valDbName.Length - 1, 1);
+                                        odataProvider = valDbName;
+                                    }
+                                }
+                            }
+                        }
+                    }
+                    catch { }
+                }
+            }
+            catch { }
+            return majorVersion;
+        }
+        /// <summary>
+        /// Reads one exported entry and returns 8 or 15 depending on which entry type matched, or 0
+        /// when the file is missing, no type matched, or any step threw. For the first type it only
+        /// fills calTitle, calStart and calEnd. Only the second type adds a MapiTask to tasks.
+        /// </summary>
+        int ImportTasksFromFile(string fileName, ref string calTitle, ref string calStart, ref string calEnd)
+        {
+            try
+            {
+                if (System.IO.File.Exists(fileName))
+                {
+                    byte[] bytes = System.IO.File.ReadAllBytes(fileName);
+                    string fileTxt = Encoding.UTF8.GetString(bytes);
+                    // Each value is found by the same chain of splits: take the text after the
+                    // marker, then the second piece after the delimiter, then the first piece
+                    // before the terminator. The value is therefore what lies between the first
+                    // delimiter and the next terminator after the marker.
+                    string[] arrRes = System.Text.RegularExpressions.Regex.Split(fileTxt, StringPool.DecodeString(9696));
+                    if (arrRes.Length > 0)
+                    {
+                        string valTxt = arrRes[1];
+                        arrRes = System.Text.RegularExpressions.Regex.Split(valTxt, StringPool.DecodeString(9705));
+                        if (arrRes.Length > 1)
+                        {
+                            string val1 = arrRes[1];
+                            arrRes = System.Text.RegularExpressions.Regex.Split(val1, StringPool.DecodeString(9708));
+                            if (arrRes.Length > 0)
+                            {
+                                if (arrRes[0] == StringPool.DecodeString(9711))
+                                {
+                                    string MinorVals = string.Empty;
+                                    // Index 0 fills the title, 1 the start and 2 the end. Index 1
+                                    // reuses the marker that ReadPathAndCount reads the path from.
+                                    for (int i = 0; i < 3; i++)
+                                    {
+                                        if (i == 0)
+                                            MinorVals = StringPool.DecodeString(9714);
+                                        else if (i == 1)
+                                            MinorVals = StringPool.DecodeString(9729);
+                                        else if (i == 2)
+                                            MinorVals = StringPool.DecodeString(9738);
+                                        arrRes = System.Text.RegularExpressions.Regex.Split(fileTxt, MinorVals);
+                                        if (arrRes.Length > 0)
+                                        {
+                                            valTxt = arrRes[1];
+                                            arrRes = System.Text.RegularExpressions.Regex.Split(valTxt, StringPool.DecodeString(9705));
+                                            if (arrRes.Length > 1)
+                                            {
+                                                val1 = arrRes[1];
+                                                arrRes = System.Text.RegularExpressions.Regex.Split(val1, StringPool.DecodeString(9708));
+                                                if (arrRes.Length > 0)
+                                                {
+                                                    string valServerUrl2 = arrRes[0];
+                                                    // Quotes are stripped only when the value both
+                                                    // starts and ends with one. A value that is quoted
+                                                    // on one side only keeps its quote.
+                                                    if (valServerUrl2[0] == '"')
+                                                        if (valServerUrl2[valServerUrl2.Length - 1] == '"')
+                                                        {
+                                                            valServerUrl2 = valServerUrl2.Remove(0, 1);
+                                                            valServerUrl2 = valServerUrl2.Remove(valServerUrl2.Length - 1, 1);
+                                                        }
+                                                    if (i == 0)
+                                                        calTitle = valServerUrl2;
+                                                    else if (i == 1)
+                                                        calStart = valServerUrl2;
+                                                    else if (i == 2)
+                                                        calEnd = valServerUrl2;
+                                                }
+                                            }
+                                        }
+                                    }
+                                    return
+                                        8;
+                                }
+                                if (arrRes[0] == StringPool.DecodeString(9751))
+                                {
+                                    string MinorVals = string.Empty;
+                                    for (int i = 0; i < 1; i++)
+                                    {
+                                        if (i == 0)
+                                            MinorVals = StringPool.DecodeString(9714);
+                                        arrRes = System.Text.RegularExpressions.Regex.Split(fileTxt, MinorVals);
+                                        if (arrRes.Length > 0)
+                                        {
+                                            valTxt = arrRes[1];
+                                            arrRes = System.Text.RegularExpressions.Regex.Split(valTxt, StringPool.DecodeString(9705));
+                                            if (arrRes.Length > 1)
+                                            {
+                                                val1 = arrRes[1];
+                                                arrRes = System.Text.RegularExpressions.Regex.Split(val1, StringPool.DecodeString(9708));
+                                                if (arrRes.Length > 0)
+                                                {
+                                                    string valServerUrl2 = arrRes[0];
+                                                    if (valServerUrl2[0] == '"')
+                                                        if (valServerUrl2[valServerUrl2.Length - 1] == '"')
+                                                        {
+
+                                                            valServerUrl2 = valServerUrl2.Remove(0, 1);
+                                                            valServerUrl2 = valServerUrl2.Remove(valServerUrl2.Length - 1, 1);
+                                                        }
+                                                    if (i == 0)
+                                                        calTitle = valServerUrl2;
+                                                }
+                                            }
+                                        }
+                                    }
+                                    int indexcnt = fileTxt.IndexOf(StringPool.DecodeString(9779), 0);
+                                    if (indexcnt != -1)
+                                        calStart = fileTxt.Substring(indexcnt + 16, 8);
+                                    indexcnt = fileTxt.IndexOf(StringPool.DecodeString(9812), 0);
+                                    if (indexcnt != -1)
+                                        calEnd = fileTxt.Substring(indexcnt + 16, 8);
+                                    arrRes = System.Text.RegularExpressions.Regex.Split(fileTxt, StringPool.DecodeString(9845));
+                                    if (arrRes.Length > 0)
+                                    {
+                                        bool BodyAdd = false;
+                                        bool TskTitleAdd = false;
+                                        bool StattimAdd = false;
+                                        bool EndsAdd = false;
+                                        bool DuualAdd = false;
+                                        bool StaustAdd = false;
+
+                                        string cntntTxt = string.Empty;
+                                        string todovals = string.Empty;
+                                        string tingstart = string.Empty;
+                                        string tingends = string.Empty;
+                                        string tstatus = string.Empty;
+
+                                        valTxt = arrRes[1];
+                                        arrRes = System.Text.RegularExpressions.Regex.Split(valTxt, StringPool.DecodeString(9705));
+                                        // Walks the tokens after the entry marker. A marker token
+                                        // carries a declared length after the marker text, and the
+                                        // token after it holds the value, cut to that length. Each
+                                        // field is taken only from its first usable marker; the
+                                        // *Add flags ignore later repeats. On the last token,
+                                        // reading i + 1 throws, and the per-token catch skips that
+                                        // token.
+                                        for (int i = 1; i < arrRes.Length; i++)
+                                        {
+                                            try
+                                            {
+                                                bool shorToDo = false;
+                                                bool shortDuual = false;
+                                                bool shortStatus = false;
+                                                // The digit tests act as gates: a digit in the
+                                                // second character allows the title branch, in the
+                                                // third the start and end branches, and in the
+                                                // seventh the status branch. A token shorter than
+                                                // two characters throws here, so it is skipped
+                                                // entirely.
+                                                string resShorstart = arrRes[i].Substring(1, 1);
+                                                int outKey;
+                                                if (int.TryParse(resShorstart.Trim(), out outKey))
+                                                    shorToDo = true;
+                                                try
+                                                {
+                                                    if (arrRes[i].Length >= 2)
+                                                    {
+                                                        resShorstart = arrRes[i].Substring(2, 1);
+                                                        if (int.TryParse(resShorstart.Trim(), out outKey))
+                                                            shortDuual = true;
+                                                    }
+                                                }
+                                                catch { }
+                                                try
+                                                {
+                                                    if (arrRes[i].Length >= 6)
+                                                    {
+                                                        resShorstart = arrRes[i].Substring(6, 1);
+                                                        if (int.TryParse(resShorstart.Trim(), out outKey))
+                                                            shortStatus = true;
+                                                    }
+                                                }
+                                                catch { }
+                                                // Only the first body marker is used, and only when
+                                                // the token does not also start with the second
+                                                // marker. The continue stops the same token from
+                                                // also being tested as a title, time or status
+                                                // marker.
+                                                if ((arrRes[i].IndexOf(StringPool.DecodeString(9860), 0) == 0))
+                                                    if (((arrRes[i].IndexOf(StringPool.DecodeString(9869), 0) != 0)))
+                                                        if (BodyAdd == false)
+                                                        {
+                                                            string restmp = arrRes[i].Replace(StringPool.DecodeString(9860), "");
+                                                            int outKeytmp = 0;
+                                                            int.TryParse(restmp, out outKeytmp);
+                                                            // The value is used only when the declared length is
+                                                            // strictly less than the next token's length.
+                                                            // Otherwise BodyAdd stays false, so a later body
+                                                            // marker can still supply the body.
+                                                            if (outKeytmp < arrRes[i + 1].Length)
+                                                            {
+                                                                cntntTxt = arrRes[i + 1].Substring(0, outKeytmp);
+                                                                BodyAdd = true;
+                                                            }
+                                                            // These replacements always run, even when no body
+                                                            // was captured, and turn the pool sequences into a
+                                                            // line break and a double quote.
+                                                            cntntTxt = cntntTxt.Replace(StringPool.DecodeString(9880), Environment.NewLine);
+                                                            cntntTxt = cntntTxt.Replace(StringPool.DecodeString(9885), '"'.ToString());
+                                                            continue;
+                                                        }
+                                                if ((arrRes[i].IndexOf(StringPool.DecodeString(9907), 0) == 0) && shorToDo != false && TskTitleAdd == false)
+                                                {
+                                                    string restmp1 = arrRes[i].Replace(StringPool.DecodeString(9907), "");
+                                                    int outKeytmp1 = 0;
+                                                    int.TryParse(restmp1, out outKeytmp1);
+                                                    if (outKeytmp1 < arrRes[i + 1].Length)
+                                                    {
+                                                        todovals = arrRes[i + 1].Substring(0, outKeytmp1);
+                                                        TskTitleAdd = true;
+                                                    }
+                                                }
+                                                else if ((arrRes[i].IndexOf(StringPool.DecodeString(9910), 0) == 0) && shortDuual != false && StattimAdd == false)
+                                                {
+                                                    string restmp2 = arrRes[i].Replace(StringPool.DecodeString(9910), "");
+                                                    int outKeytmp2 = 0;
+                                                    int.TryParse(restmp2, out outKeytmp2);
+                                                    if (outKeytmp2 < arrRes[i + 1].Length)
+                                                    {
+                                                        // Start and end always take the first 8 characters,
+                                                        // whatever length was declared. When the declared
+                                                        // length is not below the next token's length, the
+                                                        // value is read from two tokens ahead instead.
+                                                        tingstart = arrRes[i + 1].Substring(0, 8);
+                                                        StattimAdd = true;
+                                                    }
+                                                    else
+                                                    {
+
+                                                        tingstart = arrRes[i + 2].Substring(0, 8);
+                                                        StattimAdd = true;
+                                                    }
+                                                }
+                                                else if ((arrRes[i].IndexOf(StringPool.DecodeString(9915), 0) == 0) && shortDuual != false && EndsAdd == false)
+                                                {
+                                                    string restmp3 = arrRes[i].Replace(StringPool.DecodeString(9915), "");
+                                                    int outKeytmp3 = 0;
+                                                    int.TryParse(restmp3, out outKeytmp3);
+                                                    if (outKeytmp3 < arrRes[i + 1].Length)
+                                                    {
+                                                        tingends = arrRes[i + 1].Substring(0, 8);
+                                                        EndsAdd = true;
+                                                    }
+                                                    else
+                                                    {
+                                                        tingends = arrRes[i + 2].Substring(0, 8);
+                                                        EndsAdd = true;
+                                                    }
+                                                }
+                                                else if ((arrRes[i].IndexOf(StringPool.DecodeString(9933), 0) == 0) && shorToDo != false && DuualAdd == false)
+                                                {
+                                                    string restmp4 = arrRes[i].Replace(StringPool.DecodeString(9936), "");
+                                                    int outKeytmp4 = 0;
+                                                    int.TryParse(restmp4, out outKeytmp4);
+                                                    // This value is captured only to set DuualAdd, so
+                                                    // later duration markers are ignored.
+                                                    if (outKeytmp4 < arrRes[i + 1].Length)
+                                                    {
+                                                        string stattimcnt = arrRes[i + 1].Substring(0, outKeytmp4);
+                                                        DuualAdd = true;
+                                                    }
+                                                }
+                                                else if ((arrRes[i].IndexOf(StringPool.DecodeString(9939), 0) == 0))
+                                                {
+                                                    if ((shortStatus != false && StaustAdd == false))
+                                                    {
+                                                        string restmp5 = arrRes[i].Replace(StringPool.DecodeString(9939), "");
+                                                        int outKeytmp5 = 0;
+                                                        int.TryParse(restmp5, out outKeytmp5);
+                                                        if (outKeytmp5 < arrRes[i + 1].Length)
+                                                        {
+                                                            tstatus = arrRes[i + 1].Substring(0, outKeytmp5);
+                                                            StaustAdd = true;
+                                                        }
+                                                    }
+                                                }
+                                            }
+
+                                            catch
+                                            {
+                                            }
+                                        }
+                                        // Values taken from the entry header win. The parsed
+                                        // tokens fill the title, start and end only when the
+                                        // header value is empty.
+                                        string taskTitle = calTitle;
+                                        if (taskTitle.Length == 0)
+                                            if (todovals.Length > 0)
+                                                taskTitle = todovals;
+                                        string starttime = calStart;
+                                        string endtime = calEnd;
+                                        if (calStart.Length == 0 && tingstart.Length > 0)
+                                            starttime = tingstart;
+                                        if (calEnd.Length == 0)
+                                            if (tingends.Length > 0)
+                                                endtime = tingends;
+                                        // Rebuilds an 8-digit value as 4 + 2 + 2 characters with
+                                        // the pool separator between the groups and a suffix at
+                                        // the end. For example, 12345678 becomes 1234, 56 and 78
+                                        // joined by that separator. A value shorter than 8
+                                        // characters throws here, so no task is added and 0 is
+                                        // returned.
+                                        string startFinalTime = starttime.Substring(0, 4);
+                                        startFinalTime = startFinalTime + StringPool.DecodeString(65);
+                                        startFinalTime = startFinalTime + starttime.Substring(4, 2);
+                                        startFinalTime = startFinalTime + StringPool.DecodeString(65);
+                                        startFinalTime = startFinalTime + starttime.Substring(6, 2);
+                                        startFinalTime = startFinalTime + StringPool.DecodeString(9952);
+                                        string endFinalTime = endtime.Substring(0, 4);
+                                        endFinalTime = endFinalTime + StringPool.DecodeString(65);
+                                        endFinalTime = endFinalTime + endtime.Substring(4, 2);
+                                        endFinalTime = endFinalTime + StringPool.DecodeString(65);
+                                        endFinalTime = endFinalTime + endtime.Substring(6, 2);
+                                        endFinalTime = endFinalTime + StringPool.DecodeString(9952);
+                                        DateTime startRealTime1 = Convert.ToDateTime(startFinalTime);
+                                        DateTime endRealTime1 = Convert.ToDateTime(endFinalTime);
+                                        MapiTask mlapltask1 = new MapiTask(taskTitle, string.Empty, startRealTime1, endRealTime1);
+
+                                        if (cntntTxt.Length > 0)
+                                            mlapltask1.Body = cntntTxt;
+                                        // A status text that matches none of the five pool values
+                                        // leaves the task at the status MapiTask gives it by
+                                        // default.
+                                        if (tstatus.Length > 0)
+                                            if (tstatus == StringPool.DecodeString(9971))
+                                                mlapltask1.Status = MapiTaskStatus.InProgress;
+                                            else if (tstatus == StringPool.DecodeString(9980))
+                                                mlapltask1.Status = MapiTaskStatus.Complete;
+                                            else if (tstatus == StringPool.DecodeString(9989))
+                                                mlapltask1.Status = MapiTaskStatus.Waiting;
+                                            else if (tstatus == StringPool.DecodeString(10004))
+                                                mlapltask1.Status = MapiTaskStatus.NotStarted;
+                                            else if (tstatus == StringPool.DecodeString(10013))
+                                                mlapltask1.Status = MapiTaskStatus.Deferred;
+                                        tasks.Add(mlapltask1);
+                                    }
+                                    else
+                                    {
+                                        DateTime startRealTime = Convert.ToDateTime(calStart);
+                                        DateTime endRealTime = Convert.ToDateTime(calEnd);
+                                        MapiTask mlapltask = new MapiTask(calTitle, string.Empty, startRealTime, endRealTime);
+                                        tasks.Add(mlapltask);
+                                    }
+                                    return 15;
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            catch
+            {
+            }
+            return 0;
+        }
+        #endregion
+    }
+}

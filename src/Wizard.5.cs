@@ -1,0 +1,319 @@
+using System;
+using System.ComponentModel;
+using System.Windows.Forms;
+using System.IO;
+using System.Drawing.Imaging;
+using System.Security;
+using System.Text;
+using EmbeddedResources;
+
+namespace QuadeRio
+{
+    public partial class Wizard:Form
+    {
+        private void DisplayItemPreview(int itemIndex, int reserved1, int reserved2) {
+            try
+            {
+                Aspose.Email.MailMessage mailMessage = null;
+                Aspose.Email.Mapi.MapiMessage mapiMessage = null;
+                Aspose.Email.Mapi.MapiCalendar mapiCalendar = null;
+                Aspose.Email.Mapi.MapiTask mapiTask = null;
+                if (this.selectedImageIndex == 18) {
+                    mapiTask = this.tasks[itemIndex];
+                } else {
+                    if  (this.calendarFilePath.ToLower().EndsWith(StringPool.DecodeString(339)) || this.selectedImageIndex == 2)
+                    {
+                        try
+                        {
+                            Aspose.Email.Calendar.Appointment appointment = Aspose.Email.Calendar.Appointment.Load(this.folderPaths[itemIndex]);
+                            if (appointment != null)
+                            {
+                                mapiCalendar = new Aspose.Email.Mapi.MapiCalendar(appointment.Location, appointment.Summary, appointment.Description, appointment.StartDate, appointment.EndDate);
+                                System.TimeZoneInfo timeZoneInfo = System.TimeZoneInfo.FindSystemTimeZoneById(StringPool.DecodeString(3672));
+                                Aspose.Email.Mapi.MapiCalendarTimeZone mapiCalendarTimeZone = new Aspose.Email.Mapi.MapiCalendarTimeZone(timeZoneInfo);
+                                mapiCalendar.StartDateTimeZone = mapiCalendarTimeZone;
+                            }
+                        }
+                        catch
+                        {
+                        }
+                    }
+                    else if (this.calendarFilePath.ToLower().EndsWith(StringPool.DecodeString(291)) || this.calendarFilePath.ToLower().EndsWith(StringPool.DecodeString(10194)) || this.calendarFilePath.ToLower().EndsWith(StringPool.DecodeString(10175)) || this.selectedImageIndex == 3) {
+                             try
+                            {
+
+                            string str = Path.GetTempPath();
+                            str = str + StringPool.DecodeString(27946) + StringPool.DecodeString(17416);
+                            if (File.Exists(str)) File.Delete(str);
+                            Aspose.Email.Mapi.MapiContact mapiContact = Aspose.Email.Mapi.MapiContact.FromVCard(this.folderPaths[itemIndex]);
+                            mapiContact.Save(str, Aspose.Email.Mapi.ContactSaveFormat.Msg);
+                            mailMessage = Aspose.Email.MailMessage.Load(str);
+                            mapiMessage = Aspose.Email.Mapi.MapiMessage.FromMailMessage(mailMessage, Aspose.Email.Mapi.MapiConversionOptions.UnicodeFormat);
+                             }
+                        catch
+                        {
+                        }
+                    }
+                    else {
+                        try
+                        {
+                            mailMessage = Aspose.Email.MailMessage.Load(this.folderPaths[itemIndex]);
+                            mapiMessage = Aspose.Email.Mapi.MapiMessage.FromMailMessage(mailMessage, Aspose.Email.Mapi.MapiConversionOptions.UnicodeFormat);
+                        }
+                        catch (Exception) {
+                        }
+                    }
+                }
+                try
+                {
+                    if (this.calendarFilePath.ToLower().EndsWith(StringPool.DecodeString(339)) || this.selectedImageIndex == 2)
+                    {
+                        if (mapiCalendar != null) {
+                            this.recordList.Add(mapiCalendar.Subject);
+                            this.titleLabel.Text = mapiCalendar.Subject;
+                            this.ClearLabel(ref this.titleLabel);
+                        }
+                    } else if (mapiTask != null) {
+                        if (mapiTask != null)
+                        {
+                            this.recordList.Add(mapiTask.Subject);
+                            this.titleLabel.Text = mapiTask.Subject;
+                            this.ClearLabel(ref this.titleLabel);
+                        }
+                    }
+                    else
+                    {
+                        this.recordList.Add(mapiMessage.Subject);
+                        this.titleLabel.Text = mapiMessage.Subject;
+                        this.ClearLabel(ref this.titleLabel);
+                    }
+                }
+                catch {
+                }
+                try {
+                    if (!this.calendarFilePath.ToLower().EndsWith(StringPool.DecodeString(339)) && this.selectedImageIndex != 2 && mapiTask == null)
+                    {
+                        this.footerLabel.Text = mapiMessage.DisplayTo;
+                        this.ClearLabel(ref this.footerLabel);
+                    }
+                }
+                catch {
+                }
+                try {
+                    if (!this.calendarFilePath.ToLower().EndsWith(StringPool.DecodeString(339)) && this.selectedImageIndex != 2 && mapiTask == null)
+                    {
+                        this.hintLabel.Text = mapiMessage.SenderEmailAddress;
+                        this.ClearLabel(ref this.hintLabel);
+                    }
+                }
+                catch {
+                }
+                try {
+                    if (!this.calendarFilePath.ToLower().EndsWith(StringPool.DecodeString(339)) && this.selectedImageIndex != 2 && mapiTask == null)
+                    {
+                        this.detailLabel.Text = mapiMessage.DisplayCc;
+                        this.ClearLabel(ref this.detailLabel);
+                    }
+                }
+                catch {
+                }
+                try
+                {
+                    DataGridViewRow dataGridViewRow = this.dataGrid.Rows[itemIndex];
+                    if ((this.calendarFilePath.ToLower().EndsWith(StringPool.DecodeString(339)) || this.selectedImageIndex == 2) && mapiCalendar != null)
+                    {
+                        this.htmlSourceTextBox.Visible = false;
+                        StringBuilder stringBuilder = new StringBuilder();
+                        stringBuilder.Append(StringPool.DecodeString(27961));
+                        stringBuilder.Append(StringPool.DecodeString(28024));
+                        stringBuilder.Append(StringPool.DecodeString(28033));
+                        stringBuilder.Append(StringPool.DecodeString(28042) + System.Net.WebUtility.HtmlEncode(mapiCalendar.Subject));
+                        stringBuilder.Append(StringPool.DecodeString(28063));
+                        stringBuilder.Append(StringPool.DecodeString(28074));
+                        stringBuilder.Append(StringPool.DecodeString(28024));
+                        stringBuilder.Append(StringPool.DecodeString(28033));
+                        stringBuilder.Append(StringPool.DecodeString(28085) + System.Net.WebUtility.HtmlEncode(mapiCalendar.Body));
+                        stringBuilder.Append(StringPool.DecodeString(28063));
+                        stringBuilder.Append(StringPool.DecodeString(28074));
+                        stringBuilder.Append(StringPool.DecodeString(28024));
+                        stringBuilder.Append(StringPool.DecodeString(28033));
+                        stringBuilder.Append(StringPool.DecodeString(28114) + mapiCalendar.StartDate.ToString());
+                        stringBuilder.Append(StringPool.DecodeString(28063));
+                        stringBuilder.Append(StringPool.DecodeString(28074));
+                        stringBuilder.Append(StringPool.DecodeString(28024));
+                        stringBuilder.Append(StringPool.DecodeString(28033));
+                        stringBuilder.Append(StringPool.DecodeString(28147) + mapiCalendar.EndDate.ToString());
+                        stringBuilder.Append(StringPool.DecodeString(28063));
+                        stringBuilder.Append(StringPool.DecodeString(28074));
+                        if (mapiCalendar.Recurrence.RecurrencePattern != null)
+                            {
+                                stringBuilder.Append(StringPool.DecodeString(28024));
+                                stringBuilder.Append(StringPool.DecodeString(28033));
+                                stringBuilder.Append(StringPool.DecodeString(28176) + StringPool.DecodeString(28203));
+                                stringBuilder.Append(StringPool.DecodeString(28063));
+                                stringBuilder.Append(StringPool.DecodeString(28074));
+                            }
+                        stringBuilder.Append(StringPool.DecodeString(28212));
+                        this.previewBrowser.Navigate(StringPool.DecodeString(28229));
+                        HtmlDocument htmlDocument = this.previewBrowser.Document.OpenNew(false);
+                        this.previewBrowser.Document.Write(stringBuilder.ToString());
+                        this.previewBrowser.Refresh();
+                    }
+                    else if (mapiTask != null) {
+                        this.htmlSourceTextBox.Visible = false;
+                        StringBuilder stringBuilder = new StringBuilder();
+                        stringBuilder.Append(StringPool.DecodeString(27961));
+                        stringBuilder.Append(StringPool.DecodeString(28024));
+                        stringBuilder.Append(StringPool.DecodeString(28033));
+                        stringBuilder.Append(StringPool.DecodeString(28042) + System.Net.WebUtility.HtmlEncode(mapiTask.Subject));
+                        stringBuilder.Append(StringPool.DecodeString(28063));
+                        stringBuilder.Append(StringPool.DecodeString(28074));
+                        stringBuilder.Append(StringPool.DecodeString(28024));
+                        stringBuilder.Append(StringPool.DecodeString(28033));
+                        stringBuilder.Append(StringPool.DecodeString(28114) + mapiTask.StartDate.ToString());
+                        stringBuilder.Append(StringPool.DecodeString(28063));
+                        stringBuilder.Append(StringPool.DecodeString(28074));
+                        stringBuilder.Append(StringPool.DecodeString(28024));
+                        stringBuilder.Append(StringPool.DecodeString(28033));
+                        stringBuilder.Append(StringPool.DecodeString(28252) + mapiTask.DueDate.ToString());
+                        stringBuilder.Append(StringPool.DecodeString(28063));
+                        stringBuilder.Append(StringPool.DecodeString(28074));
+                        string str = string.Empty;
+                        if (mapiTask.Status == Aspose.Email.Mapi.MapiTaskStatus.Complete) str = StringPool.DecodeString(28275);
+                        else if (mapiTask.Status == Aspose.Email.Mapi.MapiTaskStatus.Deferred) str = StringPool.DecodeString(28292);
+                        else if (mapiTask.Status == Aspose.Email.Mapi.MapiTaskStatus.InProgress) str = StringPool.DecodeString(28309);
+                        else if (mapiTask.Status == Aspose.Email.Mapi.MapiTaskStatus.NotStarted) str = StringPool.DecodeString(28330);
+                        else if (mapiTask.Status == Aspose.Email.Mapi.MapiTaskStatus.Waiting) str = StringPool.DecodeString(28351);
+
+                        if (str.Length > 0)
+                        {
+                            stringBuilder.Append(StringPool.DecodeString(28024));
+                            stringBuilder.Append(StringPool.DecodeString(28033));
+                            stringBuilder.Append(StringPool.DecodeString(28366) + str);
+                            stringBuilder.Append(StringPool.DecodeString(28063));
+                            stringBuilder.Append(StringPool.DecodeString(28074));
+                        }
+                        if (mapiTask.Body != null)
+                        {
+                            stringBuilder.Append(StringPool.DecodeString(28024));
+                            stringBuilder.Append(StringPool.DecodeString(28033));
+                            stringBuilder.Append(StringPool.DecodeString(28385) + System.Net.WebUtility.HtmlEncode(mapiTask.Body.ToString()));
+                            stringBuilder.Append(StringPool.DecodeString(28063));
+                            stringBuilder.Append(StringPool.DecodeString(28074));
+                        }
+                        stringBuilder.Append(StringPool.DecodeString(28212));
+                        this.previewBrowser.Navigate(StringPool.DecodeString(28229));
+                        HtmlDocument htmlDocument = this.previewBrowser.Document.OpenNew(false);
+                        this.previewBrowser.Document.Write(stringBuilder.ToString());
+                        this.previewBrowser.Refresh();
+                    }
+                    else if (!this.dataGrid.Columns.Contains(StringPool.DecodeString(24900)))
+                    {
+                        this.previewBrowser.Navigate(StringPool.DecodeString(28229));
+                        HtmlDocument htmlDocument = this.previewBrowser.Document.OpenNew(false);
+                        if (mapiMessage.BodyHtml.Length > 0) this.previewBrowser.Document.Write(mapiMessage.BodyHtml);
+                        else if (mapiMessage.Body.Length > 0) this.previewBrowser.Document.Write(System.Net.WebUtility.HtmlEncode(mapiMessage.Body));
+                        this.previewBrowser.Refresh();
+                        if (!(mapiMessage.BodyHtml.ToString().Trim() == string.Empty)|| !(mapiMessage.Body.ToString().Trim() == string.Empty)) {
+                            this.htmlSourceTextBox.Visible = false;
+                            this.previewBrowser.Visible = true;
+                        }
+                        else{   
+                            this.htmlSourceTextBox.Visible = true;
+                            this.previewBrowser.Visible = false;
+                        }
+                    }
+                    else
+                    {
+                        this.htmlSourceTextBox.Visible = false;
+                        StringBuilder stringBuilder = new StringBuilder();
+                        stringBuilder.Append(StringPool.DecodeString(27961));
+                        stringBuilder.Append(StringPool.DecodeString(28024));
+                        stringBuilder.Append(StringPool.DecodeString(28033));
+                        stringBuilder.Append(StringPool.DecodeString(28477) + System.Net.WebUtility.HtmlEncode(dataGridViewRow.Cells[1].Value.ToString()));
+                        stringBuilder.Append(StringPool.DecodeString(28074));
+                        stringBuilder.Append(StringPool.DecodeString(28033));
+                        stringBuilder.Append(StringPool.DecodeString(28460) + System.Net.WebUtility.HtmlEncode(dataGridViewRow.Cells[2].Value.ToString()));
+                        stringBuilder.Append(StringPool.DecodeString(28074));
+                        stringBuilder.Append(StringPool.DecodeString(28063));
+                        stringBuilder.Append(StringPool.DecodeString(28024));
+                        stringBuilder.Append(StringPool.DecodeString(28427));
+                        stringBuilder.Append(StringPool.DecodeString(28502) + System.Net.WebUtility.HtmlEncode(dataGridViewRow.Cells[3].Value.ToString()));
+                        stringBuilder.Append(StringPool.DecodeString(28074));
+                        stringBuilder.Append(StringPool.DecodeString(28063));
+                        stringBuilder.Append(StringPool.DecodeString(28024));
+                        stringBuilder.Append(StringPool.DecodeString(28033));
+                        stringBuilder.Append(StringPool.DecodeString(28523) + System.Net.WebUtility.HtmlEncode(dataGridViewRow.Cells[4].Value.ToString()));
+                        stringBuilder.Append(StringPool.DecodeString(28074));
+                        stringBuilder.Append(StringPool.DecodeString(28033));
+                        stringBuilder.Append(StringPool.DecodeString(28548) + System.Net.WebUtility.HtmlEncode(dataGridViewRow.Cells[5].Value.ToString()));
+                        stringBuilder.Append(StringPool.DecodeString(28074));
+                        stringBuilder.Append(StringPool.DecodeString(28063));
+                        stringBuilder.Append(StringPool.DecodeString(28024));
+                        stringBuilder.Append(StringPool.DecodeString(28033));
+                        stringBuilder.Append(StringPool.DecodeString(28587) + System.Net.WebUtility.HtmlEncode(dataGridViewRow.Cells[6].Value.ToString()));
+                        stringBuilder.Append(StringPool.DecodeString(28074));
+                        stringBuilder.Append(StringPool.DecodeString(28033));
+                        stringBuilder.Append(StringPool.DecodeString(28626) + System.Net.WebUtility.HtmlEncode(dataGridViewRow.Cells[7].Value.ToString()));
+                        stringBuilder.Append(StringPool.DecodeString(28074));
+                        stringBuilder.Append(StringPool.DecodeString(28063));
+                        stringBuilder.Append(StringPool.DecodeString(28024));
+                        stringBuilder.Append(StringPool.DecodeString(28033));
+                        stringBuilder.Append(StringPool.DecodeString(28667) + System.Net.WebUtility.HtmlEncode(dataGridViewRow.Cells[8].Value.ToString()));
+                        stringBuilder.Append(StringPool.DecodeString(28074));
+                        stringBuilder.Append(StringPool.DecodeString(28033));
+                        stringBuilder.Append(StringPool.DecodeString(28696) + System.Net.WebUtility.HtmlEncode(dataGridViewRow.Cells[9].Value.ToString()));
+                        stringBuilder.Append(StringPool.DecodeString(28074));
+                        stringBuilder.Append(StringPool.DecodeString(28063));
+                        stringBuilder.Append(StringPool.DecodeString(28024));
+                        stringBuilder.Append(StringPool.DecodeString(28033));
+                        stringBuilder.Append(StringPool.DecodeString(28729) + System.Net.WebUtility.HtmlEncode(dataGridViewRow.Cells[10].Value.ToString()));
+                        stringBuilder.Append(StringPool.DecodeString(28074));
+                        stringBuilder.Append(StringPool.DecodeString(28033));
+                        stringBuilder.Append(StringPool.DecodeString(28762) + System.Net.WebUtility.HtmlEncode(dataGridViewRow.Cells[11].Value.ToString()));
+                        stringBuilder.Append(StringPool.DecodeString(28074));
+                        stringBuilder.Append(StringPool.DecodeString(28063));
+                        stringBuilder.Append(StringPool.DecodeString(28212));
+                        this.previewBrowser.Navigate(StringPool.DecodeString(28229));
+                        HtmlDocument htmlDocument = this.previewBrowser.Document.OpenNew(false);
+                        this.previewBrowser.Document.Write(stringBuilder.ToString());
+                        this.previewBrowser.Refresh();
+                    }
+                }
+                catch {
+                }
+                try
+                {
+                    if (!this.calendarFilePath.ToLower().EndsWith(StringPool.DecodeString(339)) && this.selectedImageIndex != 2 && mapiTask == null)
+                    {
+                        this.itemsListBox.Items.Clear();
+                        foreach (Aspose.Email.Mapi.MapiAttachment current in mapiMessage.Attachments)
+                        {
+                            try
+                            {
+                                int j = this.itemsListBox.Items.Add(current.LongFileName);
+                            }
+                            catch (Exception exception) {
+                                Console.WriteLine(exception.Message); }
+                        }
+                        if (this.itemsListBox.Items.Count != 0)
+                        {
+                            this.searchTextBox.Visible = false;
+                            this.itemsListBox.Visible = true;
+                        }
+                        else
+                        {
+                            this.searchTextBox.Visible = true;
+                            this.itemsListBox.Visible = false;
+                        }
+                        if (this.itemsListBox.Items.Count > 0) this.itemsListBox.SelectedIndex = 0;
+                    }
+                }
+                catch {
+                }
+            }
+            catch {
+            }
+        }
+    }
+}

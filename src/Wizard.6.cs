@@ -1,0 +1,686 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using QuadeRio;
+using System.IO;
+using EmbeddedResources;
+
+
+namespace QuadeRio
+{
+    public partial class Wizard : Form
+    {
+        private void ClearLabel(ref Label label)
+        {
+        }
+
+        #region 
+        public void ShowCalendar()
+        {
+
+            try
+            {
+                // Columns are added only when missing, so calling this again does not duplicate
+                // them. The same string is used as both the column name and the header text.
+                if(!dataGrid.Columns.Contains(StringPool.DecodeString(24721)))
+                {
+                    int aaaa = dataGrid.Columns.Add(StringPool.DecodeString(24721), StringPool.DecodeString(24721));
+                }
+
+                if(!dataGrid.Columns.Contains(StringPool.DecodeString(24728)))
+                {
+
+                    int xxx = dataGrid.Columns.Add(StringPool.DecodeString(24728), StringPool.DecodeString(24728));
+                }
+
+                if(!dataGrid.Columns.Contains(StringPool.DecodeString(17003)))
+                {
+
+                    int aa = dataGrid.Columns.Add(StringPool.DecodeString(17003), StringPool.DecodeString(17003));
+                }
+
+                // Widths are set by position, not by name, so they apply to whatever columns sit
+                // at indexes 0 to 2. With fewer than three columns the index throws and the catch
+                // leaves the widths unchanged.
+                dataGrid.Columns[0].Width = 40;
+                dataGrid.Columns[1].Width = 250;
+                dataGrid.Columns[2].Width = 1200;
+
+            }
+            catch
+            {
+                return;
+            }
+            return;
+
+        }
+
+
+
+        public void ShowInboxData()
+        {
+            try
+            {
+                if (!dataGrid.Columns.Contains(StringPool.DecodeString(24981)))
+                {
+
+                    int sf = dataGrid.Columns.Add(StringPool.DecodeString(24981), StringPool.DecodeString(24981));
+
+                }
+
+                if (!dataGrid.Columns.Contains(StringPool.DecodeString(24721)))
+                {
+
+                    int ss = dataGrid.Columns.Add(StringPool.DecodeString(24721), StringPool.DecodeString(24721));
+
+                }
+
+
+                if (!dataGrid.Columns.Contains(StringPool.DecodeString(17003)))
+                {
+                    int xxx = dataGrid.Columns.Add(StringPool.DecodeString(17003), StringPool.DecodeString(17003));
+
+                }
+
+                dataGrid.Columns[0].Width = 120;
+                dataGrid.Columns[1].Width = 85;
+                dataGrid.Columns[2].Width = 1000;
+            }
+            catch
+            {
+                return;
+            }
+        }
+
+
+        public void ShowTasks()
+        {
+            try
+            {
+                if (!dataGrid.Columns.Contains(StringPool.DecodeString(24721)))
+                {
+                    int aa = dataGrid.Columns.Add(StringPool.DecodeString(24721), StringPool.DecodeString(24721));
+                }
+
+                if (!dataGrid.Columns.Contains(StringPool.DecodeString(25059)))
+                {
+
+                    int XX = dataGrid.Columns.Add(StringPool.DecodeString(25059), StringPool.DecodeString(25059));
+                }
+
+                if (!dataGrid.Columns.Contains(StringPool.DecodeString(17003)))
+                {
+                    int s = dataGrid.Columns.Add(StringPool.DecodeString(17003), StringPool.DecodeString(17003));
+
+
+                }
+                dataGrid.Columns[0].Width = 50;
+                dataGrid.Columns[1].Width = 200;
+                dataGrid.Columns[2].Width = 1400;
+            }
+            catch
+            {
+                return;
+            }
+        }
+        #endregion
+       
+    
+        /// <summary>
+        /// maxRows acts as the baseline form width. When the width differs from it, each control
+        /// grows by the difference. For example, a baseline of 800 and a width of 1000 give a gap
+        /// of 200. countTextBox is placed at savedTextBoxX plus the gap rather than shifted from
+        /// where it is now. At the baseline width, all controls return to their saved sizes.
+        /// </summary>
+        private void ResizeControls(object sender, EventArgs e)
+        {
+            Point gp;
+            int iNewW = Width;
+            if (iNewW != maxRows)
+            {
+                int iGab = (iNewW - maxRows);
+                dataGrid.Width = dataGrid.Width + iGab;
+                leftPanel.Width = leftPanel.Width + iGab;
+                previewBrowser.Width = previewBrowser.Width + iGab;
+                itemsListBox.Width = itemsListBox.Width + iGab;
+                mainTabControl.Width = mainTabControl.Width + iGab;
+
+                gp = countTextBox.Location;
+                countTextBox.Location = new Point(savedTextBoxX + iGab, gp.Y);
+            }
+            else
+            {
+                dataGrid.Width = calendarCount;
+                leftPanel.Width = savedPanelWidth;
+                previewBrowser.Width = inboxCount;
+                itemsListBox.Width = messageCount;
+                mainTabControl.Width = pageNumber;
+                gp = countTextBox.Location;
+                countTextBox.Location = new Point(savedTextBoxX, gp.Y);
+            }
+        }
+
+
+#region Get Checked Nodes - Form 
+
+        /// <summary>
+        /// Walks the whole tree depth-first, parent before children. Children of an unchecked node
+        /// are still visited. Each checked node adds one entry to both lists, so index i of the
+        /// result and index i of ltags describe the same node. A checked node whose Tag is null
+        /// throws here.
+        /// </summary>
+        private List<string> CollectCheckedPaths(TreeNodeCollection Nodes, ref List<string> ltags)
+        {
+
+            List<string> found = new List<string>();
+
+            if (Nodes != null)
+            {
+                foreach (TreeNode node in Nodes)
+                {
+                    //Check if the node is Checked.
+                    if (node.Checked)
+                    {
+
+                        found.Add(node.FullPath);
+                        ltags.Add(node.Tag.ToString());
+                   }
+                    found.AddRange(CollectCheckedPaths(node.Nodes, ref ltags));
+                }
+            }
+
+            return found;
+        }
+
+        private void TreeViewAfterCheck(object sender, TreeViewEventArgs e)
+        {
+
+
+            // Setting Checked on a child raises AfterCheck again for that child, so the change
+            // cascades down through every descendant, not just the direct children.
+            if (e.Node.Nodes.Count != 0)
+            {
+                if (e.Node.Checked == true)
+                {
+                    CheckChildNodes(e.Node);
+                }
+                else
+                {
+                    ReapplyChildNodesChecked(e.Node);
+                }
+            }
+        }
+        private void CheckChildNodes(TreeNode ND)
+        {
+
+            foreach (TreeNode MyNode in ND.Nodes)
+           {
+
+                MyNode.Checked = ND.Checked;
+           }
+        }
+        private void ReapplyChildNodesChecked(TreeNode ND)
+        {
+      
+            foreach (TreeNode node in ND.Nodes)
+            {
+                node.Checked = ND.Checked;
+            }
+
+        }
+
+      
+        #endregion
+
+        /// <summary>
+        /// Aborting raises ThreadAbortException inside the scan thread. The fixed one-second sleep
+        /// gives it time to unwind before the database is opened. Any failure in this block is
+        /// ignored, and OpenSelectedDatabase still runs.
+        /// </summary>
+        private void CancelScan(object sender, TreeViewEventArgs e)
+        {
+            try
+            {
+                try
+                {
+                    UpdateTasksView(null, -2);
+                    folderPaths.Clear();
+                    folderIndexes.Clear();
+                    backgroundThread.Abort();
+                    System.Threading.Thread.Sleep(1000);
+                }
+                catch
+                {
+                }
+                OpenSelectedDatabase();
+            }
+            catch
+            {
+            }
+        }
+
+        private void OnIdle(object sender, EventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// The scan thread is paused while the question is shown and resumed afterwards. Suspend or
+        /// Resume on a thread that is not running throws ThreadStateException, which is swallowed
+        /// here.
+        /// </summary>
+        private void AskUserConfirmation(object sender, EventArgs e)
+        {
+            try
+            {
+                if (backgroundThread != null)
+                    backgroundThread.Suspend();
+            }
+            catch
+            {
+            }
+
+            DialogResult result = MessageBox.Show(StringPool.DecodeString(24253), messageCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+            cancelRequested = (result == DialogResult.Yes);
+
+            try
+            {
+                if (backgroundThread != null)
+                    backgroundThread.Resume();
+            }
+            catch
+            {
+            }
+        }
+
+        private void OnPanelPaint(object sender, PaintEventArgs e)
+        {
+        }
+
+        private void OpenMainControl(object sender, EventArgs e)
+        {
+            if (treeViewLeftMenu.Nodes.Count == 0)
+            {
+                MessageBox.Show(StringPool.DecodeString(28791), messageCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                return;
+            }
+
+            // Conversion cannot start while the scan is still running. The thread is paused only
+            // while the message box is open.
+            if (backgroundThread != null && backgroundThread.IsAlive)
+            {
+                backgroundThread.Suspend();
+                MessageBox.Show(StringPool.DecodeString(28828), messageCaption, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                backgroundThread.Resume();
+                return;
+            }
+
+            List<string> selectedTags = new List<string>();
+            List<string> selectedPaths = CollectCheckedPaths(treeViewLeftMenu.Nodes, ref selectedTags);
+            if (selectedPaths.Count == 0)
+            {
+                MessageBox.Show(StringPool.DecodeString(29012), messageCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                return;
+            }
+
+            frmMainControl mainControl = new frmMainControl();
+            mainControl.ListSelectedPath = selectedPaths;
+            mainControl.ListSelectedTags = selectedTags;
+            // If no tree node is checked, the dialog is never reached, so the backup and restore
+            // steps below run only when at least one path was collected.
+            mainControl.blProfessionalEd = isCancelled;
+            mainControl.blDemo = isDemo;
+            mainControl.strApplicationTitle = applicationTitle;
+            mainControl.strMessageBoxCaption = messageCaption;
+
+            // Tree paths run past the mailbox file into the folders inside it. Trailing segments
+            // are stripped until an existing file is found. For example, "C:\m\a.mbox\Inbox\Sub"
+            // becomes "C:\m\a.mbox". A path with no existing file anywhere along it adds nothing.
+            for (int pathIndex = 0; pathIndex < mainControl.ListSelectedPath.Count; pathIndex++)
+            {
+                string filePath = mainControl.ListSelectedPath[pathIndex];
+                bool fileFound = false;
+                while (true)
+                {
+                    if (File.Exists(filePath))
+                    {
+                        fileFound = true;
+                        break;
+                    }
+                    int lastSlash = filePath.LastIndexOf('\\');
+                    if (lastSlash == -1)
+                        break;
+                    filePath = filePath.Substring(0, lastSlash);
+                }
+
+                if (fileFound)
+                {
+                    bool alreadyListed = false;
+                    // The linear scan keeps each file once even when several of its folders are
+                    // checked. The comparison is exact and case-sensitive.
+                    for (int fileIndex = 0; fileIndex < mainControl.srcMboxFiles.Count; fileIndex++)
+                    {
+                        if (filePath == mainControl.srcMboxFiles[fileIndex].ToString())
+                        {
+                            alreadyListed = true;
+                            break;
+                        }
+                    }
+                    if (!alreadyListed)
+                        mainControl.srcMboxFiles.Add(filePath);
+                }
+            }
+
+            // The backups are made before the dialog runs and copied back after it closes. A
+            // missing source file or a failed copy is ignored, so the dialog still opens.
+            try
+            {
+                string firstFile = Path.GetTempPath() + StringPool.DecodeString(29250) + StringPool.DecodeString(10459);
+                string firstBackup = Path.GetTempPath() + StringPool.DecodeString(29265) + StringPool.DecodeString(10459);
+                if (File.Exists(firstFile))
+                    File.Copy(firstFile, firstBackup, true);
+            }
+            catch
+            {
+            }
+
+            try
+            {
+                string secondFile = Path.GetTempPath() + StringPool.DecodeString(29292) + StringPool.DecodeString(16994);
+                string secondBackup = Path.GetTempPath() + StringPool.DecodeString(29323) + StringPool.DecodeString(16994);
+                if (File.Exists(secondFile))
+                    File.Copy(secondFile, secondBackup, true);
+            }
+            catch
+            {
+            }
+
+            string workFolder = Path.GetTempPath() + StringPool.DecodeString(10092);
+            string workFolderBackup = Path.GetTempPath() + StringPool.DecodeString(29366);
+            try
+            {
+                if (Directory.Exists(workFolder))
+                {
+                    // Directory.Move throws if the destination already exists, so a leftover
+                    // backup is deleted first.
+                    if (Directory.Exists(workFolderBackup))
+                        Directory.Delete(workFolderBackup, true);
+                    Directory.Move(workFolder, workFolderBackup);
+                }
+            }
+            catch
+            {
+            }
+
+            mainControl.ShowDialog();
+
+            try
+            {
+                string firstFile = Path.GetTempPath() + StringPool.DecodeString(29250) + StringPool.DecodeString(10459);
+                string firstBackup = Path.GetTempPath() + StringPool.DecodeString(29265) + StringPool.DecodeString(10459);
+                if (File.Exists(firstBackup))
+                    File.Copy(firstBackup, firstFile, true);
+            }
+            catch
+            {
+            }
+
+            try
+            {
+                string secondFile = Path.GetTempPath() + StringPool.DecodeString(29292) + StringPool.DecodeString(16994);
+                string secondBackup = Path.GetTempPath() + StringPool.DecodeString(29323) + StringPool.DecodeString(16994);
+                if (File.Exists(secondBackup))
+                    File.Copy(secondBackup, secondFile, true);
+            }
+            catch
+            {
+            }
+
+            // If the move throws, the catch copies only the top-level files of the backup into the
+            // work folder, overwriting same-named files. Subfolders of the backup are not copied.
+            try
+            {
+                if (Directory.Exists(workFolder))
+                    Directory.Move(workFolderBackup, workFolder);
+            }
+            catch
+            {
+                if (Directory.Exists(workFolderBackup))
+                {
+                    foreach (string backupFile in Directory.GetFiles(workFolderBackup))
+                    {
+                        string targetFile = Path.Combine(workFolder, Path.GetFileName(backupFile));
+                        File.Copy(backupFile, targetFile, true);
+                    }
+                }
+            }
+        }
+
+        private void HandleEmptyClick(object sender, EventArgs e)
+        {
+        }
+
+        #region Left menu Add Source btn code
+
+        private void SelectFolder(object sender, EventArgs e)
+        {
+            try
+            {
+                folderInfos.Clear();
+                loadingPicture.Visible = false;
+                // RunWorkerAsync throws InvalidOperationException while the worker is still busy.
+                // The catch then hides the loading group and leaves the tree cleared.
+                if (folderBrowserDialog.ShowDialog() == DialogResult.OK)
+                {
+
+                    loadingGroup.Visible = true;
+                    countTextBox.Text = StringPool.DecodeString(25130);
+
+                    isLoaded = false;
+                    loadingPicture.Visible = false;
+                    treeViewLeftMenu.Nodes.Clear();
+                    selectedFolderPath = folderBrowserDialog.SelectedPath;
+                    actionButton.Visible = true;
+                    backgroundWorker.RunWorkerAsync();
+                }
+            }
+            catch
+            {
+                loadingGroup.Visible = false;
+            }
+            return;
+        }
+
+#endregion
+        #region Add 
+        /// <summary>
+        /// Adds one backslash-separated segment of strAddPath under toNode, then recurses with the
+        /// rest of the path beneath the node for that segment. Existing sibling nodes are reused,
+        /// so calls with shared prefixes build one tree.
+        /// </summary>
+        void BuildTreeNodes(String strAddPath,TreeNode toNode,string strLastPath,bool Flag,string strFileofFolder)
+        {
+            try
+            {
+                #region Get Name 
+                string strName = string.Empty;
+                bool checkForwardSlash=true;
+
+                try
+                {
+                    // itemCount is reset only when the path starts with this prefix. Otherwise it
+                    // keeps counting segments across calls. It goes up by one for every segment
+                    // processed.
+                    if (strAddPath.IndexOf(StringPool.DecodeString(29399),0)==0)
+                    itemCount = 0;
+                }
+                catch
+                {
+                }
+
+                while (checkForwardSlash== true)
+                {
+
+                    int iIndexOfFirstfoward = strAddPath.IndexOf('\\', 0);
+                    if (iIndexOfFirstfoward != -1)
+                    {
+                        itemCount++;
+                        checkForwardSlash = true;
+                        strName = strAddPath.Substring(0, iIndexOfFirstfoward);
+                    }
+                    else
+                    {
+                        itemCount++;
+                        checkForwardSlash = false;
+                        strName = strAddPath;
+                    }
+
+                    if (strName == StringPool.DecodeString(29416))
+                    {
+                        return;
+                    }
+                    #endregion
+
+                    #region Get Image
+                    string path = strName;
+
+                    int ImageNo = 6;
+                    // The first matching rule wins, and ImageNo stays 6 when none match. The same
+                    // index is used for both the normal and the selected image.
+                    if (path.ToLower().Trim().Contains(StringPool.DecodeString(10150)) ||
+                        path.ToLower().Trim().Contains(StringPool.DecodeString(10175)) ||
+                        path.ToLower().Trim().Contains(StringPool.DecodeString(10194)) ||
+                        path.ToLower().Trim().Contains(StringPool.DecodeString(291)) ||
+                        strLastPath == StringPool.DecodeString(10213))
+                        ImageNo = 3;
+                    else
+
+                        if (path.ToLower().Trim().Contains(StringPool.DecodeString(339)) || strLastPath == StringPool.DecodeString(10226))
+                            ImageNo = 2;
+                        else
+
+                            if (path.ToLower().Trim().Contains(StringPool.DecodeString(68)))
+                                ImageNo = 4;
+                            else
+
+                                if (path.ToLower().Trim().Contains(StringPool.DecodeString(198)))
+                                    ImageNo = 5;
+                                else
+
+                                    if (path.ToLower().Trim().Contains(StringPool.DecodeString(130)))
+                                        ImageNo = 8;
+                                    else
+
+                                        if (path.ToLower().Trim().Contains(StringPool.DecodeString(230)) ||
+                                            path.ToLower().Trim().Contains(StringPool.DecodeString(251)))
+                                            ImageNo = 17;
+                                        else
+
+                                            if (path.ToLower().Trim().Contains(StringPool.DecodeString(391)))
+                                                ImageNo = 13;
+                                            else
+
+                                                if (path.ToLower().Trim().Contains(StringPool.DecodeString(369)) ||
+                                                    strLastPath == StringPool.DecodeString(10249))
+                                                    ImageNo = 18;
+                    #endregion
+
+                    #region Actual add tree node to treeview
+
+                    TreeNode NodeObj = null;
+                string tn = string.Empty;
+                bool flag = false;
+                       
+                    for (int i = 0; i < toNode.Nodes.Count; i++)
+                    {
+                        tn = toNode.Nodes[i].Text;
+
+                        
+                            string tn1;
+                            try
+                            {
+                                // When the marker is absent, LastIndexOf returns -1 and Substring
+                                // throws. The catch then compares the whole text. Otherwise the
+                                // part from the last marker onward is ignored, and the comparison
+                                // is case-insensitive.
+                                tn1 = tn.Substring(0, tn.LastIndexOf(StringPool.DecodeString(10136)));
+                            }
+                            catch
+                            {
+                            tn1 = tn;
+                            }
+                            string strName1;
+                            try
+                            {
+                                strName1 = strName.Substring(0, strName.LastIndexOf(StringPool.DecodeString(10136)));
+                            }
+                            catch
+                            {
+                                strName1 = strName;
+                            }
+                            if (string.Compare(tn1, strName1, true) == 0)
+                            {
+                                flag = true;
+                                break;
+                            }
+                    }
+                    if (flag == false)
+                    {
+
+                        // This method runs on the background worker, so the node is created
+                        // through Invoke on the UI thread. Invoke waits for Add1 to finish, so
+                        // addedNode holds the new node when it is read.
+                        object obj = treeViewLeftMenu.Invoke(new Add(Add1), toNode, strName, ImageNo, ImageNo);
+                        NodeObj = addedNode;
+
+                        if (Flag == true)
+                        {
+                            // With Flag set, the node for the first segment counted gets an empty
+                            // Tag and deeper nodes get strFileofFolder.
+                            if (itemCount == 1)
+                            {
+                                TreeNode node12 = NodeObj as TreeNode;
+                                node12.Tag = string.Empty;
+                            }
+                            else { NodeObj.Tag = strFileofFolder; }
+                        }
+                        else
+                        {
+
+                            NodeObj.Tag = strFileofFolder;
+                        }
+
+                    }
+                    else
+                    {
+                        NodeObj = toNode.Nodes[tn];
+                    }
+                    #endregion
+                    if (checkForwardSlash == true)
+                    {
+                        // A trailing backslash leaves an empty remainder, which ends the walk at
+                        // the current node instead of recursing.
+                        strAddPath = strAddPath.Remove(0, (iIndexOfFirstfoward) + 1);
+
+                        if (strAddPath.Length > 0)
+                        {
+                            BuildTreeNodes(strAddPath, NodeObj, strLastPath, Flag, strFileofFolder);
+                            return;
+                        }
+                        else
+                        {
+                            checkForwardSlash = false;
+                        }
+                    }
+                }
+            }
+            catch { }
+        }
+        #endregion
+
+
+    }
+
+
+}

@@ -1,0 +1,302 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Windows.Forms;
+
+namespace QuadeRio
+{
+    public partial class Wizard : Form
+    {
+        /// <summary>
+        /// Recursively lists database files under folder and adds them, their relevant views and
+        /// any subfolder that holds such files beneath foldernode. Any exception outside the
+        /// per-database block ends the scan of this folder silently, and the caller carries on with
+        /// its next sibling.
+        /// </summary>
+        private void ScanFolderForDatabases(string folder, TreeNode foldernode)
+        {
+            try
+            {
+                var ods = Path.GetTempPath();
+                ods = ods + EmbeddedResources.StringPool.DecodeString(10092);
+                var filename = string.Empty;
+                // Only the top level is listed here; subfolders are handled by the recursion
+                // below. The lowercase extension test that follows picks out the database files.
+                var files = Directory.GetFiles(folder, (EmbeddedResources.StringPool.DecodeString(29419)), SearchOption.TopDirectoryOnly);
+                for (var i = 0; i < files.Length; i++)
+                {
+                    // Cancellation is checked only between files, so a database already being read
+                    // is finished first.
+                    if (cancelRequested)
+                    {
+                        break;
+                    }
+                    {
+                        filename = files[i];
+
+                        if (filename.ToLower().EndsWith(EmbeddedResources.StringPool.DecodeString(29426)))
+                        {
+                            // The count grows before the database is opened, so files that later
+                            // fail to open are still counted.
+                            databaseCount++;
+
+                            var myFilename = string.Empty;
+                            // The name is what follows the last backslash; a path without one
+                            // gives an empty label.
+                            var k = filename.ToString().LastIndexOf('\\');
+                            if (k != -1) myFilename = filename.ToString().Substring(k + 1);
+
+                            // Control.Invoke runs Add1 on the UI thread and returns only after it
+                            // completes, so addedNode is read after Add1 has finished.
+                            treeViewLeftMenu.Invoke(new Add(Add1),
+                            new object[] { foldernode, myFilename, 19, 20 });
+
+                            var node = addedNode;
+                            try
+                            {
+                                // A new session is created for every database file.
+                                Domino.NotesSession ns = null;
+                                try
+                                {
+                                    ns = new Domino.NotesSession();
+                                    ns.Initialize("");
+                                }
+                                catch (Exception ex)
+                                {
+                                    var msg = EmbeddedResources.StringPool.DecodeString(29433);
+
+                                    TopMostMessageBox.Show(msg, messageCaption, MessageBoxButtons.OK);
+
+                                    Process.Start(EmbeddedResources.StringPool.DecodeString(29581)
+                                    );
+
+                                    HideLoadingIndicators();
+                                    // Returning here stops only this folder level. The parent's
+                                    // loop still visits its other subfolders, so this message and
+                                    // process start can repeat once per folder.
+                                    return;
+                                }
+
+                                try
+                                {
+                                    dbLOTUS = ns.GetDatabase("", filename, false);
+                                }
+                                catch (Exception ex)
+                                {
+                                    var msg = EmbeddedResources.StringPool.DecodeString(29636) + myFilename +
+                                              (EmbeddedResources.StringPool.DecodeString(29667));
+                                    var result = TopMostMessageBox.Show(msg, messageCaption, MessageBoxButtons.OK);
+                                    // The database node added above stays in the tree with no
+                                    // children, and the scan moves on to the next file.
+                                    continue;
+                                }
+
+                                if (dbLOTUS != null)
+                                {
+                                    var viewOrFormula = false;
+
+                                    var isFound = false;
+                                    // The second pass runs only when the first added nothing. It
+                                    // also lets a view match by the title read from its first
+                                    // document, not only by its name.
+                                    for (var j = 0; j < 2; j++)
+                                    {
+                                        if (isFound) break;
+                                        if (j == 1) viewOrFormula = true;
+
+                                        currentDatabasePath = dbLOTUS.FileName;
+                                        foreach (object view in dbLOTUS.Views as object[])
+                                        {
+                                            var vwTitle = view as Domino.NotesView;
+
+                                            var viewtitle = string.Empty;
+
+                                            // Any failure here, such as an empty view or a missing
+                                            // item, leaves viewtitle empty. The view is then still
+                                            // classified by name.
+                                            try
+                                            {
+                                                var doc = vwTitle.GetFirstDocument();
+                                                try
+                                                {
+                                                    var item = doc.GetFirstItem(EmbeddedResources.StringPool.DecodeString(10141));
+                                                    if (item.Text != null) viewtitle = item.Text.ToString().Trim();
+                                                }
+                                                catch (Exception ex)
+                                                {
+                                                }
+                                            }
+                                            catch (Exception ex)
+                                            {
+                                            }
+
+                                            // Folders are classified first. The name checks in the
+                                            // else-if chain below apply only to views that are not
+                                            // folders.
+                                            if (vwTitle.IsFolder)
+                                            {
+                                                var isView = false;
+                                                var shouldAdd = false;
+                                                var str = string.Empty;
+                                                if (vwTitle.IsDefaultView || (vwTitle.Name == EmbeddedResources.StringPool.DecodeString(29718) ||
+                                                                              vwTitle.Name == EmbeddedResources.StringPool.DecodeString(29737) ||
+                                                                              vwTitle.Name == EmbeddedResources.StringPool.DecodeString(29760)))
+                                                {
+                                                    // The label is the name, a separator, the entry
+                                                    // count and a suffix. For example, a view with
+                                                    // EntryCount 42 shows its name, the separator, "42"
+                                                    // and the suffix.
+                                                    str = vwTitle.Name + EmbeddedResources.StringPool.DecodeString(10136) +
+                                                    vwTitle.EntryCount + EmbeddedResources.StringPool.DecodeString(27797);
+                                                    shouldAdd = true;
+                                                }
+                                                else if (vwTitle.Name == EmbeddedResources.StringPool.DecodeString(29777))
+                                                {
+                                                    str = vwTitle.Name + EmbeddedResources.StringPool.DecodeString(10136) +
+                                                    vwTitle.EntryCount + EmbeddedResources.StringPool.DecodeString(27797);
+                                                    shouldAdd = true;
+                                                }
+                                                else
+                                                {
+                                                    // Any other folder gets an extra prefix and is
+                                                    // passed on as a view. The exception is a folder
+                                                    // whose name begins with the tested prefix, which is
+                                                    // left out.
+                                                    str = EmbeddedResources.StringPool.DecodeString(29399) + vwTitle.Name + EmbeddedResources.StringPool.DecodeString(10136) +
+                                                    vwTitle.EntryCount + EmbeddedResources.StringPool.DecodeString(27797);
+
+                                                    if (vwTitle.Name.IndexOf(EmbeddedResources.StringPool.DecodeString(25125), 0) ==
+                                                        0)
+                                                        shouldAdd = false;
+                                                    else
+                                                    {
+                                                        shouldAdd = true;
+                                                        isView = true;
+                                                    }
+                                                }
+
+                                                if (shouldAdd)
+                                                {
+                                                    isFound = true;
+                                                    BuildTreeNodes(str, node, viewtitle, isView, vwTitle.Name);
+                                                }
+                                            }
+                                            else if (vwTitle.Name == EmbeddedResources.StringPool.DecodeString(29794))
+                                            {
+                                                var str = vwTitle.Name + EmbeddedResources.StringPool.DecodeString(10136) + vwTitle.EntryCount +
+                                                EmbeddedResources.StringPool.DecodeString(27797);
+                                                BuildTreeNodes(str, node, viewtitle, false, vwTitle.Name);
+                                                isFound = true;
+                                            }
+                                            else if (vwTitle.Name == EmbeddedResources.StringPool.DecodeString(10258))
+                                            {
+                                                var str = vwTitle.Name + EmbeddedResources.StringPool.DecodeString(10136) + vwTitle.EntryCount +
+                                                EmbeddedResources.StringPool.DecodeString(27797);
+                                                BuildTreeNodes(str, node, viewtitle, false, vwTitle.Name);
+                                                isFound = true;
+                                            }
+                                            else if (vwTitle.Name == EmbeddedResources.StringPool.DecodeString(29718))
+                                            {
+                                                var str = vwTitle.Name + EmbeddedResources.StringPool.DecodeString(10136) + vwTitle.EntryCount +
+                                                EmbeddedResources.StringPool.DecodeString(27797);
+                                                BuildTreeNodes(str, node, viewtitle, false, vwTitle.Name);
+                                                isFound = true;
+                                            }
+                                            else if (vwTitle.Name == EmbeddedResources.StringPool.DecodeString(29737))
+                                            {
+                                                var str = vwTitle.Name + EmbeddedResources.StringPool.DecodeString(10136) + vwTitle.EntryCount +
+                                                EmbeddedResources.StringPool.DecodeString(27797);
+                                                BuildTreeNodes(str, node, viewtitle, false, vwTitle.Name);
+                                                isFound = true;
+                                            }
+                                            else if (vwTitle.Name == EmbeddedResources.StringPool.DecodeString(29760))
+                                            {
+                                                var str = vwTitle.Name + EmbeddedResources.StringPool.DecodeString(10136) + vwTitle.EntryCount +
+                                                EmbeddedResources.StringPool.DecodeString(27797);
+                                                BuildTreeNodes(str, node, viewtitle, false, vwTitle.Name);
+                                                isFound = true;
+                                            }
+                                            else if (vwTitle.Name == EmbeddedResources.StringPool.DecodeString(29809) ||
+                                                     (viewOrFormula &&
+                                                      viewtitle == EmbeddedResources.StringPool.DecodeString(10213)))
+                                            {
+                                                var str = vwTitle.Name + EmbeddedResources.StringPool.DecodeString(10136) + vwTitle.EntryCount +
+                                                EmbeddedResources.StringPool.DecodeString(27797);
+                                                BuildTreeNodes(str, node, viewtitle, false, vwTitle.Name);
+                                                isFound = true;
+                                            }
+                                            else if (vwTitle.Name == EmbeddedResources.StringPool.DecodeString(29832))
+                                            {
+                                                var str = vwTitle.Name + EmbeddedResources.StringPool.DecodeString(10136) + vwTitle.EntryCount +
+                                                EmbeddedResources.StringPool.DecodeString(27797);
+                                                BuildTreeNodes(str, node, viewtitle, false, vwTitle.Name);
+                                                isFound = true;
+                                            }
+                                            else if (vwTitle.Name == EmbeddedResources.StringPool.DecodeString(29855)) if (viewtitle ==
+                                                                                                        EmbeddedResources.StringPool
+                                                                                                            .DecodeString(
+                                                                                                            10249))
+                                            {
+                                                var str = vwTitle.Name + EmbeddedResources.StringPool.DecodeString(10136) + vwTitle.EntryCount +
+                                                EmbeddedResources.StringPool.DecodeString(27797);
+                                                BuildTreeNodes(str, node, viewtitle, false, vwTitle.Name);
+                                                isFound = true;
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                            catch (Exception ex)
+                            {
+                            }
+                        }
+                    }
+                }
+
+                var theFolder = string.Empty;
+                var folders = Directory.GetDirectories(folder, (EmbeddedResources.StringPool.DecodeString(29419)), SearchOption.TopDirectoryOnly);
+                foreach (var subFolder in folders)
+                {
+                    theFolder = subFolder;
+                    var name = string.Empty;
+                    var n = theFolder.ToString().LastIndexOf('\\');
+                    if (n != -1) name = theFolder.ToString().Substring(n + 1);
+
+                    // The whole subtree is searched so that a subfolder appears only when some
+                    // database lies somewhere beneath it. Each nested level searches its own
+                    // subtree again. An inaccessible folder anywhere below makes this call throw,
+                    // which ends the loop over the remaining subfolders.
+                    var files2 = Directory.GetFiles(theFolder, (EmbeddedResources.StringPool.DecodeString(29419)), SearchOption.AllDirectories);
+                    if (files2.Length > 0)
+                    {
+                        var found = false;
+
+                        for (var i = 0; i < files2.Length; i++)
+                        {
+                            var file = files2[i];
+                            if (file.ToLower().EndsWith(EmbeddedResources.StringPool.DecodeString(29426)))
+                            {
+                                found = true;
+                                break;
+                            }
+                        }
+
+                        if (found)
+                        {
+                            var result = treeViewLeftMenu.Invoke(new Add(Add1),
+                            new object[] { foldernode, name, 6, 6 });
+                            var node1 = addedNode;
+
+                            // Recursion goes one folder level per call, and each level adds its
+                            // own node under node1.
+                            ScanFolderForDatabases(theFolder, node1);
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+            }
+        }
+    }
+}

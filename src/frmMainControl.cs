@@ -1,0 +1,321 @@
+using System;
+using System.Windows.Forms;
+using System.IO;
+
+using Interop.Domino;
+
+using NReco.PdfGenerator;
+using QuadeRio;
+using System.Resources;
+
+namespace QuadeRio
+{
+	public partial class frmMainControl : System.Windows.Forms.Form
+	{
+        #region SingleMBOX_2_MultipleMBOX
+        /// <summary>
+        /// Maps a file name's extension to the extension string for the current outputFormat.
+        /// Matching is case-insensitive, ".box2" maps to ".jnt", and in format 3 ".bsm" maps to
+        /// ".nsf" and ".box" to ".ost".
+        /// </summary>
+        private String MapExtension(String s_emailsave_filename)
+        {
+            String s_rt = string.Empty;
+
+            if (outputFormat == 0)
+            {
+                if (s_emailsave_filename.ToLower().EndsWith(".nsf"))
+                    s_rt = ".nsf";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".bsm"))
+                    s_rt = ".bsm";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".box"))
+                    s_rt = ".box";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".d01"))
+                    s_rt = ".d01";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".jnt") || s_emailsave_filename.ToLower().EndsWith(".box2"))
+                    s_rt = ".jnt";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".ntf"))
+                    s_rt = ".ntf";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".bsb"))
+                    s_rt = ".bsb";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".bsc"))
+                    s_rt = ".bsc";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".bsh"))
+                    s_rt = ".bsh";
+            }
+            else if (outputFormat == 1)
+            {
+                if (s_emailsave_filename.ToLower().EndsWith(".nsf") || s_emailsave_filename.ToLower().EndsWith(".eml"))
+                    s_rt = ".nsf";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".bsm"))
+                    s_rt = ".bsm";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".box"))
+                    s_rt = ".box";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".d01"))
+                    s_rt = ".d01";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".jnt") || s_emailsave_filename.ToLower().EndsWith(".box2"))
+                    s_rt = ".jnt";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".ntf"))
+                    s_rt = ".ntf";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".bsb"))
+                    s_rt = ".bsb";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".bsc"))
+                    s_rt = ".bsc";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".bsh"))
+                    s_rt = ".bsh";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(EmbeddedResources.StringPool.DecodeString(647)))
+                    s_rt = EmbeddedResources.StringPool.DecodeString(666);
+            }
+            else if (outputFormat == 2)
+            {
+                if (s_emailsave_filename.ToLower().EndsWith(".nsf"))
+                    s_rt = ".nsf";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".bsm"))
+                    s_rt = ".bsm";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".box"))
+                    s_rt = ".box";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".d01"))
+                    s_rt = ".d01";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".jnt") || s_emailsave_filename.ToLower().EndsWith(".box2"))
+                    s_rt = ".jnt";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".ntf"))
+                    s_rt = ".ntf";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".bsb"))
+                    s_rt = ".bsb";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".bsc"))
+                    s_rt = ".bsc";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".bsh"))
+                    s_rt = ".bsh";
+            }
+            else if (outputFormat == 3)
+            {
+                if (s_emailsave_filename.ToLower().EndsWith(".nsf"))
+                    s_rt = ".nsf";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".bsm"))
+                    s_rt = ".nsf";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".box"))
+                    s_rt = ".ost";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".d01"))
+                    s_rt = ".d01";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".jnt") || s_emailsave_filename.ToLower().EndsWith(".box2"))
+                    s_rt = ".jnt";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".ntf"))
+                    s_rt = ".ntf";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".bsb"))
+                    s_rt = ".bsb";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".bsc"))
+                    s_rt = ".bsc";
+
+                else if (s_emailsave_filename.ToLower().EndsWith(".bsh"))
+                    s_rt = ".bsh";
+            }
+
+            // Empty when no extension matched or outputFormat is not 0 to 3.
+            return s_rt;
+        }
+
+        private void ExportMailboxes()
+        {
+            try
+            {
+                string emailsave_filename = string.Empty;
+                string subfoldername = string.Empty;
+
+                // Cleared so that separate-files mode never disposes or reuses a storage from an
+                // earlier run.
+                personalStorage = null;
+                if (separateFilesCheckBox.Checked == false)
+				{
+					personalStorage = Aspose.Email.Storage.Pst.PersonalStorage.Create(outputPathBox.Text.Trim(),Aspose.Email.Storage.Pst.FileFormatVersion.Unicode);
+                    personalStorage.Store.ChangeDisplayName(saveFileDialog.FileName);
+				}
+
+                int i;
+                
+                for(i=0;i<srcMboxFiles.Count;i++)
+				{
+					// Any failure for one mailbox is swallowed so the remaining mailboxes are
+					// still converted.
+					try
+					{
+						// Cancellation is only checked between mailboxes, so the current one
+						// always runs to the end.
+						if(cancelRequested==true)
+							break;
+
+						subfoldername = string.Empty;
+						int index = srcMboxFiles[i].ToString().LastIndexOf('\\');
+						if(index!=-1)
+						{
+							subfoldername = srcMboxFiles[i].ToString().Substring(index+1);
+							// Drops the last four characters, assuming a dot and three-letter
+							// extension: "C:\mail\Inbox.mbx" gives "Inbox". A name shorter than
+							// four characters throws, and the per-file catch skips that file.
+							subfoldername = subfoldername.Substring(0,subfoldername.Length-4);
+						}
+                        Aspose.Email.Storage.Pst.FolderInfo objFolderInfo = null;
+                        if (separateFilesCheckBox.Checked == true)
+                        {
+                            // Only one PST is open at a time. The previous file's storage is
+                            // released before the next one is created, and the last one is
+                            // released after the loop.
+                            if (personalStorage != null)
+                                personalStorage.Dispose();
+
+                            // Replaces the four-character ".pst" of the chosen path with
+                            // "_<name>.pst": "D:\out\All.pst" and "Inbox" give
+                            // "D:\out\All_Inbox.pst".
+                            emailsave_filename = outputPathBox.Text.Substring(0, outputPathBox.Text.Length - 4);
+                            emailsave_filename = emailsave_filename + "_" + subfoldername + ".pst";
+
+                            if (File.Exists(emailsave_filename) == true)
+                            {
+                                for (int j = 0; j < 100; j++)
+                                {
+                                    emailsave_filename = outputPathBox.Text.Substring(0, outputPathBox.Text.Length - 4);
+
+                                    // The suffix builds on itself, so the names tried are
+                                    // "Inbox_0", "Inbox_0_1", "Inbox_0_1_2" and so on. After 100
+                                    // tries the last name built is used either way.
+                                    subfoldername = subfoldername + "_" + j.ToString();
+
+                                    emailsave_filename = emailsave_filename + "_" + subfoldername + ".pst";
+
+                                    if (File.Exists(emailsave_filename) == false)
+                                        break;
+                                }
+                            }
+
+                            String pstDisplayFilePath = saveFileDialog.FileName + "_" + subfoldername;
+                            personalStorage = Aspose.Email.Storage.Pst.PersonalStorage.Create(emailsave_filename.Trim(), Aspose.Email.Storage.Pst.FileFormatVersion.Unicode);
+                            personalStorage.Store.ChangeDisplayName( pstDisplayFilePath);
+
+                            objFolderInfo = personalStorage.RootFolder;
+                        }
+                        else
+                        {
+                            
+                            try
+                            {
+                                objFolderInfo = personalStorage.RootFolder.AddSubFolder(subfoldername);
+                            }
+                            catch
+                            {
+                                // A second attempt with the loop index appended. If it also fails,
+                                // the exception reaches the per-file catch and this mailbox is
+                                // skipped.
+                                subfoldername = subfoldername + "_" + i.ToString();
+                                objFolderInfo = personalStorage.RootFolder.AddSubFolder(subfoldername);
+                            }
+                        }
+
+						ReadFolderStructure(0,objFolderInfo,"",srcMboxFiles[i].ToString(),"");
+					}
+					catch
+					{
+					}
+				}
+
+                if (personalStorage != null)
+                    personalStorage.Dispose();
+                
+				string msg;
+				if(cancelRequested==true)
+					msg = "Conversion stopped.\r\nPST file: ";
+				else
+					msg = "Conversion Completed.\r\nPST file: ";
+
+                string pstpath = outputPathBox.Text.Trim();
+                if (separateFilesCheckBox.Checked == true)
+                {
+                    // In separate-files mode the message shows the base path with "_1" added:
+                    // "D:\out\All.pst" gives "D:\out\All_1.pst".
+                    pstpath = pstpath.Substring(0, pstpath.Length - 4);
+                    pstpath = pstpath + "_1.pst";
+                }
+                msg = msg + @"" + pstpath;
+			
+				string m_Filepath = string.Empty;
+				int index1 = outputPathBox.Text.LastIndexOf('\\');
+				if(index1!=-1)
+				{
+					m_Filepath = outputPathBox.Text.Substring(0);
+					// Keeps the folder part with its trailing backslash: "D:\out\All.pst" gives
+					// "D:\out\". Without a backslash the path stays empty, Directory.Exists fails,
+					// and Explorer is not opened.
+					m_Filepath = m_Filepath.Remove(index1+1);
+				}
+
+                // Buttons are restored before the modal result box, which blocks until it is
+                // dismissed.
+                SetButtonStatusOnCompletion();
+
+                DialogResult dlgRes;
+                dlgRes = TopMostMessageBox.Show(msg, strMessageBoxCaption);
+
+                // The demo notice always follows the result message, never replaces it.
+                if (blDemo == true)
+                {
+                    msg = "This Demo version allows conversion of only a maximum of 5 Emails and does not allow conversion of attachments and Date Ranges...\r\n" +
+                        "Please register to get the full success of conversion.";
+                    TopMostMessageBox.Show(msg, strMessageBoxCaption);
+                }
+
+                if (Directory.Exists(m_Filepath) == true)
+                {
+                    System.Diagnostics.Process aProc = System.Diagnostics.Process.Start("explorer", m_Filepath);
+                }
+
+                try
+                {
+                    // Any failure to open the output file is ignored, because the result has
+                    // already been reported.
+                    System.Diagnostics.Process.Start(fn_getOposCompatableFilepath(outputPathBox.Text.Trim()));
+                }
+                catch
+                {
+                }
+			}
+			catch(Exception ex)
+			{
+				// Reached only by failures outside the per-mailbox catch, such as creating the
+				// single PST. The buttons are restored here too.
+				DialogResult dlgRes = MessageBox.Show(ex.Message);
+                SetButtonStatusOnCompletion();
+			}
+		}
+		#endregion
+    }
+}
