@@ -68,7 +68,7 @@ namespace QuadeRio
                     {
                         // The root node is named after the first file's folder, and every picked
                         // file is added under it.
-                        int lastIndex = fileNames[0].LastIndexOf('\\');
+                        int lastIndex = fileNames[0].LastIndexOf(Path.DirectorySeparatorChar);
                         if (lastIndex != -1)
                         {
                             this.selectedFolderPath = fileNames[0].Substring(0, lastIndex);
@@ -94,9 +94,9 @@ namespace QuadeRio
                             {
                                 filename = fileNames[index];
                                 string lotusFilename = string.Empty;
-                                // With no backslash the display name stays empty. A name ending in
+                                // With no separator the display name stays empty. A name ending in
                                 // ".nsf2" loses that suffix, so "mail.nsf2" shows as "mail".
-                                int length2 = filename.LastIndexOf('\\');
+                                int length2 = filename.LastIndexOf(Path.DirectorySeparatorChar);
                                 if (length2 != -1)
                                     lotusFilename = filename.Substring(length2 + 1);
                                 if (lotusFilename.Length > 5)

@@ -5,7 +5,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Text;
 using System.Windows.Forms;
-using StringPool = ResourceStrings.StringPool;
+using StringPool = EmbeddedResources.StringPool;
 
 namespace QuadeRio
 {

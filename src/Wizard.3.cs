@@ -1248,9 +1248,9 @@ namespace QuadeRio
                                                     // The first entry of the item's Values is used as
                                                     // the attachment's file name.
                                                     string tempPath1 = System.IO.Path.GetFullPath(path1 + "\\" + fieldVal41);
-                                                    string tempBase1 = System.IO.Path.GetFullPath(path1).TrimEnd('\\') + "\\";
+                                                    string tempBase1 = System.IO.Path.GetFullPath(path1).TrimEnd(System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar;
                                                     // A resolved path must stay inside the temp
-                                                    // subfolder. The trailing backslash on the base
+                                                    // subfolder. The trailing separator on the base
                                                     // stops a sibling such as "temp2" from passing as
                                                     // "temp". An attachment named "..\x.txt" resolves to
                                                     // PstPathTask\x.txt and is skipped.

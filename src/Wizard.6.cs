@@ -130,9 +130,9 @@ namespace QuadeRio
     
         /// <summary>
         /// maxRows acts as the baseline form width. When the width differs from it, each control
-        /// grows by the difference. For example, a baseline of 800 and a width of 1000 give a gap
-        /// of 200. countTextBox is placed at savedTextBoxX plus the gap rather than shifted from
-        /// where it is now. At the baseline width, all controls return to their saved sizes.
+        /// takes its saved width plus the difference. For example, a baseline of 800 and a width of
+        /// 1000 give a gap of 200. countTextBox is placed at savedTextBoxX plus the gap likewise.
+        /// At the baseline width, all controls return to their saved sizes.
         /// </summary>
         private void ResizeControls(object sender, EventArgs e)
         {
@@ -141,11 +141,11 @@ namespace QuadeRio
             if (iNewW != maxRows)
             {
                 int iGab = (iNewW - maxRows);
-                dataGrid.Width = dataGrid.Width + iGab;
-                leftPanel.Width = leftPanel.Width + iGab;
-                previewBrowser.Width = previewBrowser.Width + iGab;
-                itemsListBox.Width = itemsListBox.Width + iGab;
-                mainTabControl.Width = mainTabControl.Width + iGab;
+                dataGrid.Width = calendarCount + iGab;
+                leftPanel.Width = savedPanelWidth + iGab;
+                previewBrowser.Width = inboxCount + iGab;
+                itemsListBox.Width = messageCount + iGab;
+                mainTabControl.Width = pageNumber + iGab;
 
                 gp = countTextBox.Location;
                 countTextBox.Location = new Point(savedTextBoxX + iGab, gp.Y);

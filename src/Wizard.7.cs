@@ -41,9 +41,9 @@ namespace QuadeRio
                             databaseCount++;
 
                             var myFilename = string.Empty;
-                            // The name is what follows the last backslash; a path without one
+                            // The name is what follows the last separator; a path without one
                             // gives an empty label.
-                            var k = filename.ToString().LastIndexOf('\\');
+                            var k = filename.ToString().LastIndexOf(Path.DirectorySeparatorChar);
                             if (k != -1) myFilename = filename.ToString().Substring(k + 1);
 
                             // Control.Invoke runs Add1 on the UI thread and returns only after it
@@ -259,7 +259,7 @@ namespace QuadeRio
                 {
                     theFolder = subFolder;
                     var name = string.Empty;
-                    var n = theFolder.ToString().LastIndexOf('\\');
+                    var n = theFolder.ToString().LastIndexOf(Path.DirectorySeparatorChar);
                     if (n != -1) name = theFolder.ToString().Substring(n + 1);
 
                     // The whole subtree is searched so that a subfolder appears only when some

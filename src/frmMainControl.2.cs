@@ -217,15 +217,15 @@ namespace QuadeRio
                                         // "Personal\Calendar" counts as contacts because it
                                         // contains "personal". The Form of the view's first
                                         // document can also set the type: "Person" for contacts,
-                                        // "Appointment" for calendar, "Memo" for notebook. When no
-                                        // flag is set, every document of the view is exported as
-                                        // mail.
+                                        // "Appointment" for calendar. The "nb" inside "inbox" does
+                                        // not count. When no flag is set, every document of the
+                                        // view is exported as mail.
                                         if (test_dummycat.ToLower().Trim().Contains("contact") || test_dummycat.ToLower().Trim().Contains("basic contact") || test_dummycat.ToLower().Trim().Contains("personal") || test_dummycat.ToLower().Trim().Contains("cntct") ||
                                           strTagview == "Person")
                                             blContact = true;
                                         else if (test_dummycat.ToLower().Trim().Contains("cal") || strTagview == "Appointment")
                                             blCalander = true;
-                                        else if (test_dummycat.ToLower().Trim().Contains("nb") || strTagview == "Memo")
+                                        else if (test_dummycat.ToLower().Trim().Replace("inbox", "").Contains("nb"))
                                             blNoteBook = true;
                                     }
                                     catch
@@ -1575,7 +1575,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                 strRepeatRecurrance.PatternType = Aspose.Email.Mapi.MapiCalendarRecurrencePatternType.Day;
 
                                                                 if (repeatfreq.Length > 0)
-                                                                    strRepeatRecurrance.Period = (uint)Convert.ToInt16(repeatfreq.Length);
+                                                                    strRepeatRecurrance.Period = (uint)Convert.ToInt16(repeatfreq);
                                                                 else
                                                                     strRepeatRecurrance.Period = 1;
 
@@ -1609,7 +1609,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                 strRepeatRecurrance1.PatternType = Aspose.Email.Mapi.MapiCalendarRecurrencePatternType.Week;
 
                                                                 if (repeatfreq.Length > 0)
-                                                                    strRepeatRecurrance1.Period = (uint)Convert.ToInt16(repeatfreq.Length);
+                                                                    strRepeatRecurrance1.Period = (uint)Convert.ToInt16(repeatfreq);
                                                                 else
                                                                     strRepeatRecurrance1.Period = 1;
 
@@ -1658,7 +1658,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                 strRepeatRecurrance2.PatternType = Aspose.Email.Mapi.MapiCalendarRecurrencePatternType.Month;
 
                                                                 if (repeatfreq.Length > 0)
-                                                                    strRepeatRecurrance2.Period = (uint)Convert.ToInt16(repeatfreq.Length);
+                                                                    strRepeatRecurrance2.Period = (uint)Convert.ToInt16(repeatfreq);
                                                                 else
                                                                     strRepeatRecurrance2.Period = 1;
 
@@ -3462,7 +3462,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                     if (File.Exists(MSG_File_Path_dummy))
                                                                         File.Delete(MSG_File_Path_dummy);
                                                                     else
-                                                                        MSG_File_Path_dummy = folderPath + '\\' + k + ".doc";
+                                                                        MSG_File_Path_dummy = folderPath + '\\' + k + ".docx";
 
                                                                     // The result code of the conversion is kept in nc111
                                                                     // but not checked.

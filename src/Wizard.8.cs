@@ -1,0 +1,60 @@
+using System.IO;
+using System.Windows.Forms;
+using Aspose.Email.Mapi;
+
+namespace QuadeRio
+{
+    public partial class Wizard : Form
+    {
+        /// <summary>
+        /// Previews grid row Index. The listing thread calls it once its first row is listed and
+        /// reaches the UI thread through GridRowHandler; the grid's row handler calls it there.
+        /// </summary>
+        private void UpdateDataGridViewFunction(int Index, int No, int iGridRow)
+        {
+            if (dataGrid.InvokeRequired)
+                Invoke(new GridRowHandler(UpdateDataGridViewFunction), Index, No, iGridRow);
+            else
+                DisplayItemPreview(Index, No, iGridRow);
+        }
+
+        /// <summary>Selecting or clicking a grid row previews it.</summary>
+        private void OnGridRowEnter(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.RowIndex >= 0)
+                UpdateDataGridViewFunction(e.RowIndex, 0, 0);
+        }
+
+        /// <summary>
+        /// Lists what the import tool left: ReadPathAndCount reads the folder of its entries from
+        /// the file named by executableArguments, and every entry that ImportTasksFromFile reads
+        /// as a task (15) joins tasks and gets a row. Index 18 makes the rows preview from tasks,
+        /// as for the task listing. False when nothing was listed.
+        /// </summary>
+        private bool loadImportTable()
+        {
+            string entryFolder = string.Empty;
+            ReadPathAndCount(executableArguments, ref entryFolder);
+            if (!Directory.Exists(entryFolder))
+                return false;
+            tasks.Clear();
+            folderPaths.Clear();
+            dataGrid.Columns.Clear();
+            ShowTasks();
+            selectedImageIndex = 18;
+            foreach (string entryFile in Directory.GetFiles(entryFolder))
+            {
+                string title = string.Empty, start = string.Empty, end = string.Empty;
+                if (ImportTasksFromFile(entryFile, ref title, ref start, ref end) != 15)
+                    continue;
+                MapiTask task = tasks[tasks.Count - 1];
+                UpdateTasksView(new TasksClass { Serial = tasks.Count.ToString(), SenderName = task.Subject, Subject = task.Subject }, tasks.Count);
+                folderPaths.Add(entryFile);
+            }
+            UpdateTasksView(null, -1);
+            if (tasks.Count > 0)
+                UpdateDataGridViewFunction(0, 0, 0);
+            return tasks.Count > 0;
+        }
+    }
+}

@@ -1,0 +1,273 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace QuadeRio.Tests
+{
+    /// <summary>
+    /// The main window's jobs, run through the Wizard's own handlers on a stand-in database the
+    /// test writes. Pool strings are placeholders ("[id]"): message boxes show "[id]", grid cells
+    /// looked up by literal column names stay blank, and the folder scan's mask matches no file.
+    /// </summary>
+    public class WizardTests : IDisposable
+    {
+        readonly string dir = Path.Combine(Path.GetTempPath(), "wizardtests-" + Guid.NewGuid().ToString("N"));
+        readonly Wizard w = new Wizard();
+
+        public WizardTests()
+        {
+            Directory.CreateDirectory(dir);
+            w.Show();
+            Application.DoEvents();
+        }
+
+        public void Dispose()
+        {
+            if (!w.IsDisposed)
+                Dialogs(() => w.Close(), DialogResult.Yes);
+            Directory.Delete(dir, true);
+        }
+
+        T Get<T>(string field) => (T)typeof(Wizard).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(w);
+        void Set(string field, object value) => typeof(Wizard).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(w, value);
+        object Call(string method, params object[] args) => typeof(Wizard).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(w, args);
+        string Text(string control) => Get<Control>(control).Text;
+
+        /// <summary>
+        /// Runs act; each message box it opens is answered with answer (its text is recorded), any
+        /// other modal form is closed (its type name is recorded).
+        /// </summary>
+        static List<string> Dialogs(Action act, DialogResult answer = DialogResult.OK)
+        {
+            var seen = new List<string>();
+            var handled = new HashSet<Form>();
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+                {
+                    if (!f.Modal || !handled.Add(f)) continue;
+                    FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                    seen.Add(text != null ? (string)text.GetValue(f) : f.GetType().Name);
+                    if (text != null) f.DialogResult = answer; else f.Close();
+                }
+            };
+            timer.Start();
+            try { act(); }
+            finally { timer.Stop(); timer.Dispose(); }
+            return seen;
+        }
+
+        /// <summary>A stand-in database: mails in ($Inbox) (the first with an attachment), one appointment, one contact.</summary>
+        string Db(string name, int mails)
+        {
+            var xml = new StringBuilder("<database><view name=\"($Inbox)\" folder=\"true\" default=\"true\">");
+            for (int i = 1; i <= mails; i++)
+                xml.Append("<document><item name=\"Subject\">Mail " + i + "</item><item name=\"From\">ann@example.com</item>"
+                    + "<item name=\"SendTo\">bob@example.com</item><item name=\"CopyTo\">cy@example.com</item><item name=\"Body\">Text " + i + "</item>"
+                    + (i == 1 ? "<item name=\"$FILE\">a.txt</item><attachment name=\"a.txt\">QQ==</attachment>" : "") + "</document>");
+            xml.Append("</view><view name=\"$Calendar\"><document><item name=\"Subject\">Meeting</item>"
+                + "<item name=\"StartDateTime\">2024-05-06 14:00:00</item><item name=\"EndDateTime\">2024-05-06 15:00:00</item></document></view>"
+                + "<view name=\"$Contacts\"><document><item name=\"FirstName\">Jane</item><item name=\"LastName\">Roe</item>"
+                + "<item name=\"FullName\">Jane Roe</item><item name=\"InternetAddress\">jane@example.com</item></document></view></database>");
+            string path = Path.Combine(dir, name);
+            File.WriteAllText(path, xml.ToString());
+            return path;
+        }
+
+        /// <summary>What OnBrowseClick's worker does once the dialog returned the file.</summary>
+        TreeView AddFile(string file)
+        {
+            Get<OpenFileDialog>("openFileDialog").FileName = file;
+            Set("isLoaded", true);
+            w.FillTree();
+            return w.treeViewLeftMenu;
+        }
+
+        TreeNode Node(string prefix) => All(w.treeViewLeftMenu.Nodes).First(n => n.Text.StartsWith(prefix));
+        static IEnumerable<TreeNode> All(TreeNodeCollection nodes) => nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(All(n.Nodes)));
+
+        /// <summary>Selects a view as a click in the tree does and pumps until its listing thread ends.</summary>
+        DataGridView Select(string prefix, bool wait = true)
+        {
+            w.treeViewLeftMenu.SelectedNode = Node(prefix);
+            if (wait) WaitListing();
+            return Get<DataGridView>("dataGrid");
+        }
+
+        void WaitListing()
+        {
+            var listing = Get<Thread>("backgroundThread");
+            for (int i = 0; i < 1500 && listing != null && listing.IsAlive; i++) { Application.DoEvents(); Thread.Sleep(10); }
+            Application.DoEvents();
+        }
+
+        [Fact]
+        public void Start_OpensWithTreeGridPreviewAndToolStrip()
+        {
+            Assert.True(w.treeViewLeftMenu.Visible && w.treeViewLeftMenu.CheckBoxes);
+            Assert.True(w.treeViewLeftMenu.ImageList.Images.Count >= 21);
+            Assert.True(Get<DataGridView>("dataGrid").Visible);
+            Assert.False(Get<DataGridView>("dataGrid").AllowUserToAddRows);
+            Assert.True(Get<TabControl>("mainTabControl").Visible);
+            Assert.Equal(new[] { "Add Files", "Add Folder", "Convert", "Import", "Help", "Contact Support", "About" },
+                Get<ToolStrip>("toolStrip").Items.Cast<ToolStripItem>().Select(i => i.Text));
+            Assert.False(Get<Button>("actionButton").Visible);
+        }
+
+        [Fact]
+        public void AddFiles_ShowsTheDatabaseWithItsViewsAndCounts()
+        {
+            TreeView tree = AddFile(Db("mail.nsf", 3));
+            TreeNode root = tree.Nodes[0];
+            Assert.Equal(dir, root.Text);
+            Assert.Equal("mail.nsf", root.Nodes[0].Text);
+            Assert.Equal(new[] { "$Calendar - 1 message(s)", "$Contacts - 1 message(s)", "($Inbox) - 3 message(s)" },
+                root.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text).OrderBy(t => t, StringComparer.Ordinal));
+            Assert.False(Get<GroupBox>("loadingGroup").Visible);
+        }
+
+        [Fact]
+        public void AddFolder_ShowsTheFolder_PlaceholderMaskFindsNoDatabase()
+        {
+            Db("mail.nsf", 1);
+            Get<FolderBrowserDialog>("folderBrowserDialog").SelectedPath = dir;
+            Set("selectedFolderPath", dir);
+            Set("isLoaded", false);
+            w.FillTree();
+            Assert.Equal(dir, w.treeViewLeftMenu.Nodes[0].Text);
+            Assert.Empty(w.treeViewLeftMenu.Nodes[0].Nodes);
+        }
+
+        [Fact]
+        public void SelectView_ListsItsDocumentsAndPreviewsTheFirst()
+        {
+            AddFile(Db("mail.nsf", 3));
+            DataGridView grid = Select("($Inbox)");
+            Assert.Equal(3, grid.Rows.Count);
+            Assert.Equal("3 Objects", Text("countTextBox"));
+            Assert.Equal("Mail 1", Text("titleLabel"));
+            Assert.Equal(1, Select("$Calendar").Rows.Count);
+            Assert.Equal(1, Select("$Contacts").Rows.Count);
+            Assert.Equal("1 Objects", Text("countTextBox"));
+        }
+
+        [Fact]
+        public void ClickRow_PreviewsItsLabelsAndAttachments()
+        {
+            AddFile(Db("mail.nsf", 2));
+            Select("($Inbox)");
+            Call("OnGridRowEnter", null, new DataGridViewCellEventArgs(0, 1));
+            Assert.Equal("Mail 2", Text("titleLabel"));
+            Assert.Equal("ann@example.com", Text("hintLabel"));
+            Assert.Equal("bob@example.com", Text("footerLabel"));
+            Assert.Equal("cy@example.com", Text("detailLabel"));
+            Assert.Empty(Get<ListBox>("itemsListBox").Items);
+            // Under Mono the listing drops attachments (src/Wizard.3.cs ends its guard path with
+            // '\\'), so the first row's file is written again here with one.
+            var mail = new MimeKit.MimeMessage { Subject = "Mail 1" };
+            var body = new MimeKit.BodyBuilder { TextBody = "Text 1" };
+            body.Attachments.Add("a.txt", new byte[] { 65 });
+            mail.Body = body.ToMessageBody();
+            mail.WriteTo(Get<List<string>>("folderPaths")[0]);
+            Call("OnGridRowEnter", null, new DataGridViewCellEventArgs(0, 0));
+            Assert.Equal("Mail 1", Text("titleLabel"));
+            Assert.Equal(new[] { "a.txt" }, Get<ListBox>("itemsListBox").Items.Cast<string>());
+        }
+
+        [Fact]
+        public void Stop_CancelsARunningListing()
+        {
+            AddFile(Db("big.nsf", 300));
+            DataGridView grid = Select("($Inbox)", false);
+            for (int i = 0; i < 1000 && grid.Rows.Count == 0; i++) { Application.DoEvents(); Thread.Sleep(10); }
+            List<string> boxes = Dialogs(() => Get<Button>("actionButton").PerformClick(), DialogResult.Yes);
+            WaitListing();
+            Assert.Equal(new[] { "[24253]" }, boxes);
+            Assert.InRange(grid.Rows.Count, 1, 299);
+            Assert.False(Get<Button>("actionButton").Visible);
+        }
+
+        [Fact]
+        public void CheckingANode_ChecksEveryNodeBelow_UncheckingClears()
+        {
+            AddFile(Db("mail.nsf", 1));
+            TreeNode root = w.treeViewLeftMenu.Nodes[0];
+            root.Checked = true;
+            Assert.All(All(root.Nodes), n => Assert.True(n.Checked));
+            root.Nodes[0].Checked = false;
+            Assert.All(All(root.Nodes), n => Assert.False(n.Checked));
+            Assert.True(root.Checked);
+        }
+
+        [Fact]
+        public void Convert_RefusesAnEmptyTreeARunningListingAndNothingChecked()
+        {
+            ToolStripItem convert = Get<ToolStripItem>("exportToolLabel");
+            Assert.Equal(new[] { "[28791]" }, Dialogs(convert.PerformClick));
+            AddFile(Db("mail.nsf", 3));
+            Select("($Inbox)", false);
+            Assert.Equal(new[] { "[28828]" }, Dialogs(convert.PerformClick));
+            WaitListing();
+            Assert.Equal(new[] { "[29012]" }, Dialogs(convert.PerformClick));
+        }
+
+        [Fact]
+        public void Convert_OpensTheDialogForCheckedViews()
+        {
+            AddFile(Db("mail.nsf", 1));
+            Node("($Inbox)").Checked = true;
+            Assert.Equal("frmMainControl", Dialogs(Get<ToolStripItem>("exportToolLabel").PerformClick).First());
+        }
+
+        [Fact]
+        public void About_Opens_AndClosingAsksFirst()
+        {
+            Assert.Equal(new[] { "About" }, Dialogs(Get<ToolStripItem>("calendarToolLabel").PerformClick));
+            Assert.Equal(new[] { "[25191]" }, Dialogs(() => w.Close(), DialogResult.No));
+            Assert.False(w.IsDisposed);
+            Assert.Equal(new[] { "[25191]" }, Dialogs(() => w.Close(), DialogResult.Yes));
+            Assert.True(w.IsDisposed);
+        }
+
+        [Fact]
+        public void Import_RunsNothingWithoutTheTool_TableReadsTheEntryFolderItIsGiven()
+        {
+            DataGridView grid = Get<DataGridView>("dataGrid");
+            Get<ToolStripItem>("tasksToolLabel").PerformClick();
+            Assert.Empty(grid.Columns);
+            Assert.False((bool)Call("loadImportTable"));
+            Assert.Empty(grid.Columns);
+            // ReadPathAndCount's markers are the placeholders read as regex classes: the path follows
+            // the first of 9, 7, 2 and the next of 9, 7, 0, 5, and it loses one leading '/'.
+            string entries = Path.Combine(Path.GetTempPath(), "wizardtests-import");
+            Directory.CreateDirectory(entries);
+            File.WriteAllText(Path.Combine(entries, "entry"), "task"); // no placeholder type marker can match
+            File.WriteAllText(Path.Combine(dir, "list"), "2x0/" + entries);
+            Set("executableArguments", Path.Combine(dir, "list"));
+            Assert.False((bool)Call("loadImportTable"));
+            Assert.Equal(3, grid.Columns.Count); // the task table, empty
+            Assert.Equal(18, Get<int>("selectedImageIndex"));
+            Directory.Delete(entries, true);
+        }
+
+        [Fact]
+        public void Resize_GivesEachControlItsSavedWidthPlusTheGap()
+        {
+            DataGridView grid = Get<DataGridView>("dataGrid");
+            int gridWidth = grid.Width, tabsWidth = Get<TabControl>("mainTabControl").Width, countX = Get<TextBox>("countTextBox").Left;
+            w.Width += 60;
+            w.Width += 40;
+            Application.DoEvents();
+            Assert.Equal(gridWidth + 100, grid.Width);
+            Assert.Equal(tabsWidth + 100, Get<TabControl>("mainTabControl").Width);
+            Assert.Equal(countX + 100, Get<TextBox>("countTextBox").Left);
+        }
+    }
+}
