@@ -8,7 +8,7 @@ namespace QuadeRio
     {
         /// <summary>
         /// Previews grid row Index. The listing thread calls it once its first row is listed and
-        /// reaches the UI thread through GridRowHandler; the grid's row handler calls it there.
+        /// reaches the UI thread through GridRowHandler.
         /// </summary>
         private void UpdateDataGridViewFunction(int Index, int No, int iGridRow)
         {
@@ -18,11 +18,11 @@ namespace QuadeRio
                 DisplayItemPreview(Index, No, iGridRow);
         }
 
-        /// <summary>Selecting or clicking a grid row previews it.</summary>
-        private void OnGridRowEnter(object sender, DataGridViewCellEventArgs e)
+        /// <summary>Clicking a grid row previews it (a header click, row -1, would empty the attachment list).</summary>
+        private void OnGridCellClick(object sender, DataGridViewCellEventArgs e)
         {
             if (e.RowIndex >= 0)
-                UpdateDataGridViewFunction(e.RowIndex, 0, 0);
+                DisplayItemPreview(e.RowIndex, 0, 0);
         }
 
         /// <summary>
@@ -38,7 +38,6 @@ namespace QuadeRio
             if (!Directory.Exists(entryFolder))
                 return false;
             tasks.Clear();
-            folderPaths.Clear();
             dataGrid.Columns.Clear();
             ShowTasks();
             selectedImageIndex = 18;
@@ -49,7 +48,6 @@ namespace QuadeRio
                     continue;
                 MapiTask task = tasks[tasks.Count - 1];
                 UpdateTasksView(new TasksClass { Serial = tasks.Count.ToString(), SenderName = task.Subject, Subject = task.Subject }, tasks.Count);
-                folderPaths.Add(entryFile);
             }
             UpdateTasksView(null, -1);
             if (tasks.Count > 0)

@@ -8,13 +8,12 @@ namespace QuadeRio
     public partial class Wizard
     {
         /// <summary>
-        /// Disposes the components (the tree's image list) and unhooks the idle handler.
+        /// Disposes the components (the tree's image list).
         /// </summary>
         protected override void Dispose(bool disposing)
         {
             if (disposing && components != null)
                 components.Dispose();
-            Application.Idle -= new EventHandler(OnIdle);
             base.Dispose(disposing);
         }
 
@@ -97,8 +96,6 @@ namespace QuadeRio
             //
             // treeImageList: blank 16x16 placeholders; the code uses indexes 0 to 20 (18 = tasks).
             //
-            treeImageList.ColorDepth = ColorDepth.Depth32Bit;
-            treeImageList.ImageSize = new Size(16, 16);
             for (int i = 0; i < 21; i++)
                 treeImageList.Images.Add(new Bitmap(16, 16));
             //
@@ -184,7 +181,7 @@ namespace QuadeRio
             dataGrid.RowHeadersVisible = false;
             dataGrid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             dataGrid.Size = new Size(732, 210);
-            dataGrid.RowEnter += new DataGridViewCellEventHandler(OnGridRowEnter);
+            dataGrid.CellClick += new DataGridViewCellEventHandler(OnGridCellClick);
             //
             // leftPanel: the preview's Subject, From, To and Cc
             //
@@ -204,7 +201,6 @@ namespace QuadeRio
             mainTabControl.Controls.Add(listTabPage);
             mainTabControl.Location = new Point(4, 330);
             mainTabControl.Name = "mainTabControl";
-            mainTabControl.SelectedIndex = 0;
             mainTabControl.Size = new Size(732, 226);
             //
             // browserTabPage: the browser with the plain text box over it for empty bodies
@@ -216,11 +212,9 @@ namespace QuadeRio
             browserTabPage.Size = new Size(724, 200);
             browserTabPage.Text = "Preview";
             previewBrowser.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
-            previewBrowser.Location = new Point(0, 0);
             previewBrowser.Name = "previewBrowser";
             previewBrowser.Size = new Size(724, 200);
             htmlSourceTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            htmlSourceTextBox.Location = new Point(0, 0);
             htmlSourceTextBox.Multiline = true;
             htmlSourceTextBox.Name = "htmlSourceTextBox";
             htmlSourceTextBox.ReadOnly = true;
@@ -237,11 +231,9 @@ namespace QuadeRio
             listTabPage.Size = new Size(724, 200);
             listTabPage.Text = "Attachments";
             itemsListBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
-            itemsListBox.Location = new Point(0, 0);
             itemsListBox.Name = "itemsListBox";
             itemsListBox.Size = new Size(724, 200);
             searchTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-            searchTextBox.Location = new Point(0, 0);
             searchTextBox.Name = "searchTextBox";
             searchTextBox.ReadOnly = true;
             searchTextBox.Size = new Size(724, 20);
@@ -294,7 +286,6 @@ namespace QuadeRio
             logoPictureBox.Location = new Point(960, 598);
             logoPictureBox.Name = "logoPictureBox";
             logoPictureBox.Size = new Size(32, 32);
-            logoPictureBox.Click += new EventHandler(OnPlaceholderClick);
             //
             // Wizard
             //
@@ -311,7 +302,6 @@ namespace QuadeRio
             StartPosition = FormStartPosition.CenterScreen;
             Text = "Lotus Notes Wizard";
             Shown += new EventHandler(OnFormShown);
-            Application.Idle += new EventHandler(OnIdle);
             toolStrip.ResumeLayout(false);
             toolStrip.PerformLayout();
             mainSplitContainer.Panel1.ResumeLayout(false);

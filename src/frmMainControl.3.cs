@@ -7,13 +7,11 @@ using System.Windows.Forms;
 using Aspose.Email.Mapi;
 using SautinSoft.UseOffice;
 
-[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Tests")]
-
 namespace QuadeRio
 {
     public partial class frmMainControl
     {
-        // Set by the Wizard before the dialog opens (src/Wizard.6.cs:327-371).
+        // Set by the Wizard before the dialog opens.
         public List<string> ListSelectedPath = new List<string>();
         public List<string> ListSelectedTags = new List<string>();
         public List<string> srcMboxFiles = new List<string>();
@@ -22,19 +20,19 @@ namespace QuadeRio
         public string strApplicationTitle = string.Empty;
         public string strMessageBoxCaption = string.Empty;
 
-        internal Aspose.Email.Storage.Pst.PersonalStorage personalStorage;
+        private Aspose.Email.Storage.Pst.PersonalStorage personalStorage;
         // Read by the conversion thread between documents; Cancel sets it.
-        internal volatile bool cancelRequested;
-        internal int outputFormat;
-        internal int emailFormatIndex;
-        internal int vcfFormatIndex;
-        internal string strSourceFilePath = string.Empty;
+        private volatile bool cancelRequested;
+        private int outputFormat;
+        private int emailFormatIndex;
+        private int vcfFormatIndex;
+        private string strSourceFilePath = string.Empty;
         private UseOfficeConverter useOffice;
         private Thread conversionThread;
         private int documentsDone;
 
         /// <summary>iSavingType of each entry of the output list, by its index.</summary>
-        internal static readonly int[] SavingTypes = { 0, 1, 2, 2, 9, 3, 4, 3, 5, 6, 7, 8, 10 };
+        private static readonly int[] SavingTypes = { 0, 1, 2, 2, 9, 3, 4, 3, 5, 6, 7, 8, 10 };
 
         public frmMainControl()
         {
@@ -43,9 +41,8 @@ namespace QuadeRio
         }
 
         /// <summary>The folder being converted, shown under the options.</summary>
-        internal string string_Current_Item
+        private string string_Current_Item
         {
-            get { return currentItemLabel.Text; }
             set { OnUi(() => currentItemLabel.Text = value); }
         }
 
@@ -86,10 +83,12 @@ namespace QuadeRio
             }
             // ExportMailboxes cuts a four-character ".pst" off the path and names the PST after
             // the dialog's file name.
-            if (type == 0 && !path.EndsWith(".pst", StringComparison.OrdinalIgnoreCase))
-                outputPathBox.Text = path = path + ".pst";
             if (type == 0)
+            {
+                if (!path.EndsWith(".pst", StringComparison.OrdinalIgnoreCase))
+                    outputPathBox.Text = path = path + ".pst";
                 saveFileDialog.FileName = path;
+            }
 
             emailFormatIndex = formatList.SelectedIndex;
             vcfFormatIndex = contactFormList.SelectedIndex;
@@ -123,8 +122,11 @@ namespace QuadeRio
             }
             foreach (string file in srcMboxFiles)
                 ReadFolderStructure(type, null, folder, file, "");
-            SetButtonStatusOnCompletion();
             TopMostMessageBox.Show((cancelRequested ? "Conversion stopped." : "Conversion Completed.") + "\r\nOutput folder: " + folder, strMessageBoxCaption);
+            if (blDemo)
+                TopMostMessageBox.Show("This Demo version allows conversion of only a maximum of 5 Emails and does not allow conversion of attachments and Date Ranges...\r\n" +
+                    "Please register to get the full success of conversion.", strMessageBoxCaption);
+            SetButtonStatusOnCompletion();
         }
 
         private void cancelButton_Click(object sender, EventArgs e)
@@ -177,42 +179,22 @@ namespace QuadeRio
 
         /// <summary>
         /// The file name (no folder or extension) of a mail: its subject without the characters
-        /// Windows refuses, cut to 100 characters, or its number when it has no subject.
+        /// Windows refuses, or its number when it has no subject. A name too long for the file
+        /// system fails the callers' probe, which then names the file by the document's number.
         /// </summary>
         private string GetMessageFileName(Aspose.Email.MailMessage msg, int number)
         {
             string name = (msg.Subject ?? string.Empty).Trim();
             foreach (char c in "\\/:*?\"<>|\r\n\t")
                 name = name.Replace(c, '_');
-            if (name.Length > 100)
-                name = name.Substring(0, 100).Trim();
             return name.Length > 0 ? name : number.ToString();
         }
 
-        /// <summary>
-        /// A contact as a vCard entry of the one calendar file: 1 the whole vCard, 2 names, e-mail
-        /// and phones, 3 names and e-mail, 4 names only.
-        /// </summary>
+        /// <summary>The contact's vCard text, appended to the one calendar file.</summary>
         private string GetFormatted(MapiContact contact, int formatIndex)
         {
-            MapiContact entry = contact;
-            if (formatIndex > 1)
-            {
-                entry = new MapiContact();
-                entry.NameInfo.DisplayName = contact.NameInfo.DisplayName;
-                entry.NameInfo.GivenName = contact.NameInfo.GivenName;
-                entry.NameInfo.Surname = contact.NameInfo.Surname;
-                if (formatIndex < 4)
-                    entry.ElectronicAddresses.Email1 = contact.ElectronicAddresses.Email1;
-                if (formatIndex == 2)
-                {
-                    entry.Telephones.MobileTelephoneNumber = contact.Telephones.MobileTelephoneNumber;
-                    entry.Telephones.BusinessTelephoneNumber = contact.Telephones.BusinessTelephoneNumber;
-                    entry.Telephones.HomeTelephoneNumber = contact.Telephones.HomeTelephoneNumber;
-                }
-            }
             string vcf = Path.Combine(Path.GetTempPath(), "formattedContact.vcf");
-            entry.Save(vcf, ContactSaveFormat.VCard);
+            contact.Save(vcf, ContactSaveFormat.VCard);
             string text = File.ReadAllText(vcf);
             File.Delete(vcf);
             return text;

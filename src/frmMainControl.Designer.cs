@@ -51,23 +51,20 @@ namespace QuadeRio
             this.formatList.Location = new Point(12, 32);
             this.formatList.Size = new Size(225, 225);
             this.formatList.Items.AddRange(new object[] {
-                "PST (Outlook data file)", "MSG", "EML", "EML (TNEF name)", "EML (Windows Live Mail)",
+                "PST (Outlook data file)", "MSG", "EML", "EML (TNEF name)", "EML (no notebook entries)",
                 "HTML", "MBOX", "MHTML", "PDF (attachments embedded)", "PDF (attachments beside it)",
                 "DOC", "DOCX", "DXL (Notes XML)" });
             this.formatList.SelectedIndex = 0;
 
-            this.contactFormLabel.AutoSize = true;
-            this.contactFormLabel.Location = new Point(250, 12);
-            this.contactFormLabel.Text = "Contacts (with \"Contacts only\"):";
+            this.contactFormLabel.Location = new Point(250, 2);
+            this.contactFormLabel.Size = new Size(338, 28);
+            this.contactFormLabel.Text = "Contacts, when \"Contacts only\" is checked and \"Write contacts as vCards directly (bulk)\" is not:";
 
             // The index of an entry is vcfFormatIndex.
             this.contactFormList.DropDownStyle = ComboBoxStyle.DropDownList;
             this.contactFormList.Location = new Point(250, 32);
             this.contactFormList.Size = new Size(338, 21);
-            this.contactFormList.Items.AddRange(new object[] {
-                "vCard files, one per contact", "One calendar file: whole vCards",
-                "One calendar file: names, e-mail, phones", "One calendar file: names, e-mail",
-                "One calendar file: names only" });
+            this.contactFormList.Items.AddRange(new object[] { "vCard files, one per contact", "One calendar file" });
             this.contactFormList.SelectedIndex = 0;
 
             this.outputLabel.AutoSize = true;
@@ -138,25 +135,25 @@ namespace QuadeRio
             this.PerformLayout();
         }
 
-        internal Label formatLabel;
-        internal ListBox formatList;
-        internal Label contactFormLabel;
-        internal ComboBox contactFormList;
-        internal Label outputLabel;
-        internal TextBox outputPathBox;
-        internal Button browseButton;
-        internal GroupBox optionsGroup;
-        internal CheckBox separateFilesCheckBox;
-        internal CheckBox CprcheckBoxEvents;
-        internal CheckBox CprcheckBoxContacts;
-        internal CheckBox checkBox_Notes;
-        internal CheckBox Im_Encode_Folder_Name;
-        internal CheckBox Im_Export_Bulk;
-        internal Label currentItemLabel;
-        internal ProgressBar progressBar;
-        internal Button convertButton;
-        internal Button cancelButton;
-        internal SaveFileDialog saveFileDialog;
-        internal FolderBrowserDialog folderBrowserDialog;
+        private Label formatLabel;
+        private ListBox formatList;
+        private Label contactFormLabel;
+        private ComboBox contactFormList;
+        private Label outputLabel;
+        private TextBox outputPathBox;
+        private Button browseButton;
+        private GroupBox optionsGroup;
+        private CheckBox separateFilesCheckBox;
+        private CheckBox CprcheckBoxEvents;
+        private CheckBox CprcheckBoxContacts;
+        private CheckBox checkBox_Notes;
+        private CheckBox Im_Encode_Folder_Name;
+        private CheckBox Im_Export_Bulk;
+        private Label currentItemLabel;
+        private ProgressBar progressBar;
+        private Button convertButton;
+        private Button cancelButton;
+        private SaveFileDialog saveFileDialog;
+        private FolderBrowserDialog folderBrowserDialog;
     }
 }

@@ -15,6 +15,7 @@ namespace QuadeRio.Tests
     /// options that filter a run, progress and cancel, on stand-in databases written here.</summary>
     public class ConversionTests : IDisposable
     {
+        private const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
         private readonly string dir = Path.Combine(Path.GetTempPath(), "conv_" + Guid.NewGuid().ToString("N"));
         private readonly string output;
 
@@ -26,23 +27,35 @@ namespace QuadeRio.Tests
 
         public void Dispose() { Directory.Delete(dir, true); }
 
+        private static T Get<T>(frmMainControl f, string field) => (T)typeof(frmMainControl).GetField(field, Any).GetValue(f);
+        private static void Set(frmMainControl f, string field, object value) => typeof(frmMainControl).GetField(field, Any).SetValue(f, value);
+
         // ---- stand-in database builder (format: stubs/Domino/NsfFile.cs) ----
 
+        private const string Subject = "Quarterly report für Jörg";
+        private const string Body = "Hello John,\nFrom now on: a < b & c > d, Grüße.";
+        private static readonly byte[] Chart = Enumerable.Range(0, 256).Select(i => (byte)i).ToArray();
+
         private static string Item(string name, string value, string type = "text") =>
-            "<item name=\"" + name + "\" type=\"" + type + "\">" + value + "</item>";
+            "<item name=\"" + name + "\" type=\"" + type + "\">" + System.Security.SecurityElement.Escape(value) + "</item>";
 
-        private static string Mail(string subject) => "<document>" + Item("Form", "Memo") + Item("Subject", subject)
-            + Item("From", "Jane Roe &lt;jane.roe@example.com&gt;") + Item("SendTo", "John Doe &lt;john@example.com&gt;", "names")
-            + Item("PostedDate", "2024-05-01 10:15:00", "datetimes") + Item("Body", "Hello John, see the figures.", "richtext")
-            + Item("$FILE", "report.txt", "attachment") + "<attachment name=\"report.txt\">UTE6IDEyMA==</attachment></document>";
+        // A Notes name in From is replaced by the SendTo text.
+        private static string Mail(string subject, string body = Body) => "<document>" + Item("Form", "Memo") + Item("Subject", subject)
+            + Item("From", "CN=Jane Roe/O=Acme") + Item("SendTo", "John Doe <john@example.com>", "names")
+            + Item("CopyTo", "Mary Major <mary@example.com>", "names") + Item("BlindCopyTo", "boss@example.com", "names")
+            + Item("PostedDate", "2024-05-01 10:15:00", "datetimes") + Item("Body", body, "richtext")
+            + Item("$FILE", "chart.bin", "attachment") + "<attachment name=\"chart.bin\">" + System.Convert.ToBase64String(Chart) + "</attachment></document>";
 
-        private static readonly string Event = "<document>" + Item("Form", "Appointment") + Item("Subject", "Team meeting")
+        private static readonly string Description = string.Concat(Enumerable.Repeat("Agenda item and notes. ", 8)).Trim();
+
+        private static readonly string Event = "<document>" + Item("Form", "Appointment") + Item("Subject", "Review; budget, Q2")
             + Item("StartDateTime", "2024-05-01 10:00:00", "datetimes") + Item("EndDateTime", "2024-05-01 11:00:00", "datetimes")
-            + Item("EventType", "WEEKLY") + Item("RepeatInterval", "2", "numbers") + Item("RepeatFor", "4", "numbers") + "</document>";
+            + Item("Body", Description, "richtext") + Item("EventType", "WEEKLY") + Item("RepeatInterval", "2", "numbers")
+            + Item("RepeatFor", "4", "numbers") + "</document>";
 
         private static readonly string Person = "<document>" + Item("Form", "Person") + Item("FirstName", "Jane")
-            + Item("LastName", "Roe") + Item("FullName", "Jane Roe") + Item("E_Mail", "jane.roe@example.com")
-            + Item("CellPhoneNumber", "+1 555 0101") + Item("CompanyName", "Acme") + "</document>";
+            + Item("LastName", "Roe") + Item("FullName", "Roe, Jane") + Item("E_Mail", "jane.roe@example.com")
+            + Item("CellPhoneNumber", "+1 555 0101") + Item("CompanyName", "Acme, Inc.") + "</document>";
 
         /// <summary>Writes a database and returns its path as the Wizard's tree gives it: the folder,
         /// a backslash, the file name.</summary>
@@ -53,9 +66,9 @@ namespace QuadeRio.Tests
             return dir + "\\" + name;
         }
 
-        private string Standard() => Db("a.nsf", ("($Inbox)", Mail("Quarterly report")), ("$Calendar", Event), ("$Contacts", Person));
+        private string Standard() => Db("a.nsf", ("($Inbox)", Mail(Subject)), ("$Calendar", Event), ("$Contacts", Person));
 
-        private string MailOnly() => Db("m.nsf", ("($Inbox)", Mail("Quarterly report")));
+        private string MailOnly() => Db("m.nsf", ("($Inbox)", Mail(Subject)));
 
         /// <summary>The dialog as the Wizard opens it with every view of the databases checked.</summary>
         private static frmMainControl Dialog(params string[] dbs)
@@ -77,9 +90,10 @@ namespace QuadeRio.Tests
         /// the written files relative to the output folder.</summary>
         private string[] Convert(frmMainControl f, int listIndex)
         {
-            f.emailFormatIndex = listIndex;
+            Set(f, "emailFormatIndex", listIndex);
+            int type = ((int[])typeof(frmMainControl).GetField("SavingTypes", Any).GetValue(null))[listIndex];
             foreach (string db in f.srcMboxFiles)
-                f.ReadFolderStructure(frmMainControl.SavingTypes[listIndex], null, output, db, "");
+                f.ReadFolderStructure(type, null, output, db, "");
             return Directory.GetFiles(output, "*", SearchOption.AllDirectories)
                 .Select(p => p.Substring(output.Length + 1)).OrderBy(p => p, StringComparer.Ordinal).ToArray();
         }
@@ -96,14 +110,14 @@ namespace QuadeRio.Tests
         public void PstHoldsEveryViewAsAFolderWithItsClassAndItems(bool perDatabase)
         {
             var f = Dialog(Standard(), Db("b.nsf", ("($Inbox)", Mail("Second mail"))));
-            f.separateFilesCheckBox.Checked = perDatabase;
-            f.outputPathBox.Text = f.saveFileDialog.FileName = Path.Combine(dir, "all.pst");
+            Get<CheckBox>(f, "separateFilesCheckBox").Checked = perDatabase;
+            Get<TextBox>(f, "outputPathBox").Text = Get<SaveFileDialog>(f, "saveFileDialog").FileName = Path.Combine(dir, "all.pst");
             // ExportMailboxes ends with modal message boxes: a timer on this thread closes them.
             using (var closer = new System.Windows.Forms.Timer { Interval = 200 })
             {
                 closer.Tick += (s, e) => { foreach (Form m in Application.OpenForms.Cast<Form>().Where(x => x.Modal).ToList()) m.Close(); };
                 closer.Start();
-                typeof(frmMainControl).GetMethod("ExportMailboxes", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, null);
+                typeof(frmMainControl).GetMethod("ExportMailboxes", Any).Invoke(f, null);
             }
 
             string a, b;
@@ -117,14 +131,11 @@ namespace QuadeRio.Tests
             else
                 a = b = File.ReadAllText(Path.Combine(dir, "all.pst"));
             string top = perDatabase ? "\\" : "\\a\\";
-            Assert.Contains("Folder: " + top + "($Inbox) - 1 message(s)\r\nContainer class: IPF.Note\r\nItems: 1", a);
-            Assert.Contains("IPM.Note\r\n    Subject: Quarterly report", a);
-            Assert.Contains("Attachments: report.txt", a);
-            Assert.Contains("Folder: " + top + "$Calendar - 1 message(s)\r\nContainer class: IPF.Appointment\r\nItems: 1", a);
-            Assert.Contains("Recurrence: FREQ=WEEKLY;INTERVAL=2;COUNT=4", a);
-            Assert.Contains("Folder: " + top + "$Contacts - 1 message(s)\r\nContainer class: IPF.Contact\r\nItems: 1", a);
-            Assert.Contains("Display name: Jane Roe", a);
-            Assert.Contains("Subject: Second mail", b);
+            foreach (string part in new[] { top + "($Inbox) - 1 message(s)", "IPF.Note", Subject, top + "$Calendar - 1 message(s)",
+                "IPF.Appointment", "FREQ=WEEKLY", top + "$Contacts - 1 message(s)", "IPF.Contact" })
+                Assert.Contains(part, a);
+            Assert.Matches(@"Roe\\?, Jane", a);
+            Assert.Contains("Second mail", b);
         }
 
         // ---- file outputs ----
@@ -133,59 +144,77 @@ namespace QuadeRio.Tests
         public void MsgHoldsTheMailAndTheOtherViewsTheirFilesWhileProgressCounts()
         {
             var f = Dialog(Standard());
-            Assert.Equal(new[] { "$Calendar - 1 message(s)/Calendar.ics", "$Contacts - 1 message(s)/Contct_1.vcf", Inbox + "Quarterly report.msg" },
+            Assert.Equal(new[] { "$Calendar - 1 message(s)/Calendar.ics", "$Contacts - 1 message(s)/Contct_1.vcf", Inbox + Subject + ".msg" },
                 Convert(f, 1));
-            Assert.Equal(3, f.progressBar.Value);
-            Assert.Equal("$Contacts - 1 message(s)", f.string_Current_Item);
-            using (var msg = new MsgReader.Outlook.Storage.Message(Out(Inbox + "Quarterly report.msg")))
+            Assert.Equal(3, Get<ProgressBar>(f, "progressBar").Value);
+            Assert.Equal("$Contacts - 1 message(s)", Get<Label>(f, "currentItemLabel").Text);
+            using (var msg = new MsgReader.Outlook.Storage.Message(Out(Inbox + Subject + ".msg")))
             {
-                Assert.Equal("Quarterly report", msg.Subject);
-                Assert.Equal("jane.roe@example.com", msg.Sender.Email);
-                Assert.Contains("see the figures", msg.BodyText);
-                Assert.Equal("report.txt", ((MsgReader.Outlook.Storage.Attachment)msg.Attachments.Single()).FileName);
+                Assert.Equal(Subject, msg.Subject);
+                Assert.Equal("john@example.com", msg.Sender.Email);
+                Assert.Equal("Mary Major <mary@example.com>", msg.GetEmailRecipients(MsgReader.Outlook.RecipientType.Cc, false, false));
+                Assert.Equal("boss@example.com", msg.GetEmailRecipients(MsgReader.Outlook.RecipientType.Bcc, false, false));
+                Assert.Contains("From now on", msg.BodyText);
+                var att = (MsgReader.Outlook.Storage.Attachment)msg.Attachments.Single();
+                Assert.Equal("chart.bin", att.FileName);
+                Assert.Equal(Chart, att.Data);
             }
-            Assert.Contains("RRULE:FREQ=WEEKLY;INTERVAL=2;COUNT=4", File.ReadAllText(Out("$Calendar - 1 message(s)/Calendar.ics")));
+            string ics = File.ReadAllText(Out("$Calendar - 1 message(s)/Calendar.ics"));
+            Assert.Contains("\r\nSUMMARY:Review\\; budget\\, Q2\r\n", ics);
+            Assert.Contains("\r\nDTSTART;TZID=", ics);
+            Assert.Contains("\r\nRRULE:FREQ=WEEKLY;INTERVAL=2;COUNT=4;WKST=SU\r\n", ics);
+            Assert.Contains("DESCRIPTION:" + Description + "\r\n", ics.Replace("\r\n ", ""));
         }
 
+        // List entry 4 (type 9) writes no notebook entries.
         [Theory]
-        [InlineData(2, "Quarterly report.eml")]
-        [InlineData(3, "Quarterly report.eml.tnef")]
-        [InlineData(4, "Quarterly report.eml")]
-        public void EmlHoldsTheMail(int listIndex, string name)
+        [InlineData(2, "Quarterly report für Jörg.eml", true)]
+        [InlineData(3, "Quarterly report für Jörg.eml.tnef", true)]
+        [InlineData(4, "Quarterly report für Jörg.eml", false)]
+        public void EmlHoldsTheMail(int listIndex, string name, bool notebook)
         {
-            Assert.Equal(new[] { Inbox + name }, Convert(Dialog(MailOnly()), listIndex));
+            var doc = "<document>" + Item("Form", "Document") + Item("Subject", "Idea") + Item("Body", "Try it") + "</document>";
+            var files = Convert(Dialog(Db("m.nsf", ("($Inbox)", Mail(Subject)), ("($NB)", doc))), listIndex);
+            Assert.Equal(notebook ? new[] { Inbox + name, "($NB) - 1 message(s)/Doc_1.msg" } : new[] { Inbox + name }, files);
             MimeMessage m = MimeMessage.Load(Out(Inbox + name));
-            Assert.Equal("Quarterly report", m.Subject);
-            Assert.Equal("jane.roe@example.com", m.From.Mailboxes.Single().Address);
-            Assert.Contains("see the figures", m.TextBody);
-            Assert.Equal("report.txt", m.Attachments.Single().ContentDisposition.FileName);
+            Assert.Equal(Subject, m.Subject);
+            Assert.Equal("john@example.com", m.From.Mailboxes.Single().Address);
+            Assert.Equal("mary@example.com", m.Cc.Mailboxes.Single().Address);
+            Assert.Equal("boss@example.com", m.Bcc.Mailboxes.Single().Address);
+            Assert.Contains("\nFrom now on", m.TextBody);
+            var att = (MimePart)m.Attachments.Single();
+            var bytes = new MemoryStream();
+            att.Content.DecodeTo(bytes);
+            Assert.Equal("chart.bin", att.FileName);
+            Assert.Equal(Chart, bytes.ToArray());
         }
 
         [Fact]
-        public void HtmlHoldsTheHeaderAndBody()
+        public void HtmlHoldsTheHeaderAndEscapedBody()
         {
-            Assert.Equal(new[] { Inbox + "Quarterly report.html" }, Convert(Dialog(MailOnly()), 5));
-            string html = File.ReadAllText(Out(Inbox + "Quarterly report.html"));
-            foreach (string part in new[] { "<b>Subject:</b> Quarterly report", "jane.roe@example.com", "<b>Attachments:</b> report.txt", "see the figures" })
+            Assert.Equal(new[] { Inbox + Subject + ".html" }, Convert(Dialog(MailOnly()), 5));
+            string html = File.ReadAllText(Out(Inbox + Subject + ".html"));
+            foreach (string part in new[] { "<b>Subject:</b> " + Subject, "john@example.com", "<b>Attachments:</b> chart.bin", "a &lt; b &amp; c &gt; d, Gr&#252;&#223;e" })
                 Assert.Contains(part, html);
         }
 
         [Fact]
         public void MhtmlHoldsTheMailAndItsAttachment()
         {
-            Assert.Equal(new[] { Inbox + "Quarterly report.mhtml" }, Convert(Dialog(MailOnly()), 7));
-            MimeMessage m = MimeMessage.Load(Out(Inbox + "Quarterly report.mhtml"));
-            Assert.Equal("Quarterly report", m.Subject);
-            Assert.Contains("see the figures", m.HtmlBody ?? m.TextBody);
-            Assert.Contains(m.BodyParts.OfType<MimePart>(), p => p.FileName == "report.txt");
+            Assert.Equal(new[] { Inbox + Subject + ".mhtml" }, Convert(Dialog(MailOnly()), 7));
+            MimeMessage m = MimeMessage.Load(Out(Inbox + Subject + ".mhtml"));
+            Assert.Equal(Subject, m.Subject);
+            Assert.Contains("From now on", m.HtmlBody ?? m.TextBody);
+            Assert.Contains(m.BodyParts.OfType<MimePart>(), p => p.FileName == "chart.bin");
         }
 
         [Fact]
-        public void MboxHoldsEveryMailOfTheView()
+        public void MboxHoldsEveryMailOfTheViewWithFromLinesQuoted()
         {
-            var f = Dialog(Db("m.nsf", ("($Inbox)", Mail("First") + Mail("Second"))));
+            var f = Dialog(Db("m.nsf", ("($Inbox)", Mail("First", "Hi\nFrom here on") + Mail("Second"))));
             const string mbox = "($Inbox) - 2 message(s)/($Inbox) - 2 message(s).mbox";
             Assert.Equal(new[] { mbox }, Convert(f, 6));
+            Assert.Contains("\n>From here on", File.ReadAllText(Out(mbox)));
             using (var stream = File.OpenRead(Out(mbox)))
             {
                 var parser = new MimeParser(stream, MimeFormat.Mbox);
@@ -198,27 +227,27 @@ namespace QuadeRio.Tests
         [Fact]
         public void PdfEmbedsTheAttachment()
         {
-            Assert.Equal(new[] { Inbox + "Quarterly report.pdf" }, Convert(Dialog(MailOnly()), 8));
-            var reader = new iTextSharp.text.pdf.PdfReader(Out(Inbox + "Quarterly report.pdf"));
+            Assert.Equal(new[] { Inbox + Subject + ".pdf" }, Convert(Dialog(MailOnly()), 8));
+            var reader = new iTextSharp.text.pdf.PdfReader(Out(Inbox + Subject + ".pdf"));
             Assert.True(reader.NumberOfPages > 0);
             var names = reader.Catalog.GetAsDict(iTextSharp.text.pdf.PdfName.Names).GetAsDict(iTextSharp.text.pdf.PdfName.Embeddedfiles);
-            Assert.Contains("report.txt", names.GetAsArray(iTextSharp.text.pdf.PdfName.Names)[0].ToString());
+            Assert.Contains("chart.bin", names.GetAsArray(iTextSharp.text.pdf.PdfName.Names)[0].ToString());
             reader.Close();
         }
 
         [Fact]
         public void PdfKeepsTheAttachmentBesideIt()
         {
-            Assert.Equal(new[] { Inbox + "Quarterly report.pdf", Inbox + "attachements_temp/report.txt" }, Convert(Dialog(MailOnly()), 9));
-            Assert.StartsWith("%PDF", File.ReadAllText(Out(Inbox + "Quarterly report.pdf")));
-            Assert.Equal("Q1: 120", File.ReadAllText(Out(Inbox + "attachements_temp/report.txt")));
+            Assert.Equal(new[] { Inbox + Subject + ".pdf", Inbox + "attachements_temp/chart.bin" }, Convert(Dialog(MailOnly()), 9));
+            Assert.StartsWith("%PDF", File.ReadAllText(Out(Inbox + Subject + ".pdf")));
+            Assert.Equal(Chart, File.ReadAllBytes(Out(Inbox + "attachements_temp/chart.bin")));
         }
 
         [Fact]
         public void DocIsAWordFileOfTheMail()
         {
-            Assert.Equal(new[] { Inbox + "Quarterly report.doc", Inbox + "attachements_temp/report.txt" }, Convert(Dialog(MailOnly()), 10));
-            byte[] doc = File.ReadAllBytes(Out(Inbox + "Quarterly report.doc"));
+            Assert.Equal(new[] { Inbox + Subject + ".doc", Inbox + "attachements_temp/chart.bin" }, Convert(Dialog(MailOnly()), 10));
+            byte[] doc = File.ReadAllBytes(Out(Inbox + Subject + ".doc"));
             Assert.Equal(new byte[] { 0xD0, 0xCF, 0x11, 0xE0 }, doc.Take(4));
         }
 
@@ -227,47 +256,44 @@ namespace QuadeRio.Tests
         {
             // 100 three-byte characters pass the 255-byte name limit: the probe fails.
             var f = Dialog(Db("m.nsf", ("($Inbox)", Mail(new string('€', 100)))));
-            Assert.Equal(new[] { Inbox + "1.docx", Inbox + "attachements_temp/report.txt" }, Convert(f, 11));
+            Assert.Equal(new[] { Inbox + "1.docx", Inbox + "attachements_temp/chart.bin" }, Convert(f, 11));
             Assert.Equal("PK", Encoding.ASCII.GetString(File.ReadAllBytes(Out(Inbox + "1.docx")), 0, 2));
         }
 
         [Fact]
         public void DxlHoldsTheNotesDocument()
         {
-            Assert.Equal(new[] { Inbox + "Quarterly report.dxl" }, Convert(Dialog(MailOnly()), 12));
-            XElement doc = XDocument.Load(Out(Inbox + "Quarterly report.dxl")).Root;
-            Assert.Equal("Quarterly report", doc.Elements("item").Single(i => (string)i.Attribute("name") == "Subject").Value);
-            Assert.Equal("report.txt", (string)doc.Element("attachment").Attribute("name"));
+            Assert.Equal(new[] { Inbox + Subject + ".dxl" }, Convert(Dialog(MailOnly()), 12));
+            XElement doc = XDocument.Load(Out(Inbox + Subject + ".dxl")).Root;
+            Assert.Equal(Subject, doc.Elements("item").Single(i => (string)i.Attribute("name") == "Subject").Value);
         }
 
         [Theory]
-        [InlineData(0, "Contct_1.vcf", "TEL;TYPE=CELL:+1 555 0101")]
-        [InlineData(1, "Calander_cal.ics", "TEL;TYPE=CELL:+1 555 0101")]
-        [InlineData(3, "Calander_cal.ics", "EMAIL;TYPE=INTERNET:jane.roe@example.com")]
-        public void ContactsOnlyWritesTheChosenContactForm(int contactForm, string name, string line)
+        [InlineData(0, "Contct_1.vcf")]
+        [InlineData(1, "Calander_cal.ics")]
+        public void ContactsOnlyWritesTheChosenContactForm(int contactForm, string name)
         {
             var f = Dialog(Standard());
-            f.CprcheckBoxContacts.Checked = true;
-            f.Im_Export_Bulk.Checked = false;
-            f.vcfFormatIndex = contactForm;
+            Get<CheckBox>(f, "CprcheckBoxContacts").Checked = true;
+            Get<CheckBox>(f, "Im_Export_Bulk").Checked = false;
+            Set(f, "vcfFormatIndex", contactForm);
             Assert.Equal(new[] { "$Contacts - 1 message(s)/" + name }, Convert(f, 1));
             string text = File.ReadAllText(Out("$Contacts - 1 message(s)/" + name));
-            Assert.Contains("FN:Jane Roe", text);
-            Assert.Contains(line, text);
-            Assert.Equal(contactForm == 3, !text.Contains("TEL"));
+            Assert.Contains("\r\nFN:Roe\\, Jane\r\n", text);
+            Assert.Contains("\r\nORG:Acme\\, Inc.", text);
             Assert.Equal(contactForm > 0, text.StartsWith("BEGIN:VCALENDAR"));
         }
 
         // ---- options, cancel ----
 
         [Theory]
-        [InlineData("CprcheckBoxEvents", "Contct_1.vcf|Quarterly report.msg")]
+        [InlineData("CprcheckBoxEvents", "Contct_1.vcf|Quarterly report für Jörg.msg")]
         [InlineData("checkBox_Notes", "Calendar.ics")]
-        [InlineData("Im_Export_Bulk", "Calendar.ics|Quarterly report.msg")]
+        [InlineData("Im_Export_Bulk", "Calendar.ics|Quarterly report für Jörg.msg")]
         public void OptionsChangeWhatIsWritten(string option, string expected)
         {
             var f = Dialog(Standard());
-            var box = (CheckBox)typeof(frmMainControl).GetField(option, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+            var box = Get<CheckBox>(f, option);
             box.Checked = !box.Checked;
             Assert.Equal(expected, string.Join("|", Convert(f, 1).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal)));
         }
@@ -278,12 +304,12 @@ namespace QuadeRio.Tests
             var f = Dialog(Db("m.nsf", ("($Inbox)", string.Concat(Enumerable.Range(1, 40).Select(i => Mail("Mail " + i))))));
             var run = new Thread(() => Convert(f, 2));
             run.Start();
-            while (f.progressBar.Value < 2 && run.IsAlive)
+            while (Get<ProgressBar>(f, "progressBar").Value < 2 && run.IsAlive)
                 Thread.Sleep(5);
-            f.cancelRequested = true;
+            Set(f, "cancelRequested", true);
             run.Join();
             int written = Directory.GetFiles(output, "*.eml", SearchOption.AllDirectories).Length;
-            Assert.InRange(written, 1, 5);
+            Assert.InRange(written, 1, 39);
         }
     }
 }

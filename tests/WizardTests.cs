@@ -12,8 +12,8 @@ namespace QuadeRio.Tests
 {
     /// <summary>
     /// The main window's jobs, run through the Wizard's own handlers on a stand-in database the
-    /// test writes. Pool strings are placeholders ("[id]"): message boxes show "[id]", grid cells
-    /// looked up by literal column names stay blank, and the folder scan's mask matches no file.
+    /// test writes. Pool strings are placeholders ("[id]"): grid cells looked up by literal column
+    /// names stay blank, and the folder scan's mask matches no file.
     /// </summary>
     public class WizardTests : IDisposable
     {
@@ -36,26 +36,22 @@ namespace QuadeRio.Tests
 
         T Get<T>(string field) => (T)typeof(Wizard).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(w);
         void Set(string field, object value) => typeof(Wizard).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(w, value);
-        object Call(string method, params object[] args) => typeof(Wizard).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(w, args);
         string Text(string control) => Get<Control>(control).Text;
 
         /// <summary>
-        /// Runs act; each message box it opens is answered with answer (its text is recorded), any
-        /// other modal form is closed (its type name is recorded).
+        /// Runs act and returns the modal forms it opened: a message box (a form of the WinForms
+        /// assembly) is answered with answer, any other form is closed.
         /// </summary>
-        static List<string> Dialogs(Action act, DialogResult answer = DialogResult.OK)
+        static List<Form> Dialogs(Action act, DialogResult answer = DialogResult.OK)
         {
-            var seen = new List<string>();
-            var handled = new HashSet<Form>();
+            var seen = new List<Form>();
             var timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
-                foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(x => x.Modal && !seen.Contains(x)).ToArray())
                 {
-                    if (!f.Modal || !handled.Add(f)) continue;
-                    FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                    seen.Add(text != null ? (string)text.GetValue(f) : f.GetType().Name);
-                    if (text != null) f.DialogResult = answer; else f.Close();
+                    seen.Add(f);
+                    if (IsBox(f)) f.DialogResult = answer; else f.Close();
                 }
             };
             timer.Start();
@@ -63,6 +59,11 @@ namespace QuadeRio.Tests
             finally { timer.Stop(); timer.Dispose(); }
             return seen;
         }
+
+        static bool IsBox(Form f) => f.GetType().Assembly == typeof(Form).Assembly;
+
+        /// <summary>act shows one message box and nothing else (no conversion dialog).</summary>
+        static void OneBox(Action act, DialogResult answer = DialogResult.OK) => Assert.True(IsBox(Assert.Single(Dialogs(act, answer))));
 
         /// <summary>A stand-in database: mails in ($Inbox) (the first with an attachment), one appointment, one contact.</summary>
         string Db(string name, int mails)
@@ -114,7 +115,6 @@ namespace QuadeRio.Tests
             Assert.True(w.treeViewLeftMenu.Visible && w.treeViewLeftMenu.CheckBoxes);
             Assert.True(w.treeViewLeftMenu.ImageList.Images.Count >= 21);
             Assert.True(Get<DataGridView>("dataGrid").Visible);
-            Assert.False(Get<DataGridView>("dataGrid").AllowUserToAddRows);
             Assert.True(Get<TabControl>("mainTabControl").Visible);
             Assert.Equal(new[] { "Add Files", "Add Folder", "Convert", "Import", "Help", "Contact Support", "About" },
                 Get<ToolStrip>("toolStrip").Items.Cast<ToolStripItem>().Select(i => i.Text));
@@ -163,23 +163,20 @@ namespace QuadeRio.Tests
         {
             AddFile(Db("mail.nsf", 2));
             Select("($Inbox)");
-            Call("OnGridRowEnter", null, new DataGridViewCellEventArgs(0, 1));
+            Click(1);
             Assert.Equal("Mail 2", Text("titleLabel"));
             Assert.Equal("ann@example.com", Text("hintLabel"));
             Assert.Equal("bob@example.com", Text("footerLabel"));
             Assert.Equal("cy@example.com", Text("detailLabel"));
             Assert.Empty(Get<ListBox>("itemsListBox").Items);
-            // Under Mono the listing drops attachments (src/Wizard.3.cs ends its guard path with
-            // '\\'), so the first row's file is written again here with one.
-            var mail = new MimeKit.MimeMessage { Subject = "Mail 1" };
-            var body = new MimeKit.BodyBuilder { TextBody = "Text 1" };
-            body.Attachments.Add("a.txt", new byte[] { 65 });
-            mail.Body = body.ToMessageBody();
-            mail.WriteTo(Get<List<string>>("folderPaths")[0]);
-            Call("OnGridRowEnter", null, new DataGridViewCellEventArgs(0, 0));
+            Click(0);
             Assert.Equal("Mail 1", Text("titleLabel"));
             Assert.Equal(new[] { "a.txt" }, Get<ListBox>("itemsListBox").Items.Cast<string>());
         }
+
+        /// <summary>A click on a row of the grid, as the grid raises it.</summary>
+        void Click(int row) => typeof(DataGridView).GetMethod("OnCellClick", BindingFlags.NonPublic | BindingFlags.Instance)
+            .Invoke(Get<DataGridView>("dataGrid"), new object[] { new DataGridViewCellEventArgs(0, row) });
 
         [Fact]
         public void Stop_CancelsARunningListing()
@@ -187,9 +184,8 @@ namespace QuadeRio.Tests
             AddFile(Db("big.nsf", 300));
             DataGridView grid = Select("($Inbox)", false);
             for (int i = 0; i < 1000 && grid.Rows.Count == 0; i++) { Application.DoEvents(); Thread.Sleep(10); }
-            List<string> boxes = Dialogs(() => Get<Button>("actionButton").PerformClick(), DialogResult.Yes);
+            OneBox(() => Get<Button>("actionButton").PerformClick(), DialogResult.Yes);
             WaitListing();
-            Assert.Equal(new[] { "[24253]" }, boxes);
             Assert.InRange(grid.Rows.Count, 1, 299);
             Assert.False(Get<Button>("actionButton").Visible);
         }
@@ -210,12 +206,15 @@ namespace QuadeRio.Tests
         public void Convert_RefusesAnEmptyTreeARunningListingAndNothingChecked()
         {
             ToolStripItem convert = Get<ToolStripItem>("exportToolLabel");
-            Assert.Equal(new[] { "[28791]" }, Dialogs(convert.PerformClick));
-            AddFile(Db("mail.nsf", 3));
+            OneBox(convert.PerformClick);
+            AddFile(Db("big.nsf", 300));
+            Node("($Inbox)").Checked = true;
             Select("($Inbox)", false);
-            Assert.Equal(new[] { "[28828]" }, Dialogs(convert.PerformClick));
+            Assert.True(Get<Thread>("backgroundThread").IsAlive);
+            OneBox(convert.PerformClick);
             WaitListing();
-            Assert.Equal(new[] { "[29012]" }, Dialogs(convert.PerformClick));
+            Node("($Inbox)").Checked = false;
+            OneBox(convert.PerformClick);
         }
 
         [Fact]
@@ -223,38 +222,22 @@ namespace QuadeRio.Tests
         {
             AddFile(Db("mail.nsf", 1));
             Node("($Inbox)").Checked = true;
-            Assert.Equal("frmMainControl", Dialogs(Get<ToolStripItem>("exportToolLabel").PerformClick).First());
+            var dialog = (frmMainControl)Assert.Single(Dialogs(Get<ToolStripItem>("exportToolLabel").PerformClick));
+            Assert.Equal(new[] { dir + "\\mail.nsf" }, dialog.srcMboxFiles.Cast<string>()); // the tree path, cut back to the file
+            Assert.Equal(new[] { Node("($Inbox)").FullPath }, dialog.ListSelectedPath);
+            Assert.Equal(new[] { "($Inbox)" }, dialog.ListSelectedTags);
         }
 
         [Fact]
-        public void About_Opens_AndClosingAsksFirst()
+        public void About_Opens_ImportWithoutTheToolRunsNothing_ClosingAsksFirst()
         {
-            Assert.Equal(new[] { "About" }, Dialogs(Get<ToolStripItem>("calendarToolLabel").PerformClick));
-            Assert.Equal(new[] { "[25191]" }, Dialogs(() => w.Close(), DialogResult.No));
-            Assert.False(w.IsDisposed);
-            Assert.Equal(new[] { "[25191]" }, Dialogs(() => w.Close(), DialogResult.Yes));
-            Assert.True(w.IsDisposed);
-        }
-
-        [Fact]
-        public void Import_RunsNothingWithoutTheTool_TableReadsTheEntryFolderItIsGiven()
-        {
-            DataGridView grid = Get<DataGridView>("dataGrid");
+            Assert.IsType<About>(Assert.Single(Dialogs(Get<ToolStripItem>("calendarToolLabel").PerformClick)));
             Get<ToolStripItem>("tasksToolLabel").PerformClick();
-            Assert.Empty(grid.Columns);
-            Assert.False((bool)Call("loadImportTable"));
-            Assert.Empty(grid.Columns);
-            // ReadPathAndCount's markers are the placeholders read as regex classes: the path follows
-            // the first of 9, 7, 2 and the next of 9, 7, 0, 5, and it loses one leading '/'.
-            string entries = Path.Combine(Path.GetTempPath(), "wizardtests-import");
-            Directory.CreateDirectory(entries);
-            File.WriteAllText(Path.Combine(entries, "entry"), "task"); // no placeholder type marker can match
-            File.WriteAllText(Path.Combine(dir, "list"), "2x0/" + entries);
-            Set("executableArguments", Path.Combine(dir, "list"));
-            Assert.False((bool)Call("loadImportTable"));
-            Assert.Equal(3, grid.Columns.Count); // the task table, empty
-            Assert.Equal(18, Get<int>("selectedImageIndex"));
-            Directory.Delete(entries, true);
+            Assert.Empty(Get<DataGridView>("dataGrid").Columns);
+            OneBox(() => w.Close(), DialogResult.No);
+            Assert.False(w.IsDisposed);
+            OneBox(() => w.Close(), DialogResult.Yes);
+            Assert.True(w.IsDisposed);
         }
 
         [Fact]

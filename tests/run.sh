@@ -6,21 +6,23 @@ set -euo pipefail
 root="$(cd "$(dirname "$0")/.." && pwd)"
 art="${ARTIFACTS:-$root/out}"
 dotnet build "$root/tests/Tests.csproj" --artifacts-path "$art" -nologo -v q
-if [ -z "${DISPLAY:-}" ]; then
-  Xvfb :99 -screen 0 1280x1024x24 >/dev/null 2>&1 &
-  xvfb=$!; trap 'kill $xvfb 2>/dev/null || true' EXIT
-  export DISPLAY=:99; sleep 1
-fi
-export MONO_IOMAP=all
+export MONO_IOMAP=all TMPDIR="$art/tmp"
+mkdir -p "$TMPDIR"
 dll="$(ls "$art"/bin/Tests/*/Tests.dll | head -1)"
 runner="$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)"
 xml="$art/test-results.xml"
+rm -f "$xml"
+run=(mono "$runner" "$dll" -noshadow -parallel none -xml "$xml" "$@")
+# Forms need a display: without one, xvfb-run gives the run a free one.
+[ -n "${DISPLAY:-}" ] || run=(xvfb-run -a -s "-screen 0 1280x1024x24" "${run[@]}")
 set +e
-mono "$runner" "$dll" -noshadow -parallel none -xml "$xml" "$@"
+"${run[@]}"
 rc=$?
 set -e
 python3 - "$xml" <<'PY'
-import sys, xml.etree.ElementTree as ET
+import os, sys, xml.etree.ElementTree as ET
+if not os.path.exists(sys.argv[1]):
+    print("0 passed, 1 failed"); sys.exit()
 a = ET.parse(sys.argv[1]).getroot().findall("assembly")
 p = sum(int(x.get("passed", 0)) for x in a); f = sum(int(x.get("failed", 0)) + int(x.get("errors", 0)) for x in a)
 print(f"{p} passed, {f} failed")

@@ -1,6 +1,6 @@
 // Part of the small working replacement for Aspose.Email (not the real library): an appointment
-// saved as and loaded from an iCalendar (RFC 5545) file by own code. Times are written as they are
-// held (floating local time, or UTC with 'Z') and read back to the same local time.
+// saved as an iCalendar (RFC 5545) file through MapiCalendar and loaded from one by own code. Times are
+// written as floating local times and read back as the same local times.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,16 +12,12 @@ namespace Aspose.Email.Calendar
 
     public class Appointment
     {
-        private readonly MailAddress organizer;
-        private readonly MailAddressCollection attendees;
-
+        /// <summary>The program passes no organizer and no attendees; they are not kept.</summary>
         public Appointment(string location, DateTime startDate, DateTime endDate, MailAddress organizer, MailAddressCollection attendees)
         {
             Location = location ?? "";
             StartDate = startDate;
             EndDate = endDate;
-            this.organizer = organizer;
-            this.attendees = attendees ?? new MailAddressCollection();
         }
 
         public string Location { get; private set; }
@@ -30,28 +26,8 @@ namespace Aspose.Email.Calendar
         public string Summary { get; set; } = "";
         public string Description { get; set; } = "";
 
-        public void Save(string path, AppointmentSaveFormat format)
-        {
-            var sb = new StringBuilder();
-            ContentLines.Write(sb, "BEGIN:VCALENDAR");
-            ContentLines.Write(sb, "VERSION:2.0");
-            ContentLines.Write(sb, "PRODID:-//Aspose.Email replacement//QuadeRio//EN");
-            ContentLines.Write(sb, "BEGIN:VEVENT");
-            ContentLines.Write(sb, "UID:" + Guid.NewGuid().ToString());
-            ContentLines.Write(sb, "DTSTAMP:" + ContentLines.FormatDate(DateTime.UtcNow));
-            ContentLines.Write(sb, "DTSTART:" + ContentLines.FormatDate(StartDate));
-            ContentLines.Write(sb, "DTEND:" + ContentLines.FormatDate(EndDate));
-            ContentLines.Write(sb, "SUMMARY:" + ContentLines.Escape(Summary));
-            if (!string.IsNullOrEmpty(Description)) ContentLines.Write(sb, "DESCRIPTION:" + ContentLines.Escape(Description));
-            if (Location.Length > 0) ContentLines.Write(sb, "LOCATION:" + ContentLines.Escape(Location));
-            if (organizer != null && organizer.Address.Length > 0)
-                ContentLines.Write(sb, "ORGANIZER:mailto:" + organizer.Address);
-            foreach (MailAddress a in attendees)
-                if (a.Address.Length > 0) ContentLines.Write(sb, "ATTENDEE:mailto:" + a.Address);
-            ContentLines.Write(sb, "END:VEVENT");
-            ContentLines.Write(sb, "END:VCALENDAR");
-            File.WriteAllText(path, sb.ToString(), new UTF8Encoding(false));
-        }
+        public void Save(string path, AppointmentSaveFormat format) =>
+            new Mapi.MapiCalendar(Location, Summary, Description, StartDate, EndDate).Save(path, format);
 
         /// <summary>Reads the first VEVENT of an iCalendar file; null when the file holds none.</summary>
         public static Appointment Load(string path)

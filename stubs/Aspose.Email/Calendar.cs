@@ -11,7 +11,7 @@ using Aspose.Email.Storage.Pst;
 
 namespace Aspose.Email.Storage.Pst
 {
-    public enum MapiSensitivity { None = 0, Private = 2 }
+    public enum MapiSensitivity { None, Private }
 }
 
 namespace Aspose.Email.Mapi
@@ -36,7 +36,7 @@ namespace Aspose.Email.Mapi
             string rule = "FREQ=" + (PatternType == MapiCalendarRecurrencePatternType.Day ? "DAILY"
                 : PatternType == MapiCalendarRecurrencePatternType.Week ? "WEEKLY" : "MONTHLY");
             if (Period > 0) rule += ";INTERVAL=" + Period;
-            if (EndType == MapiCalendarRecurrenceEndType.EndAfterNOccurrences && OccurrenceCount > 0) rule += ";COUNT=" + OccurrenceCount;
+            if (OccurrenceCount > 0) rule += ";COUNT=" + OccurrenceCount;
             return rule;
         }
     }
@@ -46,8 +46,6 @@ namespace Aspose.Email.Mapi
     public class MapiCalendarWeeklyRecurrencePattern : MapiCalendarRecurrencePattern
     {
         private static readonly string[] Codes = { "SU", "MO", "TU", "WE", "TH", "FR", "SA" };
-
-        public MapiCalendarWeeklyRecurrencePattern() { PatternType = MapiCalendarRecurrencePatternType.Week; }
 
         public System.DayOfWeek WeekStartDay { get; set; }
         public MapiCalendarDayOfWeek DayOfWeek { get; set; }
@@ -61,8 +59,6 @@ namespace Aspose.Email.Mapi
 
     public class MapiCalendarMonthlyRecurrencePattern : MapiCalendarRecurrencePattern
     {
-        public MapiCalendarMonthlyRecurrencePattern() { PatternType = MapiCalendarRecurrencePatternType.Month; }
-
         public uint Day { get; set; }
 
         internal override string ToRule() => base.ToRule() + (Day > 0 ? ";BYMONTHDAY=" + Day : "");
@@ -91,7 +87,7 @@ namespace Aspose.Email.Mapi
             EndDate = endDate;
         }
 
-        public string Location { get; }
+        internal string Location { get; }
         public string Subject { get; }
         public string Body { get; }
         public DateTime StartDate { get; }
@@ -105,21 +101,23 @@ namespace Aspose.Email.Mapi
         private TimeZoneInfo Zone => StartDateTimeZone?.Zone;
         private MapiCalendarRecurrencePattern Pattern => Recurrence?.RecurrencePattern;
 
-        public void Save(string path, AppointmentSaveFormat format)
+        public void Save(string path, AppointmentSaveFormat format) => File.WriteAllText(path, ToText(), new UTF8Encoding(false));
+
+        /// <summary>The entry as iCalendar text, as Save writes it.</summary>
+        public string ToText()
         {
             var sb = new StringBuilder();
             ContentLines.Write(sb, "BEGIN:VCALENDAR");
             ContentLines.Write(sb, "VERSION:2.0");
             ContentLines.Write(sb, "PRODID:-//Aspose.Email replacement//QuadeRio//EN");
             if (Zone != null) WriteTimeZone(sb);
-            // With a zone the times are its wall-clock times; without one they are floating local (or UTC) times.
-            string When(DateTime d) => Zone == null ? ":" + ContentLines.FormatDate(d)
-                : ";TZID=" + Zone.Id + ":" + ContentLines.FormatDate(DateTime.SpecifyKind(d, DateTimeKind.Unspecified));
+            // With a zone the times are its wall-clock times; without one they are floating local times.
+            string when = Zone == null ? ":" : ";TZID=" + Zone.Id + ":";
             ContentLines.Write(sb, "BEGIN:VEVENT");
             ContentLines.Write(sb, "UID:" + Guid.NewGuid().ToString());
-            ContentLines.Write(sb, "DTSTAMP:" + ContentLines.FormatDate(DateTime.UtcNow));
-            ContentLines.Write(sb, "DTSTART" + When(StartDate));
-            ContentLines.Write(sb, "DTEND" + When(EndDate));
+            ContentLines.Write(sb, "DTSTAMP:" + ContentLines.FormatDate(DateTime.UtcNow) + "Z");
+            ContentLines.Write(sb, "DTSTART" + when + ContentLines.FormatDate(StartDate));
+            ContentLines.Write(sb, "DTEND" + when + ContentLines.FormatDate(EndDate));
             if (Pattern != null) ContentLines.Write(sb, "RRULE:" + Pattern.ToRule());
             ContentLines.Write(sb, "SUMMARY:" + ContentLines.Escape(Subject));
             if (Body.Length > 0) ContentLines.Write(sb, "DESCRIPTION:" + ContentLines.Escape(Body));
@@ -127,7 +125,7 @@ namespace Aspose.Email.Mapi
             if (Sensitivity == MapiSensitivity.Private) ContentLines.Write(sb, "CLASS:PRIVATE");
             ContentLines.Write(sb, "END:VEVENT");
             ContentLines.Write(sb, "END:VCALENDAR");
-            File.WriteAllText(path, sb.ToString(), new UTF8Encoding(false));
+            return sb.ToString();
         }
 
         /// <summary>The VTIMEZONE that the TZID names, with one observance: the zone's offset at the start
@@ -139,20 +137,6 @@ namespace Aspose.Email.Mapi
             foreach (string line in new[] { "BEGIN:VTIMEZONE", "TZID:" + Zone.Id, "BEGIN:STANDARD", "DTSTART:16010101T000000",
                 "TZOFFSETFROM:" + offset, "TZOFFSETTO:" + offset, "END:STANDARD", "END:VTIMEZONE" })
                 ContentLines.Write(sb, line);
-        }
-
-        public string ToText()
-        {
-            var sb = new StringBuilder();
-            ContentLines.Field(sb, "Subject", Subject);
-            ContentLines.Field(sb, "Location", Location);
-            ContentLines.Field(sb, "Start", StartDate.ToString("s"));
-            ContentLines.Field(sb, "End", EndDate.ToString("s"));
-            ContentLines.Field(sb, "Time zone", Zone?.Id);
-            ContentLines.Field(sb, "Recurrence", Pattern?.ToRule());
-            ContentLines.Field(sb, "Sensitivity", Sensitivity == MapiSensitivity.None ? "" : Sensitivity.ToString());
-            ContentLines.Field(sb, "Body", Body);
-            return sb.ToString();
         }
     }
 }

@@ -1,18 +1,18 @@
 // Part of the small working replacement for Aspose.Email (not the real library): the content-line
 // text shared by its iCalendar (RFC 5545) and vCard 3.0 (RFC 2426) code: TEXT escaping, folding of
-// lines longer than 75 octets, unfolding, and splitting a line into name, parameters and value.
+// lines longer than 75 octets, unfolding, and splitting a line into name, TYPE values and value.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 
 namespace Aspose.Email.Calendar
 {
     internal sealed class ContentLine
     {
-        public string Name;                    // upper case, group prefix ("item1.") removed
-        public List<string> Types = new List<string>();   // TYPE values and bare parameters, upper case
-        public Dictionary<string, string> Params = new Dictionary<string, string>();
+        public string Name;                    // upper case
+        public List<string> Types = new List<string>();   // TYPE values, upper case
         public string Value;                   // raw, still escaped
     }
 
@@ -65,55 +65,27 @@ namespace Aspose.Email.Calendar
             sb.Append("\r\n");
         }
 
-        /// <summary>Unfolds the text and parses each non-empty line.</summary>
+        /// <summary>Unfolds the text and parses each line that has a value.</summary>
         public static List<ContentLine> Read(string text)
         {
             var result = new List<ContentLine>();
-            text = text.Replace("\r\n", "\n").Replace("\n ", "").Replace("\n\t", "");
-            foreach (string raw in text.Split('\n'))
+            foreach (string line in text.Replace("\r\n", "\n").Replace("\n ", "").Split('\n'))
             {
-                string line = raw.TrimEnd('\r');
-                int colon = -1;
-                bool quoted = false;
-                for (int i = 0; i < line.Length && colon < 0; i++)
-                    if (line[i] == '"') quoted = !quoted;
-                    else if (line[i] == ':' && !quoted) colon = i;
+                int colon = line.IndexOf(':');
                 if (colon < 0) continue;
                 string[] head = line.Substring(0, colon).Split(';');
-                var cl = new ContentLine { Value = line.Substring(colon + 1) };
-                cl.Name = head[0].Substring(head[0].LastIndexOf('.') + 1).ToUpperInvariant();
-                for (int i = 1; i < head.Length; i++)
-                {
-                    int eq = head[i].IndexOf('=');
-                    if (eq < 0) { cl.Types.Add(head[i].ToUpperInvariant()); continue; }
-                    string name = head[i].Substring(0, eq).ToUpperInvariant(), value = head[i].Substring(eq + 1).Trim('"');
-                    cl.Params[name] = value;
-                    if (name == "TYPE") foreach (string t in value.Split(',')) cl.Types.Add(t.ToUpperInvariant());
-                }
+                var cl = new ContentLine { Name = head[0].ToUpperInvariant(), Value = line.Substring(colon + 1) };
+                foreach (string p in head.Skip(1))
+                    if (p.StartsWith("TYPE=", StringComparison.OrdinalIgnoreCase))
+                        cl.Types.AddRange(p.Substring(5).ToUpperInvariant().Split(','));
                 result.Add(cl);
             }
             return result;
         }
 
-        /// <summary>One "Name: value" line of an item's ToText, line breaks shown as \n; empty values left out.</summary>
-        public static void Field(StringBuilder sb, string name, string value)
-        {
-            if (!string.IsNullOrEmpty(value))
-                sb.Append(name).Append(": ").Append(value.Replace("\r\n", "\\n").Replace("\n", "\\n")).Append("\n");
-        }
+        /// <summary>A DATE-TIME as written: local or zone time.</summary>
+        public static string FormatDate(DateTime d) => d.ToString("yyyyMMdd'T'HHmmss", CultureInfo.InvariantCulture);
 
-        /// <summary>A DATE-TIME as written: UTC with 'Z', else local or zone time without it.</summary>
-        public static string FormatDate(DateTime d) =>
-            d.Kind == DateTimeKind.Utc ? d.ToString("yyyyMMdd'T'HHmmss'Z'", CultureInfo.InvariantCulture)
-                                       : d.ToString("yyyyMMdd'T'HHmmss", CultureInfo.InvariantCulture);
-
-        /// <summary>Reads a DATE or DATE-TIME; a UTC time comes back as local time, others as written.</summary>
-        public static DateTime ParseDate(string s)
-        {
-            if (s.Length == 8) return DateTime.ParseExact(s, "yyyyMMdd", CultureInfo.InvariantCulture);
-            if (s.EndsWith("Z"))
-                return DateTime.SpecifyKind(DateTime.ParseExact(s.TrimEnd('Z'), "yyyyMMdd'T'HHmmss", CultureInfo.InvariantCulture), DateTimeKind.Utc).ToLocalTime();
-            return DateTime.ParseExact(s, "yyyyMMdd'T'HHmmss", CultureInfo.InvariantCulture);
-        }
+        public static DateTime ParseDate(string s) => DateTime.ParseExact(s, "yyyyMMdd'T'HHmmss", CultureInfo.InvariantCulture);
     }
 }

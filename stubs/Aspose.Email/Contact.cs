@@ -20,9 +20,9 @@ namespace Aspose.Email.Mapi
     {
         public string MobileTelephoneNumber { get; set; } = "";
         public string BusinessTelephoneNumber { get; set; } = "";
-        public string Business2TelephoneNumber { get; set; } = "";
+        public string Business2TelephoneNumber { get; internal set; } = "";
         public string HomeTelephoneNumber { get; set; } = "";
-        public string Home2TelephoneNumber { get; set; } = "";
+        public string Home2TelephoneNumber { get; internal set; } = "";
     }
 
     public class MapiContactPhysicalAddress
@@ -54,8 +54,8 @@ namespace Aspose.Email.Mapi
     public class MapiContactElectronicAddressPropertySet
     {
         public MapiContactElectronicAddress Email1 { get; set; } = new MapiContactElectronicAddress();
-        public MapiContactElectronicAddress Email2 { get; set; } = new MapiContactElectronicAddress();
-        public MapiContactElectronicAddress Email3 { get; set; } = new MapiContactElectronicAddress();
+        public MapiContactElectronicAddress Email2 { get; internal set; } = new MapiContactElectronicAddress();
+        public MapiContactElectronicAddress Email3 { get; internal set; } = new MapiContactElectronicAddress();
         public MapiContactElectronicAddress BusinessFax { get; } = new MapiContactElectronicAddress();
         public MapiContactElectronicAddress HomeFax { get; } = new MapiContactElectronicAddress();
     }
@@ -70,7 +70,7 @@ namespace Aspose.Email.Mapi
     public class MapiContactPersonalInfoPropertySet
     {
         public string PersonalHomePage { get; set; } = "";
-        public string BusinessHomePage { get; set; } = "";
+        public string BusinessHomePage { get; internal set; } = "";
     }
 
     public class MapiContact : IMapiMessageItem
@@ -87,10 +87,11 @@ namespace Aspose.Email.Mapi
         public void Save(string path, ContactSaveFormat format)
         {
             if (format == ContactSaveFormat.Msg) SaveMsg(path);
-            else File.WriteAllText(path, ToVCard(), new UTF8Encoding(false));
+            else File.WriteAllText(path, ToText(), new UTF8Encoding(false));
         }
 
-        private string ToVCard()
+        /// <summary>The contact as vCard 3.0 text, as Save writes it.</summary>
+        public string ToText()
         {
             var sb = new StringBuilder();
             void Text(string name, params string[] parts)
@@ -183,69 +184,25 @@ namespace Aspose.Email.Mapi
         private static string Whole(MapiContactPhysicalAddress a) => a.Address.Length > 0 ? a.Address
             : string.Join(", ", System.Array.FindAll(new[] { a.Street, a.City, a.StateOrProvince, a.PostalCode, a.Country }, s => s.Length > 0));
 
-        /// <summary>An IPM.Contact MSG whose subject is the display name.</summary>
+        /// <summary>An IPM.Contact MSG whose subject is the display name, with the name, company, first e-mail,
+        /// the mobile, business and home phones and the two addresses.</summary>
         private void SaveMsg(string path)
         {
             using (var m = new MsgKit.Contact(new MsgKit.Sender("", ""), NameInfo.DisplayName))
             {
                 var w = PhysicalAddresses.WorkAddress;
                 var h = PhysicalAddresses.HomeAddress;
-                var e = ElectronicAddresses;
                 m.GivenName = NameInfo.GivenName;
                 m.SurName = NameInfo.Surname;
-                m.Title = ProfessionalInfo.Title;
-                m.DepartmentName = ProfessionalInfo.DepartmentName;
                 m.CompanyMain = new MsgKit.ContactCompanyMain { Name = ProfessionalInfo.CompanyName };
                 m.MobileTelephoneNumber = Telephones.MobileTelephoneNumber;
-                m.OfficeTelephoneNumber = Telephones.Business2TelephoneNumber;   // MsgKit writes it as the second business number
-                m.PersonalHomePage = PersonalInfo.PersonalHomePage;
-                m.Business = new MsgKit.ContactBusiness
-                {
-                    Street = w.Street, City = w.City, State = w.StateOrProvince, PostalCode = w.PostalCode, Country = w.Country,
-                    TelephoneNumber = Telephones.BusinessTelephoneNumber, FaxNumber = e.BusinessFax.FaxNumber,
-                    HomePage = PersonalInfo.BusinessHomePage
-                };
-                m.Work = new MsgKit.ContactWork { Address = w.Address };
-                m.Home = new MsgKit.ContactHome
-                {
-                    Street = h.Street, City = h.City, PostalCode = h.PostalCode, Country = h.Country, Address = h.Address,
-                    TelephoneNumber = Telephones.HomeTelephoneNumber, TelephoneNumber2 = Telephones.Home2TelephoneNumber,
-                    FaxNumber = e.HomeFax.FaxNumber
-                };
-                if (e.Email1?.EmailAddress.Length > 0) m.Email1 = new MsgKit.Address(e.Email1.EmailAddress, NameInfo.DisplayName);
-                if (e.Email2?.EmailAddress.Length > 0) m.Email2 = new MsgKit.Address(e.Email2.EmailAddress, NameInfo.DisplayName);
-                if (e.Email3?.EmailAddress.Length > 0) m.Email3 = new MsgKit.Address(e.Email3.EmailAddress, NameInfo.DisplayName);
+                m.Business = new MsgKit.ContactBusiness { Street = w.Street, City = w.City, State = w.StateOrProvince, PostalCode = w.PostalCode,
+                    Country = w.Country, TelephoneNumber = Telephones.BusinessTelephoneNumber };
+                m.Home = new MsgKit.ContactHome { Street = h.Street, City = h.City, PostalCode = h.PostalCode, Country = h.Country,
+                    TelephoneNumber = Telephones.HomeTelephoneNumber };
+                if (ElectronicAddresses.Email1?.EmailAddress.Length > 0) m.Email1 = new MsgKit.Address(ElectronicAddresses.Email1.EmailAddress, NameInfo.DisplayName);
                 m.Save(path);
             }
-        }
-
-        public string ToText()
-        {
-            var sb = new StringBuilder();
-            var w = PhysicalAddresses.WorkAddress;
-            var h = PhysicalAddresses.HomeAddress;
-            var e = ElectronicAddresses;
-            ContentLines.Field(sb, "Display name", NameInfo.DisplayName);
-            ContentLines.Field(sb, "Given name", NameInfo.GivenName);
-            ContentLines.Field(sb, "Surname", NameInfo.Surname);
-            ContentLines.Field(sb, "Company", ProfessionalInfo.CompanyName);
-            ContentLines.Field(sb, "Department", ProfessionalInfo.DepartmentName);
-            ContentLines.Field(sb, "Title", ProfessionalInfo.Title);
-            ContentLines.Field(sb, "E-mail", e.Email1?.EmailAddress);
-            ContentLines.Field(sb, "E-mail 2", e.Email2?.EmailAddress);
-            ContentLines.Field(sb, "E-mail 3", e.Email3?.EmailAddress);
-            ContentLines.Field(sb, "Mobile phone", Telephones.MobileTelephoneNumber);
-            ContentLines.Field(sb, "Business phone", Telephones.BusinessTelephoneNumber);
-            ContentLines.Field(sb, "Business phone 2", Telephones.Business2TelephoneNumber);
-            ContentLines.Field(sb, "Home phone", Telephones.HomeTelephoneNumber);
-            ContentLines.Field(sb, "Home phone 2", Telephones.Home2TelephoneNumber);
-            ContentLines.Field(sb, "Business fax", e.BusinessFax.FaxNumber);
-            ContentLines.Field(sb, "Home fax", e.HomeFax.FaxNumber);
-            ContentLines.Field(sb, "Business address", Whole(w));
-            ContentLines.Field(sb, "Home address", Whole(h));
-            ContentLines.Field(sb, "Personal home page", PersonalInfo.PersonalHomePage);
-            ContentLines.Field(sb, "Business home page", PersonalInfo.BusinessHomePage);
-            return sb.ToString();
         }
     }
 }

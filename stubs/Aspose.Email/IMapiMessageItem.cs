@@ -7,7 +7,7 @@ namespace Aspose.Email.Mapi
         /// <summary>The MAPI message class, such as IPM.Contact, IPM.Appointment or IPM.Task.</summary>
         string MessageClass { get; }
 
-        /// <summary>Plain text of the item's fields, one "Name: value" a line, as the PST stand-in lists it.</summary>
+        /// <summary>The item as text (a vCard, an iCalendar, or "Name: value" lines), as the PST stand-in lists it.</summary>
         string ToText();
     }
 }

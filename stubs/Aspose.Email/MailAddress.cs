@@ -9,13 +9,13 @@ namespace Aspose.Email
 {
     public class MailAddress
     {
-        public MailAddress(string address, string displayName)
+        internal MailAddress(string address, string displayName)
         {
             Address = address ?? "";
             DisplayName = displayName ?? "";
         }
 
-        public MailAddress(string text)
+        internal MailAddress(string text)
         {
             text = (text ?? "").Trim();
             if (MailboxAddress.TryParse(ParserOptions.Default, text, out MailboxAddress m) && m.Address.Contains("@"))
@@ -30,8 +30,8 @@ namespace Aspose.Email
             }
         }
 
-        public string Address { get; }
-        public string DisplayName { get; }
+        internal string Address { get; }
+        internal string DisplayName { get; }
 
         public static implicit operator MailAddress(string text) => new MailAddress(text);
 

@@ -52,7 +52,7 @@ namespace Aspose.Email
         /// <summary>The HTML body, or the plain body escaped in &lt;pre&gt;, as an HTML document.</summary>
         internal string HtmlDocument()
         {
-            string html = string.IsNullOrEmpty(HtmlBody) ? "<pre>" + (Body ?? "").Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;") + "</pre>" : HtmlBody;
+            string html = string.IsNullOrEmpty(HtmlBody) ? "<pre>" + System.Net.WebUtility.HtmlEncode(Body) + "</pre>" : HtmlBody;
             if (html.IndexOf("<html", StringComparison.OrdinalIgnoreCase) >= 0) return html;
             return "<html><head><meta http-equiv=\"Content-Type\" content=\"text/html; charset=utf-8\"></head><body>" + html + "</body></html>";
         }

@@ -61,7 +61,6 @@ namespace Aspose.Email.Mapi
         public static MapiConversionOptions UnicodeFormat => new MapiConversionOptions();
     }
 
-    [System.Flags]
     public enum MapiMessageFlags
     {
         MSGFLAG_READ = 1

@@ -14,13 +14,9 @@ namespace Aspose.Email.Storage.Mbox
     {
         static readonly Encoding Bytes = Encoding.GetEncoding("ISO-8859-1");
         readonly Stream stream;
-        readonly bool leaveOpen;
 
-        public MboxrdStorageWriter(Stream stream, bool leaveOpen)
-        {
-            this.stream = stream;
-            this.leaveOpen = leaveOpen;
-        }
+        /// <summary>The program always passes leaveOpen false: Dispose closes the stream.</summary>
+        public MboxrdStorageWriter(Stream stream, bool leaveOpen) => this.stream = stream;
 
         public void WriteMessage(MailMessage message)
         {
@@ -36,10 +32,7 @@ namespace Aspose.Email.Storage.Mbox
             stream.Flush();
         }
 
-        /// <summary>Closes the stream unless asked to leave it open; the caller may have closed it already.</summary>
-        public void Dispose()
-        {
-            if (!leaveOpen) stream.Dispose();
-        }
+        /// <summary>Closes the stream; the caller may have closed it already.</summary>
+        public void Dispose() => stream.Dispose();
     }
 }

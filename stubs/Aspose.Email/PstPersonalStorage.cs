@@ -75,7 +75,7 @@ namespace Aspose.Email.Storage.Pst
         public int ContentCount => items.Count;
         public bool HasSubFolders => subFolders.Count > 0;
 
-        public IEnumerable<FolderInfo> GetSubFolders() => subFolders.ToList();
+        public IEnumerable<FolderInfo> GetSubFolders() => subFolders;
 
         public string RetrieveFullPath() => parent == null ? "\\" : parent.RetrieveFullPath().TrimEnd('\\') + "\\" + DisplayName;
 

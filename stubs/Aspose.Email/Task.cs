@@ -2,7 +2,6 @@
 // as an IPM.Task MSG file through MsgKit's Task class.
 using System;
 using System.Text;
-using Aspose.Email.Calendar;
 
 namespace Aspose.Email.Mapi
 {
@@ -43,14 +42,13 @@ namespace Aspose.Email.Mapi
             }
         }
 
+        /// <summary>"Name: value" lines of the fields, line breaks shown as \n; empty values left out.</summary>
         public string ToText()
         {
             var sb = new StringBuilder();
-            ContentLines.Field(sb, "Subject", Subject);
-            ContentLines.Field(sb, "Start", StartDate.ToString("s"));
-            ContentLines.Field(sb, "Due", DueDate.ToString("s"));
-            ContentLines.Field(sb, "Status", Status.ToString());
-            ContentLines.Field(sb, "Body", Body);
+            foreach (var (name, value) in new[] { ("Subject", Subject), ("Start", StartDate.ToString("s")), ("Due", DueDate.ToString("s")),
+                ("Status", Status.ToString()), ("Body", Body) })
+                if (!string.IsNullOrEmpty(value)) sb.Append(name).Append(": ").Append(value.Replace("\r\n", "\\n").Replace("\n", "\\n")).Append("\n");
             return sb.ToString();
         }
     }

@@ -8,16 +8,8 @@ using System.Xml.Linq;
 
 namespace Domino
 {
-    /// <summary>Item kinds; the program only compares with ATTACHMENT.</summary>
-    public enum IT_TYPE
-    {
-        RICHTEXT = 1,
-        NUMBERS = 768,
-        DATETIMES = 1024,
-        NAMES = 1074,
-        ATTACHMENT = 1084,
-        TEXT = 1280,
-    }
+    /// <summary>Item kinds the stand-in database files name; the program only compares with ATTACHMENT.</summary>
+    public enum IT_TYPE { RICHTEXT, NUMBERS, DATETIMES, NAMES, ATTACHMENT, TEXT }
 
     public class NotesSession
     {
@@ -46,8 +38,8 @@ namespace Domino
 
         public string FileName { get; }
 
-        /// <summary>Every view and folder in file order, as a fresh object[].</summary>
-        public object Views => views.Cast<object>().ToArray();
+        /// <summary>Every view and folder in file order, as a fresh array (an object[] at run time).</summary>
+        public object Views => views.Clone();
 
         public NotesView GetView(string name) =>
             views.FirstOrDefault(v => string.Equals(v.Name, name, StringComparison.OrdinalIgnoreCase));
@@ -62,9 +54,7 @@ namespace Domino
             Name = name;
             IsFolder = isFolder;
             IsDefaultView = isDefaultView;
-            entries = documents.Select((d, i) => new NotesViewEntry(d, i)).ToArray();
-            foreach (var entry in entries)
-                entry.Siblings = entries;
+            entries = documents.Select(d => new NotesViewEntry(d)).ToArray();
         }
 
         public string Name { get; }
@@ -90,31 +80,22 @@ namespace Domino
         /// <summary>The entry after <paramref name="entry"/> in its view; null after the last.</summary>
         public NotesViewEntry GetNextDocument(NotesViewEntry entry)
         {
-            if (entry == null || entry.Index + 1 >= entry.Siblings.Length)
-                return null;
-            return entry.Siblings[entry.Index + 1];
+            int next = Array.IndexOf(entries, entry) + 1;
+            return next > 0 && next < entries.Length ? entries[next] : null;
         }
     }
 
     public class NotesViewEntry
     {
-        internal NotesViewEntry(NotesDocument document, int index)
-        {
-            Document = document;
-            Index = index;
-        }
-
-        /// <summary>All entries of the view, set once while the view is built.</summary>
-        internal NotesViewEntry[] Siblings;
-        internal readonly int Index;
+        internal NotesViewEntry(NotesDocument document) { Document = document; }
 
         public NotesDocument Document { get; }
     }
 
     public class NotesDocument
     {
-        private readonly NotesItem[] items;
-        private readonly NotesEmbeddedObject[] attachments;
+        internal readonly NotesItem[] items;
+        internal readonly NotesEmbeddedObject[] attachments;
 
         internal NotesDocument(NotesItem[] items, NotesEmbeddedObject[] attachments, int? size)
         {
@@ -126,17 +107,14 @@ namespace Domino
         /// <summary>Stored size, or the item and attachment lengths when the file gives none.</summary>
         public int Size { get; }
 
-        /// <summary>Every item in stored order, as a fresh object[].</summary>
-        public object Items => items.Cast<object>().ToArray();
+        /// <summary>Every item in stored order, as a fresh array (an object[] at run time).</summary>
+        public object Items => items.Clone();
 
         public NotesItem GetFirstItem(string name) =>
             items.FirstOrDefault(i => string.Equals(i.Name, name, StringComparison.OrdinalIgnoreCase));
 
         public NotesEmbeddedObject GetAttachment(string fileName) =>
             attachments.FirstOrDefault(a => string.Equals(a.Name, fileName, StringComparison.OrdinalIgnoreCase));
-
-        internal NotesItem[] AllItems => items;
-        internal NotesEmbeddedObject[] Attachments => attachments;
     }
 
     public class NotesItem
@@ -150,14 +128,14 @@ namespace Domino
             this.values = values;
         }
 
-        public string Name { get; }
+        internal string Name { get; }
         public IT_TYPE type { get; }
 
         /// <summary>The values joined with ';' (no space).</summary>
         public string Text => string.Join(";", values);
 
-        /// <summary>The values as a fresh object[]; for an attachment item [0] is the file name.</summary>
-        public object Values => values.Cast<object>().ToArray();
+        /// <summary>The values as a fresh array (an object[] at run time); for an attachment item [0] is the file name.</summary>
+        public object Values => values.Clone();
     }
 
     public class NotesEmbeddedObject
@@ -168,7 +146,7 @@ namespace Domino
             Bytes = bytes;
         }
 
-        public string Name { get; }
+        internal string Name { get; }
         internal byte[] Bytes { get; }
 
         /// <summary>Writes the attachment's bytes to exactly <paramref name="path"/>, overwriting.</summary>
@@ -182,11 +160,11 @@ namespace Domino
         {
             var doc = (NotesDocument)input;
             var xml = new XElement("document",
-                doc.AllItems.Select(i => new XElement("item",
+                doc.items.Select(i => new XElement("item",
                     new XAttribute("name", i.Name),
                     new XAttribute("type", i.type.ToString().ToLowerInvariant()),
-                    ((object[])i.Values).Select(v => new XElement("value", v)))),
-                doc.Attachments.Select(a => new XElement("attachment",
+                    ((string[])i.Values).Select(v => new XElement("value", v)))),
+                doc.attachments.Select(a => new XElement("attachment",
                     new XAttribute("name", a.Name), Convert.ToBase64String(a.Bytes))));
             return new XDeclaration("1.0", "utf-8", null) + Environment.NewLine + xml;
         }

@@ -27,12 +27,10 @@ namespace Domino
 {
     internal static class NsfFile
     {
-        /// <summary>Reads the whole file at once (no lock kept); throws if it is not a stand-in database.</summary>
+        /// <summary>Reads the whole file at once; throws if it is not a stand-in database.</summary>
         internal static NotesDatabase Read(string path)
         {
-            XElement root;
-            using (var reader = new StringReader(File.ReadAllText(path)))
-                root = XDocument.Load(reader).Root;
+            XElement root = XDocument.Load(path).Root;
             if (root.Name != "database")
                 throw new InvalidDataException("Not a stand-in Notes database: " + path);
             var views = root.Elements("view").Select(v => new NotesView(
