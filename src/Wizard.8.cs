@@ -25,6 +25,13 @@ namespace QuadeRio
                 DisplayItemPreview(e.RowIndex, 0, 0);
         }
 
+        /// <summary>Moving to another row with the keys previews that row as a click does.</summary>
+        private void OnGridKeyUp(object sender, KeyEventArgs e)
+        {
+            if (dataGrid.CurrentRow != null && (e.KeyCode == Keys.Up || e.KeyCode == Keys.Down || e.KeyCode == Keys.PageUp || e.KeyCode == Keys.PageDown || e.KeyCode == Keys.Home || e.KeyCode == Keys.End))
+                DisplayItemPreview(dataGrid.CurrentRow.Index, 0, 0);
+        }
+
         /// <summary>
         /// Lists what the import tool left: ReadPathAndCount reads the folder of its entries from
         /// the file named by executableArguments, and every entry that ImportTasksFromFile reads

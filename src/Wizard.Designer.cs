@@ -182,6 +182,7 @@ namespace QuadeRio
             dataGrid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             dataGrid.Size = new Size(732, 210);
             dataGrid.CellClick += new DataGridViewCellEventHandler(OnGridCellClick);
+            dataGrid.KeyUp += new KeyEventHandler(OnGridKeyUp);
             //
             // leftPanel: the preview's Subject, From, To and Cc
             //

@@ -159,7 +159,7 @@ namespace QuadeRio.Tests
         }
 
         [Fact]
-        public void ClickRow_PreviewsItsLabelsAndAttachments()
+        public void ClickOrArrowKeyOnRow_PreviewsItsLabelsAndAttachments()
         {
             AddFile(Db("mail.nsf", 2));
             Select("($Inbox)");
@@ -172,6 +172,10 @@ namespace QuadeRio.Tests
             Click(0);
             Assert.Equal("Mail 1", Text("titleLabel"));
             Assert.Equal(new[] { "a.txt" }, Get<ListBox>("itemsListBox").Items.Cast<string>());
+            DataGridView grid = Get<DataGridView>("dataGrid");
+            grid.CurrentCell = grid[0, 1];
+            typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { new KeyEventArgs(Keys.Down) });
+            Assert.Equal("Mail 2", Text("titleLabel"));
         }
 
         /// <summary>A click on a row of the grid, as the grid raises it.</summary>
