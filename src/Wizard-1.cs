@@ -265,14 +265,17 @@ namespace QuadeRio
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                // The user is told, and the tree is finished as far as it was built.
+                TopMostMessageBox.Show(ex.Message, this.messageCaption, MessageBoxButtons.OK);
+                this.FinishTreeLoad();
             }
         }
 
         /// <summary>
-        /// Worker entry point. Exceptions from FillTree are swallowed, so a failed load shows up
-        /// only as an incomplete tree.
+        /// Worker entry point. FillTree reports its own failures; anything that still escapes it
+        /// is swallowed.
         /// </summary>
         private void OnBackgroundWork(object sender, DoWorkEventArgs e)
         {

@@ -28,13 +28,14 @@ namespace QuadeRio
                 treeViewLeftMenu.Nodes.Clear();
                 actionButton.Visible = true;
                 // RunWorkerAsync throws InvalidOperationException while the worker is still busy.
-                // The catch then only hides the loading group, and the controls changed above stay
-                // as they are.
+                // The catch then hides the loading group and tells the user, and the controls
+                // changed above stay as they are.
                 backgroundWorker.RunWorkerAsync();
             }
             catch (Exception exx)
             {
                 loadingGroup.Visible = false;
+                TopMostMessageBox.Show(exx.Message, messageCaption, MessageBoxButtons.OK);
             }
 
         }
@@ -78,6 +79,7 @@ namespace QuadeRio
                 // absent.
                 Process p = Process.Start(StringPool.DecodeString(25308), executableArguments);
                 p.WaitForExit();
+                p.Dispose();
                 bool readit = loadImportTable();
             }
         }
@@ -215,8 +217,7 @@ namespace QuadeRio
                                     string valDbName = arrRes1[0];
                                     // With more than two pieces after the terminator split, the
                                     // last piece is checked for the closing quote; otherwise the
-                                    // first piece is. That chosen piece is used only for this
-                                    // quote check.
+                                    // first piece is.
                                     int lngth = arrRes1.Length - 1;
                                     if (lngth > 1)
                                         valServerUrl = arrRes1[lngth];
@@ -233,16 +234,10 @@ namespace QuadeRio
                                             }
                                             else
                                             {
-                                                string tempPath = string.Empty;
-                                                for (int i = 0; i < lngth; i++)
-                                                {
-                                                    tempPath += arrRes1[i];
-                                                    if (i == 0)
-                                                        tempPath = valDbName.Remove(0, 1);
-                                                }
-
-                                                tempPath = tempPath.Remove(tempPath.Length - 1, 1);
-                                                valDbName = tempPath;
+                                                // The quoted path runs through every piece to the
+                                                // last, so it is the split text itself, separators
+                                                // kept, without its two quotes.
+                                                valDbName = val1.Substring(1, val1.Length - 2);
                                             }
                                     // One leading slash and one trailing slash are removed, so
                                     // /a/b/ becomes a/b. An empty result is not written back.

@@ -576,11 +576,11 @@ namespace QuadeRio
                                                 contacts2.NameInfo.DisplayName = clotus1.Text;
                                             else
                                             {
-                                                if (contacts2.NameInfo.GivenName.Length > 0)
+                                                if (!string.IsNullOrEmpty(contacts2.NameInfo.GivenName))
                                                     contacts2.NameInfo.DisplayName = contacts2.NameInfo.GivenName;
-                                                if (contacts2.NameInfo.Surname.Length > 0)
+                                                if (!string.IsNullOrEmpty(contacts2.NameInfo.Surname))
                                                 {
-                                                    if (contacts2.NameInfo.DisplayName.Length > 0)
+                                                    if (!string.IsNullOrEmpty(contacts2.NameInfo.DisplayName))
                                                         contacts2.NameInfo.DisplayName = contacts2.NameInfo.DisplayName + " ";
                                                     contacts2.NameInfo.DisplayName = contacts2.NameInfo.DisplayName + contacts2.NameInfo.Surname;
                                                 }
@@ -627,7 +627,7 @@ namespace QuadeRio
                                             Domino.NotesItem citemLotus = contactsNotesDocumentLotus.GetFirstItem("Department");
 
                                             if (citemLotus != null && citemLotus.Text != null)
-                                                contacts2.ProfessionalInfo.Title = citemLotus.Text;
+                                                contacts2.ProfessionalInfo.DepartmentName = citemLotus.Text;
                                         }
                                         catch { }
                                         try
@@ -867,7 +867,7 @@ namespace QuadeRio
                                                 string business2PhoneNo = string.Empty;
                                                 try { jobTitle = miContact.ProfessionalInfo.Title; }
                                                 catch { }
-                                                try { webPageAddress = miContact.PersonalInfo.BusinessHomePage; }
+                                                try { webPageAddress = miContact.PersonalInfo.PersonalHomePage; }
                                                 catch { }
                                                 try { businessAddress = miContact.PhysicalAddresses.WorkAddress.Address; }
                                                 catch { }

@@ -63,7 +63,9 @@ namespace QuadeRio
 
         private void ClearItemBackground(object sender, EventArgs e)
         {
+            Image background = (sender as ToolStripItem).BackgroundImage;
             (sender as ToolStripItem).BackgroundImage = null;
+            background?.Dispose();
         }
 
         #region Lotus functions
@@ -151,10 +153,9 @@ namespace QuadeRio
 
             // Probes the collection by index until the indexer throws, so nodepos ends as the
             // index of the last existing node. With 3 nodes, index 3 throws and nodepos becomes 2.
-            // Setting freepos to 100 ends the loop. After 30 nodes without a throw, nodepos keeps
-            // the value passed in.
+            // Setting freepos to -1 ends the loop, however many nodes there are.
             int freepos = 0;
-            while (freepos < 30)
+            while (freepos >= 0)
             {
                 try
                 {
@@ -164,7 +165,7 @@ namespace QuadeRio
                 catch
                 {
                     nodepos = freepos - 1;
-                    freepos = 100;
+                    freepos = -1;
 
                 }
             }
@@ -289,16 +290,17 @@ namespace QuadeRio
                     catch
                     {
                         var showerrror = "Do Registration first" + "\r\n" + "   Go to Help o> Registration";
+                        TopMostMessageBox.Show(showerrror, messageCaption, MessageBoxButtons.OK);
                         return;
                     }
 
                     // Either the lower-cased file extension or the node's image index picks the
-                    // view.
+                    // view; a mail database (.nsf) gets the inbox columns.
                     if ((calendarFilePath.ToLower().EndsWith(".cal")) || (selectedImageIndex == 18))
                     {
                         ShowCalendar();
                     }
-                    else if ((calendarFilePath.ToLower().EndsWith(".nsf")) || (selectedImageIndex == 2))
+                    else if (selectedImageIndex == 2)
                     {
                         ShowCalendar();
                     }
@@ -326,9 +328,9 @@ namespace QuadeRio
                     return;
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                TopMostMessageBox.Show(ex.Message, messageCaption, MessageBoxButtons.OK);
             }
         }
 

@@ -34,8 +34,9 @@ namespace QuadeRio
                                 mapiCalendar.StartDateTimeZone = mapiCalendarTimeZone;
                             }
                         }
-                        catch
+                        catch (Exception ex)
                         {
+                            TopMostMessageBox.Show(ex.Message, messageCaption, MessageBoxButtons.OK);
                         }
                     }
                     else if (this.calendarFilePath.ToLower().EndsWith(StringPool.DecodeString(291)) || this.calendarFilePath.ToLower().EndsWith(StringPool.DecodeString(10194)) || this.calendarFilePath.ToLower().EndsWith(StringPool.DecodeString(10175)) || this.selectedImageIndex == 3) {
@@ -60,7 +61,8 @@ namespace QuadeRio
                             mailMessage = Aspose.Email.MailMessage.Load(this.folderPaths[itemIndex]);
                             mapiMessage = Aspose.Email.Mapi.MapiMessage.FromMailMessage(mailMessage, Aspose.Email.Mapi.MapiConversionOptions.UnicodeFormat);
                         }
-                        catch (Exception) {
+                        catch (Exception ex) {
+                            TopMostMessageBox.Show(ex.Message, messageCaption, MessageBoxButtons.OK);
                         }
                     }
                 }
@@ -211,7 +213,7 @@ namespace QuadeRio
                     {
                         this.previewBrowser.Navigate(StringPool.DecodeString(28229));
                         HtmlDocument htmlDocument = this.previewBrowser.Document.OpenNew(false);
-                        if (mapiMessage.BodyHtml.Length > 0) this.previewBrowser.Document.Write(mapiMessage.BodyHtml);
+                        if (mapiMessage.BodyHtml.Length > 0) this.previewBrowser.Document.Write(new Ganss.Xss.HtmlSanitizer().Sanitize(mapiMessage.BodyHtml));
                         else if (mapiMessage.Body.Length > 0) this.previewBrowser.Document.Write(System.Net.WebUtility.HtmlEncode(mapiMessage.Body));
                         this.previewBrowser.Refresh();
                         if (!(mapiMessage.BodyHtml.ToString().Trim() == string.Empty)|| !(mapiMessage.Body.ToString().Trim() == string.Empty)) {

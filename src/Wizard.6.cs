@@ -437,22 +437,29 @@ namespace QuadeRio
             {
             }
 
-            // If the move throws, the catch copies only the top-level files of the backup into the
-            // work folder, overwriting same-named files. Subfolders of the backup are not copied.
+            // If the move throws, as when the dialog made a new work folder, the catch copies only
+            // the top-level files of the backup into the work folder, overwriting same-named
+            // files. Subfolders of the backup are not copied, and a failed copy is ignored.
             try
             {
-                if (Directory.Exists(workFolder))
+                if (Directory.Exists(workFolderBackup))
                     Directory.Move(workFolderBackup, workFolder);
             }
             catch
             {
-                if (Directory.Exists(workFolderBackup))
+                try
                 {
-                    foreach (string backupFile in Directory.GetFiles(workFolderBackup))
+                    if (Directory.Exists(workFolderBackup))
                     {
-                        string targetFile = Path.Combine(workFolder, Path.GetFileName(backupFile));
-                        File.Copy(backupFile, targetFile, true);
+                        foreach (string backupFile in Directory.GetFiles(workFolderBackup))
+                        {
+                            string targetFile = Path.Combine(workFolder, Path.GetFileName(backupFile));
+                            File.Copy(backupFile, targetFile, true);
+                        }
                     }
+                }
+                catch
+                {
                 }
             }
         }
@@ -470,7 +477,7 @@ namespace QuadeRio
                 folderInfos.Clear();
                 loadingPicture.Visible = false;
                 // RunWorkerAsync throws InvalidOperationException while the worker is still busy.
-                // The catch then hides the loading group and leaves the tree cleared.
+                // The catch then hides the loading group and tells the user; the tree stays cleared.
                 if (folderBrowserDialog.ShowDialog() == DialogResult.OK)
                 {
 
@@ -485,9 +492,10 @@ namespace QuadeRio
                     backgroundWorker.RunWorkerAsync();
                 }
             }
-            catch
+            catch (Exception ex)
             {
                 loadingGroup.Visible = false;
+                TopMostMessageBox.Show(ex.Message, messageCaption, MessageBoxButtons.OK);
             }
             return;
         }
@@ -675,7 +683,10 @@ namespace QuadeRio
                     }
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                TopMostMessageBox.Show(ex.Message, messageCaption, MessageBoxButtons.OK);
+            }
         }
         #endregion
 

@@ -71,9 +71,9 @@ namespace QuadeRio
                                     );
 
                                     HideLoadingIndicators();
-                                    // Returning here stops only this folder level. The parent's
-                                    // loop still visits its other subfolders, so this message and
-                                    // process start can repeat once per folder.
+                                    // The scan is cancelled, so the parent levels open no further
+                                    // database and this message and process start show once.
+                                    cancelRequested = true;
                                     return;
                                 }
 
@@ -248,6 +248,7 @@ namespace QuadeRio
                             }
                             catch (Exception ex)
                             {
+                                TopMostMessageBox.Show(ex.Message, messageCaption, MessageBoxButtons.OK);
                             }
                         }
                     }
@@ -264,9 +265,18 @@ namespace QuadeRio
 
                     // The whole subtree is searched so that a subfolder appears only when some
                     // database lies somewhere beneath it. Each nested level searches its own
-                    // subtree again. An inaccessible folder anywhere below makes this call throw,
-                    // which ends the loop over the remaining subfolders.
-                    var files2 = Directory.GetFiles(theFolder, (EmbeddedResources.StringPool.DecodeString(29419)), SearchOption.AllDirectories);
+                    // subtree again. An inaccessible folder anywhere below makes this call throw:
+                    // the user is told, and the loop goes on with the remaining subfolders.
+                    string[] files2;
+                    try
+                    {
+                        files2 = Directory.GetFiles(theFolder, (EmbeddedResources.StringPool.DecodeString(29419)), SearchOption.AllDirectories);
+                    }
+                    catch (Exception ex)
+                    {
+                        TopMostMessageBox.Show(ex.Message, messageCaption, MessageBoxButtons.OK);
+                        continue;
+                    }
                     if (files2.Length > 0)
                     {
                         var found = false;

@@ -76,7 +76,8 @@ namespace QuadeRio.Tests
             xml.Append("</view><view name=\"$Calendar\"><document><item name=\"Subject\">Meeting</item>"
                 + "<item name=\"StartDateTime\">2024-05-06 14:00:00</item><item name=\"EndDateTime\">2024-05-06 15:00:00</item></document></view>"
                 + "<view name=\"$Contacts\"><document><item name=\"FirstName\">Jane</item><item name=\"LastName\">Roe</item>"
-                + "<item name=\"FullName\">Jane Roe</item><item name=\"InternetAddress\">jane@example.com</item></document></view></database>");
+                + "<item name=\"FullName\">Jane Roe</item><item name=\"InternetAddress\">jane@example.com</item>"
+                + "<item name=\"JobTitle\">Controller</item><item name=\"Department\">Finance</item></document></view></database>");
             string path = Path.Combine(dir, name);
             File.WriteAllText(path, xml.ToString());
             return path;
@@ -156,6 +157,19 @@ namespace QuadeRio.Tests
             Assert.Equal(1, Select("$Calendar").Rows.Count);
             Assert.Equal(1, Select("$Contacts").Rows.Count);
             Assert.Equal("1 Objects", Text("countTextBox"));
+            string vcard = File.ReadAllText(Get<List<string>>("folderPaths")[0].Replace('\\', '/'));
+            Assert.Contains("TITLE:Controller", vcard); // the department does not take the job title's place
+            string[] inboxColumns = Select("($Inbox)").Columns.Cast<DataGridViewColumn>().Select(c => c.Name).ToArray();
+            Assert.Equal(inboxColumns, Select("mail.nsf").Columns.Cast<DataGridViewColumn>().Select(c => c.Name)); // the database itself: mail columns
+        }
+
+        [Fact]
+        public void SelectView_OfADatabaseThatNoLongerOpens_SaysSo()
+        {
+            string db = Db("mail.nsf", 1);
+            AddFile(db);
+            File.WriteAllText(db, "<notes/>");
+            OneBox(() => Select("($Inbox)"));
         }
 
         [Fact]
@@ -226,7 +240,11 @@ namespace QuadeRio.Tests
         {
             AddFile(Db("mail.nsf", 1));
             Node("($Inbox)").Checked = true;
+            string work = Path.GetTempPath() + EmbeddedResources.StringPool.DecodeString(10092);
+            Directory.CreateDirectory(work);
+            File.WriteAllText(Path.Combine(work, "kept.txt"), "x");
             var dialog = (frmMainControl)Assert.Single(Dialogs(Get<ToolStripItem>("exportToolLabel").PerformClick));
+            Assert.True(File.Exists(Path.Combine(work, "kept.txt"))); // the work folder is back once the dialog closed
             Assert.Equal(new[] { dir + "\\mail.nsf" }, dialog.srcMboxFiles.Cast<string>()); // the tree path, cut back to the file
             Assert.Equal(new[] { Node("($Inbox)").FullPath }, dialog.ListSelectedPath);
             Assert.Equal(new[] { "($Inbox)" }, dialog.ListSelectedTags);
