@@ -217,15 +217,16 @@ namespace QuadeRio
                                         // "Personal\Calendar" counts as contacts because it
                                         // contains "personal". The Form of the view's first
                                         // document can also set the type: "Person" for contacts,
-                                        // "Appointment" for calendar. The "nb" inside "inbox" does
-                                        // not count. When no flag is set, every document of the
-                                        // view is exported as mail.
+                                        // "Appointment" for calendar. "nb" counts only with no letter
+                                        // joined to it, so not inside a word such as "inbox". When
+                                        // no flag is set, every document of the view is exported
+                                        // as mail.
                                         if (test_dummycat.ToLower().Trim().Contains("contact") || test_dummycat.ToLower().Trim().Contains("basic contact") || test_dummycat.ToLower().Trim().Contains("personal") || test_dummycat.ToLower().Trim().Contains("cntct") ||
                                           strTagview == "Person")
                                             blContact = true;
                                         else if (test_dummycat.ToLower().Trim().Contains("cal") || strTagview == "Appointment")
                                             blCalander = true;
-                                        else if (test_dummycat.ToLower().Trim().Replace("inbox", "").Contains("nb"))
+                                        else if (System.Text.RegularExpressions.Regex.IsMatch(test_dummycat.ToLower().Trim(), @"(?<![a-z])nb(?![a-z])"))
                                             blNoteBook = true;
                                     }
                                     catch
@@ -414,7 +415,7 @@ namespace QuadeRio
                                                                 }
                                                             }
                                                             else
-                                                                folderInfo_Write = folderInfo_Write.AddSubFolder(strFolderName, "IPF.Appointment");
+                                                                folderInfo_Write = folderInfo_Write.AddSubFolder(strFolderName, "IPF.Contact");
                                                         }
                                                         else if (dummy_str_ori_folder.ToLower().EndsWith("_s.ns"))
                                                         {
@@ -426,11 +427,11 @@ namespace QuadeRio
                                                                 }
                                                                 catch
                                                                 {
-                                                                    folderInfo_Write = folderInfo_Write.AddSubFolder(strFolderName, "IPF.Appointment");
+                                                                    folderInfo_Write = folderInfo_Write.AddSubFolder(strFolderName, "IPF.StickyNote");
                                                                 }
                                                             }
                                                             else
-                                                                folderInfo_Write = folderInfo_Write.AddSubFolder(strFolderName, "IPF.Appointment");
+                                                                folderInfo_Write = folderInfo_Write.AddSubFolder(strFolderName, "IPF.StickyNote");
                                                         }
                                                         else if (dummy_str_ori_folder.ToLower().EndsWith("_r.ns") || dummy_str_ori_folder.ToLower().EndsWith("_dr.ns"))
                                                         {
@@ -442,11 +443,11 @@ namespace QuadeRio
                                                                 }
                                                                 catch
                                                                 {
-                                                                    folderInfo_Write = folderInfo_Write.AddSubFolder(strFolderName, "IPF.Appointment");
+                                                                    folderInfo_Write = folderInfo_Write.AddSubFolder(strFolderName, "IPF.Note");
                                                                 }
                                                             }
                                                             else
-                                                                folderInfo_Write = folderInfo_Write.AddSubFolder(strFolderName, "IPF.Appointment");
+                                                                folderInfo_Write = folderInfo_Write.AddSubFolder(strFolderName, "IPF.Note");
                                                         }
                                                         else if (dummy_str_ori_folder.ToLower().EndsWith("_d.ns"))
                                                         {
@@ -458,11 +459,11 @@ namespace QuadeRio
                                                                 }
                                                                 catch
                                                                 {
-                                                                    folderInfo_Write = folderInfo_Write.AddSubFolder(strFolderName, "IPF.Appointment");
+                                                                    folderInfo_Write = folderInfo_Write.AddSubFolder(strFolderName, "IPF.Note");
                                                                 }
                                                             }
                                                             else
-                                                                folderInfo_Write = folderInfo_Write.AddSubFolder(strFolderName, "IPF.Appointment");
+                                                                folderInfo_Write = folderInfo_Write.AddSubFolder(strFolderName, "IPF.Note");
                                                         }
                                                         else if (dummy_str_ori_folder.ToLower().EndsWith("cal") || blCalander)
                                                             folderInfo_Write = folderInfo_Write.AddSubFolder(strFolderName, "IPF.Appointment");
@@ -547,7 +548,7 @@ namespace QuadeRio
                                                                 }
                                                             }
                                                             else
-                                                                folderInfo_Write = folderInfo_Write.AddSubFolder(memberStr, "IPF.Appointment");
+                                                                folderInfo_Write = folderInfo_Write.AddSubFolder(memberStr, "IPF.Contact");
                                                             break;
                                                         }
                                                         else if (dummy_str_ori_folder.ToLower().EndsWith("_s.ns"))
@@ -560,11 +561,11 @@ namespace QuadeRio
                                                                 }
                                                                 catch
                                                                 {
-                                                                    folderInfo_Write = folderInfo_Write.AddSubFolder(memberStr, "IPF.Appointment");
+                                                                    folderInfo_Write = folderInfo_Write.AddSubFolder(memberStr, "IPF.StickyNote");
                                                                 }
                                                             }
                                                             else
-                                                                folderInfo_Write = folderInfo_Write.AddSubFolder(memberStr, "IPF.Appointment");
+                                                                folderInfo_Write = folderInfo_Write.AddSubFolder(memberStr, "IPF.StickyNote");
                                                             break;
                                                         }
                                                         else if (dummy_str_ori_folder.ToLower().EndsWith("_r.ns") || dummy_str_ori_folder.ToLower().EndsWith("_dr.ns"))
@@ -577,11 +578,11 @@ namespace QuadeRio
                                                                 }
                                                                 catch
                                                                 {
-                                                                    folderInfo_Write = folderInfo_Write.AddSubFolder(memberStr, "IPF.Appointment");
+                                                                    folderInfo_Write = folderInfo_Write.AddSubFolder(memberStr, "IPF.Note");
                                                                 }
                                                             }
                                                             else
-                                                                folderInfo_Write = folderInfo_Write.AddSubFolder(memberStr, "IPF.Appointment");
+                                                                folderInfo_Write = folderInfo_Write.AddSubFolder(memberStr, "IPF.Note");
                                                             break;
                                                         }
                                                         else if (dummy_str_ori_folder.ToLower().EndsWith("_d.ns"))
@@ -594,11 +595,11 @@ namespace QuadeRio
                                                                 }
                                                                 catch
                                                                 {
-                                                                    folderInfo_Write = folderInfo_Write.AddSubFolder(memberStr, "IPF.Appointment");
+                                                                    folderInfo_Write = folderInfo_Write.AddSubFolder(memberStr, "IPF.Note");
                                                                 }
                                                             }
                                                             else
-                                                                folderInfo_Write = folderInfo_Write.AddSubFolder(memberStr, "IPF.Appointment");
+                                                                folderInfo_Write = folderInfo_Write.AddSubFolder(memberStr, "IPF.Note");
                                                             break;
                                                         }
                                                         else if (dummy_str_ori_folder.ToLower().EndsWith("cal") || blCalander)
@@ -915,11 +916,11 @@ namespace QuadeRio
                                                                 contact.NameInfo.DisplayName = item.Text;
                                                             else
                                                             {
-                                                                if (contact.NameInfo.GivenName.Length > 0)
+                                                                if (!string.IsNullOrEmpty(contact.NameInfo.GivenName))
                                                                     contact.NameInfo.DisplayName = contact.NameInfo.GivenName;
-                                                                if (contact.NameInfo.Surname.Length > 0)
+                                                                if (!string.IsNullOrEmpty(contact.NameInfo.Surname))
                                                                 {
-                                                                    if (contact.NameInfo.DisplayName.Length > 0)
+                                                                    if (!string.IsNullOrEmpty(contact.NameInfo.DisplayName))
                                                                         contact.NameInfo.DisplayName = contact.NameInfo.DisplayName + " ";
                                                                     contact.NameInfo.DisplayName = contact.NameInfo.DisplayName + contact.NameInfo.Surname;
                                                                 }
@@ -1184,8 +1185,12 @@ namespace QuadeRio
 
                                                                         // Contact files are named Contct_k. k keeps the
                                                                         // names distinct within a view and starts again for
-                                                                        // every view.
+                                                                        // every view, so a name already taken, as by an
+                                                                        // earlier view of the same directory, also gets the
+                                                                        // entry's index j: Contct_j_k.
                                                                         strMsgFileName_Cont = folderPath + '\\' + "Contct" + "_" + k + ".dxl";
+                                                                        if (File.Exists(strMsgFileName_Cont))
+                                                                            strMsgFileName_Cont = folderPath + '\\' + "Contct" + "_" + j + "_" + k + ".dxl";
 
                                                                         try
                                                                         {
@@ -1206,6 +1211,8 @@ namespace QuadeRio
                                                                         String strMsgFileName_Cont = string.Empty;
 
                                                                         strMsgFileName_Cont = folderPath + '\\' + "Contct" + "_" + k + ".vcf";
+                                                                        if (File.Exists(strMsgFileName_Cont))
+                                                                            strMsgFileName_Cont = folderPath + '\\' + "Contct" + "_" + j + "_" + k + ".vcf";
 
                                                                         if (contact != null)
                                                                             contact.Save(strMsgFileName_Cont, ContactSaveFormat.VCard);
@@ -1244,6 +1251,8 @@ namespace QuadeRio
                                                                         string strMsgFileName = string.Empty;
 
                                                                         strMsgFileName = folderPath + '\\' + "Contct" + "_" + k + ".vcf";
+                                                                        if (File.Exists(strMsgFileName))
+                                                                            strMsgFileName = folderPath + '\\' + "Contct" + "_" + j + "_" + k + ".vcf";
 
                                                                         if (vcardContact != null)
                                                                             vcardContact.Save(strMsgFileName, ContactSaveFormat.VCard);
@@ -1310,7 +1319,6 @@ PRODID:Microsoft Exchange Server 2010
                                                                         // the directory.
                                                                         strhtmlbodyShowRee = GetFormatted(vcardContact, fftest_dummy);
 
-                                                                        File.AppendAllText(strMsgFileName, "</head>");
                                                                         File.AppendAllText(strMsgFileName, strhtmlbodyShowRee);
                                                                     }
                                                                 }
@@ -1732,20 +1740,16 @@ PRODID:Microsoft Exchange Server 2010
                                                         }
                                                         try
                                                         {
-                                                            if (sensitivityStr == "MON")
+                                                            if (sensitivityStr == "1")
                                                                 mapiCalendar.Sensitivity = Aspose.Email.Storage.Pst.MapiSensitivity.Private;
                                                         }
                                                         catch
                                                         {
                                                         }
 
-                                                        // The start time zone is the same fixed zone for
-                                                        // every exported event. FindSystemTimeZoneById
-                                                        // throws when the id is not registered on the
-                                                        // machine. The calendar catch then skips the
-                                                        // document, so every calendar document fails in the
-                                                        // same way.
-                                                        TimeZoneInfo timeZoneInfo = TimeZoneInfo.FindSystemTimeZoneById("Singapore Standard Time");
+                                                        // The start time zone is the user's local zone, in
+                                                        // which the times read above are given.
+                                                        TimeZoneInfo timeZoneInfo = TimeZoneInfo.Local;
                                                         MapiCalendarTimeZone mapiCalendarTimeZone = new MapiCalendarTimeZone(timeZoneInfo);
                                                         mapiCalendar.StartDateTimeZone = mapiCalendarTimeZone;
 
@@ -1832,9 +1836,6 @@ PRODID:Microsoft Exchange Server 2010
                                                                         // without a byte order mark.
                                                                         string mailString11 = System.Text.Encoding.UTF8.GetString(bytes11);
 
-                                                                        if (File.Exists(strFileNamePath1))
-                                                                            File.AppendAllText(strFileNamePath1, "</head>");
-
                                                                         File.AppendAllText(strFileNamePath1, mailString11);
 
                                                                         File.Delete(strMsgFileName);
@@ -1863,9 +1864,6 @@ PRODID:Microsoft Exchange Server 2010
                                                                             byte[] bytes11 = File.ReadAllBytes(strMsgFileName);
 
                                                                             string mailString11 = System.Text.Encoding.UTF8.GetString(bytes11);
-
-                                                                            if (File.Exists(strFileNamePath1))
-                                                                                File.AppendAllText(strFileNamePath1, "</head>");
 
                                                                             File.AppendAllText(strFileNamePath1, mailString11);
 
@@ -2135,7 +2133,7 @@ PRODID:Microsoft Exchange Server 2010
                                                             {
                                                                 try
                                                                 {
-                                                                    item = notesdoc.GetFirstItem("SendTo");
+                                                                    item = notesdoc.GetFirstItem("INetFrom");
                                                                     if (item.Text != null)
                                                                         from = item.Text.ToString().Trim();
                                                                 }
@@ -2272,13 +2270,11 @@ PRODID:Microsoft Exchange Server 2010
                                                                 String dummyAttach = folderX1 + "\\" + Path.GetFileName(filename2);
 
                                                                 // Attachment files are keyed by bare name inside the
-                                                                // view's temp folder. If two documents of one view
-                                                                // carry attachments with the same name, the file
-                                                                // extracted first is attached again to the later
-                                                                // documents. The folder is emptied only when the
-                                                                // next view starts.
-                                                                if (!File.Exists(dummyAttach))
-                                                                    ((Domino.NotesEmbeddedObject)notesdoc.GetAttachment(filename2)).ExtractFile(dummyAttach);
+                                                                // view's temp folder. A file of the same name left by
+                                                                // an earlier document of the view is deleted first, so
+                                                                // it is never attached in place of this one.
+                                                                File.Delete(dummyAttach);
+                                                                ((Domino.NotesEmbeddedObject)notesdoc.GetAttachment(filename2)).ExtractFile(dummyAttach);
 
                                                                 // An attachment is added only if its file is
                                                                 // actually present after extraction. A failed
@@ -2505,7 +2501,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                         string emailBody1 = string.Empty;
                                                                         try
                                                                         {
-                                                                            emailBody1 = email11.BodyEncoding.ToString();
+                                                                            emailBody1 = "utf-8";
                                                                         }
                                                                         catch
                                                                         {
@@ -2528,7 +2524,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                         try
                                                                         {
                                                                             if ((email11.From).ToString().Length > 0)
-                                                                                email_details = email_details + "<b>" + "From" + ":" + "</b>" + " " + (email11.From).ToString() + "<br>";
+                                                                                email_details = email_details + "<b>" + "From" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.From).ToString()) + "<br>";
                                                                         }
                                                                         catch
                                                                         {
@@ -2536,7 +2532,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                         try
                                                                         {
                                                                             if ((email11.To).ToString().Length > 0)
-                                                                                email_details = email_details + "<b>" + "To" + ":" + "</b>" + " " + (email11.To).ToString() + "<br>";
+                                                                                email_details = email_details + "<b>" + "To" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.To).ToString()) + "<br>";
                                                                         }
                                                                         catch
                                                                         {
@@ -2547,7 +2543,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                             // CC and BCC lines are added only when their
                                                                             // collections have entries.
                                                                             if ((email11.CC).Count > 0)
-                                                                                email_details = email_details + "<b>" + "CC" + ":" + "</b>" + " " + (email11.CC).ToString() + "<br>";
+                                                                                email_details = email_details + "<b>" + "CC" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.CC).ToString()) + "<br>";
                                                                         }
                                                                         catch
                                                                         {
@@ -2555,7 +2551,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                         try
                                                                         {
                                                                             if ((email11.Bcc).Count > 0)
-                                                                                email_details = email_details + "<b>" + "BCC" + ":" + "</b>" + " " + (email11.Bcc).ToString() + "<br>";
+                                                                                email_details = email_details + "<b>" + "BCC" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.Bcc).ToString()) + "<br>";
                                                                         }
                                                                         catch
                                                                         {
@@ -2678,7 +2674,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                     string emailBody1 = string.Empty;
                                                                     try
                                                                     {
-                                                                        emailBody1 = email11.BodyEncoding.ToString();
+                                                                        emailBody1 = "utf-8";
                                                                     }
                                                                     catch
                                                                     {
@@ -2695,7 +2691,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                     try
                                                                     {
                                                                         if ((email11.From).ToString().Length > 0)
-                                                                            email_details = email_details + "<b>" + "From" + ":" + "</b>" + " " + (email11.From).ToString() + "<br>";
+                                                                            email_details = email_details + "<b>" + "From" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.From).ToString()) + "<br>";
                                                                     }
                                                                     catch
                                                                     {
@@ -2703,7 +2699,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                     try
                                                                     {
                                                                         if ((email11.To).ToString().Length > 0)
-                                                                            email_details = email_details + "<b>" + "To" + ":" + "</b>" + " " + (email11.To).ToString() + "<br>";
+                                                                            email_details = email_details + "<b>" + "To" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.To).ToString()) + "<br>";
                                                                     }
                                                                     catch
                                                                     {
@@ -2712,7 +2708,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                     try
                                                                     {
                                                                         if ((email11.CC).Count > 0)
-                                                                            email_details = email_details + "<b>" + "CC" + ":" + "</b>" + " " + (email11.CC).ToString() + "<br>";
+                                                                            email_details = email_details + "<b>" + "CC" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.CC).ToString()) + "<br>";
                                                                     }
                                                                     catch
                                                                     {
@@ -2720,7 +2716,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                     try
                                                                     {
                                                                         if ((email11.Bcc).Count > 0)
-                                                                            email_details = email_details + "<b>" + "BCC" + ":" + "</b>" + " " + (email11.Bcc).ToString() + "<br>";
+                                                                            email_details = email_details + "<b>" + "BCC" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.Bcc).ToString()) + "<br>";
                                                                     }
                                                                     catch
                                                                     {
@@ -2996,7 +2992,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                     try
                                                                     {
                                                                         if ((email11.From).ToString().Length > 0)
-                                                                            email_details = email_details + "<b>" + "From" + ":" + "</b>" + " " + (email11.From).ToString() + "<br>";
+                                                                            email_details = email_details + "<b>" + "From" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.From).ToString()) + "<br>";
                                                                     }
                                                                     catch
                                                                     {
@@ -3004,7 +3000,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                     try
                                                                     {
                                                                         if ((email11.To).ToString().Length > 0)
-                                                                            email_details = email_details + "<b>" + "To" + ":" + "</b>" + " " + (email11.To).ToString() + "<br>";
+                                                                            email_details = email_details + "<b>" + "To" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.To).ToString()) + "<br>";
                                                                     }
                                                                     catch
                                                                     {
@@ -3013,7 +3009,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                     try
                                                                     {
                                                                         if ((email11.CC).Count > 0)
-                                                                            email_details = email_details + "<b>" + "CC" + ":" + "</b>" + " " + (email11.CC).ToString() + "<br>";
+                                                                            email_details = email_details + "<b>" + "CC" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.CC).ToString()) + "<br>";
                                                                     }
                                                                     catch
                                                                     {
@@ -3021,7 +3017,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                     try
                                                                     {
                                                                         if ((email11.Bcc).Count > 0)
-                                                                            email_details = email_details + "<b>" + "BCC" + ":" + "</b>" + " " + (email11.Bcc).ToString() + "<br>";
+                                                                            email_details = email_details + "<b>" + "BCC" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.Bcc).ToString()) + "<br>";
                                                                     }
                                                                     catch
                                                                     {
@@ -3188,7 +3184,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                     try
                                                                     {
                                                                         if ((email11.From).ToString().Length > 0)
-                                                                            email_details = email_details + "<b>" + "From" + ":" + "</b>" + " " + (email11.From).ToString() + "<br>";
+                                                                            email_details = email_details + "<b>" + "From" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.From).ToString()) + "<br>";
                                                                     }
                                                                     catch
                                                                     {
@@ -3196,7 +3192,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                     try
                                                                     {
                                                                         if ((email11.To).ToString().Length > 0)
-                                                                            email_details = email_details + "<b>" + "To" + ":" + "</b>" + " " + (email11.To).ToString() + "<br>";
+                                                                            email_details = email_details + "<b>" + "To" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.To).ToString()) + "<br>";
                                                                     }
                                                                     catch
                                                                     {
@@ -3205,7 +3201,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                     try
                                                                     {
                                                                         if ((email11.CC).Count > 0)
-                                                                            email_details = email_details + "<b>" + "CC" + ":" + "</b>" + " " + (email11.CC).ToString() + "<br>";
+                                                                            email_details = email_details + "<b>" + "CC" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.CC).ToString()) + "<br>";
                                                                     }
                                                                     catch
                                                                     {
@@ -3213,7 +3209,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                     try
                                                                     {
                                                                         if ((email11.Bcc).Count > 0)
-                                                                            email_details = email_details + "<b>" + "BCC" + ":" + "</b>" + " " + (email11.Bcc).ToString() + "<br>";
+                                                                            email_details = email_details + "<b>" + "BCC" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.Bcc).ToString()) + "<br>";
                                                                     }
                                                                     catch
                                                                     {
@@ -3371,7 +3367,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                     try
                                                                     {
                                                                         if ((email11.From).ToString().Length > 0)
-                                                                            email_details = email_details + "<b>" + "From" + ":" + "</b>" + " " + (email11.From).ToString() + "<br>";
+                                                                            email_details = email_details + "<b>" + "From" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.From).ToString()) + "<br>";
                                                                     }
                                                                     catch
                                                                     {
@@ -3379,7 +3375,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                     try
                                                                     {
                                                                         if ((email11.To).ToString().Length > 0)
-                                                                            email_details = email_details + "<b>" + "To" + ":" + "</b>" + " " + (email11.To).ToString() + "<br>";
+                                                                            email_details = email_details + "<b>" + "To" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.To).ToString()) + "<br>";
                                                                     }
                                                                     catch
                                                                     {
@@ -3388,7 +3384,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                     try
                                                                     {
                                                                         if ((email11.CC).Count > 0)
-                                                                            email_details = email_details + "<b>" + "CC" + ":" + "</b>" + " " + (email11.CC).ToString() + "<br>";
+                                                                            email_details = email_details + "<b>" + "CC" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.CC).ToString()) + "<br>";
                                                                     }
                                                                     catch
                                                                     {
@@ -3396,7 +3392,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                     try
                                                                     {
                                                                         if ((email11.Bcc).Count > 0)
-                                                                            email_details = email_details + "<b>" + "BCC" + ":" + "</b>" + " " + (email11.Bcc).ToString() + "<br>";
+                                                                            email_details = email_details + "<b>" + "BCC" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.Bcc).ToString()) + "<br>";
                                                                     }
                                                                     catch
                                                                     {

@@ -152,6 +152,7 @@ namespace QuadeRio
             {
                 string emailsave_filename = string.Empty;
                 string subfoldername = string.Empty;
+                string failedMailboxes = string.Empty;
 
                 // Cleared so that separate-files mode never disposes or reuses a storage from an
                 // earlier run.
@@ -166,8 +167,8 @@ namespace QuadeRio
                 
                 for(i=0;i<srcMboxFiles.Count;i++)
 				{
-					// Any failure for one mailbox is swallowed so the remaining mailboxes are
-					// still converted.
+					// A failure for one mailbox is noted for the result message, and the
+					// remaining mailboxes are still converted.
 					try
 					{
 						// Cancellation is only checked between mailboxes, so the current one
@@ -180,10 +181,8 @@ namespace QuadeRio
 						if(index!=-1)
 						{
 							subfoldername = srcMboxFiles[i].ToString().Substring(index+1);
-							// Drops the last four characters, assuming a dot and three-letter
-							// extension: "C:\mail\Inbox.mbx" gives "Inbox". A name shorter than
-							// four characters throws, and the per-file catch skips that file.
-							subfoldername = subfoldername.Substring(0,subfoldername.Length-4);
+							// Drops the extension, if any: "C:\mail\Inbox.mbx" gives "Inbox".
+							subfoldername = Path.GetFileNameWithoutExtension(subfoldername);
 						}
                         Aspose.Email.Storage.Pst.FolderInfo objFolderInfo = null;
                         if (separateFilesCheckBox.Checked == true)
@@ -243,8 +242,9 @@ namespace QuadeRio
 
 						ReadFolderStructure(0,objFolderInfo,"",srcMboxFiles[i].ToString(),"");
 					}
-					catch
+					catch(Exception ex)
 					{
+						failedMailboxes += "\r\n" + srcMboxFiles[i].ToString() + ": " + ex.Message;
 					}
 				}
 
@@ -260,12 +260,14 @@ namespace QuadeRio
                 string pstpath = outputPathBox.Text.Trim();
                 if (separateFilesCheckBox.Checked == true)
                 {
-                    // In separate-files mode the message shows the base path with "_1" added:
-                    // "D:\out\All.pst" gives "D:\out\All_1.pst".
+                    // In separate-files mode the files are named after the mailboxes, so the
+                    // message shows their pattern: "D:\out\All.pst" gives "D:\out\All_*.pst".
                     pstpath = pstpath.Substring(0, pstpath.Length - 4);
-                    pstpath = pstpath + "_1.pst";
+                    pstpath = pstpath + "_*.pst";
                 }
                 msg = msg + @"" + pstpath;
+                if (failedMailboxes.Length > 0)
+                    msg = msg + "\r\nNot converted:" + failedMailboxes;
 			
 				string m_Filepath = string.Empty;
 				int index1 = outputPathBox.Text.LastIndexOf('\\');

@@ -18,14 +18,23 @@ namespace QuadeRio.Tests
         private const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
         private readonly string dir = Path.Combine(Path.GetTempPath(), "conv_" + Guid.NewGuid().ToString("N"));
         private readonly string output;
+        private readonly string zone = Environment.GetEnvironmentVariable("TZ");
 
         public ConversionTests()
         {
             output = Path.Combine(dir, "out");
             Directory.CreateDirectory(output);
+            // The calendar export tags events with the user's zone: the runs take place in New York.
+            Environment.SetEnvironmentVariable("TZ", "America/New_York");
+            TimeZoneInfo.ClearCachedData();
         }
 
-        public void Dispose() { Directory.Delete(dir, true); }
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("TZ", zone);
+            TimeZoneInfo.ClearCachedData();
+            Directory.Delete(dir, true);
+        }
 
         private static T Get<T>(frmMainControl f, string field) => (T)typeof(frmMainControl).GetField(field, Any).GetValue(f);
         private static void Set(frmMainControl f, string field, object value) => typeof(frmMainControl).GetField(field, Any).SetValue(f, value);
@@ -39,19 +48,19 @@ namespace QuadeRio.Tests
         private static string Item(string name, string value, string type = "text") =>
             "<item name=\"" + name + "\" type=\"" + type + "\">" + System.Security.SecurityElement.Escape(value) + "</item>";
 
-        // A Notes name in From is replaced by the SendTo text.
-        private static string Mail(string subject, string body = Body) => "<document>" + Item("Form", "Memo") + Item("Subject", subject)
-            + Item("From", "CN=Jane Roe/O=Acme") + Item("SendTo", "John Doe <john@example.com>", "names")
+        // A Notes name in From gives way to the INetFrom address.
+        private static string Mail(string subject, string body = Body, byte[] chart = null) => "<document>" + Item("Form", "Memo") + Item("Subject", subject)
+            + Item("From", "CN=Jane Roe/O=Acme") + Item("INetFrom", "Jane Roe <jane.roe@acme.example>") + Item("SendTo", "John Doe <john@example.com>", "names")
             + Item("CopyTo", "Mary Major <mary@example.com>", "names") + Item("BlindCopyTo", "boss@example.com", "names")
             + Item("PostedDate", "2024-05-01 10:15:00", "datetimes") + Item("Body", body, "richtext")
-            + Item("$FILE", "chart.bin", "attachment") + "<attachment name=\"chart.bin\">" + System.Convert.ToBase64String(Chart) + "</attachment></document>";
+            + Item("$FILE", "chart.bin", "attachment") + "<attachment name=\"chart.bin\">" + System.Convert.ToBase64String(chart ?? Chart) + "</attachment></document>";
 
         private static readonly string Description = string.Concat(Enumerable.Repeat("Agenda item and notes. ", 8)).Trim();
 
         private static readonly string Event = "<document>" + Item("Form", "Appointment") + Item("Subject", "Review; budget, Q2")
             + Item("StartDateTime", "2024-05-01 10:00:00", "datetimes") + Item("EndDateTime", "2024-05-01 11:00:00", "datetimes")
             + Item("Body", Description, "richtext") + Item("EventType", "WEEKLY") + Item("RepeatInterval", "2", "numbers")
-            + Item("RepeatFor", "4", "numbers") + "</document>";
+            + Item("RepeatFor", "4", "numbers") + Item("OrgConfidential", "1") + "</document>";
 
         private static readonly string Person = "<document>" + Item("Form", "Person") + Item("FirstName", "Jane")
             + Item("LastName", "Roe") + Item("FullName", "Roe, Jane") + Item("E_Mail", "jane.roe@example.com")
@@ -102,6 +111,21 @@ namespace QuadeRio.Tests
 
         private const string Inbox = "($Inbox) - 1 message(s)/";
 
+        /// <summary>Runs ExportMailboxes into the PST path and returns the texts of the message boxes
+        /// it ends with, which a timer on this thread closes.</summary>
+        private static string[] Export(frmMainControl f, string pst)
+        {
+            Get<TextBox>(f, "outputPathBox").Text = Get<SaveFileDialog>(f, "saveFileDialog").FileName = pst;
+            var boxes = new System.Collections.Generic.List<Form>();
+            using (var closer = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                closer.Tick += (s, e) => { foreach (Form m in Application.OpenForms.Cast<Form>().Where(x => x.Modal && !boxes.Contains(x)).ToList()) { boxes.Add(m); m.Close(); } };
+                closer.Start();
+                typeof(frmMainControl).GetMethod("ExportMailboxes", Any).Invoke(f, null);
+            }
+            return boxes.Select(m => (string)m.GetType().GetField("msgbox_text", Any)?.GetValue(m)).ToArray();
+        }
+
         // ---- PST ----
 
         [Theory]
@@ -109,16 +133,11 @@ namespace QuadeRio.Tests
         [InlineData(true)]
         public void PstHoldsEveryViewAsAFolderWithItsClassAndItems(bool perDatabase)
         {
-            var f = Dialog(Standard(), Db("b.nsf", ("($Inbox)", Mail("Second mail"))));
+            // Folders named like a store's own folders: the second of a kind is no longer the store's.
+            var f = Dialog(Standard(), Db("b.nsf", ("($Inbox)", Mail("Second mail")), ("People_m.ns\\All", Person),
+                ("Notes_s.ns\\All", Mail("Note")), ("Drafts_dr.ns\\All", Mail("Draft")), ("Bin_d.ns\\All", Mail("Gone")), ("Trash_d.ns\\All", Mail("Gone too"))));
             Get<CheckBox>(f, "separateFilesCheckBox").Checked = perDatabase;
-            Get<TextBox>(f, "outputPathBox").Text = Get<SaveFileDialog>(f, "saveFileDialog").FileName = Path.Combine(dir, "all.pst");
-            // ExportMailboxes ends with modal message boxes: a timer on this thread closes them.
-            using (var closer = new System.Windows.Forms.Timer { Interval = 200 })
-            {
-                closer.Tick += (s, e) => { foreach (Form m in Application.OpenForms.Cast<Form>().Where(x => x.Modal).ToList()) m.Close(); };
-                closer.Start();
-                typeof(frmMainControl).GetMethod("ExportMailboxes", Any).Invoke(f, null);
-            }
+            Assert.StartsWith("Conversion Completed.", Export(f, Path.Combine(dir, "all.pst"))[0]);
 
             string a, b;
             if (perDatabase)
@@ -136,6 +155,19 @@ namespace QuadeRio.Tests
                 Assert.Contains(part, a);
             Assert.Matches(@"Roe\\?, Jane", a);
             Assert.Contains("Second mail", b);
+            foreach (string folder in new[] { "People_m.ns|IPF.Contact", "Notes_s.ns|IPF.StickyNote", "Drafts_dr.ns|IPF.Note", "Bin_d.ns|IPF.Note", "Trash_d.ns|IPF.Note" })
+                Assert.Contains((perDatabase ? "\\" : "\\b\\") + folder.Replace("|", "\r\nContainer class: ") + "\r\n", b);
+        }
+
+        [Fact]
+        public void PstResultNamesTheMailboxItCouldNotConvert()
+        {
+            // The third database finds the folder names "a" and "a_2" taken in the one PST.
+            Directory.CreateDirectory(Path.Combine(dir, "x"));
+            string lost = Db("x\\a.nsf", ("($Inbox)", Mail("Lost")));
+            string[] boxes = Export(Dialog(Db("a.nsf", ("($Inbox)", Mail(Subject))), Db("a_2.nsf", ("($Inbox)", Mail("Kept"))), lost), Path.Combine(dir, "all.pst"));
+            Assert.Contains(lost, boxes[0]);
+            Assert.DoesNotContain("Lost", File.ReadAllText(Path.Combine(dir, "all.pst")));
         }
 
         // ---- file outputs ----
@@ -143,15 +175,15 @@ namespace QuadeRio.Tests
         [Fact]
         public void MsgHoldsTheMailAndTheOtherViewsTheirFilesWhileProgressCounts()
         {
-            var f = Dialog(Standard());
-            Assert.Equal(new[] { "$Calendar - 1 message(s)/Calendar.ics", "$Contacts - 1 message(s)/Contct_1.vcf", Inbox + Subject + ".msg" },
+            var f = Dialog(Db("a.nsf", ("($Inbox)", Mail(Subject)), ("$Calendar", Event + Event), ("$Contacts", Person)));
+            Assert.Equal(new[] { "$Calendar - 2 message(s)/Calendar.ics", "$Contacts - 1 message(s)/Contct_1.vcf", Inbox + Subject + ".msg" },
                 Convert(f, 1));
-            Assert.Equal(3, Get<ProgressBar>(f, "progressBar").Value);
+            Assert.Equal(4, Get<ProgressBar>(f, "progressBar").Value);
             Assert.Equal("$Contacts - 1 message(s)", Get<Label>(f, "currentItemLabel").Text);
             using (var msg = new MsgReader.Outlook.Storage.Message(Out(Inbox + Subject + ".msg")))
             {
                 Assert.Equal(Subject, msg.Subject);
-                Assert.Equal("john@example.com", msg.Sender.Email);
+                Assert.Equal("jane.roe@acme.example", msg.Sender.Email);
                 Assert.Equal("Mary Major <mary@example.com>", msg.GetEmailRecipients(MsgReader.Outlook.RecipientType.Cc, false, false));
                 Assert.Equal("boss@example.com", msg.GetEmailRecipients(MsgReader.Outlook.RecipientType.Bcc, false, false));
                 Assert.Contains("From now on", msg.BodyText);
@@ -159,9 +191,12 @@ namespace QuadeRio.Tests
                 Assert.Equal("chart.bin", att.FileName);
                 Assert.Equal(Chart, att.Data);
             }
-            string ics = File.ReadAllText(Out("$Calendar - 1 message(s)/Calendar.ics"));
+            string ics = File.ReadAllText(Out("$Calendar - 2 message(s)/Calendar.ics"));
+            Assert.Contains("\r\nEND:VCALENDAR\r\nBEGIN:VCALENDAR\r\n", ics);
             Assert.Contains("\r\nSUMMARY:Review\\; budget\\, Q2\r\n", ics);
-            Assert.Contains("\r\nDTSTART;TZID=", ics);
+            Assert.Contains("\r\nDTSTART;TZID=America/New_York:20240501T100000\r\n", ics);
+            Assert.Contains("\r\nTZOFFSETTO:-0400\r\n", ics);
+            Assert.Contains("\r\nCLASS:PRIVATE\r\n", ics);
             Assert.Contains("\r\nRRULE:FREQ=WEEKLY;INTERVAL=2;COUNT=4;WKST=SU\r\n", ics);
             Assert.Contains("DESCRIPTION:" + Description + "\r\n", ics.Replace("\r\n ", ""));
         }
@@ -174,11 +209,12 @@ namespace QuadeRio.Tests
         public void EmlHoldsTheMail(int listIndex, string name, bool notebook)
         {
             var doc = "<document>" + Item("Form", "Document") + Item("Subject", "Idea") + Item("Body", "Try it") + "</document>";
-            var files = Convert(Dialog(Db("m.nsf", ("($Inbox)", Mail(Subject)), ("($NB)", doc))), listIndex);
-            Assert.Equal(notebook ? new[] { Inbox + name, "($NB) - 1 message(s)/Doc_1.msg" } : new[] { Inbox + name }, files);
+            var files = Convert(Dialog(Db("m.nsf", ("($Inbox)", Mail(Subject)), ("($NB)", doc), ("Inbound", Mail("Order")))), listIndex);
+            string inbound = "Inbound - 1 message(s)/" + name.Replace(Subject, "Order");
+            Assert.Equal(notebook ? new[] { Inbox + name, "($NB) - 1 message(s)/Doc_1.msg", inbound } : new[] { Inbox + name, inbound }, files);
             MimeMessage m = MimeMessage.Load(Out(Inbox + name));
             Assert.Equal(Subject, m.Subject);
-            Assert.Equal("john@example.com", m.From.Mailboxes.Single().Address);
+            Assert.Equal("jane.roe@acme.example", m.From.Mailboxes.Single().Address);
             Assert.Equal("mary@example.com", m.Cc.Mailboxes.Single().Address);
             Assert.Equal("boss@example.com", m.Bcc.Mailboxes.Single().Address);
             Assert.Contains("\nFrom now on", m.TextBody);
@@ -194,7 +230,7 @@ namespace QuadeRio.Tests
         {
             Assert.Equal(new[] { Inbox + Subject + ".html" }, Convert(Dialog(MailOnly()), 5));
             string html = File.ReadAllText(Out(Inbox + Subject + ".html"));
-            foreach (string part in new[] { "<b>Subject:</b> " + Subject, "john@example.com", "<b>Attachments:</b> chart.bin", "a &lt; b &amp; c &gt; d, Gr&#252;&#223;e" })
+            foreach (string part in new[] { "<b>Subject:</b> " + Subject, "<b>To:</b> John Doe &lt;john@example.com&gt;<br>", "<b>Attachments:</b> chart.bin", "a &lt; b &amp; c &gt; d, Gr&#252;&#223;e" })
                 Assert.Contains(part, html);
         }
 
@@ -211,15 +247,19 @@ namespace QuadeRio.Tests
         [Fact]
         public void MboxHoldsEveryMailOfTheViewWithFromLinesQuoted()
         {
-            var f = Dialog(Db("m.nsf", ("($Inbox)", Mail("First", "Hi\nFrom here on") + Mail("Second"))));
+            byte[] other = Chart.Reverse().ToArray();
+            var f = Dialog(Db("m.nsf", ("($Inbox)", Mail("First", "Hi\nFrom here on") + Mail("Second", Body, other))));
             const string mbox = "($Inbox) - 2 message(s)/($Inbox) - 2 message(s).mbox";
             Assert.Equal(new[] { mbox }, Convert(f, 6));
             Assert.Contains("\n>From here on", File.ReadAllText(Out(mbox)));
             using (var stream = File.OpenRead(Out(mbox)))
             {
                 var parser = new MimeParser(stream, MimeFormat.Mbox);
-                var subjects = new[] { parser.ParseMessage(), parser.ParseMessage() }.Select(m => m.Subject);
-                Assert.Equal(new[] { "First", "Second" }, subjects);
+                var mails = new[] { parser.ParseMessage(), parser.ParseMessage() };
+                Assert.Equal(new[] { "First", "Second" }, mails.Select(m => m.Subject));
+                var bytes = new MemoryStream();
+                ((MimePart)mails[1].Attachments.Single()).Content.DecodeTo(bytes);
+                Assert.Equal(other, bytes.ToArray());
                 Assert.True(parser.IsEndOfStream);
             }
         }
@@ -282,6 +322,7 @@ namespace QuadeRio.Tests
             Assert.Contains("\r\nFN:Roe\\, Jane\r\n", text);
             Assert.Contains("\r\nORG:Acme\\, Inc.", text);
             Assert.Equal(contactForm > 0, text.StartsWith("BEGIN:VCALENDAR"));
+            Assert.DoesNotContain("</head>", text);
         }
 
         // ---- options, cancel ----

@@ -129,7 +129,7 @@ namespace Aspose.Email.Mapi
         }
 
         /// <summary>The VTIMEZONE that the TZID names, with one observance: the zone's offset at the start
-        /// (Singapore, the zone the program uses, has no daylight saving time).</summary>
+        /// (a change to or from daylight saving time is not written).</summary>
         private void WriteTimeZone(StringBuilder sb)
         {
             TimeSpan o = Zone.GetUtcOffset(StartDate);
