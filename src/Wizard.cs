@@ -10,7 +10,7 @@ using System.Drawing;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using UseOffice;
+using SautinSoft.UseOffice;
 
 namespace QuadeRio {
     public partial class Wizard : Form {

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.IO;
 
-using Interop.Domino;
+using Domino;
 
 using NReco.PdfGenerator;
 using QuadeRio;

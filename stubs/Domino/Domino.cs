@@ -1,4 +1,4 @@
-// Stand-in for the Lotus Notes client's COM classes (Domino / Interop.Domino), not the real library.
+// Stand-in for the Lotus Notes client's COM classes (namespace Domino), not the real library.
 // A session opens a stand-in database file (plain XML, see NsfFile.cs) and serves its views,
 // documents, items and attachments read-only; the DXL exporter writes a document as XML.
 using System;
@@ -169,10 +169,4 @@ namespace Domino
             return new XDeclaration("1.0", "utf-8", null) + Environment.NewLine + xml;
         }
     }
-}
-
-namespace Interop.Domino
-{
-    /// <summary>Marks the namespace that the program imports; nothing in it is used.</summary>
-    public static class InteropDominoMarker { }
 }

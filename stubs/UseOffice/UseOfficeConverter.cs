@@ -31,9 +31,3 @@ namespace SautinSoft.UseOffice
         }
     }
 }
-
-// src/Wizard.cs:13 says `using UseOffice;`; a namespace only exists in an assembly through a type, hence the marker.
-namespace UseOffice
-{
-    internal static class NamespaceMarker { }
-}
