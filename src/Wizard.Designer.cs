@@ -30,40 +30,40 @@ namespace QuadeRio
             backgroundWorker = new BackgroundWorker();
             treeImageList = new ImageList(components);
             toolStrip = new ToolStrip();
-            inboxToolLabel = new ToolStripLabel();
-            notesToolLabel = new ToolStripLabel();
+            addFilesToolLabel = new ToolStripLabel();
+            addFolderToolLabel = new ToolStripLabel();
             exportToolLabel = new ToolStripLabel();
-            tasksToolLabel = new ToolStripLabel();
+            importToolLabel = new ToolStripLabel();
             helpToolLabel = new ToolStripLabel();
-            contactsToolLabel = new ToolStripLabel();
-            calendarToolLabel = new ToolStripLabel();
+            supportToolLabel = new ToolStripLabel();
+            aboutToolLabel = new ToolStripLabel();
             mainSplitContainer = new SplitContainer();
             statusLabel = new Label();
             treeViewLeftMenu = new TreeView();
             rightPanel = new Panel();
             countTextBox = new TextBox();
             dataGrid = new DataGridView();
-            leftPanel = new Panel();
-            infoLabel = new Label();
-            titleLabel = new Label();
-            noteLabel = new Label();
-            hintLabel = new Label();
-            captionLabel = new Label();
-            footerLabel = new Label();
-            summaryLabel = new Label();
-            detailLabel = new Label();
+            previewHeaderPanel = new Panel();
+            subjectCaptionLabel = new Label();
+            subjectLabel = new Label();
+            fromCaptionLabel = new Label();
+            fromLabel = new Label();
+            toCaptionLabel = new Label();
+            toLabel = new Label();
+            ccCaptionLabel = new Label();
+            ccLabel = new Label();
             mainTabControl = new TabControl();
             browserTabPage = new TabPage();
             previewBrowser = new WebBrowser();
-            htmlSourceTextBox = new TextBox();
-            listTabPage = new TabPage();
-            itemsListBox = new ListBox();
-            searchTextBox = new TextBox();
+            noBodyTextBox = new TextBox();
+            attachmentsTabPage = new TabPage();
+            attachmentsListBox = new ListBox();
+            noAttachmentsTextBox = new TextBox();
             loadingGroup = new GroupBox();
             loadingPicture = new PictureBox();
             messageLabel = new Label();
             progressBar = new ProgressBar();
-            actionButton = new Button();
+            stopButton = new Button();
             progressTextBox = new TextBox();
             logoPictureBox = new PictureBox();
             toolStrip.SuspendLayout();
@@ -72,10 +72,10 @@ namespace QuadeRio
             mainSplitContainer.SuspendLayout();
             rightPanel.SuspendLayout();
             ((ISupportInitialize)dataGrid).BeginInit();
-            leftPanel.SuspendLayout();
+            previewHeaderPanel.SuspendLayout();
             mainTabControl.SuspendLayout();
             browserTabPage.SuspendLayout();
-            listTabPage.SuspendLayout();
+            attachmentsTabPage.SuspendLayout();
             loadingGroup.SuspendLayout();
             ((ISupportInitialize)loadingPicture).BeginInit();
             ((ISupportInitialize)logoPictureBox).BeginInit();
@@ -103,19 +103,19 @@ namespace QuadeRio
             //
             toolStrip.GripStyle = ToolStripGripStyle.Hidden;
             toolStrip.Items.AddRange(new ToolStripItem[] {
-                inboxToolLabel, notesToolLabel, exportToolLabel, tasksToolLabel,
-                helpToolLabel, contactsToolLabel, calendarToolLabel });
+                addFilesToolLabel, addFolderToolLabel, exportToolLabel, importToolLabel,
+                helpToolLabel, supportToolLabel, aboutToolLabel });
             toolStrip.Location = new Point(0, 0);
             toolStrip.Name = "toolStrip";
             toolStrip.Size = new Size(1000, 25);
-            SetToolLabel(inboxToolLabel, "inboxToolLabel", "Add Files", OnBrowseClick, ShowLightYellowHover);
-            SetToolLabel(notesToolLabel, "notesToolLabel", "Add Folder", SelectFolder, ShowLightYellowHover);
+            SetToolLabel(addFilesToolLabel, "addFilesToolLabel", "Add Files", OnBrowseClick, ShowLightYellowHover);
+            SetToolLabel(addFolderToolLabel, "addFolderToolLabel", "Add Folder", SelectFolder, ShowLightYellowHover);
             SetToolLabel(exportToolLabel, "exportToolLabel", "Convert", OpenMainControl, ShowDarkBlueHover);
-            SetToolLabel(tasksToolLabel, "tasksToolLabel", "Import", RunExternalTool, ShowLightYellowHover);
+            SetToolLabel(importToolLabel, "importToolLabel", "Import", RunExternalTool, ShowLightYellowHover);
             SetToolLabel(helpToolLabel, "helpToolLabel", "Help", OpenHelpLink, ShowDarkBlueHoverAlt);
-            SetToolLabel(contactsToolLabel, "contactsToolLabel", "Contact Support", OnHelpLinkClicked, ShowLightYellowHover);
-            SetToolLabel(calendarToolLabel, "calendarToolLabel", "About", AboutMenuClick, ShowLightYellowHover);
-            contactsToolLabel.IsLink = true;
+            SetToolLabel(supportToolLabel, "supportToolLabel", "Contact Support", OnHelpLinkClicked, ShowLightYellowHover);
+            SetToolLabel(aboutToolLabel, "aboutToolLabel", "About", AboutMenuClick, ShowLightYellowHover);
+            supportToolLabel.IsLink = true;
             //
             // mainSplitContainer: the tree left (fixed), the listing and preview right
             //
@@ -155,7 +155,7 @@ namespace QuadeRio
             //
             rightPanel.Controls.Add(countTextBox);
             rightPanel.Controls.Add(dataGrid);
-            rightPanel.Controls.Add(leftPanel);
+            rightPanel.Controls.Add(previewHeaderPanel);
             rightPanel.Controls.Add(mainTabControl);
             rightPanel.Dock = DockStyle.Fill;
             rightPanel.Name = "rightPanel";
@@ -184,29 +184,29 @@ namespace QuadeRio
             dataGrid.CellClick += new DataGridViewCellEventHandler(OnGridCellClick);
             dataGrid.KeyUp += new KeyEventHandler(OnGridKeyUp);
             //
-            // leftPanel: the preview's Subject, From, To and Cc
+            // previewHeaderPanel: the preview's Subject, From, To and Cc
             //
-            leftPanel.BorderStyle = BorderStyle.FixedSingle;
-            leftPanel.Location = new Point(4, 242);
-            leftPanel.Name = "leftPanel";
-            leftPanel.Size = new Size(732, 84);
-            SetPreviewLabels(infoLabel, "Subject:", titleLabel, 2);
-            SetPreviewLabels(noteLabel, "From:", hintLabel, 22);
-            SetPreviewLabels(captionLabel, "To:", footerLabel, 42);
-            SetPreviewLabels(summaryLabel, "Cc:", detailLabel, 62);
+            previewHeaderPanel.BorderStyle = BorderStyle.FixedSingle;
+            previewHeaderPanel.Location = new Point(4, 242);
+            previewHeaderPanel.Name = "previewHeaderPanel";
+            previewHeaderPanel.Size = new Size(732, 84);
+            SetPreviewLabels(subjectCaptionLabel, "Subject:", subjectLabel, 2);
+            SetPreviewLabels(fromCaptionLabel, "From:", fromLabel, 22);
+            SetPreviewLabels(toCaptionLabel, "To:", toLabel, 42);
+            SetPreviewLabels(ccCaptionLabel, "Cc:", ccLabel, 62);
             //
             // mainTabControl
             //
             mainTabControl.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
             mainTabControl.Controls.Add(browserTabPage);
-            mainTabControl.Controls.Add(listTabPage);
+            mainTabControl.Controls.Add(attachmentsTabPage);
             mainTabControl.Location = new Point(4, 330);
             mainTabControl.Name = "mainTabControl";
             mainTabControl.Size = new Size(732, 226);
             //
             // browserTabPage: the browser with the plain text box over it for empty bodies
             //
-            browserTabPage.Controls.Add(htmlSourceTextBox);
+            browserTabPage.Controls.Add(noBodyTextBox);
             browserTabPage.Controls.Add(previewBrowser);
             browserTabPage.Location = new Point(4, 22);
             browserTabPage.Name = "browserTabPage";
@@ -215,31 +215,31 @@ namespace QuadeRio
             previewBrowser.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
             previewBrowser.Name = "previewBrowser";
             previewBrowser.Size = new Size(724, 200);
-            htmlSourceTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            htmlSourceTextBox.Multiline = true;
-            htmlSourceTextBox.Name = "htmlSourceTextBox";
-            htmlSourceTextBox.ReadOnly = true;
-            htmlSourceTextBox.Size = new Size(724, 200);
-            htmlSourceTextBox.Text = "No message body";
-            htmlSourceTextBox.Visible = false;
+            noBodyTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            noBodyTextBox.Multiline = true;
+            noBodyTextBox.Name = "noBodyTextBox";
+            noBodyTextBox.ReadOnly = true;
+            noBodyTextBox.Size = new Size(724, 200);
+            noBodyTextBox.Text = "No message body";
+            noBodyTextBox.Visible = false;
             //
-            // listTabPage: the attachment list, or the "no attachments" box
+            // attachmentsTabPage: the attachment list, or the "no attachments" box
             //
-            listTabPage.Controls.Add(searchTextBox);
-            listTabPage.Controls.Add(itemsListBox);
-            listTabPage.Location = new Point(4, 22);
-            listTabPage.Name = "listTabPage";
-            listTabPage.Size = new Size(724, 200);
-            listTabPage.Text = "Attachments";
-            itemsListBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
-            itemsListBox.Name = "itemsListBox";
-            itemsListBox.Size = new Size(724, 200);
-            searchTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-            searchTextBox.Name = "searchTextBox";
-            searchTextBox.ReadOnly = true;
-            searchTextBox.Size = new Size(724, 20);
-            searchTextBox.Text = "No attachments";
-            searchTextBox.Visible = false;
+            attachmentsTabPage.Controls.Add(noAttachmentsTextBox);
+            attachmentsTabPage.Controls.Add(attachmentsListBox);
+            attachmentsTabPage.Location = new Point(4, 22);
+            attachmentsTabPage.Name = "attachmentsTabPage";
+            attachmentsTabPage.Size = new Size(724, 200);
+            attachmentsTabPage.Text = "Attachments";
+            attachmentsListBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
+            attachmentsListBox.Name = "attachmentsListBox";
+            attachmentsListBox.Size = new Size(724, 200);
+            noAttachmentsTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+            noAttachmentsTextBox.Name = "noAttachmentsTextBox";
+            noAttachmentsTextBox.ReadOnly = true;
+            noAttachmentsTextBox.Size = new Size(724, 20);
+            noAttachmentsTextBox.Text = "No attachments";
+            noAttachmentsTextBox.Visible = false;
             //
             // loadingGroup: shown while the tree loads
             //
@@ -265,15 +265,15 @@ namespace QuadeRio
             progressBar.Size = new Size(140, 18);
             progressBar.Style = ProgressBarStyle.Marquee;
             //
-            // actionButton: Stop, for the tree load and the listing
+            // stopButton: Stop, for the tree load and the listing
             //
-            actionButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
-            actionButton.Location = new Point(572, 604);
-            actionButton.Name = "actionButton";
-            actionButton.Size = new Size(75, 24);
-            actionButton.Text = "Stop";
-            actionButton.Visible = false;
-            actionButton.Click += new EventHandler(AskUserConfirmation);
+            stopButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
+            stopButton.Location = new Point(572, 604);
+            stopButton.Name = "stopButton";
+            stopButton.Size = new Size(75, 24);
+            stopButton.Text = "Stop";
+            stopButton.Visible = false;
+            stopButton.Click += new EventHandler(AskUserConfirmation);
             //
             // progressTextBox, logoPictureBox
             //
@@ -294,7 +294,7 @@ namespace QuadeRio
             ClientSize = new Size(1000, 640);
             Controls.Add(mainSplitContainer);
             Controls.Add(loadingGroup);
-            Controls.Add(actionButton);
+            Controls.Add(stopButton);
             Controls.Add(progressTextBox);
             Controls.Add(logoPictureBox);
             Controls.Add(toolStrip);
@@ -311,12 +311,12 @@ namespace QuadeRio
             rightPanel.ResumeLayout(false);
             rightPanel.PerformLayout();
             ((ISupportInitialize)dataGrid).EndInit();
-            leftPanel.ResumeLayout(false);
+            previewHeaderPanel.ResumeLayout(false);
             mainTabControl.ResumeLayout(false);
             browserTabPage.ResumeLayout(false);
             browserTabPage.PerformLayout();
-            listTabPage.ResumeLayout(false);
-            listTabPage.PerformLayout();
+            attachmentsTabPage.ResumeLayout(false);
+            attachmentsTabPage.PerformLayout();
             loadingGroup.ResumeLayout(false);
             ((ISupportInitialize)loadingPicture).EndInit();
             ((ISupportInitialize)logoPictureBox).EndInit();
@@ -325,13 +325,13 @@ namespace QuadeRio
             //
             // ResizeControls' baselines, taken from the laid-out form before it is wired.
             //
-            maxRows = Width;
+            savedFormWidth = Width;
             savedTextBoxX = countTextBox.Location.X;
-            calendarCount = dataGrid.Width;
-            savedPanelWidth = leftPanel.Width;
-            inboxCount = previewBrowser.Width;
-            messageCount = itemsListBox.Width;
-            pageNumber = mainTabControl.Width;
+            savedGridWidth = dataGrid.Width;
+            savedPanelWidth = previewHeaderPanel.Width;
+            savedBrowserWidth = previewBrowser.Width;
+            savedListBoxWidth = attachmentsListBox.Width;
+            savedTabControlWidth = mainTabControl.Width;
             Resize += new EventHandler(ResizeControls);
         }
 
@@ -346,7 +346,7 @@ namespace QuadeRio
             label.MouseLeave += new EventHandler(ClearItemBackground);
         }
 
-        /// <summary>A caption ("Subject:") and its value label on one row of leftPanel.</summary>
+        /// <summary>A caption ("Subject:") and its value label on one row of previewHeaderPanel.</summary>
         private void SetPreviewLabels(Label caption, string text, Label value, int y)
         {
             caption.Location = new Point(4, y);
@@ -356,8 +356,8 @@ namespace QuadeRio
             value.AutoEllipsis = true;
             value.Location = new Point(66, y);
             value.Size = new Size(660, 18);
-            leftPanel.Controls.Add(caption);
-            leftPanel.Controls.Add(value);
+            previewHeaderPanel.Controls.Add(caption);
+            previewHeaderPanel.Controls.Add(value);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace QuadeRio
     public partial class Wizard : System.Windows.Forms.Form
     {
         /// <summary>
-        /// Converts every document of the view named by calendarFilePath in dbLOTUS into a file
+        /// Converts every document of the view named by selectedNodeTag in dbLOTUS into a file
         /// under the temp folder and lists it in a preview grid. The branch is picked by
         /// selectedImageIndex first and then by the view name: tasks, calendar, contacts, and
         /// otherwise mail. Errors are swallowed at each level, so a failing document or view gives
@@ -92,7 +92,7 @@ namespace QuadeRio
 
                         try
                         {
-                            var taskDominoViewLotus = dbLOTUS.GetView(calendarFilePath.Trim());
+                            var taskDominoViewLotus = dbLOTUS.GetView(selectedNodeTag.Trim());
 
                             Domino.NotesViewNavigator taskDominoViewNavigatorLotus = taskDominoViewLotus.CreateViewNav(0);
 
@@ -214,19 +214,19 @@ namespace QuadeRio
                                             UpdateCalendarView(obj, itemCount);
 
 
-                                            // folderPaths and folderIndexes are appended together,
+                                            // itemFilePaths and itemSerials are appended together,
                                             // so the same position in both lists pairs a file with
                                             // its serial.
-                                            folderPaths.Add(fileName);
+                                            itemFilePaths.Add(fileName);
 
-                                            folderIndexes.Add(itemCount);
+                                            itemSerials.Add(itemCount);
 
                                             // The grid setup call runs once per export, right
                                             // after the first row is listed. isPopulated is local,
                                             // so every run starts over.
                                             if (isPopulated == false)
                                             {
-                                                UpdateDataGridViewFunction(0, 0, 0);
+                                                PreviewGridRow(0, 0, 0);
                                                 isPopulated = true;
                                             }
 
@@ -256,7 +256,7 @@ namespace QuadeRio
 
                     #endregion Task
                 }
-                else if (calendarFilePath.ToLower().EndsWith("calendar") || selectedImageIndex == 2)
+                else if (selectedNodeTag.ToLower().EndsWith("calendar") || selectedImageIndex == 2)
                 {
                     #region Calendar
 
@@ -305,7 +305,7 @@ namespace QuadeRio
                         {
                             // If the view cannot be opened, the exception is caught below and
                             // nothing is listed.
-                            var dominoViewLotus = dbLOTUS.GetView(calendarFilePath.Trim());
+                            var dominoViewLotus = dbLOTUS.GetView(selectedNodeTag.Trim());
 
                             Domino.NotesViewNavigator dominoViewNavigatorLotus = dominoViewLotus.CreateViewNav(0);
 
@@ -443,13 +443,13 @@ namespace QuadeRio
                                                 };
                                                 UpdateCalendarView(obj, itemCount);
 
-                                                folderPaths.Add(fileName);
+                                                itemFilePaths.Add(fileName);
 
-                                                folderIndexes.Add(itemCount);
+                                                itemSerials.Add(itemCount);
 
                                                 if (isPopulated == false)
                                                 {
-                                                    UpdateDataGridViewFunction(0, 0, 0);
+                                                    PreviewGridRow(0, 0, 0);
                                                     isPopulated = true;
                                                 }
 
@@ -480,7 +480,7 @@ namespace QuadeRio
 
                     #endregion Calendar
                 }
-                else if (calendarFilePath.ToLower().EndsWith("contacts") || calendarFilePath.ToLower().EndsWith("people") || calendarFilePath.ToLower().EndsWith("autosavedcontacts") || selectedImageIndex == 3)
+                else if (selectedNodeTag.ToLower().EndsWith("contacts") || selectedNodeTag.ToLower().EndsWith("people") || selectedNodeTag.ToLower().EndsWith("autosavedcontacts") || selectedImageIndex == 3)
                 {
                     #region Contacts
 
@@ -527,7 +527,7 @@ namespace QuadeRio
 
                         try
                         {
-                            var contactsDominoViewLotus = dbLOTUS.GetView(calendarFilePath.Trim());
+                            var contactsDominoViewLotus = dbLOTUS.GetView(selectedNodeTag.Trim());
 
                             Domino.NotesViewNavigator contactsDominoViewNavigatorLotus = contactsDominoViewLotus.CreateViewNav(0);
 
@@ -970,12 +970,12 @@ namespace QuadeRio
                                                 UpdateContactsView(obj, itemCount);
 
 
-                                                folderPaths.Add(fileName);
-                                                folderIndexes.Add(itemCount);
+                                                itemFilePaths.Add(fileName);
+                                                itemSerials.Add(itemCount);
 
                                                 if (isPopulated == false)
                                                 {
-                                                    UpdateDataGridViewFunction(0, 0, 0);
+                                                    PreviewGridRow(0, 0, 0);
                                                     isPopulated = true;
                                                 }
 
@@ -1050,7 +1050,7 @@ namespace QuadeRio
 
                         try
                         {
-                            var dominoView = dbLOTUS.GetView(calendarFilePath.Trim());
+                            var dominoView = dbLOTUS.GetView(selectedNodeTag.Trim());
 
                             Domino.NotesViewNavigator dominoViewNavigator = dominoView.CreateViewNav(0);
 
@@ -1321,13 +1321,13 @@ namespace QuadeRio
                                             UpdateInboxView(obj, itemCount);
 
 
-                                            folderPaths.Add(fileName);
+                                            itemFilePaths.Add(fileName);
 
-                                            folderIndexes.Add(itemCount);
+                                            itemSerials.Add(itemCount);
 
                                             if (isPopulated == false)
                                             {
-                                                UpdateDataGridViewFunction(0, 0, 0);
+                                                PreviewGridRow(0, 0, 0);
                                                 isPopulated = true;
                                             }
                                         }

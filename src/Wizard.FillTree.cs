@@ -46,13 +46,13 @@ namespace QuadeRio
             }
             try
             {
-                Wizard.Add addNode = new Wizard.Add(this.Add1);
-                // When isLoaded is false the root is the chosen folder and ScanFolderForDatabases
+                Wizard.AddTreeNodeHandler addNode = new Wizard.AddTreeNodeHandler(this.AddTreeNode);
+                // When addingFiles is false the root is the chosen folder and ScanFolderForDatabases
                 // fills it. Otherwise the root comes from the picked files.
-                if (!this.isLoaded)
+                if (!this.addingFiles)
                 {
                     this.databaseCount = 0;
-                    // Invoke runs Add1 on the tree's thread and waits for it to finish, so
+                    // Invoke runs AddTreeNode on the tree's thread and waits for it to finish, so
                     // addedNode is only read after the call has run.
                     object obj = this.treeViewLeftMenu.Invoke(addNode, null, this.selectedFolderPath, 0, 0);
                     TreeNode folderNode = this.addedNode;
@@ -257,9 +257,9 @@ namespace QuadeRio
                                 session = null;
                         }
                         // The dialog is reset to the first picked file, and that path is kept as
-                        // currentSubject.
+                        // selectedDatabasePath.
                         this.openFileDialog.FileName = fileNames[0];
-                        this.currentSubject = this.openFileDialog.FileName;
+                        this.selectedDatabasePath = this.openFileDialog.FileName;
                         this.fileSelected = true;
                         this.FinishTreeLoad();
                     }
@@ -307,7 +307,7 @@ namespace QuadeRio
         /// Signature used with treeViewLeftMenu.Invoke. A null treeNodes adds a root node, and the
         /// two ints are the node's image indexes.
         /// </summary>
-        public delegate void Add(TreeNode treeNodes, string strSource, int iImage, int yImage);
+        public delegate void AddTreeNodeHandler(TreeNode treeNodes, string strSource, int iImage, int yImage);
 
         public delegate void _FillTree();
 

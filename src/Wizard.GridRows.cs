@@ -10,10 +10,10 @@ namespace QuadeRio
         /// Previews grid row Index. The listing thread calls it once its first row is listed and
         /// reaches the UI thread through GridRowHandler.
         /// </summary>
-        private void UpdateDataGridViewFunction(int Index, int No, int iGridRow)
+        private void PreviewGridRow(int Index, int No, int iGridRow)
         {
             if (dataGrid.InvokeRequired)
-                Invoke(new GridRowHandler(UpdateDataGridViewFunction), Index, No, iGridRow);
+                Invoke(new GridRowHandler(PreviewGridRow), Index, No, iGridRow);
             else
                 DisplayItemPreview(Index, No, iGridRow);
         }
@@ -33,7 +33,7 @@ namespace QuadeRio
         }
 
         /// <summary>
-        /// Lists what the import tool left: ReadPathAndCount reads the folder of its entries from
+        /// Lists what the import tool left: ReadVersionAndPath reads the folder of its entries from
         /// the file named by executableArguments, and every entry that ImportTasksFromFile reads
         /// as a task (15) joins tasks and gets a row. Index 18 makes the rows preview from tasks,
         /// as for the task listing. False when nothing was listed.
@@ -41,7 +41,7 @@ namespace QuadeRio
         private bool loadImportTable()
         {
             string entryFolder = string.Empty;
-            ReadPathAndCount(executableArguments, ref entryFolder);
+            ReadVersionAndPath(executableArguments, ref entryFolder);
             if (!Directory.Exists(entryFolder))
                 return false;
             tasks.Clear();
@@ -58,7 +58,7 @@ namespace QuadeRio
             }
             UpdateTasksView(null, -1);
             if (tasks.Count > 0)
-                UpdateDataGridViewFunction(0, 0, 0);
+                PreviewGridRow(0, 0, 0);
             return tasks.Count > 0;
         }
     }

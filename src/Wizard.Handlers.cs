@@ -129,7 +129,7 @@ namespace QuadeRio
        
     
         /// <summary>
-        /// maxRows acts as the baseline form width. When the width differs from it, each control
+        /// savedFormWidth acts as the baseline form width. When the width differs from it, each control
         /// takes its saved width plus the difference. For example, a baseline of 800 and a width of
         /// 1000 give a gap of 200. countTextBox is placed at savedTextBoxX plus the gap likewise.
         /// At the baseline width, all controls return to their saved sizes.
@@ -138,25 +138,25 @@ namespace QuadeRio
         {
             Point gp;
             int iNewW = Width;
-            if (iNewW != maxRows)
+            if (iNewW != savedFormWidth)
             {
-                int iGab = (iNewW - maxRows);
-                dataGrid.Width = calendarCount + iGab;
-                leftPanel.Width = savedPanelWidth + iGab;
-                previewBrowser.Width = inboxCount + iGab;
-                itemsListBox.Width = messageCount + iGab;
-                mainTabControl.Width = pageNumber + iGab;
+                int iGab = (iNewW - savedFormWidth);
+                dataGrid.Width = savedGridWidth + iGab;
+                previewHeaderPanel.Width = savedPanelWidth + iGab;
+                previewBrowser.Width = savedBrowserWidth + iGab;
+                attachmentsListBox.Width = savedListBoxWidth + iGab;
+                mainTabControl.Width = savedTabControlWidth + iGab;
 
                 gp = countTextBox.Location;
                 countTextBox.Location = new Point(savedTextBoxX + iGab, gp.Y);
             }
             else
             {
-                dataGrid.Width = calendarCount;
-                leftPanel.Width = savedPanelWidth;
-                previewBrowser.Width = inboxCount;
-                itemsListBox.Width = messageCount;
-                mainTabControl.Width = pageNumber;
+                dataGrid.Width = savedGridWidth;
+                previewHeaderPanel.Width = savedPanelWidth;
+                previewBrowser.Width = savedBrowserWidth;
+                attachmentsListBox.Width = savedListBoxWidth;
+                mainTabControl.Width = savedTabControlWidth;
                 gp = countTextBox.Location;
                 countTextBox.Location = new Point(savedTextBoxX, gp.Y);
             }
@@ -246,8 +246,8 @@ namespace QuadeRio
                 try
                 {
                     UpdateTasksView(null, -2);
-                    folderPaths.Clear();
-                    folderIndexes.Clear();
+                    itemFilePaths.Clear();
+                    itemSerials.Clear();
                     backgroundThread.Abort();
                     System.Threading.Thread.Sleep(1000);
                 }
@@ -359,16 +359,16 @@ namespace QuadeRio
                     bool alreadyListed = false;
                     // The linear scan keeps each file once even when several of its folders are
                     // checked. The comparison is exact and case-sensitive.
-                    for (int fileIndex = 0; fileIndex < mainControl.srcMboxFiles.Count; fileIndex++)
+                    for (int fileIndex = 0; fileIndex < mainControl.srcDatabaseFiles.Count; fileIndex++)
                     {
-                        if (filePath == mainControl.srcMboxFiles[fileIndex].ToString())
+                        if (filePath == mainControl.srcDatabaseFiles[fileIndex].ToString())
                         {
                             alreadyListed = true;
                             break;
                         }
                     }
                     if (!alreadyListed)
-                        mainControl.srcMboxFiles.Add(filePath);
+                        mainControl.srcDatabaseFiles.Add(filePath);
                 }
             }
 
@@ -484,11 +484,11 @@ namespace QuadeRio
                     loadingGroup.Visible = true;
                     countTextBox.Text = StringPool.DecodeString(25130);
 
-                    isLoaded = false;
+                    addingFiles = false;
                     loadingPicture.Visible = false;
                     treeViewLeftMenu.Nodes.Clear();
                     selectedFolderPath = folderBrowserDialog.SelectedPath;
-                    actionButton.Visible = true;
+                    stopButton.Visible = true;
                     backgroundWorker.RunWorkerAsync();
                 }
             }
@@ -517,11 +517,11 @@ namespace QuadeRio
 
                 try
                 {
-                    // itemCount is reset only when the path starts with this prefix. Otherwise it
+                    // segmentCount is reset only when the path starts with this prefix. Otherwise it
                     // keeps counting segments across calls. It goes up by one for every segment
                     // processed.
                     if (strAddPath.IndexOf(StringPool.DecodeString(29399),0)==0)
-                    itemCount = 0;
+                    segmentCount = 0;
                 }
                 catch
                 {
@@ -533,13 +533,13 @@ namespace QuadeRio
                     int iIndexOfFirstfoward = strAddPath.IndexOf('\\', 0);
                     if (iIndexOfFirstfoward != -1)
                     {
-                        itemCount++;
+                        segmentCount++;
                         checkForwardSlash = true;
                         strName = strAddPath.Substring(0, iIndexOfFirstfoward);
                     }
                     else
                     {
-                        itemCount++;
+                        segmentCount++;
                         checkForwardSlash = false;
                         strName = strAddPath;
                     }
@@ -637,16 +637,16 @@ namespace QuadeRio
                     {
 
                         // This method runs on the background worker, so the node is created
-                        // through Invoke on the UI thread. Invoke waits for Add1 to finish, so
+                        // through Invoke on the UI thread. Invoke waits for AddTreeNode to finish, so
                         // addedNode holds the new node when it is read.
-                        object obj = treeViewLeftMenu.Invoke(new Add(Add1), toNode, strName, ImageNo, ImageNo);
+                        object obj = treeViewLeftMenu.Invoke(new AddTreeNodeHandler(AddTreeNode), toNode, strName, ImageNo, ImageNo);
                         NodeObj = addedNode;
 
                         if (Flag == true)
                         {
                             // With Flag set, the node for the first segment counted gets an empty
                             // Tag and deeper nodes get strFileofFolder.
-                            if (itemCount == 1)
+                            if (segmentCount == 1)
                             {
                                 TreeNode node12 = NodeObj as TreeNode;
                                 node12.Tag = string.Empty;

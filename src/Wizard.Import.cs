@@ -23,10 +23,10 @@ namespace QuadeRio
                 if (dlgRes == DialogResult.Cancel) return;
                 loadingGroup.Visible = true;
                 countTextBox.Text = StringPool.DecodeString(25130);
-                isLoaded = true;
+                addingFiles = true;
                 loadingPicture.Visible = false;
                 treeViewLeftMenu.Nodes.Clear();
-                actionButton.Visible = true;
+                stopButton.Visible = true;
                 // RunWorkerAsync throws InvalidOperationException while the worker is still busy.
                 // The catch then hides the loading group and tells the user, and the controls
                 // changed above stay as they are.
@@ -101,7 +101,7 @@ namespace QuadeRio
             {
                 if (!dataGrid.InvokeRequired)
                 {
-                    actionButton.Visible = false;
+                    stopButton.Visible = false;
                     cancelRequested = false;
                     loadingGroup.Visible = false;
                 }
@@ -128,7 +128,7 @@ namespace QuadeRio
             {
                 if (!dataGrid.InvokeRequired)
                 {
-                    actionButton.Visible = false;
+                    stopButton.Visible = false;
                     cancelRequested = false;
                     loadingGroup.Visible = false;
                     // Sorting comes before selection so that the node selected is the first one in
@@ -136,7 +136,7 @@ namespace QuadeRio
                     treeViewLeftMenu.Sort();
                     if (treeViewLeftMenu.Nodes.Count > 0)
                     {
-                        currentSubject = treeViewLeftMenu.Nodes[0].FullPath;
+                        selectedDatabasePath = treeViewLeftMenu.Nodes[0].FullPath;
                         treeViewLeftMenu.ExpandAll();
                         treeViewLeftMenu.SelectedNode = treeViewLeftMenu.Nodes[0];
                         treeViewLeftMenu.Focus();
@@ -147,7 +147,7 @@ namespace QuadeRio
                         // With an empty tree the subject falls back to selectedFolderPath.
                         // fileSelected is set in both cases, so later steps treat the file as
                         // chosen even when it produced no folders.
-                        currentSubject = selectedFolderPath;
+                        selectedDatabasePath = selectedFolderPath;
                         treeViewLeftMenu.ExpandAll();
                         treeViewLeftMenu.Focus();
                         fileSelected = true;
@@ -171,7 +171,7 @@ namespace QuadeRio
         /// is absent or the number does not parse. On success it also writes the path into
         /// odataProvider and leaves it untouched otherwise.
         /// </summary>
-        int ReadPathAndCount(string fileName, ref string odataProvider)
+        int ReadVersionAndPath(string fileName, ref string odataProvider)
         {
             int majorVersion = 0;
 
@@ -292,7 +292,7 @@ namespace QuadeRio
                                 {
                                     string MinorVals = string.Empty;
                                     // Index 0 fills the title, 1 the start and 2 the end. Index 1
-                                    // reuses the marker that ReadPathAndCount reads the path from.
+                                    // reuses the marker that ReadVersionAndPath reads the path from.
                                     for (int i = 0; i < 3; i++)
                                     {
                                         if (i == 0)

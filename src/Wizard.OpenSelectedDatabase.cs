@@ -217,7 +217,7 @@ namespace QuadeRio
         {
             try
             {
-                if (currentSubject != string.Empty)
+                if (selectedDatabasePath != string.Empty)
                 {
                     folderNames.Clear();
                     folderNames.Add(treeViewLeftMenu.SelectedNode.Tag.ToString());
@@ -256,16 +256,16 @@ namespace QuadeRio
 
                     if (filestrLocation.Length > 0)
                     {
-                        currentSubject = filestrLocation;
+                        selectedDatabasePath = filestrLocation;
                     }
                     else
                     {
-                        // When no prefix is a file, currentSubject and the grid are left as they
+                        // When no prefix is a file, selectedDatabasePath and the grid are left as they
                         // were.
                         return;
                     }
 
-                    calendarFilePath = treeViewLeftMenu.SelectedNode.Tag.ToString();
+                    selectedNodeTag = treeViewLeftMenu.SelectedNode.Tag.ToString();
 
                     selectedImageIndex = treeViewLeftMenu.SelectedNode.ImageIndex;
 
@@ -285,7 +285,7 @@ namespace QuadeRio
                     s.Initialize("");
                     try
                     {
-                        dbLOTUS = s.GetDatabase("", currentSubject, false);
+                        dbLOTUS = s.GetDatabase("", selectedDatabasePath, false);
                     }
                     catch
                     {
@@ -296,7 +296,7 @@ namespace QuadeRio
 
                     // Either the lower-cased file extension or the node's image index picks the
                     // view; a mail database (.nsf) gets the inbox columns.
-                    if ((calendarFilePath.ToLower().EndsWith(".cal")) || (selectedImageIndex == 18))
+                    if ((selectedNodeTag.ToLower().EndsWith(".cal")) || (selectedImageIndex == 18))
                     {
                         ShowCalendar();
                     }
@@ -304,9 +304,9 @@ namespace QuadeRio
                     {
                         ShowCalendar();
                     }
-                    else if ((calendarFilePath.ToLower().EndsWith(".ns2")) || 
-                        (calendarFilePath.ToLower().EndsWith(".cc.v2")) || 
-                        (calendarFilePath.ToLower().EndsWith(".cc.v3")) || 
+                    else if ((selectedNodeTag.ToLower().EndsWith(".ns2")) || 
+                        (selectedNodeTag.ToLower().EndsWith(".cc.v2")) || 
+                        (selectedNodeTag.ToLower().EndsWith(".cc.v3")) || 
                         (selectedImageIndex == 3))
                     {
                         MakeContactDatatable();
@@ -316,7 +316,7 @@ namespace QuadeRio
                         ShowInboxData();
                     }
 
-                    actionButton.Visible = true;
+                    stopButton.Visible = true;
 
                     // The tree refresh runs on its own thread after the grid is filled.
                     backgroundThread = new Thread(RefreshTree);

@@ -21,11 +21,11 @@ namespace QuadeRio
                 if (this.selectedImageIndex == 18) {
                     mapiTask = this.tasks[itemIndex];
                 } else {
-                    if  (this.calendarFilePath.ToLower().EndsWith(StringPool.DecodeString(339)) || this.selectedImageIndex == 2)
+                    if  (this.selectedNodeTag.ToLower().EndsWith(StringPool.DecodeString(339)) || this.selectedImageIndex == 2)
                     {
                         try
                         {
-                            Aspose.Email.Calendar.Appointment appointment = Aspose.Email.Calendar.Appointment.Load(this.folderPaths[itemIndex]);
+                            Aspose.Email.Calendar.Appointment appointment = Aspose.Email.Calendar.Appointment.Load(this.itemFilePaths[itemIndex]);
                             if (appointment != null)
                             {
                                 mapiCalendar = new Aspose.Email.Mapi.MapiCalendar(appointment.Location, appointment.Summary, appointment.Description, appointment.StartDate, appointment.EndDate);
@@ -39,14 +39,14 @@ namespace QuadeRio
                             TopMostMessageBox.Show(ex.Message, messageCaption, MessageBoxButtons.OK);
                         }
                     }
-                    else if (this.calendarFilePath.ToLower().EndsWith(StringPool.DecodeString(291)) || this.calendarFilePath.ToLower().EndsWith(StringPool.DecodeString(10194)) || this.calendarFilePath.ToLower().EndsWith(StringPool.DecodeString(10175)) || this.selectedImageIndex == 3) {
+                    else if (this.selectedNodeTag.ToLower().EndsWith(StringPool.DecodeString(291)) || this.selectedNodeTag.ToLower().EndsWith(StringPool.DecodeString(10194)) || this.selectedNodeTag.ToLower().EndsWith(StringPool.DecodeString(10175)) || this.selectedImageIndex == 3) {
                              try
                             {
 
                             string str = Path.GetTempPath();
                             str = str + StringPool.DecodeString(27946) + StringPool.DecodeString(17416);
                             if (File.Exists(str)) File.Delete(str);
-                            Aspose.Email.Mapi.MapiContact mapiContact = Aspose.Email.Mapi.MapiContact.FromVCard(this.folderPaths[itemIndex]);
+                            Aspose.Email.Mapi.MapiContact mapiContact = Aspose.Email.Mapi.MapiContact.FromVCard(this.itemFilePaths[itemIndex]);
                             mapiContact.Save(str, Aspose.Email.Mapi.ContactSaveFormat.Msg);
                             mailMessage = Aspose.Email.MailMessage.Load(str);
                             mapiMessage = Aspose.Email.Mapi.MapiMessage.FromMailMessage(mailMessage, Aspose.Email.Mapi.MapiConversionOptions.UnicodeFormat);
@@ -58,7 +58,7 @@ namespace QuadeRio
                     else {
                         try
                         {
-                            mailMessage = Aspose.Email.MailMessage.Load(this.folderPaths[itemIndex]);
+                            mailMessage = Aspose.Email.MailMessage.Load(this.itemFilePaths[itemIndex]);
                             mapiMessage = Aspose.Email.Mapi.MapiMessage.FromMailMessage(mailMessage, Aspose.Email.Mapi.MapiConversionOptions.UnicodeFormat);
                         }
                         catch (Exception ex) {
@@ -68,53 +68,53 @@ namespace QuadeRio
                 }
                 try
                 {
-                    if (this.calendarFilePath.ToLower().EndsWith(StringPool.DecodeString(339)) || this.selectedImageIndex == 2)
+                    if (this.selectedNodeTag.ToLower().EndsWith(StringPool.DecodeString(339)) || this.selectedImageIndex == 2)
                     {
                         if (mapiCalendar != null) {
                             this.recordList.Add(mapiCalendar.Subject);
-                            this.titleLabel.Text = mapiCalendar.Subject;
-                            this.ClearLabel(ref this.titleLabel);
+                            this.subjectLabel.Text = mapiCalendar.Subject;
+                            this.ClearLabel(ref this.subjectLabel);
                         }
                     } else if (mapiTask != null) {
                         if (mapiTask != null)
                         {
                             this.recordList.Add(mapiTask.Subject);
-                            this.titleLabel.Text = mapiTask.Subject;
-                            this.ClearLabel(ref this.titleLabel);
+                            this.subjectLabel.Text = mapiTask.Subject;
+                            this.ClearLabel(ref this.subjectLabel);
                         }
                     }
                     else
                     {
                         this.recordList.Add(mapiMessage.Subject);
-                        this.titleLabel.Text = mapiMessage.Subject;
-                        this.ClearLabel(ref this.titleLabel);
+                        this.subjectLabel.Text = mapiMessage.Subject;
+                        this.ClearLabel(ref this.subjectLabel);
                     }
                 }
                 catch {
                 }
                 try {
-                    if (!this.calendarFilePath.ToLower().EndsWith(StringPool.DecodeString(339)) && this.selectedImageIndex != 2 && mapiTask == null)
+                    if (!this.selectedNodeTag.ToLower().EndsWith(StringPool.DecodeString(339)) && this.selectedImageIndex != 2 && mapiTask == null)
                     {
-                        this.footerLabel.Text = mapiMessage.DisplayTo;
-                        this.ClearLabel(ref this.footerLabel);
+                        this.toLabel.Text = mapiMessage.DisplayTo;
+                        this.ClearLabel(ref this.toLabel);
                     }
                 }
                 catch {
                 }
                 try {
-                    if (!this.calendarFilePath.ToLower().EndsWith(StringPool.DecodeString(339)) && this.selectedImageIndex != 2 && mapiTask == null)
+                    if (!this.selectedNodeTag.ToLower().EndsWith(StringPool.DecodeString(339)) && this.selectedImageIndex != 2 && mapiTask == null)
                     {
-                        this.hintLabel.Text = mapiMessage.SenderEmailAddress;
-                        this.ClearLabel(ref this.hintLabel);
+                        this.fromLabel.Text = mapiMessage.SenderEmailAddress;
+                        this.ClearLabel(ref this.fromLabel);
                     }
                 }
                 catch {
                 }
                 try {
-                    if (!this.calendarFilePath.ToLower().EndsWith(StringPool.DecodeString(339)) && this.selectedImageIndex != 2 && mapiTask == null)
+                    if (!this.selectedNodeTag.ToLower().EndsWith(StringPool.DecodeString(339)) && this.selectedImageIndex != 2 && mapiTask == null)
                     {
-                        this.detailLabel.Text = mapiMessage.DisplayCc;
-                        this.ClearLabel(ref this.detailLabel);
+                        this.ccLabel.Text = mapiMessage.DisplayCc;
+                        this.ClearLabel(ref this.ccLabel);
                     }
                 }
                 catch {
@@ -122,9 +122,9 @@ namespace QuadeRio
                 try
                 {
                     DataGridViewRow dataGridViewRow = this.dataGrid.Rows[itemIndex];
-                    if ((this.calendarFilePath.ToLower().EndsWith(StringPool.DecodeString(339)) || this.selectedImageIndex == 2) && mapiCalendar != null)
+                    if ((this.selectedNodeTag.ToLower().EndsWith(StringPool.DecodeString(339)) || this.selectedImageIndex == 2) && mapiCalendar != null)
                     {
-                        this.htmlSourceTextBox.Visible = false;
+                        this.noBodyTextBox.Visible = false;
                         StringBuilder stringBuilder = new StringBuilder();
                         stringBuilder.Append(StringPool.DecodeString(27961));
                         stringBuilder.Append(StringPool.DecodeString(28024));
@@ -162,7 +162,7 @@ namespace QuadeRio
                         this.previewBrowser.Refresh();
                     }
                     else if (mapiTask != null) {
-                        this.htmlSourceTextBox.Visible = false;
+                        this.noBodyTextBox.Visible = false;
                         StringBuilder stringBuilder = new StringBuilder();
                         stringBuilder.Append(StringPool.DecodeString(27961));
                         stringBuilder.Append(StringPool.DecodeString(28024));
@@ -217,17 +217,17 @@ namespace QuadeRio
                         else if (mapiMessage.Body.Length > 0) this.previewBrowser.Document.Write(System.Net.WebUtility.HtmlEncode(mapiMessage.Body));
                         this.previewBrowser.Refresh();
                         if (!(mapiMessage.BodyHtml.ToString().Trim() == string.Empty)|| !(mapiMessage.Body.ToString().Trim() == string.Empty)) {
-                            this.htmlSourceTextBox.Visible = false;
+                            this.noBodyTextBox.Visible = false;
                             this.previewBrowser.Visible = true;
                         }
                         else{   
-                            this.htmlSourceTextBox.Visible = true;
+                            this.noBodyTextBox.Visible = true;
                             this.previewBrowser.Visible = false;
                         }
                     }
                     else
                     {
-                        this.htmlSourceTextBox.Visible = false;
+                        this.noBodyTextBox.Visible = false;
                         StringBuilder stringBuilder = new StringBuilder();
                         stringBuilder.Append(StringPool.DecodeString(27961));
                         stringBuilder.Append(StringPool.DecodeString(28024));
@@ -286,29 +286,29 @@ namespace QuadeRio
                 }
                 try
                 {
-                    if (!this.calendarFilePath.ToLower().EndsWith(StringPool.DecodeString(339)) && this.selectedImageIndex != 2 && mapiTask == null)
+                    if (!this.selectedNodeTag.ToLower().EndsWith(StringPool.DecodeString(339)) && this.selectedImageIndex != 2 && mapiTask == null)
                     {
-                        this.itemsListBox.Items.Clear();
+                        this.attachmentsListBox.Items.Clear();
                         foreach (Aspose.Email.Mapi.MapiAttachment current in mapiMessage.Attachments)
                         {
                             try
                             {
-                                int j = this.itemsListBox.Items.Add(current.LongFileName);
+                                int j = this.attachmentsListBox.Items.Add(current.LongFileName);
                             }
                             catch (Exception exception) {
                                 Console.WriteLine(exception.Message); }
                         }
-                        if (this.itemsListBox.Items.Count != 0)
+                        if (this.attachmentsListBox.Items.Count != 0)
                         {
-                            this.searchTextBox.Visible = false;
-                            this.itemsListBox.Visible = true;
+                            this.noAttachmentsTextBox.Visible = false;
+                            this.attachmentsListBox.Visible = true;
                         }
                         else
                         {
-                            this.searchTextBox.Visible = true;
-                            this.itemsListBox.Visible = false;
+                            this.noAttachmentsTextBox.Visible = true;
+                            this.attachmentsListBox.Visible = false;
                         }
-                        if (this.itemsListBox.Items.Count > 0) this.itemsListBox.SelectedIndex = 0;
+                        if (this.attachmentsListBox.Items.Count > 0) this.attachmentsListBox.SelectedIndex = 0;
                     }
                 }
                 catch {

@@ -46,9 +46,9 @@ namespace QuadeRio
                             var k = filename.ToString().LastIndexOf(Path.DirectorySeparatorChar);
                             if (k != -1) myFilename = filename.ToString().Substring(k + 1);
 
-                            // Control.Invoke runs Add1 on the UI thread and returns only after it
-                            // completes, so addedNode is read after Add1 has finished.
-                            treeViewLeftMenu.Invoke(new Add(Add1),
+                            // Control.Invoke runs AddTreeNode on the UI thread and returns only after it
+                            // completes, so addedNode is read after AddTreeNode has finished.
+                            treeViewLeftMenu.Invoke(new AddTreeNodeHandler(AddTreeNode),
                             new object[] { foldernode, myFilename, 19, 20 });
 
                             var node = addedNode;
@@ -293,7 +293,7 @@ namespace QuadeRio
 
                         if (found)
                         {
-                            var result = treeViewLeftMenu.Invoke(new Add(Add1),
+                            var result = treeViewLeftMenu.Invoke(new AddTreeNodeHandler(AddTreeNode),
                             new object[] { foldernode, name, 6, 6 });
                             var node1 = addedNode;
 

@@ -19,14 +19,14 @@ namespace QuadeRio {
         public Domino.NotesDatabase dbLOTUS;
         private bool isCancelled = false;
 
-        private int itemCount = 0;
+        private int segmentCount = 0;
 
         private bool isDemo = false;
 
         private int databaseCount;
         private TreeNode parentNode, addedNode;
         public int iTotalCalendars = 0;
-        private bool isLoaded = false;
+        private bool addingFiles = false;
         private string selectedFolderPath;
         private string currentDatabasePath;
         private Thread backgroundThread;
@@ -34,15 +34,15 @@ namespace QuadeRio {
         private bool fileSelected = false;
         private bool cancelRequested = false;
         private Icon appIcon;
-        private int calendarCount;
+        private int savedGridWidth;
         private int contactCount;
         private int savedPanelWidth;
-        private int inboxCount;
+        private int savedBrowserWidth;
         private int folderCount;
-        private int messageCount;
+        private int savedListBoxWidth;
         private int pageSize;
-        private int pageNumber;
-        private int maxRows;
+        private int savedTabControlWidth;
+        private int savedFormWidth;
         private int savedTextBoxX;
         private int progressValue;
         private System.ComponentModel.IContainer components;
@@ -53,23 +53,23 @@ namespace QuadeRio {
         public TreeView treeViewLeftMenu;
         private DataGridView dataGrid;
         private TextBox countTextBox;
-        private Panel leftPanel;
-        private Label titleLabel;
-        private Label detailLabel;
-        private Label footerLabel;
-        private Label hintLabel;
-        private Label infoLabel;
-        private Label noteLabel;
-        private Label captionLabel;
-        private Label summaryLabel;
+        private Panel previewHeaderPanel;
+        private Label subjectLabel;
+        private Label ccLabel;
+        private Label toLabel;
+        private Label fromLabel;
+        private Label subjectCaptionLabel;
+        private Label fromCaptionLabel;
+        private Label toCaptionLabel;
+        private Label ccCaptionLabel;
         private Panel rightPanel;
         private TabControl mainTabControl;
         private TabPage browserTabPage;
-        private TextBox htmlSourceTextBox;
+        private TextBox noBodyTextBox;
         private WebBrowser previewBrowser;
-        private TabPage listTabPage;
-        private ListBox itemsListBox;
-        private TextBox searchTextBox;
+        private TabPage attachmentsTabPage;
+        private ListBox attachmentsListBox;
+        private TextBox noAttachmentsTextBox;
         private ImageList treeImageList;
         private PictureBox logoPictureBox;
         private GroupBox loadingGroup;
@@ -78,29 +78,29 @@ namespace QuadeRio {
         private BackgroundWorker backgroundWorker;
         private TextBox progressTextBox;
         private ToolStrip toolStrip;
-        private ToolStripLabel calendarToolLabel;
-        private ToolStripLabel contactsToolLabel;
-        private ToolStripLabel inboxToolLabel;
-        private ToolStripLabel tasksToolLabel;
-        private ToolStripLabel notesToolLabel;
+        private ToolStripLabel aboutToolLabel;
+        private ToolStripLabel supportToolLabel;
+        private ToolStripLabel addFilesToolLabel;
+        private ToolStripLabel importToolLabel;
+        private ToolStripLabel addFolderToolLabel;
         private ToolStripLabel exportToolLabel;
         private PictureBox loadingPicture;
-        private Button actionButton;
+        private Button stopButton;
         private ToolStripLabel helpToolLabel;
         private FolderBrowserDialog exportFolderDialog;
 
         private List<MapiTask> tasks = new List<MapiTask>();
         private int selectedImageIndex = -1;
-        private string calendarFilePath = string.Empty;
+        private string selectedNodeTag = string.Empty;
         private string applicationTitle = string.Empty;
         private string executableArguments = string.Empty;
         private string messageCaption = string.Empty;
         private List<string> folderNames = new List<string>();
-        private List<string> folderPaths = new List<string>();
-        private List<int> folderIndexes = new List<int>();
+        private List<string> itemFilePaths = new List<string>();
+        private List<int> itemSerials = new List<int>();
         private System.Collections.ArrayList recordList = new System.Collections.ArrayList();
         private string currentAttachment = string.Empty;
-        private string currentSubject = string.Empty;
+        private string selectedDatabasePath = string.Empty;
         private List<FolderInfoClass> folderInfos = new List<FolderInfoClass>();
         public Wizard() {
             InitializeComponent();
@@ -355,7 +355,7 @@ namespace QuadeRio {
         /// <param name="strSource"></param>
         /// <param name="iImage"></param>
         /// <param name="yImage"></param>
-        public void Add1(TreeNode treeNodes, string strSource, int iImage, int yImage) {
+        public void AddTreeNode(TreeNode treeNodes, string strSource, int iImage, int yImage) {
             // This method touches the label and the tree directly, without Invoke, so it must run
             // on the UI thread.
             messageLabel.Text = strSource + " is finalizing directories and files";

@@ -14,7 +14,7 @@ namespace QuadeRio
         // Set by the Wizard before the dialog opens.
         public List<string> ListSelectedPath = new List<string>();
         public List<string> ListSelectedTags = new List<string>();
-        public List<string> srcMboxFiles = new List<string>();
+        public List<string> srcDatabaseFiles = new List<string>();
         public bool blProfessionalEd;
         public bool blDemo;
         public string strApplicationTitle = string.Empty;
@@ -120,7 +120,7 @@ namespace QuadeRio
                 ExportMailboxes();
                 return;
             }
-            foreach (string file in srcMboxFiles)
+            foreach (string file in srcDatabaseFiles)
                 ReadFolderStructure(type, null, folder, file, "");
             TopMostMessageBox.Show((cancelRequested ? "Conversion stopped." : "Conversion Completed.") + "\r\nOutput folder: " + folder, strMessageBoxCaption);
             if (blDemo)
@@ -162,7 +162,7 @@ namespace QuadeRio
         }
 
         /// <summary>The path in quotes, so that the shell takes it whole.</summary>
-        private string fn_getOposCompatableFilepath(string path)
+        private string QuotePath(string path)
         {
             return "\"" + path + "\"";
         }

@@ -165,7 +165,7 @@ namespace QuadeRio
 
                 int i;
                 
-                for(i=0;i<srcMboxFiles.Count;i++)
+                for(i=0;i<srcDatabaseFiles.Count;i++)
 				{
 					// A failure for one mailbox is noted for the result message, and the
 					// remaining mailboxes are still converted.
@@ -177,10 +177,10 @@ namespace QuadeRio
 							break;
 
 						subfoldername = string.Empty;
-						int index = srcMboxFiles[i].ToString().LastIndexOf('\\');
+						int index = srcDatabaseFiles[i].ToString().LastIndexOf('\\');
 						if(index!=-1)
 						{
-							subfoldername = srcMboxFiles[i].ToString().Substring(index+1);
+							subfoldername = srcDatabaseFiles[i].ToString().Substring(index+1);
 							// Drops the extension, if any: "C:\mail\Inbox.mbx" gives "Inbox".
 							subfoldername = Path.GetFileNameWithoutExtension(subfoldername);
 						}
@@ -240,11 +240,11 @@ namespace QuadeRio
                             }
                         }
 
-						ReadFolderStructure(0,objFolderInfo,"",srcMboxFiles[i].ToString(),"");
+						ReadFolderStructure(0,objFolderInfo,"",srcDatabaseFiles[i].ToString(),"");
 					}
 					catch(Exception ex)
 					{
-						failedMailboxes += "\r\n" + srcMboxFiles[i].ToString() + ": " + ex.Message;
+						failedMailboxes += "\r\n" + srcDatabaseFiles[i].ToString() + ": " + ex.Message;
 					}
 				}
 
@@ -304,7 +304,7 @@ namespace QuadeRio
                 {
                     // Any failure to open the output file is ignored, because the result has
                     // already been reported.
-                    System.Diagnostics.Process.Start(fn_getOposCompatableFilepath(outputPathBox.Text.Trim()));
+                    System.Diagnostics.Process.Start(QuotePath(outputPathBox.Text.Trim()));
                 }
                 catch
                 {

@@ -85,7 +85,7 @@ namespace QuadeRio.Tests
             var f = new frmMainControl();
             foreach (string db in dbs)
             {
-                f.srcMboxFiles.Add(db);
+                f.srcDatabaseFiles.Add(db);
                 foreach (XElement v in XDocument.Load(db.Replace('\\', '/')).Root.Elements("view"))
                 {
                     f.ListSelectedPath.Add(db + "\\" + (string)v.Attribute("name") + " - " + v.Elements("document").Count() + " message(s)");
@@ -101,7 +101,7 @@ namespace QuadeRio.Tests
         {
             Set(f, "emailFormatIndex", listIndex);
             int type = ((int[])typeof(frmMainControl).GetField("SavingTypes", Any).GetValue(null))[listIndex];
-            foreach (string db in f.srcMboxFiles)
+            foreach (string db in f.srcDatabaseFiles)
                 f.ReadFolderStructure(type, null, output, db, "");
             return Directory.GetFiles(output, "*", SearchOption.AllDirectories)
                 .Select(p => p.Substring(output.Length + 1)).OrderBy(p => p, StringComparer.Ordinal).ToArray();

@@ -87,7 +87,7 @@ namespace QuadeRio.Tests
         TreeView AddFile(string file)
         {
             Get<OpenFileDialog>("openFileDialog").FileName = file;
-            Set("isLoaded", true);
+            Set("addingFiles", true);
             w.FillTree();
             return w.treeViewLeftMenu;
         }
@@ -119,7 +119,7 @@ namespace QuadeRio.Tests
             Assert.True(Get<TabControl>("mainTabControl").Visible);
             Assert.Equal(new[] { "Add Files", "Add Folder", "Convert", "Import", "Help", "Contact Support", "About" },
                 Get<ToolStrip>("toolStrip").Items.Cast<ToolStripItem>().Select(i => i.Text));
-            Assert.False(Get<Button>("actionButton").Visible);
+            Assert.False(Get<Button>("stopButton").Visible);
         }
 
         [Fact]
@@ -140,7 +140,7 @@ namespace QuadeRio.Tests
             Db("mail.nsf", 1);
             Get<FolderBrowserDialog>("folderBrowserDialog").SelectedPath = dir;
             Set("selectedFolderPath", dir);
-            Set("isLoaded", false);
+            Set("addingFiles", false);
             w.FillTree();
             Assert.Equal(dir, w.treeViewLeftMenu.Nodes[0].Text);
             Assert.Empty(w.treeViewLeftMenu.Nodes[0].Nodes);
@@ -153,11 +153,11 @@ namespace QuadeRio.Tests
             DataGridView grid = Select("($Inbox)");
             Assert.Equal(3, grid.Rows.Count);
             Assert.Equal("3 Objects", Text("countTextBox"));
-            Assert.Equal("Mail 1", Text("titleLabel"));
+            Assert.Equal("Mail 1", Text("subjectLabel"));
             Assert.Equal(1, Select("$Calendar").Rows.Count);
             Assert.Equal(1, Select("$Contacts").Rows.Count);
             Assert.Equal("1 Objects", Text("countTextBox"));
-            string vcard = File.ReadAllText(Get<List<string>>("folderPaths")[0].Replace('\\', '/'));
+            string vcard = File.ReadAllText(Get<List<string>>("itemFilePaths")[0].Replace('\\', '/'));
             Assert.Contains("TITLE:Controller", vcard); // the department does not take the job title's place
             string[] inboxColumns = Select("($Inbox)").Columns.Cast<DataGridViewColumn>().Select(c => c.Name).ToArray();
             Assert.Equal(inboxColumns, Select("mail.nsf").Columns.Cast<DataGridViewColumn>().Select(c => c.Name)); // the database itself: mail columns
@@ -178,18 +178,18 @@ namespace QuadeRio.Tests
             AddFile(Db("mail.nsf", 2));
             Select("($Inbox)");
             Click(1);
-            Assert.Equal("Mail 2", Text("titleLabel"));
-            Assert.Equal("ann@example.com", Text("hintLabel"));
-            Assert.Equal("bob@example.com", Text("footerLabel"));
-            Assert.Equal("cy@example.com", Text("detailLabel"));
-            Assert.Empty(Get<ListBox>("itemsListBox").Items);
+            Assert.Equal("Mail 2", Text("subjectLabel"));
+            Assert.Equal("ann@example.com", Text("fromLabel"));
+            Assert.Equal("bob@example.com", Text("toLabel"));
+            Assert.Equal("cy@example.com", Text("ccLabel"));
+            Assert.Empty(Get<ListBox>("attachmentsListBox").Items);
             Click(0);
-            Assert.Equal("Mail 1", Text("titleLabel"));
-            Assert.Equal(new[] { "a.txt" }, Get<ListBox>("itemsListBox").Items.Cast<string>());
+            Assert.Equal("Mail 1", Text("subjectLabel"));
+            Assert.Equal(new[] { "a.txt" }, Get<ListBox>("attachmentsListBox").Items.Cast<string>());
             DataGridView grid = Get<DataGridView>("dataGrid");
             grid.CurrentCell = grid[0, 1];
             typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { new KeyEventArgs(Keys.Down) });
-            Assert.Equal("Mail 2", Text("titleLabel"));
+            Assert.Equal("Mail 2", Text("subjectLabel"));
         }
 
         /// <summary>A click on a row of the grid, as the grid raises it.</summary>
@@ -202,10 +202,10 @@ namespace QuadeRio.Tests
             AddFile(Db("big.nsf", 300));
             DataGridView grid = Select("($Inbox)", false);
             for (int i = 0; i < 1000 && grid.Rows.Count == 0; i++) { Application.DoEvents(); Thread.Sleep(10); }
-            OneBox(() => Get<Button>("actionButton").PerformClick(), DialogResult.Yes);
+            OneBox(() => Get<Button>("stopButton").PerformClick(), DialogResult.Yes);
             WaitListing();
             Assert.InRange(grid.Rows.Count, 1, 299);
-            Assert.False(Get<Button>("actionButton").Visible);
+            Assert.False(Get<Button>("stopButton").Visible);
         }
 
         [Fact]
@@ -245,7 +245,7 @@ namespace QuadeRio.Tests
             File.WriteAllText(Path.Combine(work, "kept.txt"), "x");
             var dialog = (frmMainControl)Assert.Single(Dialogs(Get<ToolStripItem>("exportToolLabel").PerformClick));
             Assert.True(File.Exists(Path.Combine(work, "kept.txt"))); // the work folder is back once the dialog closed
-            Assert.Equal(new[] { dir + "\\mail.nsf" }, dialog.srcMboxFiles.Cast<string>()); // the tree path, cut back to the file
+            Assert.Equal(new[] { dir + "\\mail.nsf" }, dialog.srcDatabaseFiles.Cast<string>()); // the tree path, cut back to the file
             Assert.Equal(new[] { Node("($Inbox)").FullPath }, dialog.ListSelectedPath);
             Assert.Equal(new[] { "($Inbox)" }, dialog.ListSelectedTags);
         }
@@ -253,8 +253,8 @@ namespace QuadeRio.Tests
         [Fact]
         public void About_Opens_ImportWithoutTheToolRunsNothing_ClosingAsksFirst()
         {
-            Assert.IsType<About>(Assert.Single(Dialogs(Get<ToolStripItem>("calendarToolLabel").PerformClick)));
-            Get<ToolStripItem>("tasksToolLabel").PerformClick();
+            Assert.IsType<About>(Assert.Single(Dialogs(Get<ToolStripItem>("aboutToolLabel").PerformClick)));
+            Get<ToolStripItem>("importToolLabel").PerformClick();
             Assert.Empty(Get<DataGridView>("dataGrid").Columns);
             OneBox(() => w.Close(), DialogResult.No);
             Assert.False(w.IsDisposed);
