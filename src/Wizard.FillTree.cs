@@ -28,17 +28,17 @@ namespace QuadeRio
             // The NSFWizard temp folder is wiped and recreated on every load, so nothing stored
             // there outlives the next FillTree call. Failures here are ignored and loading goes
             // on.
-            string basePath1 = Path.GetTempPath() + "NSFWizard";
+            string wizardTempFolder = Path.GetTempPath() + "NSFWizard";
             try
             {
-                if (!Directory.Exists(basePath1))
+                if (!Directory.Exists(wizardTempFolder))
                 {
-                    DirectoryInfo directoryInfo = Directory.CreateDirectory(basePath1);
+                    Directory.CreateDirectory(wizardTempFolder);
                 }
                 else
                 {
-                    Directory.Delete(basePath1, true);
-                    DirectoryInfo directoryInfo = Directory.CreateDirectory(basePath1);
+                    Directory.Delete(wizardTempFolder, true);
+                    Directory.CreateDirectory(wizardTempFolder);
                 }
             }
             catch
@@ -54,7 +54,7 @@ namespace QuadeRio
                     this.databaseCount = 0;
                     // Invoke runs AddTreeNode on the tree's thread and waits for it to finish, so
                     // addedNode is only read after the call has run.
-                    object obj = this.treeViewLeftMenu.Invoke(addNode, null, this.selectedFolderPath, 0, 0);
+                    this.treeViewLeftMenu.Invoke(addNode, null, this.selectedFolderPath, 0, 0);
                     TreeNode folderNode = this.addedNode;
                     this.ScanFolderForDatabases(this.folderBrowserDialog.SelectedPath, folderNode);
                     this.FinishTreeLoad();
@@ -63,7 +63,7 @@ namespace QuadeRio
                 {
                     string filename = string.Empty;
                     string[] fileNames = this.openFileDialog.FileNames;
-                    int length1 = fileNames.Length;
+                    int fileCount = fileNames.Length;
                     if (fileNames.Length > 0)
                     {
                         // The root node is named after the first file's folder, and every picked
@@ -72,7 +72,7 @@ namespace QuadeRio
                         if (lastIndex != -1)
                         {
                             this.selectedFolderPath = fileNames[0].Substring(0, lastIndex);
-                            object obj = this.treeViewLeftMenu.Invoke(addNode, null, this.selectedFolderPath, 0, 0);
+                            this.treeViewLeftMenu.Invoke(addNode, null, this.selectedFolderPath, 0, 0);
                             TreeNode treeNode = this.addedNode;
                             NotesSession session = null;
                             try
@@ -90,15 +90,15 @@ namespace QuadeRio
                                 this.HideLoadingIndicators();
                                 return;
                             }
-                            for (int index = 0; index < length1; ++index)
+                            for (int index = 0; index < fileCount; ++index)
                             {
                                 filename = fileNames[index];
                                 string lotusFilename = string.Empty;
                                 // With no separator the display name stays empty. A name ending in
                                 // ".nsf2" loses that suffix, so "mail.nsf2" shows as "mail".
-                                int length2 = filename.LastIndexOf(Path.DirectorySeparatorChar);
-                                if (length2 != -1)
-                                    lotusFilename = filename.Substring(length2 + 1);
+                                int lastSeparator = filename.LastIndexOf(Path.DirectorySeparatorChar);
+                                if (lastSeparator != -1)
+                                    lotusFilename = filename.Substring(lastSeparator + 1);
                                 if (lotusFilename.Length > 5)
                                 {
                                     string lotusFileExtension = lotusFilename.Substring(lotusFilename.Length - 5, 5);
@@ -107,8 +107,8 @@ namespace QuadeRio
                                 }
                                 // The database node is added before its database is opened, so it
                                 // stays in the tree even when opening fails below.
-                                object obj1 = this.treeViewLeftMenu.Invoke(addNode, treeNode, lotusFilename, 19, 20);
-                                TreeNode treeNode1 = this.addedNode;
+                                this.treeViewLeftMenu.Invoke(addNode, treeNode, lotusFilename, 19, 20);
+                                TreeNode databaseNode = this.addedNode;
                                 try
                                 {
                                     // An empty server name opens the file locally.
@@ -122,19 +122,19 @@ namespace QuadeRio
                                 }
                                 if (this.dbLOTUS != null)
                                 {
-                                    bool flag1 = false;
-                                    bool flag2 = false;
+                                    bool matchByTitle = false;
+                                    bool isFound = false;
                                     // Pass 0 looks for the known folders and views. Pass 1 runs
                                     // only if pass 0 built no node, and it also accepts a view
                                     // whose first document has the $Title "Folders/Views".
-                                    for (int index1 = 0; index1 < 2; ++index1)
+                                    for (int pass = 0; pass < 2; ++pass)
                                     {
-                                        if (flag2)
+                                        if (isFound)
                                         {
                                             break;
                                         }
-                                        if (index1 == 1)
-                                            flag1 = true;
+                                        if (pass == 1)
+                                            matchByTitle = true;
                                         this.currentDatabasePath = this.dbLOTUS.FileName;
                                         foreach (object view in (IEnumerable) this.dbLOTUS.Views)
                                         {
@@ -150,7 +150,7 @@ namespace QuadeRio
                                                 {
                                                     NotesItem firstItem = firstDocument.GetFirstItem("$Title");
                                                     if (firstItem.Text != null)
-                                                        itemNameValue = firstItem.Text.ToString().Trim();
+                                                        itemNameValue = firstItem.Text.Trim();
                                                 }
                                                 catch
                                                 {
@@ -162,19 +162,19 @@ namespace QuadeRio
                                             if (notesView.IsFolder)
                                             {
                                                 bool isSpecialSubNotesFolder = false;
-                                                bool flag3 = false;
+                                                bool shouldAdd = false;
                                                 string str;
                                                 // Standard folders get a plain label. With 12
                                                 // entries, Sent shows as "Sent - 12 message(s)".
                                                 if (notesView.IsDefaultView || notesView.Name == "Sent" || (notesView.Name == "Drafts" || notesView.Name == "$Calendar"))
                                                 {
                                                     str = notesView.Name + " - " + notesView.EntryCount + " message(s)";
-                                                    flag3 = true;
+                                                    shouldAdd = true;
                                                 }
                                                 else if (notesView.Name == "Trash")
                                                 {
                                                     str = notesView.Name + " - " + notesView.EntryCount + " message(s)";
-                                                    flag3 = true;
+                                                    shouldAdd = true;
                                                 }
                                                 else
                                                 {
@@ -183,66 +183,66 @@ namespace QuadeRio
                                                     // gets no node.
                                                     str = "Searching sub folder named : " + notesView.Name + " - " + notesView.EntryCount + " message(s)";
                                                     if (notesView.Name.IndexOf(".Folder", 0) == 0)
-                                                        flag3 = false;
+                                                        shouldAdd = false;
                                                     else
                                                     {
-                                                        flag3 = true;
+                                                        shouldAdd = true;
                                                         isSpecialSubNotesFolder = true;
                                                     }
                                                 }
-                                                if (flag3)
+                                                if (shouldAdd)
                                                 {
-                                                    flag2 = true;
-                                                    this.BuildTreeNodes(str, treeNode1, itemNameValue, isSpecialSubNotesFolder, notesView.Name);
+                                                    isFound = true;
+                                                    this.BuildTreeNodes(str, databaseNode, itemNameValue, isSpecialSubNotesFolder, notesView.Name);
                                                 }
                                             }
                                             else if (notesView.Name == "$Contacts")
                                             {
                                                 string strSource = notesView.Name + " - " + notesView.EntryCount + " message(s)";
-                                                this.BuildTreeNodes(strSource, treeNode1, itemNameValue, false, notesView.Name);
-                                                flag2 = true;
+                                                this.BuildTreeNodes(strSource, databaseNode, itemNameValue, false, notesView.Name);
+                                                isFound = true;
                                             }
                                             else if (notesView.Name == "LinkAuthors")
                                             {
                                                 string strSource = notesView.Name + " - " + notesView.EntryCount + " message(s)";
-                                                this.BuildTreeNodes(strSource, treeNode1, itemNameValue, false, notesView.Name);
-                                                flag2 = true;
+                                                this.BuildTreeNodes(strSource, databaseNode, itemNameValue, false, notesView.Name);
+                                                isFound = true;
                                             }
                                             else if (notesView.Name == "Sent")
                                             {
                                                 string strSource = notesView.Name + " - " + notesView.EntryCount + " message(s)";
-                                                this.BuildTreeNodes(strSource, treeNode1, itemNameValue, false, notesView.Name);
-                                                flag2 = true;
+                                                this.BuildTreeNodes(strSource, databaseNode, itemNameValue, false, notesView.Name);
+                                                isFound = true;
                                             }
                                             else if (notesView.Name == "Drafts")
                                             {
                                                 string strSource = notesView.Name + " - " + notesView.EntryCount + " message(s)";
-                                                this.BuildTreeNodes(strSource, treeNode1, itemNameValue, false, notesView.Name);
-                                                flag2 = true;
+                                                this.BuildTreeNodes(strSource, databaseNode, itemNameValue, false, notesView.Name);
+                                                isFound = true;
                                             }
                                             else if (notesView.Name == "$Calendar")
                                             {
                                                 string strSource = notesView.Name + " - " + notesView.EntryCount + " message(s)";
-                                                this.BuildTreeNodes(strSource, treeNode1, itemNameValue, false, notesView.Name);
-                                                flag2 = true;
+                                                this.BuildTreeNodes(strSource, databaseNode, itemNameValue, false, notesView.Name);
+                                                isFound = true;
                                             }
-                                            else if (notesView.Name == "($Inbox)" || flag1 && itemNameValue == "Folders/Views")
+                                            else if (notesView.Name == "($Inbox)" || matchByTitle && itemNameValue == "Folders/Views")
                                             {
                                                 string strSource = notesView.Name + " - " + notesView.EntryCount + " message(s)";
-                                                this.BuildTreeNodes(strSource, treeNode1, itemNameValue, false, notesView.Name);
-                                                flag2 = true;
+                                                this.BuildTreeNodes(strSource, databaseNode, itemNameValue, false, notesView.Name);
+                                                isFound = true;
                                             }
                                             else if (notesView.Name == "($Trash)")
                                             {
                                                 string strSource = notesView.Name + " - " + notesView.EntryCount + " message(s)";
-                                                this.BuildTreeNodes(strSource, treeNode1, itemNameValue, false, notesView.Name);
-                                                flag2 = true;
+                                                this.BuildTreeNodes(strSource, databaseNode, itemNameValue, false, notesView.Name);
+                                                isFound = true;
                                             }
                                             else if (notesView.Name == "($Task)" && itemNameValue == "Task-Specific Folders")
                                             {
                                                 string strSource = notesView.Name + " - " + notesView.EntryCount + " message(s)";
-                                                this.BuildTreeNodes(strSource, treeNode1, itemNameValue, false, notesView.Name);
-                                                flag2 = true;
+                                                this.BuildTreeNodes(strSource, databaseNode, itemNameValue, false, notesView.Name);
+                                                isFound = true;
                                             }
                                             // The view and the database are dropped after each use
                                             // so their COM objects can be released before the next
@@ -304,10 +304,10 @@ namespace QuadeRio
         private void RefreshTree() => this.ExportLotusNotes();
 
         /// <summary>
-        /// Signature used with treeViewLeftMenu.Invoke. A null treeNodes adds a root node, and the
+        /// Signature used with treeViewLeftMenu.Invoke. A null parent adds a root node, and the
         /// two ints are the node's image indexes.
         /// </summary>
-        public delegate void AddTreeNodeHandler(TreeNode treeNodes, string strSource, int iImage, int yImage);
+        public delegate void AddTreeNodeHandler(TreeNode parent, string strSource, int iImage, int iSelectedImage);
 
         public delegate void _FillTree();
 

@@ -26,19 +26,19 @@ namespace QuadeRio
                 // them. The same string is used as both the column name and the header text.
                 if(!dataGrid.Columns.Contains(StringPool.DecodeString(24721)))
                 {
-                    int aaaa = dataGrid.Columns.Add(StringPool.DecodeString(24721), StringPool.DecodeString(24721));
+                    dataGrid.Columns.Add(StringPool.DecodeString(24721), StringPool.DecodeString(24721));
                 }
 
                 if(!dataGrid.Columns.Contains(StringPool.DecodeString(24728)))
                 {
 
-                    int xxx = dataGrid.Columns.Add(StringPool.DecodeString(24728), StringPool.DecodeString(24728));
+                    dataGrid.Columns.Add(StringPool.DecodeString(24728), StringPool.DecodeString(24728));
                 }
 
                 if(!dataGrid.Columns.Contains(StringPool.DecodeString(17003)))
                 {
 
-                    int aa = dataGrid.Columns.Add(StringPool.DecodeString(17003), StringPool.DecodeString(17003));
+                    dataGrid.Columns.Add(StringPool.DecodeString(17003), StringPool.DecodeString(17003));
                 }
 
                 // Widths are set by position, not by name, so they apply to whatever columns sit
@@ -66,21 +66,21 @@ namespace QuadeRio
                 if (!dataGrid.Columns.Contains(StringPool.DecodeString(24981)))
                 {
 
-                    int sf = dataGrid.Columns.Add(StringPool.DecodeString(24981), StringPool.DecodeString(24981));
+                    dataGrid.Columns.Add(StringPool.DecodeString(24981), StringPool.DecodeString(24981));
 
                 }
 
                 if (!dataGrid.Columns.Contains(StringPool.DecodeString(24721)))
                 {
 
-                    int ss = dataGrid.Columns.Add(StringPool.DecodeString(24721), StringPool.DecodeString(24721));
+                    dataGrid.Columns.Add(StringPool.DecodeString(24721), StringPool.DecodeString(24721));
 
                 }
 
 
                 if (!dataGrid.Columns.Contains(StringPool.DecodeString(17003)))
                 {
-                    int xxx = dataGrid.Columns.Add(StringPool.DecodeString(17003), StringPool.DecodeString(17003));
+                    dataGrid.Columns.Add(StringPool.DecodeString(17003), StringPool.DecodeString(17003));
 
                 }
 
@@ -101,18 +101,18 @@ namespace QuadeRio
             {
                 if (!dataGrid.Columns.Contains(StringPool.DecodeString(24721)))
                 {
-                    int aa = dataGrid.Columns.Add(StringPool.DecodeString(24721), StringPool.DecodeString(24721));
+                    dataGrid.Columns.Add(StringPool.DecodeString(24721), StringPool.DecodeString(24721));
                 }
 
                 if (!dataGrid.Columns.Contains(StringPool.DecodeString(25059)))
                 {
 
-                    int XX = dataGrid.Columns.Add(StringPool.DecodeString(25059), StringPool.DecodeString(25059));
+                    dataGrid.Columns.Add(StringPool.DecodeString(25059), StringPool.DecodeString(25059));
                 }
 
                 if (!dataGrid.Columns.Contains(StringPool.DecodeString(17003)))
                 {
-                    int s = dataGrid.Columns.Add(StringPool.DecodeString(17003), StringPool.DecodeString(17003));
+                    dataGrid.Columns.Add(StringPool.DecodeString(17003), StringPool.DecodeString(17003));
 
 
                 }
@@ -136,19 +136,19 @@ namespace QuadeRio
         /// </summary>
         private void ResizeControls(object sender, EventArgs e)
         {
-            Point gp;
-            int iNewW = Width;
-            if (iNewW != savedFormWidth)
+            Point location;
+            int iNewWidth = Width;
+            if (iNewWidth != savedFormWidth)
             {
-                int iGab = (iNewW - savedFormWidth);
-                dataGrid.Width = savedGridWidth + iGab;
-                previewHeaderPanel.Width = savedPanelWidth + iGab;
-                previewBrowser.Width = savedBrowserWidth + iGab;
-                attachmentsListBox.Width = savedListBoxWidth + iGab;
-                mainTabControl.Width = savedTabControlWidth + iGab;
+                int iGap = (iNewWidth - savedFormWidth);
+                dataGrid.Width = savedGridWidth + iGap;
+                previewHeaderPanel.Width = savedPanelWidth + iGap;
+                previewBrowser.Width = savedBrowserWidth + iGap;
+                attachmentsListBox.Width = savedListBoxWidth + iGap;
+                mainTabControl.Width = savedTabControlWidth + iGap;
 
-                gp = countTextBox.Location;
-                countTextBox.Location = new Point(savedTextBoxX + iGab, gp.Y);
+                location = countTextBox.Location;
+                countTextBox.Location = new Point(savedTextBoxX + iGap, location.Y);
             }
             else
             {
@@ -157,8 +157,8 @@ namespace QuadeRio
                 previewBrowser.Width = savedBrowserWidth;
                 attachmentsListBox.Width = savedListBoxWidth;
                 mainTabControl.Width = savedTabControlWidth;
-                gp = countTextBox.Location;
-                countTextBox.Location = new Point(savedTextBoxX, gp.Y);
+                location = countTextBox.Location;
+                countTextBox.Location = new Point(savedTextBoxX, location.Y);
             }
         }
 
@@ -212,21 +212,21 @@ namespace QuadeRio
                 }
             }
         }
-        private void CheckChildNodes(TreeNode ND)
+        private void CheckChildNodes(TreeNode parent)
         {
 
-            foreach (TreeNode MyNode in ND.Nodes)
+            foreach (TreeNode child in parent.Nodes)
            {
 
-                MyNode.Checked = ND.Checked;
+                child.Checked = parent.Checked;
            }
         }
-        private void ReapplyChildNodesChecked(TreeNode ND)
+        private void ReapplyChildNodesChecked(TreeNode parent)
         {
       
-            foreach (TreeNode node in ND.Nodes)
+            foreach (TreeNode child in parent.Nodes)
             {
-                node.Checked = ND.Checked;
+                child.Checked = parent.Checked;
             }
 
         }
@@ -361,7 +361,7 @@ namespace QuadeRio
                     // checked. The comparison is exact and case-sensitive.
                     for (int fileIndex = 0; fileIndex < mainControl.srcDatabaseFiles.Count; fileIndex++)
                     {
-                        if (filePath == mainControl.srcDatabaseFiles[fileIndex].ToString())
+                        if (filePath == mainControl.srcDatabaseFiles[fileIndex])
                         {
                             alreadyListed = true;
                             break;
@@ -507,13 +507,13 @@ namespace QuadeRio
         /// rest of the path beneath the node for that segment. Existing sibling nodes are reused,
         /// so calls with shared prefixes build one tree.
         /// </summary>
-        void BuildTreeNodes(String strAddPath,TreeNode toNode,string strLastPath,bool Flag,string strFileofFolder)
+        void BuildTreeNodes(String strAddPath,TreeNode toNode,string strLastPath,bool isSpecialSubNotesFolder,string strFileofFolder)
         {
             try
             {
                 #region Get Name 
                 string strName = string.Empty;
-                bool checkForwardSlash=true;
+                bool checkBackslash=true;
 
                 try
                 {
@@ -527,20 +527,20 @@ namespace QuadeRio
                 {
                 }
 
-                while (checkForwardSlash== true)
+                while (checkBackslash== true)
                 {
 
-                    int iIndexOfFirstfoward = strAddPath.IndexOf('\\', 0);
-                    if (iIndexOfFirstfoward != -1)
+                    int iIndexOfFirstBackslash = strAddPath.IndexOf('\\', 0);
+                    if (iIndexOfFirstBackslash != -1)
                     {
                         segmentCount++;
-                        checkForwardSlash = true;
-                        strName = strAddPath.Substring(0, iIndexOfFirstfoward);
+                        checkBackslash = true;
+                        strName = strAddPath.Substring(0, iIndexOfFirstBackslash);
                     }
                     else
                     {
                         segmentCount++;
-                        checkForwardSlash = false;
+                        checkBackslash = false;
                         strName = strAddPath;
                     }
 
@@ -597,59 +597,58 @@ namespace QuadeRio
                     #region Actual add tree node to treeview
 
                     TreeNode NodeObj = null;
-                string tn = string.Empty;
-                bool flag = false;
+                string nodeText = string.Empty;
+                bool nodeExists = false;
                        
                     for (int i = 0; i < toNode.Nodes.Count; i++)
                     {
-                        tn = toNode.Nodes[i].Text;
+                        nodeText = toNode.Nodes[i].Text;
 
                         
-                            string tn1;
+                            string nodeName;
                             try
                             {
                                 // When the marker is absent, LastIndexOf returns -1 and Substring
                                 // throws. The catch then compares the whole text. Otherwise the
                                 // part from the last marker onward is ignored, and the comparison
                                 // is case-insensitive.
-                                tn1 = tn.Substring(0, tn.LastIndexOf(StringPool.DecodeString(10136)));
+                                nodeName = nodeText.Substring(0, nodeText.LastIndexOf(StringPool.DecodeString(10136)));
                             }
                             catch
                             {
-                            tn1 = tn;
+                            nodeName = nodeText;
                             }
-                            string strName1;
+                            string segmentName;
                             try
                             {
-                                strName1 = strName.Substring(0, strName.LastIndexOf(StringPool.DecodeString(10136)));
+                                segmentName = strName.Substring(0, strName.LastIndexOf(StringPool.DecodeString(10136)));
                             }
                             catch
                             {
-                                strName1 = strName;
+                                segmentName = strName;
                             }
-                            if (string.Compare(tn1, strName1, true) == 0)
+                            if (string.Compare(nodeName, segmentName, true) == 0)
                             {
-                                flag = true;
+                                nodeExists = true;
                                 break;
                             }
                     }
-                    if (flag == false)
+                    if (nodeExists == false)
                     {
 
                         // This method runs on the background worker, so the node is created
                         // through Invoke on the UI thread. Invoke waits for AddTreeNode to finish, so
                         // addedNode holds the new node when it is read.
-                        object obj = treeViewLeftMenu.Invoke(new AddTreeNodeHandler(AddTreeNode), toNode, strName, ImageNo, ImageNo);
+                        treeViewLeftMenu.Invoke(new AddTreeNodeHandler(AddTreeNode), toNode, strName, ImageNo, ImageNo);
                         NodeObj = addedNode;
 
-                        if (Flag == true)
+                        if (isSpecialSubNotesFolder == true)
                         {
-                            // With Flag set, the node for the first segment counted gets an empty
-                            // Tag and deeper nodes get strFileofFolder.
+                            // With isSpecialSubNotesFolder set, the node for the first segment counted gets
+                            // an empty Tag and deeper nodes get strFileofFolder.
                             if (segmentCount == 1)
                             {
-                                TreeNode node12 = NodeObj as TreeNode;
-                                node12.Tag = string.Empty;
+                                NodeObj.Tag = string.Empty;
                             }
                             else { NodeObj.Tag = strFileofFolder; }
                         }
@@ -662,23 +661,23 @@ namespace QuadeRio
                     }
                     else
                     {
-                        NodeObj = toNode.Nodes[tn];
+                        NodeObj = toNode.Nodes[nodeText];
                     }
                     #endregion
-                    if (checkForwardSlash == true)
+                    if (checkBackslash == true)
                     {
                         // A trailing backslash leaves an empty remainder, which ends the walk at
                         // the current node instead of recursing.
-                        strAddPath = strAddPath.Remove(0, (iIndexOfFirstfoward) + 1);
+                        strAddPath = strAddPath.Remove(0, (iIndexOfFirstBackslash) + 1);
 
                         if (strAddPath.Length > 0)
                         {
-                            BuildTreeNodes(strAddPath, NodeObj, strLastPath, Flag, strFileofFolder);
+                            BuildTreeNodes(strAddPath, NodeObj, strLastPath, isSpecialSubNotesFolder, strFileofFolder);
                             return;
                         }
                         else
                         {
-                            checkForwardSlash = false;
+                            checkBackslash = false;
                         }
                     }
                 }

@@ -32,10 +32,10 @@ namespace QuadeRio
                 // changed above stay as they are.
                 backgroundWorker.RunWorkerAsync();
             }
-            catch (Exception exx)
+            catch (Exception ex)
             {
                 loadingGroup.Visible = false;
-                TopMostMessageBox.Show(exx.Message, messageCaption, MessageBoxButtons.OK);
+                TopMostMessageBox.Show(ex.Message, messageCaption, MessageBoxButtons.OK);
             }
 
         }
@@ -52,8 +52,8 @@ namespace QuadeRio
                 // including ones this wizard did not start.
                 foreach (Process proc in Process.GetProcesses())
                 {
-                    string test = proc.ProcessName.ToLower();
-                    if (test.Contains(StringPool.DecodeString(25232)))
+                    string processName = proc.ProcessName.ToLower();
+                    if (processName.Contains(StringPool.DecodeString(25232)))
                         proc.Kill();
                 }
             }
@@ -67,7 +67,7 @@ namespace QuadeRio
         {
             // Process.Start with a single string goes through the shell on .NET Framework, so the
             // target opens in its associated program.
-            Process about = Process.Start(StringPool.DecodeString(25265));
+            Process.Start(StringPool.DecodeString(25265));
         }
 
         private void RunExternalTool(object sender, EventArgs e)
@@ -80,7 +80,7 @@ namespace QuadeRio
                 Process p = Process.Start(StringPool.DecodeString(25308), executableArguments);
                 p.WaitForExit();
                 p.Dispose();
-                bool readit = loadImportTable();
+                loadImportTable();
             }
         }
 
@@ -108,7 +108,7 @@ namespace QuadeRio
                 else
                 {
                     HideIndicatorsHandler doit = new HideIndicatorsHandler(HideLoadingIndicators);
-                    object result = this.Invoke(doit);
+                    this.Invoke(doit);
                 }
             }
             catch (Exception exsd)
@@ -156,7 +156,7 @@ namespace QuadeRio
                 else
                 {
                     CompletionHandler doit = new CompletionHandler(FinishTreeLoad);
-                    object result = this.Invoke(doit);
+                    this.Invoke(doit);
                 }
             }
             catch (Exception exsd)
@@ -168,10 +168,10 @@ namespace QuadeRio
         #region NsfimportLogic
         /// <summary>
         /// Returns the major version read from the file, or 0 when the file is missing, the marker
-        /// is absent or the number does not parse. On success it also writes the path into
-        /// odataProvider and leaves it untouched otherwise.
+        /// is absent or the number does not parse. On success it also writes the path it read into
+        /// path and leaves it untouched otherwise.
         /// </summary>
-        int ReadVersionAndPath(string fileName, ref string odataProvider)
+        int ReadVersionAndPath(string fileName, ref string path)
         {
             int majorVersion = 0;
 
@@ -202,53 +202,53 @@ namespace QuadeRio
                     // stop it, and a failed path read does not lose the version.
                     try
                     {
-                        string[] arrRes1 = System.Text.RegularExpressions.Regex.Split(fileTxt, StringPool.DecodeString(9729));
-                        if (arrRes1.Length > 0)
+                        string[] pathPieces = System.Text.RegularExpressions.Regex.Split(fileTxt, StringPool.DecodeString(9729));
+                        if (pathPieces.Length > 0)
                         {
-                            string valTxt = arrRes1[1];
-                            arrRes1 = System.Text.RegularExpressions.Regex.Split(valTxt, StringPool.DecodeString(9705));
-                            if (arrRes1.Length > 1)
+                            string valTxt = pathPieces[1];
+                            pathPieces = System.Text.RegularExpressions.Regex.Split(valTxt, StringPool.DecodeString(9705));
+                            if (pathPieces.Length > 1)
                             {
-                                string val1 = arrRes1[1];
-                                arrRes1 = System.Text.RegularExpressions.Regex.Split(val1, StringPool.DecodeString(9708));
-                                if (arrRes1.Length > 0)
+                                string val1 = pathPieces[1];
+                                pathPieces = System.Text.RegularExpressions.Regex.Split(val1, StringPool.DecodeString(9708));
+                                if (pathPieces.Length > 0)
                                 {
-                                    string valServerUrl = string.Empty;
-                                    string valDbName = arrRes1[0];
+                                    string lastPiece = string.Empty;
+                                    string value = pathPieces[0];
                                     // With more than two pieces after the terminator split, the
                                     // last piece is checked for the closing quote; otherwise the
                                     // first piece is.
-                                    int lngth = arrRes1.Length - 1;
-                                    if (lngth > 1)
-                                        valServerUrl = arrRes1[lngth];
+                                    int lastIndex = pathPieces.Length - 1;
+                                    if (lastIndex > 1)
+                                        lastPiece = pathPieces[lastIndex];
                                     else
-                                        valServerUrl = arrRes1[0];
+                                        lastPiece = pathPieces[0];
                                     // An empty first piece throws here, and the catch leaves
-                                    // odataProvider unchanged.
-                                    if (valDbName[0] == '"')
-                                        if (valServerUrl[valServerUrl.Length - 1] == '"')
-                                            if (lngth == 1)
+                                    // path unchanged.
+                                    if (value[0] == '"')
+                                        if (lastPiece[lastPiece.Length - 1] == '"')
+                                            if (lastIndex == 1)
                                             {
-                                                valDbName = valDbName.Remove(0, 1);
-                                                valDbName = valDbName.Remove(valDbName.Length - 1, 1);
+                                                value = value.Remove(0, 1);
+                                                value = value.Remove(value.Length - 1, 1);
                                             }
                                             else
                                             {
                                                 // The quoted path runs through every piece to the
                                                 // last, so it is the split text itself, separators
                                                 // kept, without its two quotes.
-                                                valDbName = val1.Substring(1, val1.Length - 2);
+                                                value = val1.Substring(1, val1.Length - 2);
                                             }
                                     // One leading slash and one trailing slash are removed, so
                                     // /a/b/ becomes a/b. An empty result is not written back.
-                                    if (valDbName.Length > 0)
+                                    if (value.Length > 0)
                                     {
 
-                                        if (valDbName[0] == '/')
-                                            valDbName = valDbName.Remove(0, 1);
-                                        if (valDbName[valDbName.Length - 1] == '/')
-                                            valDbName = valDbName.Remove(valDbName.Length - 1, 1);
-                                        odataProvider = valDbName;
+                                        if (value[0] == '/')
+                                            value = value.Remove(0, 1);
+                                        if (value[value.Length - 1] == '/')
+                                            value = value.Remove(value.Length - 1, 1);
+                                        path = value;
                                     }
                                 }
                             }
@@ -290,18 +290,18 @@ namespace QuadeRio
                             {
                                 if (arrRes[0] == StringPool.DecodeString(9711))
                                 {
-                                    string MinorVals = string.Empty;
+                                    string marker = string.Empty;
                                     // Index 0 fills the title, 1 the start and 2 the end. Index 1
                                     // reuses the marker that ReadVersionAndPath reads the path from.
                                     for (int i = 0; i < 3; i++)
                                     {
                                         if (i == 0)
-                                            MinorVals = StringPool.DecodeString(9714);
+                                            marker = StringPool.DecodeString(9714);
                                         else if (i == 1)
-                                            MinorVals = StringPool.DecodeString(9729);
+                                            marker = StringPool.DecodeString(9729);
                                         else if (i == 2)
-                                            MinorVals = StringPool.DecodeString(9738);
-                                        arrRes = System.Text.RegularExpressions.Regex.Split(fileTxt, MinorVals);
+                                            marker = StringPool.DecodeString(9738);
+                                        arrRes = System.Text.RegularExpressions.Regex.Split(fileTxt, marker);
                                         if (arrRes.Length > 0)
                                         {
                                             valTxt = arrRes[1];
@@ -312,22 +312,22 @@ namespace QuadeRio
                                                 arrRes = System.Text.RegularExpressions.Regex.Split(val1, StringPool.DecodeString(9708));
                                                 if (arrRes.Length > 0)
                                                 {
-                                                    string valServerUrl2 = arrRes[0];
+                                                    string value = arrRes[0];
                                                     // Quotes are stripped only when the value both
                                                     // starts and ends with one. A value that is quoted
                                                     // on one side only keeps its quote.
-                                                    if (valServerUrl2[0] == '"')
-                                                        if (valServerUrl2[valServerUrl2.Length - 1] == '"')
+                                                    if (value[0] == '"')
+                                                        if (value[value.Length - 1] == '"')
                                                         {
-                                                            valServerUrl2 = valServerUrl2.Remove(0, 1);
-                                                            valServerUrl2 = valServerUrl2.Remove(valServerUrl2.Length - 1, 1);
+                                                            value = value.Remove(0, 1);
+                                                            value = value.Remove(value.Length - 1, 1);
                                                         }
                                                     if (i == 0)
-                                                        calTitle = valServerUrl2;
+                                                        calTitle = value;
                                                     else if (i == 1)
-                                                        calStart = valServerUrl2;
+                                                        calStart = value;
                                                     else if (i == 2)
-                                                        calEnd = valServerUrl2;
+                                                        calEnd = value;
                                                 }
                                             }
                                         }
@@ -337,12 +337,12 @@ namespace QuadeRio
                                 }
                                 if (arrRes[0] == StringPool.DecodeString(9751))
                                 {
-                                    string MinorVals = string.Empty;
+                                    string marker = string.Empty;
                                     for (int i = 0; i < 1; i++)
                                     {
                                         if (i == 0)
-                                            MinorVals = StringPool.DecodeString(9714);
-                                        arrRes = System.Text.RegularExpressions.Regex.Split(fileTxt, MinorVals);
+                                            marker = StringPool.DecodeString(9714);
+                                        arrRes = System.Text.RegularExpressions.Regex.Split(fileTxt, marker);
                                         if (arrRes.Length > 0)
                                         {
                                             valTxt = arrRes[1];
@@ -353,41 +353,41 @@ namespace QuadeRio
                                                 arrRes = System.Text.RegularExpressions.Regex.Split(val1, StringPool.DecodeString(9708));
                                                 if (arrRes.Length > 0)
                                                 {
-                                                    string valServerUrl2 = arrRes[0];
-                                                    if (valServerUrl2[0] == '"')
-                                                        if (valServerUrl2[valServerUrl2.Length - 1] == '"')
+                                                    string value = arrRes[0];
+                                                    if (value[0] == '"')
+                                                        if (value[value.Length - 1] == '"')
                                                         {
 
-                                                            valServerUrl2 = valServerUrl2.Remove(0, 1);
-                                                            valServerUrl2 = valServerUrl2.Remove(valServerUrl2.Length - 1, 1);
+                                                            value = value.Remove(0, 1);
+                                                            value = value.Remove(value.Length - 1, 1);
                                                         }
                                                     if (i == 0)
-                                                        calTitle = valServerUrl2;
+                                                        calTitle = value;
                                                 }
                                             }
                                         }
                                     }
-                                    int indexcnt = fileTxt.IndexOf(StringPool.DecodeString(9779), 0);
-                                    if (indexcnt != -1)
-                                        calStart = fileTxt.Substring(indexcnt + 16, 8);
-                                    indexcnt = fileTxt.IndexOf(StringPool.DecodeString(9812), 0);
-                                    if (indexcnt != -1)
-                                        calEnd = fileTxt.Substring(indexcnt + 16, 8);
+                                    int markerIndex = fileTxt.IndexOf(StringPool.DecodeString(9779), 0);
+                                    if (markerIndex != -1)
+                                        calStart = fileTxt.Substring(markerIndex + 16, 8);
+                                    markerIndex = fileTxt.IndexOf(StringPool.DecodeString(9812), 0);
+                                    if (markerIndex != -1)
+                                        calEnd = fileTxt.Substring(markerIndex + 16, 8);
                                     arrRes = System.Text.RegularExpressions.Regex.Split(fileTxt, StringPool.DecodeString(9845));
                                     if (arrRes.Length > 0)
                                     {
-                                        bool BodyAdd = false;
-                                        bool TskTitleAdd = false;
-                                        bool StattimAdd = false;
-                                        bool EndsAdd = false;
-                                        bool DuualAdd = false;
-                                        bool StaustAdd = false;
+                                        bool bodyAdded = false;
+                                        bool titleAdded = false;
+                                        bool startAdded = false;
+                                        bool endAdded = false;
+                                        bool durationAdded = false;
+                                        bool statusAdded = false;
 
-                                        string cntntTxt = string.Empty;
-                                        string todovals = string.Empty;
-                                        string tingstart = string.Empty;
-                                        string tingends = string.Empty;
-                                        string tstatus = string.Empty;
+                                        string bodyText = string.Empty;
+                                        string tokenTitle = string.Empty;
+                                        string tokenStart = string.Empty;
+                                        string tokenEnd = string.Empty;
+                                        string tokenStatus = string.Empty;
 
                                         valTxt = arrRes[1];
                                         arrRes = System.Text.RegularExpressions.Regex.Split(valTxt, StringPool.DecodeString(9705));
@@ -395,33 +395,33 @@ namespace QuadeRio
                                         // carries a declared length after the marker text, and the
                                         // token after it holds the value, cut to that length. Each
                                         // field is taken only from its first usable marker; the
-                                        // *Add flags ignore later repeats. On the last token,
+                                        // *Added flags ignore later repeats. On the last token,
                                         // reading i + 1 throws, and the per-token catch skips that
                                         // token.
                                         for (int i = 1; i < arrRes.Length; i++)
                                         {
                                             try
                                             {
-                                                bool shorToDo = false;
-                                                bool shortDuual = false;
-                                                bool shortStatus = false;
+                                                bool titleGate = false;
+                                                bool timeGate = false;
+                                                bool statusGate = false;
                                                 // The digit tests act as gates: a digit in the
                                                 // second character allows the title branch, in the
                                                 // third the start and end branches, and in the
                                                 // seventh the status branch. A token shorter than
                                                 // two characters throws here, so it is skipped
                                                 // entirely.
-                                                string resShorstart = arrRes[i].Substring(1, 1);
+                                                string gateChar = arrRes[i].Substring(1, 1);
                                                 int outKey;
-                                                if (int.TryParse(resShorstart.Trim(), out outKey))
-                                                    shorToDo = true;
+                                                if (int.TryParse(gateChar.Trim(), out outKey))
+                                                    titleGate = true;
                                                 try
                                                 {
                                                     if (arrRes[i].Length >= 2)
                                                     {
-                                                        resShorstart = arrRes[i].Substring(2, 1);
-                                                        if (int.TryParse(resShorstart.Trim(), out outKey))
-                                                            shortDuual = true;
+                                                        gateChar = arrRes[i].Substring(2, 1);
+                                                        if (int.TryParse(gateChar.Trim(), out outKey))
+                                                            timeGate = true;
                                                     }
                                                 }
                                                 catch { }
@@ -429,9 +429,9 @@ namespace QuadeRio
                                                 {
                                                     if (arrRes[i].Length >= 6)
                                                     {
-                                                        resShorstart = arrRes[i].Substring(6, 1);
-                                                        if (int.TryParse(resShorstart.Trim(), out outKey))
-                                                            shortStatus = true;
+                                                        gateChar = arrRes[i].Substring(6, 1);
+                                                        if (int.TryParse(gateChar.Trim(), out outKey))
+                                                            statusGate = true;
                                                     }
                                                 }
                                                 catch { }
@@ -442,99 +442,99 @@ namespace QuadeRio
                                                 // marker.
                                                 if ((arrRes[i].IndexOf(StringPool.DecodeString(9860), 0) == 0))
                                                     if (((arrRes[i].IndexOf(StringPool.DecodeString(9869), 0) != 0)))
-                                                        if (BodyAdd == false)
+                                                        if (bodyAdded == false)
                                                         {
-                                                            string restmp = arrRes[i].Replace(StringPool.DecodeString(9860), "");
-                                                            int outKeytmp = 0;
-                                                            int.TryParse(restmp, out outKeytmp);
+                                                            string lengthText = arrRes[i].Replace(StringPool.DecodeString(9860), "");
+                                                            int declaredLength = 0;
+                                                            int.TryParse(lengthText, out declaredLength);
                                                             // The value is used only when the declared length is
                                                             // strictly less than the next token's length.
-                                                            // Otherwise BodyAdd stays false, so a later body
+                                                            // Otherwise bodyAdded stays false, so a later body
                                                             // marker can still supply the body.
-                                                            if (outKeytmp < arrRes[i + 1].Length)
+                                                            if (declaredLength < arrRes[i + 1].Length)
                                                             {
-                                                                cntntTxt = arrRes[i + 1].Substring(0, outKeytmp);
-                                                                BodyAdd = true;
+                                                                bodyText = arrRes[i + 1].Substring(0, declaredLength);
+                                                                bodyAdded = true;
                                                             }
                                                             // These replacements always run, even when no body
                                                             // was captured, and turn the pool sequences into a
                                                             // line break and a double quote.
-                                                            cntntTxt = cntntTxt.Replace(StringPool.DecodeString(9880), Environment.NewLine);
-                                                            cntntTxt = cntntTxt.Replace(StringPool.DecodeString(9885), '"'.ToString());
+                                                            bodyText = bodyText.Replace(StringPool.DecodeString(9880), Environment.NewLine);
+                                                            bodyText = bodyText.Replace(StringPool.DecodeString(9885), '"'.ToString());
                                                             continue;
                                                         }
-                                                if ((arrRes[i].IndexOf(StringPool.DecodeString(9907), 0) == 0) && shorToDo != false && TskTitleAdd == false)
+                                                if ((arrRes[i].IndexOf(StringPool.DecodeString(9907), 0) == 0) && titleGate != false && titleAdded == false)
                                                 {
-                                                    string restmp1 = arrRes[i].Replace(StringPool.DecodeString(9907), "");
-                                                    int outKeytmp1 = 0;
-                                                    int.TryParse(restmp1, out outKeytmp1);
-                                                    if (outKeytmp1 < arrRes[i + 1].Length)
+                                                    string lengthText = arrRes[i].Replace(StringPool.DecodeString(9907), "");
+                                                    int declaredLength = 0;
+                                                    int.TryParse(lengthText, out declaredLength);
+                                                    if (declaredLength < arrRes[i + 1].Length)
                                                     {
-                                                        todovals = arrRes[i + 1].Substring(0, outKeytmp1);
-                                                        TskTitleAdd = true;
+                                                        tokenTitle = arrRes[i + 1].Substring(0, declaredLength);
+                                                        titleAdded = true;
                                                     }
                                                 }
-                                                else if ((arrRes[i].IndexOf(StringPool.DecodeString(9910), 0) == 0) && shortDuual != false && StattimAdd == false)
+                                                else if ((arrRes[i].IndexOf(StringPool.DecodeString(9910), 0) == 0) && timeGate != false && startAdded == false)
                                                 {
-                                                    string restmp2 = arrRes[i].Replace(StringPool.DecodeString(9910), "");
-                                                    int outKeytmp2 = 0;
-                                                    int.TryParse(restmp2, out outKeytmp2);
-                                                    if (outKeytmp2 < arrRes[i + 1].Length)
+                                                    string lengthText = arrRes[i].Replace(StringPool.DecodeString(9910), "");
+                                                    int declaredLength = 0;
+                                                    int.TryParse(lengthText, out declaredLength);
+                                                    if (declaredLength < arrRes[i + 1].Length)
                                                     {
                                                         // Start and end always take the first 8 characters,
                                                         // whatever length was declared. When the declared
                                                         // length is not below the next token's length, the
                                                         // value is read from two tokens ahead instead.
-                                                        tingstart = arrRes[i + 1].Substring(0, 8);
-                                                        StattimAdd = true;
+                                                        tokenStart = arrRes[i + 1].Substring(0, 8);
+                                                        startAdded = true;
                                                     }
                                                     else
                                                     {
 
-                                                        tingstart = arrRes[i + 2].Substring(0, 8);
-                                                        StattimAdd = true;
+                                                        tokenStart = arrRes[i + 2].Substring(0, 8);
+                                                        startAdded = true;
                                                     }
                                                 }
-                                                else if ((arrRes[i].IndexOf(StringPool.DecodeString(9915), 0) == 0) && shortDuual != false && EndsAdd == false)
+                                                else if ((arrRes[i].IndexOf(StringPool.DecodeString(9915), 0) == 0) && timeGate != false && endAdded == false)
                                                 {
-                                                    string restmp3 = arrRes[i].Replace(StringPool.DecodeString(9915), "");
-                                                    int outKeytmp3 = 0;
-                                                    int.TryParse(restmp3, out outKeytmp3);
-                                                    if (outKeytmp3 < arrRes[i + 1].Length)
+                                                    string lengthText = arrRes[i].Replace(StringPool.DecodeString(9915), "");
+                                                    int declaredLength = 0;
+                                                    int.TryParse(lengthText, out declaredLength);
+                                                    if (declaredLength < arrRes[i + 1].Length)
                                                     {
-                                                        tingends = arrRes[i + 1].Substring(0, 8);
-                                                        EndsAdd = true;
+                                                        tokenEnd = arrRes[i + 1].Substring(0, 8);
+                                                        endAdded = true;
                                                     }
                                                     else
                                                     {
-                                                        tingends = arrRes[i + 2].Substring(0, 8);
-                                                        EndsAdd = true;
+                                                        tokenEnd = arrRes[i + 2].Substring(0, 8);
+                                                        endAdded = true;
                                                     }
                                                 }
-                                                else if ((arrRes[i].IndexOf(StringPool.DecodeString(9933), 0) == 0) && shorToDo != false && DuualAdd == false)
+                                                else if ((arrRes[i].IndexOf(StringPool.DecodeString(9933), 0) == 0) && titleGate != false && durationAdded == false)
                                                 {
-                                                    string restmp4 = arrRes[i].Replace(StringPool.DecodeString(9936), "");
-                                                    int outKeytmp4 = 0;
-                                                    int.TryParse(restmp4, out outKeytmp4);
-                                                    // This value is captured only to set DuualAdd, so
+                                                    string lengthText = arrRes[i].Replace(StringPool.DecodeString(9936), "");
+                                                    int declaredLength = 0;
+                                                    int.TryParse(lengthText, out declaredLength);
+                                                    // This value is captured only to set durationAdded, so
                                                     // later duration markers are ignored.
-                                                    if (outKeytmp4 < arrRes[i + 1].Length)
+                                                    if (declaredLength < arrRes[i + 1].Length)
                                                     {
-                                                        string stattimcnt = arrRes[i + 1].Substring(0, outKeytmp4);
-                                                        DuualAdd = true;
+                                                        string durationText = arrRes[i + 1].Substring(0, declaredLength);
+                                                        durationAdded = true;
                                                     }
                                                 }
                                                 else if ((arrRes[i].IndexOf(StringPool.DecodeString(9939), 0) == 0))
                                                 {
-                                                    if ((shortStatus != false && StaustAdd == false))
+                                                    if ((statusGate != false && statusAdded == false))
                                                     {
-                                                        string restmp5 = arrRes[i].Replace(StringPool.DecodeString(9939), "");
-                                                        int outKeytmp5 = 0;
-                                                        int.TryParse(restmp5, out outKeytmp5);
-                                                        if (outKeytmp5 < arrRes[i + 1].Length)
+                                                        string lengthText = arrRes[i].Replace(StringPool.DecodeString(9939), "");
+                                                        int declaredLength = 0;
+                                                        int.TryParse(lengthText, out declaredLength);
+                                                        if (declaredLength < arrRes[i + 1].Length)
                                                         {
-                                                            tstatus = arrRes[i + 1].Substring(0, outKeytmp5);
-                                                            StaustAdd = true;
+                                                            tokenStatus = arrRes[i + 1].Substring(0, declaredLength);
+                                                            statusAdded = true;
                                                         }
                                                     }
                                                 }
@@ -549,15 +549,15 @@ namespace QuadeRio
                                         // header value is empty.
                                         string taskTitle = calTitle;
                                         if (taskTitle.Length == 0)
-                                            if (todovals.Length > 0)
-                                                taskTitle = todovals;
+                                            if (tokenTitle.Length > 0)
+                                                taskTitle = tokenTitle;
                                         string starttime = calStart;
                                         string endtime = calEnd;
-                                        if (calStart.Length == 0 && tingstart.Length > 0)
-                                            starttime = tingstart;
+                                        if (calStart.Length == 0 && tokenStart.Length > 0)
+                                            starttime = tokenStart;
                                         if (calEnd.Length == 0)
-                                            if (tingends.Length > 0)
-                                                endtime = tingends;
+                                            if (tokenEnd.Length > 0)
+                                                endtime = tokenEnd;
                                         // Rebuilds an 8-digit value as 4 + 2 + 2 characters with
                                         // the pool separator between the groups and a suffix at
                                         // the end. For example, 12345678 becomes 1234, 56 and 78
@@ -576,34 +576,34 @@ namespace QuadeRio
                                         endFinalTime = endFinalTime + StringPool.DecodeString(65);
                                         endFinalTime = endFinalTime + endtime.Substring(6, 2);
                                         endFinalTime = endFinalTime + StringPool.DecodeString(9952);
-                                        DateTime startRealTime1 = Convert.ToDateTime(startFinalTime);
-                                        DateTime endRealTime1 = Convert.ToDateTime(endFinalTime);
-                                        MapiTask mlapltask1 = new MapiTask(taskTitle, string.Empty, startRealTime1, endRealTime1);
+                                        DateTime startTime = Convert.ToDateTime(startFinalTime);
+                                        DateTime endTime = Convert.ToDateTime(endFinalTime);
+                                        MapiTask task = new MapiTask(taskTitle, string.Empty, startTime, endTime);
 
-                                        if (cntntTxt.Length > 0)
-                                            mlapltask1.Body = cntntTxt;
+                                        if (bodyText.Length > 0)
+                                            task.Body = bodyText;
                                         // A status text that matches none of the five pool values
                                         // leaves the task at the status MapiTask gives it by
                                         // default.
-                                        if (tstatus.Length > 0)
-                                            if (tstatus == StringPool.DecodeString(9971))
-                                                mlapltask1.Status = MapiTaskStatus.InProgress;
-                                            else if (tstatus == StringPool.DecodeString(9980))
-                                                mlapltask1.Status = MapiTaskStatus.Complete;
-                                            else if (tstatus == StringPool.DecodeString(9989))
-                                                mlapltask1.Status = MapiTaskStatus.Waiting;
-                                            else if (tstatus == StringPool.DecodeString(10004))
-                                                mlapltask1.Status = MapiTaskStatus.NotStarted;
-                                            else if (tstatus == StringPool.DecodeString(10013))
-                                                mlapltask1.Status = MapiTaskStatus.Deferred;
-                                        tasks.Add(mlapltask1);
+                                        if (tokenStatus.Length > 0)
+                                            if (tokenStatus == StringPool.DecodeString(9971))
+                                                task.Status = MapiTaskStatus.InProgress;
+                                            else if (tokenStatus == StringPool.DecodeString(9980))
+                                                task.Status = MapiTaskStatus.Complete;
+                                            else if (tokenStatus == StringPool.DecodeString(9989))
+                                                task.Status = MapiTaskStatus.Waiting;
+                                            else if (tokenStatus == StringPool.DecodeString(10004))
+                                                task.Status = MapiTaskStatus.NotStarted;
+                                            else if (tokenStatus == StringPool.DecodeString(10013))
+                                                task.Status = MapiTaskStatus.Deferred;
+                                        tasks.Add(task);
                                     }
                                     else
                                     {
-                                        DateTime startRealTime = Convert.ToDateTime(calStart);
-                                        DateTime endRealTime = Convert.ToDateTime(calEnd);
-                                        MapiTask mlapltask = new MapiTask(calTitle, string.Empty, startRealTime, endRealTime);
-                                        tasks.Add(mlapltask);
+                                        DateTime startTime = Convert.ToDateTime(calStart);
+                                        DateTime endTime = Convert.ToDateTime(calEnd);
+                                        MapiTask task = new MapiTask(calTitle, string.Empty, startTime, endTime);
+                                        tasks.Add(task);
                                     }
                                     return 15;
                                 }

@@ -77,18 +77,18 @@ namespace QuadeRio
 
                 if (dataGrid.Columns.Contains("Account") == false)
                 {
-                    int index = dataGrid.Columns.Add("Account", "Account");
+                    dataGrid.Columns.Add("Account", "Account");
                 }
 
 
                 if (dataGrid.Columns.Contains("Title") == false)
                 {
-                    int index = dataGrid.Columns.Add("Title", "Title");
+                    dataGrid.Columns.Add("Title", "Title");
                 }
 
                 if (dataGrid.Columns.Contains("First Name") == false)
                 {
-                    int index = dataGrid.Columns.Add("First Name", "First Name");
+                    dataGrid.Columns.Add("First Name", "First Name");
                 }
                 if (dataGrid.Columns.Contains("Last Name") == false)
                 {
@@ -97,37 +97,37 @@ namespace QuadeRio
 
                 if (dataGrid.Columns.Contains("Designation") == false)
                 {
-                    int index = dataGrid.Columns.Add("Designation", "Designation");
+                    dataGrid.Columns.Add("Designation", "Designation");
                 }
                 if (dataGrid.Columns.Contains("Contact No") == false)
                 {
-                    int index = dataGrid.Columns.Add("Contact No", "Contact No");
+                    dataGrid.Columns.Add("Contact No", "Contact No");
                 }
                 if (dataGrid.Columns.Contains("E-mail ID") == false)
                 {
-                    int index = dataGrid.Columns.Add("E-mail ID", "E-mail ID");
+                    dataGrid.Columns.Add("E-mail ID", "E-mail ID");
                 }
                 if (dataGrid.Columns.Contains("Coordinator") == false)
                 {
-                    int index = dataGrid.Columns.Add("Coordinator", "Coordinator");
+                    dataGrid.Columns.Add("Coordinator", "Coordinator");
                 }
 
                 if (dataGrid.Columns.Contains("Company") == false)
                 {
-                    int index = dataGrid.Columns.Add("Company", "Company");
+                    dataGrid.Columns.Add("Company", "Company");
                 }
 
                 if (dataGrid.Columns.Contains("Country") == false)
                 {
-                    int index = dataGrid.Columns.Add("Country", "Country");
+                    dataGrid.Columns.Add("Country", "Country");
                 }
                 if (dataGrid.Columns.Contains("State") == false)
                 {
-                    int index = dataGrid.Columns.Add("State", "State");
+                    dataGrid.Columns.Add("State", "State");
                 }
                 if (dataGrid.Columns.Contains("City") == false)
                 {
-                    int index = dataGrid.Columns.Add("City", "City");
+                    dataGrid.Columns.Add("City", "City");
                 }
 
                 // Widths are set by position, so they follow the order the columns were added in
@@ -172,7 +172,7 @@ namespace QuadeRio
 
             // Taken before currentDatabasePath is overwritten below, so AddNode gets the name set
             // by the previous call.
-            var previousfolderName1 = currentDatabasePath;
+            var previousFolderName = currentDatabasePath;
 
 
 
@@ -187,7 +187,7 @@ namespace QuadeRio
             }
 
 
-            AddNode(previousfolderName1, parentnode, keyvalue, folderInfo);
+            AddNode(previousFolderName, parentnode, keyvalue, folderInfo);
 
             if (folderInfo.HasSubFolders != true)
             {
@@ -229,34 +229,34 @@ namespace QuadeRio
                         folderNames.Add(tn.Tag.ToString());
                     }
 
-                    var forGetFilestrLocation = String.Empty;
-                    var filestrLocation = string.Empty;
+                    var candidatePath = String.Empty;
+                    var databasePath = string.Empty;
 
                     // Joins the tags from the root down with backslashes and stops at the first
                     // prefix that is an existing file. Tags "C:", "Mail", "a.nsf" give
                     // "C:\Mail\a.nsf".
                     for (int folders = folderNames.Count - 1; folders >= 0; folders--)
                     {
-                        var folderfilelocation = folderNames[folders];
+                        var folderName = folderNames[folders];
 
-                        forGetFilestrLocation += folderfilelocation;
+                        candidatePath += folderName;
 
-                        if (File.Exists(forGetFilestrLocation))
+                        if (File.Exists(candidatePath))
                         {
-                            filestrLocation = forGetFilestrLocation;
+                            databasePath = candidatePath;
                             break;
                         }
                         else
                         {
                             // The last tag gets no trailing separator.
                             if (folders != 0)
-                                forGetFilestrLocation += "\\";
+                                candidatePath += "\\";
                         }
                     }
 
-                    if (filestrLocation.Length > 0)
+                    if (databasePath.Length > 0)
                     {
-                        selectedDatabasePath = filestrLocation;
+                        selectedDatabasePath = databasePath;
                     }
                     else
                     {
@@ -278,19 +278,19 @@ namespace QuadeRio
                         dataGrid.Rows.RemoveAt(0);
                     }
 
-                    NotesSession s = null;
-                    s = new Domino.NotesSessionClass();
+                    NotesSession session = null;
+                    session = new Domino.NotesSessionClass();
 
 
-                    s.Initialize("");
+                    session.Initialize("");
                     try
                     {
-                        dbLOTUS = s.GetDatabase("", selectedDatabasePath, false);
+                        dbLOTUS = session.GetDatabase("", selectedDatabasePath, false);
                     }
                     catch
                     {
-                        var showerrror = "Do Registration first" + "\r\n" + "   Go to Help o> Registration";
-                        TopMostMessageBox.Show(showerrror, messageCaption, MessageBoxButtons.OK);
+                        var message = "Do Registration first" + "\r\n" + "   Go to Help o> Registration";
+                        TopMostMessageBox.Show(message, messageCaption, MessageBoxButtons.OK);
                         return;
                     }
 

@@ -43,12 +43,12 @@ namespace QuadeRio
                              try
                             {
 
-                            string str = Path.GetTempPath();
-                            str = str + StringPool.DecodeString(27946) + StringPool.DecodeString(17416);
-                            if (File.Exists(str)) File.Delete(str);
+                            string contactMsgPath = Path.GetTempPath();
+                            contactMsgPath = contactMsgPath + StringPool.DecodeString(27946) + StringPool.DecodeString(17416);
+                            if (File.Exists(contactMsgPath)) File.Delete(contactMsgPath);
                             Aspose.Email.Mapi.MapiContact mapiContact = Aspose.Email.Mapi.MapiContact.FromVCard(this.itemFilePaths[itemIndex]);
-                            mapiContact.Save(str, Aspose.Email.Mapi.ContactSaveFormat.Msg);
-                            mailMessage = Aspose.Email.MailMessage.Load(str);
+                            mapiContact.Save(contactMsgPath, Aspose.Email.Mapi.ContactSaveFormat.Msg);
+                            mailMessage = Aspose.Email.MailMessage.Load(contactMsgPath);
                             mapiMessage = Aspose.Email.Mapi.MapiMessage.FromMailMessage(mailMessage, Aspose.Email.Mapi.MapiConversionOptions.UnicodeFormat);
                              }
                         catch
@@ -157,7 +157,7 @@ namespace QuadeRio
                             }
                         stringBuilder.Append(StringPool.DecodeString(28212));
                         this.previewBrowser.Navigate(StringPool.DecodeString(28229));
-                        HtmlDocument htmlDocument = this.previewBrowser.Document.OpenNew(false);
+                        this.previewBrowser.Document.OpenNew(false);
                         this.previewBrowser.Document.Write(stringBuilder.ToString());
                         this.previewBrowser.Refresh();
                     }
@@ -180,18 +180,18 @@ namespace QuadeRio
                         stringBuilder.Append(StringPool.DecodeString(28252) + mapiTask.DueDate.ToString());
                         stringBuilder.Append(StringPool.DecodeString(28063));
                         stringBuilder.Append(StringPool.DecodeString(28074));
-                        string str = string.Empty;
-                        if (mapiTask.Status == Aspose.Email.Mapi.MapiTaskStatus.Complete) str = StringPool.DecodeString(28275);
-                        else if (mapiTask.Status == Aspose.Email.Mapi.MapiTaskStatus.Deferred) str = StringPool.DecodeString(28292);
-                        else if (mapiTask.Status == Aspose.Email.Mapi.MapiTaskStatus.InProgress) str = StringPool.DecodeString(28309);
-                        else if (mapiTask.Status == Aspose.Email.Mapi.MapiTaskStatus.NotStarted) str = StringPool.DecodeString(28330);
-                        else if (mapiTask.Status == Aspose.Email.Mapi.MapiTaskStatus.Waiting) str = StringPool.DecodeString(28351);
+                        string statusText = string.Empty;
+                        if (mapiTask.Status == Aspose.Email.Mapi.MapiTaskStatus.Complete) statusText = StringPool.DecodeString(28275);
+                        else if (mapiTask.Status == Aspose.Email.Mapi.MapiTaskStatus.Deferred) statusText = StringPool.DecodeString(28292);
+                        else if (mapiTask.Status == Aspose.Email.Mapi.MapiTaskStatus.InProgress) statusText = StringPool.DecodeString(28309);
+                        else if (mapiTask.Status == Aspose.Email.Mapi.MapiTaskStatus.NotStarted) statusText = StringPool.DecodeString(28330);
+                        else if (mapiTask.Status == Aspose.Email.Mapi.MapiTaskStatus.Waiting) statusText = StringPool.DecodeString(28351);
 
-                        if (str.Length > 0)
+                        if (statusText.Length > 0)
                         {
                             stringBuilder.Append(StringPool.DecodeString(28024));
                             stringBuilder.Append(StringPool.DecodeString(28033));
-                            stringBuilder.Append(StringPool.DecodeString(28366) + str);
+                            stringBuilder.Append(StringPool.DecodeString(28366) + statusText);
                             stringBuilder.Append(StringPool.DecodeString(28063));
                             stringBuilder.Append(StringPool.DecodeString(28074));
                         }
@@ -199,24 +199,24 @@ namespace QuadeRio
                         {
                             stringBuilder.Append(StringPool.DecodeString(28024));
                             stringBuilder.Append(StringPool.DecodeString(28033));
-                            stringBuilder.Append(StringPool.DecodeString(28385) + System.Net.WebUtility.HtmlEncode(mapiTask.Body.ToString()));
+                            stringBuilder.Append(StringPool.DecodeString(28385) + System.Net.WebUtility.HtmlEncode(mapiTask.Body));
                             stringBuilder.Append(StringPool.DecodeString(28063));
                             stringBuilder.Append(StringPool.DecodeString(28074));
                         }
                         stringBuilder.Append(StringPool.DecodeString(28212));
                         this.previewBrowser.Navigate(StringPool.DecodeString(28229));
-                        HtmlDocument htmlDocument = this.previewBrowser.Document.OpenNew(false);
+                        this.previewBrowser.Document.OpenNew(false);
                         this.previewBrowser.Document.Write(stringBuilder.ToString());
                         this.previewBrowser.Refresh();
                     }
                     else if (!this.dataGrid.Columns.Contains(StringPool.DecodeString(24900)))
                     {
                         this.previewBrowser.Navigate(StringPool.DecodeString(28229));
-                        HtmlDocument htmlDocument = this.previewBrowser.Document.OpenNew(false);
+                        this.previewBrowser.Document.OpenNew(false);
                         if (mapiMessage.BodyHtml.Length > 0) this.previewBrowser.Document.Write(new Ganss.Xss.HtmlSanitizer().Sanitize(mapiMessage.BodyHtml));
                         else if (mapiMessage.Body.Length > 0) this.previewBrowser.Document.Write(System.Net.WebUtility.HtmlEncode(mapiMessage.Body));
                         this.previewBrowser.Refresh();
-                        if (!(mapiMessage.BodyHtml.ToString().Trim() == string.Empty)|| !(mapiMessage.Body.ToString().Trim() == string.Empty)) {
+                        if (!(mapiMessage.BodyHtml.Trim() == string.Empty)|| !(mapiMessage.Body.Trim() == string.Empty)) {
                             this.noBodyTextBox.Visible = false;
                             this.previewBrowser.Visible = true;
                         }
@@ -277,7 +277,7 @@ namespace QuadeRio
                         stringBuilder.Append(StringPool.DecodeString(28063));
                         stringBuilder.Append(StringPool.DecodeString(28212));
                         this.previewBrowser.Navigate(StringPool.DecodeString(28229));
-                        HtmlDocument htmlDocument = this.previewBrowser.Document.OpenNew(false);
+                        this.previewBrowser.Document.OpenNew(false);
                         this.previewBrowser.Document.Write(stringBuilder.ToString());
                         this.previewBrowser.Refresh();
                     }
@@ -289,11 +289,11 @@ namespace QuadeRio
                     if (!this.selectedNodeTag.ToLower().EndsWith(StringPool.DecodeString(339)) && this.selectedImageIndex != 2 && mapiTask == null)
                     {
                         this.attachmentsListBox.Items.Clear();
-                        foreach (Aspose.Email.Mapi.MapiAttachment current in mapiMessage.Attachments)
+                        foreach (Aspose.Email.Mapi.MapiAttachment attachment in mapiMessage.Attachments)
                         {
                             try
                             {
-                                int j = this.attachmentsListBox.Items.Add(current.LongFileName);
+                                this.attachmentsListBox.Items.Add(attachment.LongFileName);
                             }
                             catch (Exception exception) {
                                 Console.WriteLine(exception.Message); }

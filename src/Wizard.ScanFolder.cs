@@ -17,8 +17,6 @@ namespace QuadeRio
         {
             try
             {
-                var ods = Path.GetTempPath();
-                ods = ods + EmbeddedResources.StringPool.DecodeString(10092);
                 var filename = string.Empty;
                 // Only the top level is listed here; subfolders are handled by the recursion
                 // below. The lowercase extension test that follows picks out the database files.
@@ -43,8 +41,8 @@ namespace QuadeRio
                             var myFilename = string.Empty;
                             // The name is what follows the last separator; a path without one
                             // gives an empty label.
-                            var k = filename.ToString().LastIndexOf(Path.DirectorySeparatorChar);
-                            if (k != -1) myFilename = filename.ToString().Substring(k + 1);
+                            var lastSeparator = filename.LastIndexOf(Path.DirectorySeparatorChar);
+                            if (lastSeparator != -1) myFilename = filename.Substring(lastSeparator + 1);
 
                             // Control.Invoke runs AddTreeNode on the UI thread and returns only after it
                             // completes, so addedNode is read after AddTreeNode has finished.
@@ -55,11 +53,11 @@ namespace QuadeRio
                             try
                             {
                                 // A new session is created for every database file.
-                                Domino.NotesSession ns = null;
+                                Domino.NotesSession session = null;
                                 try
                                 {
-                                    ns = new Domino.NotesSession();
-                                    ns.Initialize("");
+                                    session = new Domino.NotesSession();
+                                    session.Initialize("");
                                 }
                                 catch (Exception ex)
                                 {
@@ -79,13 +77,13 @@ namespace QuadeRio
 
                                 try
                                 {
-                                    dbLOTUS = ns.GetDatabase("", filename, false);
+                                    dbLOTUS = session.GetDatabase("", filename, false);
                                 }
                                 catch (Exception ex)
                                 {
                                     var msg = EmbeddedResources.StringPool.DecodeString(29636) + myFilename +
                                               (EmbeddedResources.StringPool.DecodeString(29667));
-                                    var result = TopMostMessageBox.Show(msg, messageCaption, MessageBoxButtons.OK);
+                                    TopMostMessageBox.Show(msg, messageCaption, MessageBoxButtons.OK);
                                     // The database node added above stays in the tree with no
                                     // children, and the scan moves on to the next file.
                                     continue;
@@ -93,7 +91,7 @@ namespace QuadeRio
 
                                 if (dbLOTUS != null)
                                 {
-                                    var viewOrFormula = false;
+                                    var matchByTitle = false;
 
                                     var isFound = false;
                                     // The second pass runs only when the first added nothing. It
@@ -102,12 +100,12 @@ namespace QuadeRio
                                     for (var j = 0; j < 2; j++)
                                     {
                                         if (isFound) break;
-                                        if (j == 1) viewOrFormula = true;
+                                        if (j == 1) matchByTitle = true;
 
                                         currentDatabasePath = dbLOTUS.FileName;
                                         foreach (object view in dbLOTUS.Views as object[])
                                         {
-                                            var vwTitle = view as Domino.NotesView;
+                                            var notesView = view as Domino.NotesView;
 
                                             var viewtitle = string.Empty;
 
@@ -116,11 +114,11 @@ namespace QuadeRio
                                             // classified by name.
                                             try
                                             {
-                                                var doc = vwTitle.GetFirstDocument();
+                                                var doc = notesView.GetFirstDocument();
                                                 try
                                                 {
                                                     var item = doc.GetFirstItem(EmbeddedResources.StringPool.DecodeString(10141));
-                                                    if (item.Text != null) viewtitle = item.Text.ToString().Trim();
+                                                    if (item.Text != null) viewtitle = item.Text.Trim();
                                                 }
                                                 catch (Exception ex)
                                                 {
@@ -133,27 +131,27 @@ namespace QuadeRio
                                             // Folders are classified first. The name checks in the
                                             // else-if chain below apply only to views that are not
                                             // folders.
-                                            if (vwTitle.IsFolder)
+                                            if (notesView.IsFolder)
                                             {
                                                 var isView = false;
                                                 var shouldAdd = false;
                                                 var str = string.Empty;
-                                                if (vwTitle.IsDefaultView || (vwTitle.Name == EmbeddedResources.StringPool.DecodeString(29718) ||
-                                                                              vwTitle.Name == EmbeddedResources.StringPool.DecodeString(29737) ||
-                                                                              vwTitle.Name == EmbeddedResources.StringPool.DecodeString(29760)))
+                                                if (notesView.IsDefaultView || (notesView.Name == EmbeddedResources.StringPool.DecodeString(29718) ||
+                                                                              notesView.Name == EmbeddedResources.StringPool.DecodeString(29737) ||
+                                                                              notesView.Name == EmbeddedResources.StringPool.DecodeString(29760)))
                                                 {
                                                     // The label is the name, a separator, the entry
                                                     // count and a suffix. For example, a view with
                                                     // EntryCount 42 shows its name, the separator, "42"
                                                     // and the suffix.
-                                                    str = vwTitle.Name + EmbeddedResources.StringPool.DecodeString(10136) +
-                                                    vwTitle.EntryCount + EmbeddedResources.StringPool.DecodeString(27797);
+                                                    str = notesView.Name + EmbeddedResources.StringPool.DecodeString(10136) +
+                                                    notesView.EntryCount + EmbeddedResources.StringPool.DecodeString(27797);
                                                     shouldAdd = true;
                                                 }
-                                                else if (vwTitle.Name == EmbeddedResources.StringPool.DecodeString(29777))
+                                                else if (notesView.Name == EmbeddedResources.StringPool.DecodeString(29777))
                                                 {
-                                                    str = vwTitle.Name + EmbeddedResources.StringPool.DecodeString(10136) +
-                                                    vwTitle.EntryCount + EmbeddedResources.StringPool.DecodeString(27797);
+                                                    str = notesView.Name + EmbeddedResources.StringPool.DecodeString(10136) +
+                                                    notesView.EntryCount + EmbeddedResources.StringPool.DecodeString(27797);
                                                     shouldAdd = true;
                                                 }
                                                 else
@@ -162,10 +160,10 @@ namespace QuadeRio
                                                     // passed on as a view. The exception is a folder
                                                     // whose name begins with the tested prefix, which is
                                                     // left out.
-                                                    str = EmbeddedResources.StringPool.DecodeString(29399) + vwTitle.Name + EmbeddedResources.StringPool.DecodeString(10136) +
-                                                    vwTitle.EntryCount + EmbeddedResources.StringPool.DecodeString(27797);
+                                                    str = EmbeddedResources.StringPool.DecodeString(29399) + notesView.Name + EmbeddedResources.StringPool.DecodeString(10136) +
+                                                    notesView.EntryCount + EmbeddedResources.StringPool.DecodeString(27797);
 
-                                                    if (vwTitle.Name.IndexOf(EmbeddedResources.StringPool.DecodeString(25125), 0) ==
+                                                    if (notesView.Name.IndexOf(EmbeddedResources.StringPool.DecodeString(25125), 0) ==
                                                         0)
                                                         shouldAdd = false;
                                                     else
@@ -178,68 +176,68 @@ namespace QuadeRio
                                                 if (shouldAdd)
                                                 {
                                                     isFound = true;
-                                                    BuildTreeNodes(str, node, viewtitle, isView, vwTitle.Name);
+                                                    BuildTreeNodes(str, node, viewtitle, isView, notesView.Name);
                                                 }
                                             }
-                                            else if (vwTitle.Name == EmbeddedResources.StringPool.DecodeString(29794))
+                                            else if (notesView.Name == EmbeddedResources.StringPool.DecodeString(29794))
                                             {
-                                                var str = vwTitle.Name + EmbeddedResources.StringPool.DecodeString(10136) + vwTitle.EntryCount +
+                                                var str = notesView.Name + EmbeddedResources.StringPool.DecodeString(10136) + notesView.EntryCount +
                                                 EmbeddedResources.StringPool.DecodeString(27797);
-                                                BuildTreeNodes(str, node, viewtitle, false, vwTitle.Name);
+                                                BuildTreeNodes(str, node, viewtitle, false, notesView.Name);
                                                 isFound = true;
                                             }
-                                            else if (vwTitle.Name == EmbeddedResources.StringPool.DecodeString(10258))
+                                            else if (notesView.Name == EmbeddedResources.StringPool.DecodeString(10258))
                                             {
-                                                var str = vwTitle.Name + EmbeddedResources.StringPool.DecodeString(10136) + vwTitle.EntryCount +
+                                                var str = notesView.Name + EmbeddedResources.StringPool.DecodeString(10136) + notesView.EntryCount +
                                                 EmbeddedResources.StringPool.DecodeString(27797);
-                                                BuildTreeNodes(str, node, viewtitle, false, vwTitle.Name);
+                                                BuildTreeNodes(str, node, viewtitle, false, notesView.Name);
                                                 isFound = true;
                                             }
-                                            else if (vwTitle.Name == EmbeddedResources.StringPool.DecodeString(29718))
+                                            else if (notesView.Name == EmbeddedResources.StringPool.DecodeString(29718))
                                             {
-                                                var str = vwTitle.Name + EmbeddedResources.StringPool.DecodeString(10136) + vwTitle.EntryCount +
+                                                var str = notesView.Name + EmbeddedResources.StringPool.DecodeString(10136) + notesView.EntryCount +
                                                 EmbeddedResources.StringPool.DecodeString(27797);
-                                                BuildTreeNodes(str, node, viewtitle, false, vwTitle.Name);
+                                                BuildTreeNodes(str, node, viewtitle, false, notesView.Name);
                                                 isFound = true;
                                             }
-                                            else if (vwTitle.Name == EmbeddedResources.StringPool.DecodeString(29737))
+                                            else if (notesView.Name == EmbeddedResources.StringPool.DecodeString(29737))
                                             {
-                                                var str = vwTitle.Name + EmbeddedResources.StringPool.DecodeString(10136) + vwTitle.EntryCount +
+                                                var str = notesView.Name + EmbeddedResources.StringPool.DecodeString(10136) + notesView.EntryCount +
                                                 EmbeddedResources.StringPool.DecodeString(27797);
-                                                BuildTreeNodes(str, node, viewtitle, false, vwTitle.Name);
+                                                BuildTreeNodes(str, node, viewtitle, false, notesView.Name);
                                                 isFound = true;
                                             }
-                                            else if (vwTitle.Name == EmbeddedResources.StringPool.DecodeString(29760))
+                                            else if (notesView.Name == EmbeddedResources.StringPool.DecodeString(29760))
                                             {
-                                                var str = vwTitle.Name + EmbeddedResources.StringPool.DecodeString(10136) + vwTitle.EntryCount +
+                                                var str = notesView.Name + EmbeddedResources.StringPool.DecodeString(10136) + notesView.EntryCount +
                                                 EmbeddedResources.StringPool.DecodeString(27797);
-                                                BuildTreeNodes(str, node, viewtitle, false, vwTitle.Name);
+                                                BuildTreeNodes(str, node, viewtitle, false, notesView.Name);
                                                 isFound = true;
                                             }
-                                            else if (vwTitle.Name == EmbeddedResources.StringPool.DecodeString(29809) ||
-                                                     (viewOrFormula &&
+                                            else if (notesView.Name == EmbeddedResources.StringPool.DecodeString(29809) ||
+                                                     (matchByTitle &&
                                                       viewtitle == EmbeddedResources.StringPool.DecodeString(10213)))
                                             {
-                                                var str = vwTitle.Name + EmbeddedResources.StringPool.DecodeString(10136) + vwTitle.EntryCount +
+                                                var str = notesView.Name + EmbeddedResources.StringPool.DecodeString(10136) + notesView.EntryCount +
                                                 EmbeddedResources.StringPool.DecodeString(27797);
-                                                BuildTreeNodes(str, node, viewtitle, false, vwTitle.Name);
+                                                BuildTreeNodes(str, node, viewtitle, false, notesView.Name);
                                                 isFound = true;
                                             }
-                                            else if (vwTitle.Name == EmbeddedResources.StringPool.DecodeString(29832))
+                                            else if (notesView.Name == EmbeddedResources.StringPool.DecodeString(29832))
                                             {
-                                                var str = vwTitle.Name + EmbeddedResources.StringPool.DecodeString(10136) + vwTitle.EntryCount +
+                                                var str = notesView.Name + EmbeddedResources.StringPool.DecodeString(10136) + notesView.EntryCount +
                                                 EmbeddedResources.StringPool.DecodeString(27797);
-                                                BuildTreeNodes(str, node, viewtitle, false, vwTitle.Name);
+                                                BuildTreeNodes(str, node, viewtitle, false, notesView.Name);
                                                 isFound = true;
                                             }
-                                            else if (vwTitle.Name == EmbeddedResources.StringPool.DecodeString(29855)) if (viewtitle ==
+                                            else if (notesView.Name == EmbeddedResources.StringPool.DecodeString(29855)) if (viewtitle ==
                                                                                                         EmbeddedResources.StringPool
                                                                                                             .DecodeString(
                                                                                                             10249))
                                             {
-                                                var str = vwTitle.Name + EmbeddedResources.StringPool.DecodeString(10136) + vwTitle.EntryCount +
+                                                var str = notesView.Name + EmbeddedResources.StringPool.DecodeString(10136) + notesView.EntryCount +
                                                 EmbeddedResources.StringPool.DecodeString(27797);
-                                                BuildTreeNodes(str, node, viewtitle, false, vwTitle.Name);
+                                                BuildTreeNodes(str, node, viewtitle, false, notesView.Name);
                                                 isFound = true;
                                             }
                                         }
@@ -260,30 +258,30 @@ namespace QuadeRio
                 {
                     theFolder = subFolder;
                     var name = string.Empty;
-                    var n = theFolder.ToString().LastIndexOf(Path.DirectorySeparatorChar);
-                    if (n != -1) name = theFolder.ToString().Substring(n + 1);
+                    var lastSeparator = theFolder.LastIndexOf(Path.DirectorySeparatorChar);
+                    if (lastSeparator != -1) name = theFolder.Substring(lastSeparator + 1);
 
                     // The whole subtree is searched so that a subfolder appears only when some
                     // database lies somewhere beneath it. Each nested level searches its own
                     // subtree again. An inaccessible folder anywhere below makes this call throw:
                     // the user is told, and the loop goes on with the remaining subfolders.
-                    string[] files2;
+                    string[] subFolderFiles;
                     try
                     {
-                        files2 = Directory.GetFiles(theFolder, (EmbeddedResources.StringPool.DecodeString(29419)), SearchOption.AllDirectories);
+                        subFolderFiles = Directory.GetFiles(theFolder, (EmbeddedResources.StringPool.DecodeString(29419)), SearchOption.AllDirectories);
                     }
                     catch (Exception ex)
                     {
                         TopMostMessageBox.Show(ex.Message, messageCaption, MessageBoxButtons.OK);
                         continue;
                     }
-                    if (files2.Length > 0)
+                    if (subFolderFiles.Length > 0)
                     {
                         var found = false;
 
-                        for (var i = 0; i < files2.Length; i++)
+                        for (var i = 0; i < subFolderFiles.Length; i++)
                         {
-                            var file = files2[i];
+                            var file = subFolderFiles[i];
                             if (file.ToLower().EndsWith(EmbeddedResources.StringPool.DecodeString(29426)))
                             {
                                 found = true;
@@ -293,13 +291,13 @@ namespace QuadeRio
 
                         if (found)
                         {
-                            var result = treeViewLeftMenu.Invoke(new AddTreeNodeHandler(AddTreeNode),
+                            treeViewLeftMenu.Invoke(new AddTreeNodeHandler(AddTreeNode),
                             new object[] { foldernode, name, 6, 6 });
-                            var node1 = addedNode;
+                            var subFolderNode = addedNode;
 
                             // Recursion goes one folder level per call, and each level adds its
-                            // own node under node1.
-                            ScanFolderForDatabases(theFolder, node1);
+                            // own node under subFolderNode.
+                            ScanFolderForDatabases(theFolder, subFolderNode);
                         }
                     }
                 }

@@ -169,7 +169,7 @@ namespace QuadeRio {
                     // A null item changes only the status text. A non-null item appends exactly
                     // one row.
                     if (oCalendarClass != null) {
-                        int g = dataGrid.Rows.Add();
+                        dataGrid.Rows.Add();
                         int i = dataGrid.Rows.Count;
                         // Cells are found by column name, so the grid must already have "S/No.",
                         // "Starting Date" and "Subject" columns. Otherwise the lookup throws, the
@@ -183,7 +183,7 @@ namespace QuadeRio {
                     object[] args = new object[] { oCalendarClass, iScanStatus };
                     // Invoke blocks the worker until the UI thread has run this same method with
                     // the same arguments, so rows appear in the order the worker sent them.
-                    var rslt = Invoke(o, args);
+                    Invoke(o, args);
                 }
             } catch {
 
@@ -208,7 +208,7 @@ namespace QuadeRio {
                         countTextBox.Text = string.Empty;
 
                     if (oContactsClass != null) {
-                        int g = dataGrid.Rows.Add();
+                        dataGrid.Rows.Add();
                         int i = dataGrid.Rows.Count;
                         // All twelve named contact columns must exist. A missing one stops filling
                         // at that cell and leaves the rest of the row empty.
@@ -228,7 +228,7 @@ namespace QuadeRio {
                 } else {
                     ContactsUpdateHandler o = new ContactsUpdateHandler(UpdateContactsView);
                     object[] args = new object[] { oContactsClass, iScanStatus };
-                    var rslt = Invoke(o, args);
+                    Invoke(o, args);
                 }
             } catch {
 
@@ -252,7 +252,7 @@ namespace QuadeRio {
                 } else {
                     CounterHandler o = new CounterHandler(UpdateProgressText);
                     object[] args = new object[] { iScanStatus };
-                    var rslt = Invoke(o, args);
+                    Invoke(o, args);
                 }
             } catch {
 
@@ -284,7 +284,7 @@ namespace QuadeRio {
                     if (oInBoxClass != null) {
                         // This holds only the latest item's value, and each new row overwrites it.
                         currentAttachment = oInBoxClass.Att;
-                        int g = dataGrid.Rows.Add();
+                        dataGrid.Rows.Add();
                         int i = dataGrid.Rows.Count;
                         // The match is exact and case-sensitive. Any other value, "Attach"
                         // included, leaves the Attachment cell empty.
@@ -296,7 +296,7 @@ namespace QuadeRio {
                 } else {
                     InBoxUpdateHandler o = new InBoxUpdateHandler(UpdateInboxView);
                     object[] args = new object[] { oInBoxClass, iScanStatus };
-                    var rslt = Invoke(o, args);
+                    Invoke(o, args);
                 }
             } catch {
 
@@ -326,7 +326,7 @@ namespace QuadeRio {
                         countTextBox.Text = string.Empty;
 
                     if (oTasksClass != null) {
-                        int g = dataGrid.Rows.Add();
+                        dataGrid.Rows.Add();
                         int i = dataGrid.Rows.Count;
                         // The grid must have "S/No.", "Sender Name" and "Subject" columns for the
                         // new row to be filled.
@@ -339,33 +339,33 @@ namespace QuadeRio {
                     object[] args = new object[] { oTasksClass, iScanStatus };
                     // Invoke blocks the worker until this call has run on the UI thread, keeping
                     // rows in send order.
-                    var rslt = Invoke(o, args);
+                    Invoke(o, args);
                 }
             } catch {
 
             }
         }
         private void AboutMenuClick(object sender, EventArgs e) {
-            var rslt = new About().ShowDialog();
+            new About().ShowDialog();
         }
         /// <summary>
         /// This method adds treenode to treeview
         /// </summary>
-        /// <param name="treeNodes"></param>
+        /// <param name="parent"></param>
         /// <param name="strSource"></param>
         /// <param name="iImage"></param>
-        /// <param name="yImage"></param>
-        public void AddTreeNode(TreeNode treeNodes, string strSource, int iImage, int yImage) {
+        /// <param name="iSelectedImage"></param>
+        public void AddTreeNode(TreeNode parent, string strSource, int iImage, int iSelectedImage) {
             // This method touches the label and the tree directly, without Invoke, so it must run
             // on the UI thread.
             messageLabel.Text = strSource + " is finalizing directories and files";
-            // The first node ever added becomes the root, whatever treeNodes is. Later calls add
-            // under treeNodes, so it must be non-null once the tree has a node.
+            // The first node ever added becomes the root, whatever parent is. Later calls add
+            // under parent, so it must be non-null once the tree has a node.
             if (treeViewLeftMenu.Nodes.Count == 0) {
-                addedNode = treeViewLeftMenu.Nodes.Add(strSource, strSource, iImage, yImage);
+                addedNode = treeViewLeftMenu.Nodes.Add(strSource, strSource, iImage, iSelectedImage);
                 addedNode.Tag = strSource;
                 treeViewLeftMenu.SelectedNode = treeViewLeftMenu.Nodes[0];
-                var r = treeViewLeftMenu.Focus();
+                treeViewLeftMenu.Focus();
             } else {
                 string theValue = strSource;
                 string tempValue = string.Empty;
@@ -389,9 +389,9 @@ namespace QuadeRio {
                 // An empty result, as from "0x)" with nothing after it, falls back to the
                 // unchanged source text.
                 if (tempValue.Length > 0)
-                    addedNode = treeNodes.Nodes.Add(tempValue, tempValue, iImage, yImage);
+                    addedNode = parent.Nodes.Add(tempValue, tempValue, iImage, iSelectedImage);
                 else
-                    addedNode = treeNodes.Nodes.Add(strSource, strSource, iImage, yImage);
+                    addedNode = parent.Nodes.Add(strSource, strSource, iImage, iSelectedImage);
                 // The tag always keeps the unaltered source, even when the shown text was
                 // shortened.
                 addedNode.Tag = theValue;

@@ -97,9 +97,9 @@ namespace QuadeRio
             int total = 0;
             foreach (string selected in ListSelectedPath)
             {
-                Match count = Regex.Match(selected, @" - (\d+) message\(s\)$");
-                if (count.Success)
-                    total += int.Parse(count.Groups[1].Value);
+                Match countMatch = Regex.Match(selected, @" - (\d+) message\(s\)$");
+                if (countMatch.Success)
+                    total += int.Parse(countMatch.Groups[1].Value);
             }
             documentsDone = 0;
             progressBar.Value = 0;
@@ -168,12 +168,12 @@ namespace QuadeRio
         }
 
         /// <summary>
-        /// k is the document's number in its view, or 0 when a database starts; the bar counts
-        /// the documents of the run.
+        /// documentNumber is the document's number in its view, or 0 when a database starts; the
+        /// bar counts the documents of the run.
         /// </summary>
-        private void calculateProgress(int k)
+        private void calculateProgress(int documentNumber)
         {
-            if (k > 0)
+            if (documentNumber > 0)
                 OnUi(() => progressBar.Value = Math.Min(++documentsDone, progressBar.Maximum));
         }
 

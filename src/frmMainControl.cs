@@ -12,138 +12,138 @@ namespace QuadeRio
 {
 	public partial class frmMainControl : System.Windows.Forms.Form
 	{
-        #region SingleMBOX_2_MultipleMBOX
+        #region PST export
         /// <summary>
-        /// Maps a file name's extension to the extension string for the current outputFormat.
+        /// Maps a folder name's extension to the extension string for the current outputFormat.
         /// Matching is case-insensitive, ".box2" maps to ".jnt", and in format 3 ".bsm" maps to
         /// ".nsf" and ".box" to ".ost".
         /// </summary>
-        private String MapExtension(String s_emailsave_filename)
+        private String MapExtension(String folderName)
         {
-            String s_rt = string.Empty;
+            String extension = string.Empty;
 
             if (outputFormat == 0)
             {
-                if (s_emailsave_filename.ToLower().EndsWith(".nsf"))
-                    s_rt = ".nsf";
+                if (folderName.ToLower().EndsWith(".nsf"))
+                    extension = ".nsf";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".bsm"))
-                    s_rt = ".bsm";
+                else if (folderName.ToLower().EndsWith(".bsm"))
+                    extension = ".bsm";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".box"))
-                    s_rt = ".box";
+                else if (folderName.ToLower().EndsWith(".box"))
+                    extension = ".box";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".d01"))
-                    s_rt = ".d01";
+                else if (folderName.ToLower().EndsWith(".d01"))
+                    extension = ".d01";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".jnt") || s_emailsave_filename.ToLower().EndsWith(".box2"))
-                    s_rt = ".jnt";
+                else if (folderName.ToLower().EndsWith(".jnt") || folderName.ToLower().EndsWith(".box2"))
+                    extension = ".jnt";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".ntf"))
-                    s_rt = ".ntf";
+                else if (folderName.ToLower().EndsWith(".ntf"))
+                    extension = ".ntf";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".bsb"))
-                    s_rt = ".bsb";
+                else if (folderName.ToLower().EndsWith(".bsb"))
+                    extension = ".bsb";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".bsc"))
-                    s_rt = ".bsc";
+                else if (folderName.ToLower().EndsWith(".bsc"))
+                    extension = ".bsc";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".bsh"))
-                    s_rt = ".bsh";
+                else if (folderName.ToLower().EndsWith(".bsh"))
+                    extension = ".bsh";
             }
             else if (outputFormat == 1)
             {
-                if (s_emailsave_filename.ToLower().EndsWith(".nsf") || s_emailsave_filename.ToLower().EndsWith(".eml"))
-                    s_rt = ".nsf";
+                if (folderName.ToLower().EndsWith(".nsf") || folderName.ToLower().EndsWith(".eml"))
+                    extension = ".nsf";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".bsm"))
-                    s_rt = ".bsm";
+                else if (folderName.ToLower().EndsWith(".bsm"))
+                    extension = ".bsm";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".box"))
-                    s_rt = ".box";
+                else if (folderName.ToLower().EndsWith(".box"))
+                    extension = ".box";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".d01"))
-                    s_rt = ".d01";
+                else if (folderName.ToLower().EndsWith(".d01"))
+                    extension = ".d01";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".jnt") || s_emailsave_filename.ToLower().EndsWith(".box2"))
-                    s_rt = ".jnt";
+                else if (folderName.ToLower().EndsWith(".jnt") || folderName.ToLower().EndsWith(".box2"))
+                    extension = ".jnt";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".ntf"))
-                    s_rt = ".ntf";
+                else if (folderName.ToLower().EndsWith(".ntf"))
+                    extension = ".ntf";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".bsb"))
-                    s_rt = ".bsb";
+                else if (folderName.ToLower().EndsWith(".bsb"))
+                    extension = ".bsb";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".bsc"))
-                    s_rt = ".bsc";
+                else if (folderName.ToLower().EndsWith(".bsc"))
+                    extension = ".bsc";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".bsh"))
-                    s_rt = ".bsh";
+                else if (folderName.ToLower().EndsWith(".bsh"))
+                    extension = ".bsh";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(EmbeddedResources.StringPool.DecodeString(647)))
-                    s_rt = EmbeddedResources.StringPool.DecodeString(666);
+                else if (folderName.ToLower().EndsWith(EmbeddedResources.StringPool.DecodeString(647)))
+                    extension = EmbeddedResources.StringPool.DecodeString(666);
             }
             else if (outputFormat == 2)
             {
-                if (s_emailsave_filename.ToLower().EndsWith(".nsf"))
-                    s_rt = ".nsf";
+                if (folderName.ToLower().EndsWith(".nsf"))
+                    extension = ".nsf";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".bsm"))
-                    s_rt = ".bsm";
+                else if (folderName.ToLower().EndsWith(".bsm"))
+                    extension = ".bsm";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".box"))
-                    s_rt = ".box";
+                else if (folderName.ToLower().EndsWith(".box"))
+                    extension = ".box";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".d01"))
-                    s_rt = ".d01";
+                else if (folderName.ToLower().EndsWith(".d01"))
+                    extension = ".d01";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".jnt") || s_emailsave_filename.ToLower().EndsWith(".box2"))
-                    s_rt = ".jnt";
+                else if (folderName.ToLower().EndsWith(".jnt") || folderName.ToLower().EndsWith(".box2"))
+                    extension = ".jnt";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".ntf"))
-                    s_rt = ".ntf";
+                else if (folderName.ToLower().EndsWith(".ntf"))
+                    extension = ".ntf";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".bsb"))
-                    s_rt = ".bsb";
+                else if (folderName.ToLower().EndsWith(".bsb"))
+                    extension = ".bsb";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".bsc"))
-                    s_rt = ".bsc";
+                else if (folderName.ToLower().EndsWith(".bsc"))
+                    extension = ".bsc";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".bsh"))
-                    s_rt = ".bsh";
+                else if (folderName.ToLower().EndsWith(".bsh"))
+                    extension = ".bsh";
             }
             else if (outputFormat == 3)
             {
-                if (s_emailsave_filename.ToLower().EndsWith(".nsf"))
-                    s_rt = ".nsf";
+                if (folderName.ToLower().EndsWith(".nsf"))
+                    extension = ".nsf";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".bsm"))
-                    s_rt = ".nsf";
+                else if (folderName.ToLower().EndsWith(".bsm"))
+                    extension = ".nsf";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".box"))
-                    s_rt = ".ost";
+                else if (folderName.ToLower().EndsWith(".box"))
+                    extension = ".ost";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".d01"))
-                    s_rt = ".d01";
+                else if (folderName.ToLower().EndsWith(".d01"))
+                    extension = ".d01";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".jnt") || s_emailsave_filename.ToLower().EndsWith(".box2"))
-                    s_rt = ".jnt";
+                else if (folderName.ToLower().EndsWith(".jnt") || folderName.ToLower().EndsWith(".box2"))
+                    extension = ".jnt";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".ntf"))
-                    s_rt = ".ntf";
+                else if (folderName.ToLower().EndsWith(".ntf"))
+                    extension = ".ntf";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".bsb"))
-                    s_rt = ".bsb";
+                else if (folderName.ToLower().EndsWith(".bsb"))
+                    extension = ".bsb";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".bsc"))
-                    s_rt = ".bsc";
+                else if (folderName.ToLower().EndsWith(".bsc"))
+                    extension = ".bsc";
 
-                else if (s_emailsave_filename.ToLower().EndsWith(".bsh"))
-                    s_rt = ".bsh";
+                else if (folderName.ToLower().EndsWith(".bsh"))
+                    extension = ".bsh";
             }
 
             // Empty when no extension matched or outputFormat is not 0 to 3.
-            return s_rt;
+            return extension;
         }
 
         private void ExportMailboxes()
@@ -177,10 +177,10 @@ namespace QuadeRio
 							break;
 
 						subfoldername = string.Empty;
-						int index = srcDatabaseFiles[i].ToString().LastIndexOf('\\');
+						int index = srcDatabaseFiles[i].LastIndexOf('\\');
 						if(index!=-1)
 						{
-							subfoldername = srcDatabaseFiles[i].ToString().Substring(index+1);
+							subfoldername = srcDatabaseFiles[i].Substring(index+1);
 							// Drops the extension, if any: "C:\mail\Inbox.mbx" gives "Inbox".
 							subfoldername = Path.GetFileNameWithoutExtension(subfoldername);
 						}
@@ -240,11 +240,11 @@ namespace QuadeRio
                             }
                         }
 
-						ReadFolderStructure(0,objFolderInfo,"",srcDatabaseFiles[i].ToString(),"");
+						ReadFolderStructure(0,objFolderInfo,"",srcDatabaseFiles[i],"");
 					}
 					catch(Exception ex)
 					{
-						failedMailboxes += "\r\n" + srcDatabaseFiles[i].ToString() + ": " + ex.Message;
+						failedMailboxes += "\r\n" + srcDatabaseFiles[i] + ": " + ex.Message;
 					}
 				}
 
@@ -265,27 +265,26 @@ namespace QuadeRio
                     pstpath = pstpath.Substring(0, pstpath.Length - 4);
                     pstpath = pstpath + "_*.pst";
                 }
-                msg = msg + @"" + pstpath;
+                msg = msg + pstpath;
                 if (failedMailboxes.Length > 0)
                     msg = msg + "\r\nNot converted:" + failedMailboxes;
 			
-				string m_Filepath = string.Empty;
-				int index1 = outputPathBox.Text.LastIndexOf('\\');
-				if(index1!=-1)
+				string outputFolder = string.Empty;
+				int lastBackslash = outputPathBox.Text.LastIndexOf('\\');
+				if(lastBackslash!=-1)
 				{
-					m_Filepath = outputPathBox.Text.Substring(0);
+					outputFolder = outputPathBox.Text;
 					// Keeps the folder part with its trailing backslash: "D:\out\All.pst" gives
 					// "D:\out\". Without a backslash the path stays empty, Directory.Exists fails,
 					// and Explorer is not opened.
-					m_Filepath = m_Filepath.Remove(index1+1);
+					outputFolder = outputFolder.Remove(lastBackslash+1);
 				}
 
                 // Buttons are restored before the modal result box, which blocks until it is
                 // dismissed.
                 SetButtonStatusOnCompletion();
 
-                DialogResult dlgRes;
-                dlgRes = TopMostMessageBox.Show(msg, strMessageBoxCaption);
+                TopMostMessageBox.Show(msg, strMessageBoxCaption);
 
                 // The demo notice always follows the result message, never replaces it.
                 if (blDemo == true)
@@ -295,9 +294,9 @@ namespace QuadeRio
                     TopMostMessageBox.Show(msg, strMessageBoxCaption);
                 }
 
-                if (Directory.Exists(m_Filepath) == true)
+                if (Directory.Exists(outputFolder) == true)
                 {
-                    System.Diagnostics.Process aProc = System.Diagnostics.Process.Start("explorer", m_Filepath);
+                    System.Diagnostics.Process.Start("explorer", outputFolder);
                 }
 
                 try
@@ -314,7 +313,7 @@ namespace QuadeRio
 			{
 				// Reached only by failures outside the per-mailbox catch, such as creating the
 				// single PST. The buttons are restored here too.
-				DialogResult dlgRes = MessageBox.Show(ex.Message);
+				MessageBox.Show(ex.Message);
                 SetButtonStatusOnCompletion();
 			}
 		}
