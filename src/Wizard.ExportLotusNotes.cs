@@ -8,8 +8,9 @@ namespace QuadeRio
     public partial class Wizard : System.Windows.Forms.Form
     {
         /// <summary>
-        /// Converts every document of the view named by selectedNodeTag in dbLOTUS into a file
-        /// under the temp folder and lists it in a preview grid. The branch is picked by
+        /// Lists every document of the view named by selectedNodeTag in dbLOTUS in a preview grid.
+        /// Calendar, contact and mail documents are first saved as files under the temp folder; task
+        /// documents are only collected into tasks, with a .vcal name recorded. The branch is picked by
         /// selectedImageIndex first and then by the view name: tasks, calendar, contacts, and
         /// otherwise mail. Errors are swallowed at each level, so a failing document or view gives
         /// fewer rows, not an exception.
@@ -53,7 +54,7 @@ namespace QuadeRio
                         {
                             if (System.IO.Directory.Exists(pathTaskLotus) == false)
                             {
-                                System.IO.DirectoryInfo taskLotus = System.IO.Directory.CreateDirectory(pathTaskLotus);
+                                System.IO.Directory.CreateDirectory(pathTaskLotus);
                             }
                             else
                             {
@@ -64,28 +65,28 @@ namespace QuadeRio
                                 // its old contents in place.
                                 System.IO.Directory.Delete(pathTaskLotus, true);
 
-                                System.IO.DirectoryInfo taskLotus = System.IO.Directory.CreateDirectory(pathTaskLotus);
+                                System.IO.Directory.CreateDirectory(pathTaskLotus);
                             }
                         }
                         catch { }
 
-                        string pathTaskLotus1 = pathTaskLotus;
+                        string pathTaskTempLotus = pathTaskLotus;
 
-                        pathTaskLotus1 += "\\temp";
+                        pathTaskTempLotus += "\\temp";
 
                         try
                         {
                             // A successful delete of the parent above also removes this subfolder,
                             // so this block then takes the create path.
-                            if (System.IO.Directory.Exists(pathTaskLotus1) == false)
+                            if (System.IO.Directory.Exists(pathTaskTempLotus) == false)
                             {
-                                System.IO.DirectoryInfo taskLotus1 = System.IO.Directory.CreateDirectory(pathTaskLotus1);
+                                System.IO.Directory.CreateDirectory(pathTaskTempLotus);
                             }
                             else
                             {
-                                System.IO.Directory.Delete(pathTaskLotus1, true);
+                                System.IO.Directory.Delete(pathTaskTempLotus, true);
 
-                                System.IO.DirectoryInfo taskLotus1 = System.IO.Directory.CreateDirectory(pathTaskLotus1);
+                                System.IO.Directory.CreateDirectory(pathTaskTempLotus);
                             }
                         }
                         catch { }
@@ -112,58 +113,55 @@ namespace QuadeRio
                                     try
                                     {
 
-                                        // The file is named with itemCount before it is
+                                        // The name is built with itemCount before it is
                                         // incremented, so names start at zero and listed serials
-                                        // start at one. The first task gets 0.vcal and is shown as
-                                        // serial 1.
+                                        // start at one. The first task is recorded under the name
+                                        // 0.vcal (no file is written) and shown as serial 1.
                                         fileName = pathTaskLotus + "\\" + itemCount.ToString() + ".vcal";
 
                                         Domino.NotesDocument taskNotesDocumentLotus = taskNotesViewEntryLotus.Document;
 
-                                        string field0Lotus = string.Empty;
+                                        string subjectLotus = string.Empty;
 
-                                        string field1Lotus = string.Empty;
+                                        string taskDueDateTextLotus = string.Empty;
 
-                                        string field2Lotus = string.Empty;
+                                        string taskDateCompTextLotus = string.Empty;
 
-                                        string field3Lotus = string.Empty;
+                                        string bodyLotus = string.Empty;
                                         try
                                         {
-                                            Domino.NotesItem taskNotesItem0Lotus = taskNotesDocumentLotus.GetFirstItem("Subject");
+                                            Domino.NotesItem subjectItemLotus = taskNotesDocumentLotus.GetFirstItem("Subject");
                                             // When the item is absent, reading Text throws and the
                                             // catch leaves the field empty.
-                                            if (taskNotesItem0Lotus.Text != null)
-                                                field0Lotus = ((String)taskNotesItem0Lotus.Text.ToString().Trim());
+                                            if (subjectItemLotus.Text != null)
+                                                subjectLotus = subjectItemLotus.Text.Trim();
                                         }
                                         catch { }
                                         try
                                         {
-                                            Domino.NotesItem taskNotesItem1Lotus = taskNotesDocumentLotus.GetFirstItem("TaskDueDate");
+                                            Domino.NotesItem dueDateItemLotus = taskNotesDocumentLotus.GetFirstItem("TaskDueDate");
 
-                                            if (taskNotesItem1Lotus != null && taskNotesItem1Lotus.Text != null)
-                                                field1Lotus = ((String)taskNotesItem1Lotus.Text);
+                                            if (dueDateItemLotus != null && dueDateItemLotus.Text != null)
+                                                taskDueDateTextLotus = dueDateItemLotus.Text;
                                         }
                                         catch { }
 
                                         try
                                         {
-                                            Domino.NotesItem taskNotesItem2Lotus = taskNotesDocumentLotus.GetFirstItem("TaskDateComp");
+                                            Domino.NotesItem dateCompItemLotus = taskNotesDocumentLotus.GetFirstItem("TaskDateComp");
 
-                                            if (taskNotesItem2Lotus != null && taskNotesItem2Lotus.Text != null)
-                                                field2Lotus = ((String)taskNotesItem2Lotus.Text);
+                                            if (dateCompItemLotus != null && dateCompItemLotus.Text != null)
+                                                taskDateCompTextLotus = dateCompItemLotus.Text;
                                         }
                                         catch { }
                                         try
                                         {
-                                            Domino.NotesItem taskNotesItem3Lotus = taskNotesDocumentLotus.GetFirstItem("Body");
+                                            Domino.NotesItem bodyItemLotus = taskNotesDocumentLotus.GetFirstItem("Body");
 
-                                            if (taskNotesItem3Lotus.Text != null)
-                                                field3Lotus = ((String)taskNotesItem3Lotus.Text.ToString().Trim());
+                                            if (bodyItemLotus.Text != null)
+                                                bodyLotus = bodyItemLotus.Text.Trim();
                                         }
                                         catch { }
-                                        Array arrayTaskItemsLotus = (Array)taskNotesDocumentLotus.Items;
-
-                                        MailAddressCollection arrayPropertiesLotus = new MailAddressCollection();
 
                                         // Both dates default to DateTime.MinValue.
                                         // Convert.ToDateTime throws on an empty or unparsable
@@ -175,18 +173,18 @@ namespace QuadeRio
                                         {
                                             // TaskDueDate becomes the task's start date and
                                             // TaskDateComp its due date in the MapiTask below.
-                                            startDateLotus = System.Convert.ToDateTime(field1Lotus);
+                                            startDateLotus = System.Convert.ToDateTime(taskDueDateTextLotus);
                                         }
                                         catch { }
                                         try
                                         {
-                                            dueDateLotus = System.Convert.ToDateTime(field2Lotus);
+                                            dueDateLotus = System.Convert.ToDateTime(taskDateCompTextLotus);
                                         }
                                         catch { }
 
                                         MapiTask objMapiTaskLotus = new MapiTask(
-                                            field0Lotus,
-                                            field3Lotus,
+                                            subjectLotus,
+                                            bodyLotus,
                                             startDateLotus,
                                             dueDateLotus
                                             );
@@ -203,7 +201,7 @@ namespace QuadeRio
                                             // Subject fills both SenderName and Subject. The dates
                                             // are formatted with the current culture, so a date
                                             // that failed to parse shows as MinValue.
-                                            CalendarClass obj = new CalendarClass
+                                            CalendarClass calendarRow = new CalendarClass
                                             {
                                                 SenderName = objMapiTaskLotus.Subject,
                                                 Serial = itemCount.ToString(),
@@ -211,7 +209,7 @@ namespace QuadeRio
                                                 StartingDate = objMapiTaskLotus.StartDate.ToString(),
                                                 EndingDate = objMapiTaskLotus.DueDate.ToString()
                                             };
-                                            UpdateCalendarView(obj, itemCount);
+                                            UpdateCalendarView(calendarRow, itemCount);
 
 
                                             // itemFilePaths and itemSerials are appended together,
@@ -272,31 +270,31 @@ namespace QuadeRio
                         {
                             if (System.IO.Directory.Exists(pathCalendarLotus) == false)
                             {
-                                System.IO.DirectoryInfo cLotus = System.IO.Directory.CreateDirectory(pathCalendarLotus);
+                                System.IO.Directory.CreateDirectory(pathCalendarLotus);
                             }
                             else
                             {
                                 System.IO.Directory.Delete(pathCalendarLotus, true);
 
-                                System.IO.DirectoryInfo cLotus = System.IO.Directory.CreateDirectory(pathCalendarLotus);
+                                System.IO.Directory.CreateDirectory(pathCalendarLotus);
                             }
                         }
                         catch { }
 
-                        string pathCalendarLotus1 = pathCalendarLotus;
+                        string pathCalendarTempLotus = pathCalendarLotus;
 
-                        pathCalendarLotus1 += "\\temp";
+                        pathCalendarTempLotus += "\\temp";
 
                         try
                         {
-                            if (System.IO.Directory.Exists(pathCalendarLotus1) == false)
+                            if (System.IO.Directory.Exists(pathCalendarTempLotus) == false)
                             {
-                                System.IO.DirectoryInfo cLotus1 = System.IO.Directory.CreateDirectory(pathCalendarLotus1);
+                                System.IO.Directory.CreateDirectory(pathCalendarTempLotus);
                             }
                             else
                             {
-                                System.IO.Directory.Delete(pathCalendarLotus1, true);
-                                System.IO.Directory.CreateDirectory(pathCalendarLotus1);
+                                System.IO.Directory.Delete(pathCalendarTempLotus, true);
+                                System.IO.Directory.CreateDirectory(pathCalendarTempLotus);
                             }
                         }
                         catch { }
@@ -327,72 +325,69 @@ namespace QuadeRio
 
                                         Domino.NotesDocument notesDocumentLotus = notesViewEntryLotus.Document;
 
-                                        string field0Lotus = string.Empty;
+                                        string subjectLotus = string.Empty;
 
-                                        string field1Lotus = string.Empty;
+                                        string startTextLotus = string.Empty;
 
-                                        string field2Lotus = string.Empty;
+                                        string endTextLotus = string.Empty;
 
-                                        string field3Lotus = string.Empty;
+                                        string bodyLotus = string.Empty;
 
-                                        string field4Lotus = string.Empty;
-                                        string field5Lotus = string.Empty;
+                                        string locationLotus = string.Empty;
                                         try
                                         {
-                                            Domino.NotesItem taskNotesItem0Lotus = notesDocumentLotus.GetFirstItem("Subject");
-                                            if (taskNotesItem0Lotus.Text != null)
-                                                field0Lotus = ((String)taskNotesItem0Lotus.Text.ToString().Trim());
+                                            Domino.NotesItem subjectItemLotus = notesDocumentLotus.GetFirstItem("Subject");
+                                            if (subjectItemLotus.Text != null)
+                                                subjectLotus = subjectItemLotus.Text.Trim();
                                         }
                                         catch { }
                                         try
                                         {
-                                            Domino.NotesItem taskNotesItem1Lotus = notesDocumentLotus.GetFirstItem("StartDateTime");
-                                            if (taskNotesItem1Lotus != null && taskNotesItem1Lotus.Text != null)
+                                            Domino.NotesItem startItemLotus = notesDocumentLotus.GetFirstItem("StartDateTime");
+                                            if (startItemLotus != null && startItemLotus.Text != null)
                                             {
-                                                field1Lotus = ((String)taskNotesItem1Lotus.Text);
+                                                startTextLotus = startItemLotus.Text;
 
                                                 // When the text holds several values separated by
                                                 // ';', only the first is kept, so "A;B" becomes "A".
-                                                int i = field1Lotus.IndexOf(';');
+                                                int i = startTextLotus.IndexOf(';');
                                                 if (i != -1)
-                                                    field1Lotus = field1Lotus.Remove(i);
+                                                    startTextLotus = startTextLotus.Remove(i);
                                             }
                                         }
                                         catch { }
 
                                         try
                                         {
-                                            Domino.NotesItem taskNotesItem2Lotus = notesDocumentLotus.GetFirstItem("EndDateTime");
-                                            if (taskNotesItem2Lotus != null && taskNotesItem2Lotus.Text != null)
+                                            Domino.NotesItem endItemLotus = notesDocumentLotus.GetFirstItem("EndDateTime");
+                                            if (endItemLotus != null && endItemLotus.Text != null)
                                             {
-                                                field2Lotus = ((String)taskNotesItem2Lotus.Text);
+                                                endTextLotus = endItemLotus.Text;
 
                                                 // The end time is trimmed at the first ';' the same
                                                 // way as the start time.
-                                                int i = field2Lotus.IndexOf(';');
+                                                int i = endTextLotus.IndexOf(';');
                                                 if (i != -1)
-                                                    field2Lotus = field2Lotus.Remove(i);
+                                                    endTextLotus = endTextLotus.Remove(i);
                                             }
                                         }
                                         catch { }
 
                                         try
                                         {
-                                            Domino.NotesItem taskNotesItem4Lotus = notesDocumentLotus.GetFirstItem("location");
-                                            if (taskNotesItem4Lotus.Text != null)
-                                                field4Lotus = ((String)taskNotesItem4Lotus.Text.ToString().Trim());
+                                            Domino.NotesItem locationItemLotus = notesDocumentLotus.GetFirstItem("location");
+                                            if (locationItemLotus.Text != null)
+                                                locationLotus = locationItemLotus.Text.Trim();
                                         }
                                         catch { }
 
                                         try
                                         {
-                                            Domino.NotesItem taskNotesItem3Lotus = notesDocumentLotus.GetFirstItem("Body");
-                                            if (taskNotesItem3Lotus.Text != null)
-                                                field3Lotus = ((String)taskNotesItem3Lotus.Text.ToString().Trim());
+                                            Domino.NotesItem bodyItemLotus = notesDocumentLotus.GetFirstItem("Body");
+                                            if (bodyItemLotus.Text != null)
+                                                bodyLotus = bodyItemLotus.Text.Trim();
                                         }
                                         catch { }
-
-                                        Array taskArrayNotesItem5Lotus = (Array)notesDocumentLotus.Items;
 
                                         MailAddressCollection attendeesLotus = new MailAddressCollection();
 
@@ -402,19 +397,19 @@ namespace QuadeRio
                                         // catch then skips the document and nothing is written for
                                         // it. The location goes in as the first argument, no
                                         // organizer is set, and the attendee list is empty.
-                                        Aspose.Email.Calendar.Appointment objAppointment12Lotus
+                                        Aspose.Email.Calendar.Appointment objAppointmentLotus
                                             = new Aspose.Email.Calendar.Appointment(
-                                                field4Lotus,
-                                                System.Convert.ToDateTime(field1Lotus),
-                                                System.Convert.ToDateTime(field2Lotus),
+                                                locationLotus,
+                                                System.Convert.ToDateTime(startTextLotus),
+                                                System.Convert.ToDateTime(endTextLotus),
                                                 null,
                                                 attendeesLotus
                                             );
-                                        try { objAppointment12Lotus.Summary = field0Lotus; } catch { }
+                                        try { objAppointmentLotus.Summary = subjectLotus; } catch { }
 
-                                        try { objAppointment12Lotus.Description = field3Lotus; } catch { }
+                                        try { objAppointmentLotus.Description = bodyLotus; } catch { }
 
-                                        try { objAppointment12Lotus.Save(fileName, Aspose.Email.Calendar.AppointmentSaveFormat.Ics); }
+                                        try { objAppointmentLotus.Save(fileName, Aspose.Email.Calendar.AppointmentSaveFormat.Ics); }
                                         catch { }
 
                                         // Reloading the saved ICS means the preview shows what the
@@ -423,25 +418,25 @@ namespace QuadeRio
                                         {
 
 
-                                            Aspose.Email.Calendar.Appointment objCalendarAppoinitmentLotus
+                                            Aspose.Email.Calendar.Appointment objSavedAppointmentLotus
                                                 = Aspose.Email.Calendar.Appointment.Load(fileName);
 
-                                            if (objCalendarAppoinitmentLotus != null)
+                                            if (objSavedAppointmentLotus != null)
                                             {
                                                 itemCount++;
 
                                                 // SenderName carries the appointment's Description,
                                                 // which is the Body text.
-                                                CalendarClass obj = new CalendarClass
+                                                CalendarClass calendarRow = new CalendarClass
                                                 {
-                                                    SenderName = objCalendarAppoinitmentLotus.Description,
+                                                    SenderName = objSavedAppointmentLotus.Description,
                                                     Serial = itemCount.ToString(),
-                                                    Subject = objCalendarAppoinitmentLotus.Summary,
+                                                    Subject = objSavedAppointmentLotus.Summary,
                                                     StartingDate =
-                                                        objCalendarAppoinitmentLotus.StartDate.ToString(),
-                                                    EndingDate = objCalendarAppoinitmentLotus.EndDate.ToString()
+                                                        objSavedAppointmentLotus.StartDate.ToString(),
+                                                    EndingDate = objSavedAppointmentLotus.EndDate.ToString()
                                                 };
-                                                UpdateCalendarView(obj, itemCount);
+                                                UpdateCalendarView(calendarRow, itemCount);
 
                                                 itemFilePaths.Add(fileName);
 
@@ -488,39 +483,39 @@ namespace QuadeRio
                     // or for index 3, unless an earlier branch matched.
                     try
                     {
-                        string path01Lotus = System.IO.Path.GetTempPath();
+                        string pathContactsLotus = System.IO.Path.GetTempPath();
 
-                        path01Lotus += "\\PstPathTask";
+                        pathContactsLotus += "\\PstPathTask";
 
                         try
                         {
-                            if (System.IO.Directory.Exists(path01Lotus) == false)
+                            if (System.IO.Directory.Exists(pathContactsLotus) == false)
                             {
-                                System.IO.DirectoryInfo c01Lotus = System.IO.Directory.CreateDirectory(path01Lotus);
+                                System.IO.Directory.CreateDirectory(pathContactsLotus);
                             }
                             else
                             {
-                                System.IO.Directory.Delete(path01Lotus, true);
+                                System.IO.Directory.Delete(pathContactsLotus, true);
 
-                                System.IO.DirectoryInfo c01Lotus = System.IO.Directory.CreateDirectory(path01Lotus);
+                                System.IO.Directory.CreateDirectory(pathContactsLotus);
                             }
                         }
                         catch { }
 
-                        string path1Lotus = path01Lotus;
+                        string pathContactsTempLotus = pathContactsLotus;
 
-                        path1Lotus += "\\temp";
+                        pathContactsTempLotus += "\\temp";
 
                         try
                         {
-                            if (System.IO.Directory.Exists(path1Lotus) == false)
+                            if (System.IO.Directory.Exists(pathContactsTempLotus) == false)
                             {
-                                System.IO.DirectoryInfo c1Lotus = System.IO.Directory.CreateDirectory(path1Lotus);
+                                System.IO.Directory.CreateDirectory(pathContactsTempLotus);
                             }
                             else
                             {
-                                System.IO.Directory.Delete(path1Lotus, true);
-                                System.IO.Directory.CreateDirectory(path1Lotus);
+                                System.IO.Directory.Delete(pathContactsTempLotus, true);
+                                System.IO.Directory.CreateDirectory(pathContactsTempLotus);
                             }
                         }
                         catch { }
@@ -545,44 +540,44 @@ namespace QuadeRio
 
                                         // The file name uses the zero-based count here too, so the
                                         // third saved contact is 2.vcf.
-                                        fileName = path01Lotus + "\\" + itemCount.ToString() + ".vcf";
+                                        fileName = pathContactsLotus + "\\" + itemCount.ToString() + ".vcf";
 
                                         Domino.NotesDocument contactsNotesDocumentLotus = contactsNotesViewEntryLotus.Document;
 
-                                        MapiContact contacts2 = new MapiContact();
+                                        MapiContact contactLotus = new MapiContact();
 
                                         try
                                         {
                                             Domino.NotesItem contactsNotesItem1Lotus = contactsNotesDocumentLotus.GetFirstItem("FirstName");
                                             if (contactsNotesItem1Lotus != null && contactsNotesItem1Lotus.Text != null)
-                                                contacts2.NameInfo.GivenName = contactsNotesItem1Lotus.Text;
+                                                contactLotus.NameInfo.GivenName = contactsNotesItem1Lotus.Text;
                                         }
                                         catch { }
                                         try
                                         {
                                             Domino.NotesItem contactsNotesItem2Lotus = contactsNotesDocumentLotus.GetFirstItem("LastName");
                                             if (contactsNotesItem2Lotus != null && contactsNotesItem2Lotus.Text != null)
-                                                contacts2.NameInfo.Surname = contactsNotesItem2Lotus.Text;
+                                                contactLotus.NameInfo.Surname = contactsNotesItem2Lotus.Text;
                                         }
                                         catch { }
                                         try
                                         {
-                                            Domino.NotesItem clotus1 = contactsNotesDocumentLotus.GetFirstItem("FullName");
+                                            Domino.NotesItem fullNameItemLotus = contactsNotesDocumentLotus.GetFirstItem("FullName");
                                             // The display name comes from FullName. Without it,
                                             // the given name and surname are joined with one
                                             // space, so "A" and "B" give "A B", and either one
                                             // alone is used as is.
-                                            if (clotus1 != null && clotus1.Text != null)
-                                                contacts2.NameInfo.DisplayName = clotus1.Text;
+                                            if (fullNameItemLotus != null && fullNameItemLotus.Text != null)
+                                                contactLotus.NameInfo.DisplayName = fullNameItemLotus.Text;
                                             else
                                             {
-                                                if (!string.IsNullOrEmpty(contacts2.NameInfo.GivenName))
-                                                    contacts2.NameInfo.DisplayName = contacts2.NameInfo.GivenName;
-                                                if (!string.IsNullOrEmpty(contacts2.NameInfo.Surname))
+                                                if (!string.IsNullOrEmpty(contactLotus.NameInfo.GivenName))
+                                                    contactLotus.NameInfo.DisplayName = contactLotus.NameInfo.GivenName;
+                                                if (!string.IsNullOrEmpty(contactLotus.NameInfo.Surname))
                                                 {
-                                                    if (!string.IsNullOrEmpty(contacts2.NameInfo.DisplayName))
-                                                        contacts2.NameInfo.DisplayName = contacts2.NameInfo.DisplayName + " ";
-                                                    contacts2.NameInfo.DisplayName = contacts2.NameInfo.DisplayName + contacts2.NameInfo.Surname;
+                                                    if (!string.IsNullOrEmpty(contactLotus.NameInfo.DisplayName))
+                                                        contactLotus.NameInfo.DisplayName = contactLotus.NameInfo.DisplayName + " ";
+                                                    contactLotus.NameInfo.DisplayName = contactLotus.NameInfo.DisplayName + contactLotus.NameInfo.Surname;
                                                 }
                                             }
                                         }
@@ -590,176 +585,176 @@ namespace QuadeRio
 
                                         try
                                         {
-                                            Domino.NotesItem clotus2 = contactsNotesDocumentLotus.GetFirstItem("CellPhoneNumber");
+                                            Domino.NotesItem cellPhoneItemLotus = contactsNotesDocumentLotus.GetFirstItem("CellPhoneNumber");
 
-                                            if (clotus2 != null && clotus2.Text != null)
-                                                contacts2.Telephones.MobileTelephoneNumber = clotus2.Text;
-                                        }
-                                        catch { }
-
-                                        try
-                                        {
-                                            Domino.NotesItem citemLotus = contactsNotesDocumentLotus.GetFirstItem("location");
-                                            if (citemLotus != null && citemLotus.Text != null)
-                                                contacts2.PhysicalAddresses.WorkAddress.City = citemLotus.Text;
+                                            if (cellPhoneItemLotus != null && cellPhoneItemLotus.Text != null)
+                                                contactLotus.Telephones.MobileTelephoneNumber = cellPhoneItemLotus.Text;
                                         }
                                         catch { }
 
                                         try
                                         {
-                                            Domino.NotesItem citemLotus = contactsNotesDocumentLotus.GetFirstItem("InternetAddress");
-
-                                            if (citemLotus != null && citemLotus.Text != null)
-                                                contacts2.ElectronicAddresses.Email1 = citemLotus.Text;
+                                            Domino.NotesItem contactItemLotus = contactsNotesDocumentLotus.GetFirstItem("location");
+                                            if (contactItemLotus != null && contactItemLotus.Text != null)
+                                                contactLotus.PhysicalAddresses.WorkAddress.City = contactItemLotus.Text;
                                         }
                                         catch { }
 
                                         try
                                         {
-                                            Domino.NotesItem citemLotus = contactsNotesDocumentLotus.GetFirstItem("JobTitle");
+                                            Domino.NotesItem contactItemLotus = contactsNotesDocumentLotus.GetFirstItem("InternetAddress");
 
-                                            if (citemLotus != null && citemLotus.Text != null)
-                                                contacts2.ProfessionalInfo.Title = citemLotus.Text;
+                                            if (contactItemLotus != null && contactItemLotus.Text != null)
+                                                contactLotus.ElectronicAddresses.Email1 = contactItemLotus.Text;
                                         }
                                         catch { }
-                                        try
-                                        {
-                                            Domino.NotesItem citemLotus = contactsNotesDocumentLotus.GetFirstItem("Department");
 
-                                            if (citemLotus != null && citemLotus.Text != null)
-                                                contacts2.ProfessionalInfo.DepartmentName = citemLotus.Text;
-                                        }
-                                        catch { }
                                         try
                                         {
-                                            Domino.NotesItem citemLotus = contactsNotesDocumentLotus.GetFirstItem("CompanyName");
-                                            if (citemLotus != null && citemLotus.Text != null)
-                                                contacts2.ProfessionalInfo.CompanyName = citemLotus.Text;
-                                        }
-                                        catch { }
-                                        try
-                                        {
-                                            Domino.NotesItem citemLotus = contactsNotesDocumentLotus.GetFirstItem("Country");
+                                            Domino.NotesItem contactItemLotus = contactsNotesDocumentLotus.GetFirstItem("JobTitle");
 
-                                            if (citemLotus != null && citemLotus.Text != null)
-                                                contacts2.PhysicalAddresses.WorkAddress.Country = citemLotus.Text;
+                                            if (contactItemLotus != null && contactItemLotus.Text != null)
+                                                contactLotus.ProfessionalInfo.Title = contactItemLotus.Text;
                                         }
                                         catch { }
                                         try
                                         {
-                                            Domino.NotesItem citemLotus = contactsNotesDocumentLotus.GetFirstItem("OfficeZIP");
-                                            if (citemLotus != null && citemLotus.Text != null)
-                                                contacts2.PhysicalAddresses.WorkAddress.PostalCode = citemLotus.Text.Trim();
-                                        }
-                                        catch { }
-                                        try
-                                        {
-                                            Domino.NotesItem citemLotus = contactsNotesDocumentLotus.GetFirstItem("State");
+                                            Domino.NotesItem contactItemLotus = contactsNotesDocumentLotus.GetFirstItem("Department");
 
-                                            if (citemLotus != null && citemLotus.Text != null)
-                                                contacts2.PhysicalAddresses.WorkAddress.StateOrProvince = citemLotus.Text.Trim();
+                                            if (contactItemLotus != null && contactItemLotus.Text != null)
+                                                contactLotus.ProfessionalInfo.DepartmentName = contactItemLotus.Text;
                                         }
                                         catch { }
                                         try
                                         {
-                                            Domino.NotesItem citemLotus = contactsNotesDocumentLotus.GetFirstItem("OfficeStreetAddress");
+                                            Domino.NotesItem contactItemLotus = contactsNotesDocumentLotus.GetFirstItem("CompanyName");
+                                            if (contactItemLotus != null && contactItemLotus.Text != null)
+                                                contactLotus.ProfessionalInfo.CompanyName = contactItemLotus.Text;
+                                        }
+                                        catch { }
+                                        try
+                                        {
+                                            Domino.NotesItem contactItemLotus = contactsNotesDocumentLotus.GetFirstItem("Country");
 
-                                            if (citemLotus != null && citemLotus.Text != null)
-                                                contacts2.PhysicalAddresses.WorkAddress.Street = citemLotus.Text.Trim();
+                                            if (contactItemLotus != null && contactItemLotus.Text != null)
+                                                contactLotus.PhysicalAddresses.WorkAddress.Country = contactItemLotus.Text;
                                         }
                                         catch { }
                                         try
                                         {
-                                            Domino.NotesItem citemLotus = contactsNotesDocumentLotus.GetFirstItem("OfficeCity");
+                                            Domino.NotesItem contactItemLotus = contactsNotesDocumentLotus.GetFirstItem("OfficeZIP");
+                                            if (contactItemLotus != null && contactItemLotus.Text != null)
+                                                contactLotus.PhysicalAddresses.WorkAddress.PostalCode = contactItemLotus.Text.Trim();
+                                        }
+                                        catch { }
+                                        try
+                                        {
+                                            Domino.NotesItem contactItemLotus = contactsNotesDocumentLotus.GetFirstItem("State");
 
-                                            if (citemLotus != null && citemLotus.Text != null)
-                                                contacts2.PhysicalAddresses.WorkAddress.Address = citemLotus.Text.Trim();
+                                            if (contactItemLotus != null && contactItemLotus.Text != null)
+                                                contactLotus.PhysicalAddresses.WorkAddress.StateOrProvince = contactItemLotus.Text.Trim();
                                         }
                                         catch { }
                                         try
                                         {
-                                            Domino.NotesItem citemLotus = contactsNotesDocumentLotus.GetFirstItem("OfficeFAX");
+                                            Domino.NotesItem contactItemLotus = contactsNotesDocumentLotus.GetFirstItem("OfficeStreetAddress");
 
-                                            if (citemLotus != null && citemLotus.Text != null)
-                                                contacts2.ElectronicAddresses.BusinessFax.FaxNumber = citemLotus.Text.Trim();
+                                            if (contactItemLotus != null && contactItemLotus.Text != null)
+                                                contactLotus.PhysicalAddresses.WorkAddress.Street = contactItemLotus.Text.Trim();
                                         }
                                         catch { }
                                         try
                                         {
-                                            Domino.NotesItem citemLotus = contactsNotesDocumentLotus.GetFirstItem("OfficePhoneNumber");
+                                            Domino.NotesItem contactItemLotus = contactsNotesDocumentLotus.GetFirstItem("OfficeCity");
 
-                                            if (citemLotus != null && citemLotus.Text != null)
-                                                contacts2.Telephones.BusinessTelephoneNumber = citemLotus.Text.Trim();
+                                            if (contactItemLotus != null && contactItemLotus.Text != null)
+                                                contactLotus.PhysicalAddresses.WorkAddress.Address = contactItemLotus.Text.Trim();
                                         }
                                         catch { }
                                         try
                                         {
-                                            Domino.NotesItem citemLotus = contactsNotesDocumentLotus.GetFirstItem("Department");
-                                            if (citemLotus != null && citemLotus.Text != null)
-                                                contacts2.ProfessionalInfo.DepartmentName = citemLotus.Text.Trim();
-                                        }
-                                        catch { }
-                                        try
-                                        {
-                                            Domino.NotesItem citemLotus = contactsNotesDocumentLotus.GetFirstItem("homecity");
+                                            Domino.NotesItem contactItemLotus = contactsNotesDocumentLotus.GetFirstItem("OfficeFAX");
 
-                                            if (citemLotus != null && citemLotus.Text != null)
-                                                contacts2.PhysicalAddresses.HomeAddress.City = citemLotus.Text.Trim();
+                                            if (contactItemLotus != null && contactItemLotus.Text != null)
+                                                contactLotus.ElectronicAddresses.BusinessFax.FaxNumber = contactItemLotus.Text.Trim();
                                         }
                                         catch { }
                                         try
                                         {
-                                            Domino.NotesItem citemLotus = contactsNotesDocumentLotus.GetFirstItem("homecountry");
+                                            Domino.NotesItem contactItemLotus = contactsNotesDocumentLotus.GetFirstItem("OfficePhoneNumber");
 
-                                            if (citemLotus != null && citemLotus.Text != null)
-                                                contacts2.PhysicalAddresses.HomeAddress.Country = citemLotus.Text.Trim();
+                                            if (contactItemLotus != null && contactItemLotus.Text != null)
+                                                contactLotus.Telephones.BusinessTelephoneNumber = contactItemLotus.Text.Trim();
                                         }
                                         catch { }
                                         try
                                         {
-                                            Domino.NotesItem citemLotus = contactsNotesDocumentLotus.GetFirstItem("homezip");
+                                            Domino.NotesItem contactItemLotus = contactsNotesDocumentLotus.GetFirstItem("Department");
+                                            if (contactItemLotus != null && contactItemLotus.Text != null)
+                                                contactLotus.ProfessionalInfo.DepartmentName = contactItemLotus.Text.Trim();
+                                        }
+                                        catch { }
+                                        try
+                                        {
+                                            Domino.NotesItem contactItemLotus = contactsNotesDocumentLotus.GetFirstItem("homecity");
 
-                                            if (citemLotus != null && citemLotus.Text != null)
-                                                contacts2.PhysicalAddresses.HomeAddress.PostalCode = citemLotus.Text.Trim();
+                                            if (contactItemLotus != null && contactItemLotus.Text != null)
+                                                contactLotus.PhysicalAddresses.HomeAddress.City = contactItemLotus.Text.Trim();
                                         }
                                         catch { }
                                         try
                                         {
-                                            Domino.NotesItem citemLotus = contactsNotesDocumentLotus.GetFirstItem("homestate");
+                                            Domino.NotesItem contactItemLotus = contactsNotesDocumentLotus.GetFirstItem("homecountry");
 
-                                            if (citemLotus != null && citemLotus.Text != null)
-                                                contacts2.PhysicalAddresses.HomeAddress.StateOrProvince = citemLotus.Text.Trim();
+                                            if (contactItemLotus != null && contactItemLotus.Text != null)
+                                                contactLotus.PhysicalAddresses.HomeAddress.Country = contactItemLotus.Text.Trim();
                                         }
                                         catch { }
                                         try
                                         {
-                                            Domino.NotesItem citemLotus = contactsNotesDocumentLotus.GetFirstItem("homestreetaddress");
+                                            Domino.NotesItem contactItemLotus = contactsNotesDocumentLotus.GetFirstItem("homezip");
 
-                                            if (citemLotus != null && citemLotus.Text != null)
-                                                contacts2.PhysicalAddresses.HomeAddress.Street = citemLotus.Text.Trim();
+                                            if (contactItemLotus != null && contactItemLotus.Text != null)
+                                                contactLotus.PhysicalAddresses.HomeAddress.PostalCode = contactItemLotus.Text.Trim();
                                         }
                                         catch { }
                                         try
                                         {
-                                            Domino.NotesItem citemLotus = contactsNotesDocumentLotus.GetFirstItem("homefax");
-                                            if (citemLotus != null && citemLotus.Text != null)
-                                                contacts2.ElectronicAddresses.HomeFax.FaxNumber = citemLotus.Text.Trim();
-                                        }
-                                        catch { }
-                                        try
-                                        {
-                                            Domino.NotesItem citemLotus = contactsNotesDocumentLotus.GetFirstItem("homephonenumber");
+                                            Domino.NotesItem contactItemLotus = contactsNotesDocumentLotus.GetFirstItem("homestate");
 
-                                            if (citemLotus != null && citemLotus.Text != null)
-                                                contacts2.Telephones.HomeTelephoneNumber = citemLotus.Text.Trim();
+                                            if (contactItemLotus != null && contactItemLotus.Text != null)
+                                                contactLotus.PhysicalAddresses.HomeAddress.StateOrProvince = contactItemLotus.Text.Trim();
                                         }
                                         catch { }
                                         try
                                         {
-                                            Domino.NotesItem citemLotus = contactsNotesDocumentLotus.GetFirstItem("WebSite");
+                                            Domino.NotesItem contactItemLotus = contactsNotesDocumentLotus.GetFirstItem("homestreetaddress");
 
-                                            if (citemLotus != null && citemLotus.Text != null)
-                                                contacts2.PersonalInfo.PersonalHomePage = citemLotus.Text.Trim();
+                                            if (contactItemLotus != null && contactItemLotus.Text != null)
+                                                contactLotus.PhysicalAddresses.HomeAddress.Street = contactItemLotus.Text.Trim();
+                                        }
+                                        catch { }
+                                        try
+                                        {
+                                            Domino.NotesItem contactItemLotus = contactsNotesDocumentLotus.GetFirstItem("homefax");
+                                            if (contactItemLotus != null && contactItemLotus.Text != null)
+                                                contactLotus.ElectronicAddresses.HomeFax.FaxNumber = contactItemLotus.Text.Trim();
+                                        }
+                                        catch { }
+                                        try
+                                        {
+                                            Domino.NotesItem contactItemLotus = contactsNotesDocumentLotus.GetFirstItem("homephonenumber");
+
+                                            if (contactItemLotus != null && contactItemLotus.Text != null)
+                                                contactLotus.Telephones.HomeTelephoneNumber = contactItemLotus.Text.Trim();
+                                        }
+                                        catch { }
+                                        try
+                                        {
+                                            Domino.NotesItem contactItemLotus = contactsNotesDocumentLotus.GetFirstItem("WebSite");
+
+                                            if (contactItemLotus != null && contactItemLotus.Text != null)
+                                                contactLotus.PersonalInfo.PersonalHomePage = contactItemLotus.Text.Trim();
                                         }
                                         catch { }
                                         // The vCard is saved and then read back as UTF-8. The
@@ -768,11 +763,11 @@ namespace QuadeRio
                                         try
                                         {
                                             //Save the contact in VCard format.
-                                            try { contacts2.Save(fileName, Aspose.Email.Mapi.ContactSaveFormat.VCard); }
+                                            try { contactLotus.Save(fileName, Aspose.Email.Mapi.ContactSaveFormat.VCard); }
                                             catch { }
                                             if (System.IO.File.Exists(fileName))
                                             {
-                                                ContactsClass obj = new ContactsClass();
+                                                ContactsClass contactRow = new ContactsClass();
 
 
                                                 itemCount++;
@@ -793,16 +788,15 @@ namespace QuadeRio
                                                 string email3 = string.Empty;
 
                                                 // Each address is read in its own try, so a missing
-                                                // entry does not stop the others. Convert.ToString
-                                                // of a null string returns null, which the lines
-                                                // below turn into empty.
-                                                try { email1 = System.Convert.ToString(miContact.ElectronicAddresses.Email1.EmailAddress); }
+                                                // entry does not stop the others. A null address stays
+                                                // null, which the lines below turn into empty.
+                                                try { email1 = miContact.ElectronicAddresses.Email1.EmailAddress; }
                                                 catch { }
 
-                                                try { email2 = System.Convert.ToString(miContact.ElectronicAddresses.Email2.EmailAddress); }
+                                                try { email2 = miContact.ElectronicAddresses.Email2.EmailAddress; }
                                                 catch { }
 
-                                                try { email3 = System.Convert.ToString(miContact.ElectronicAddresses.Email3.EmailAddress); }
+                                                try { email3 = miContact.ElectronicAddresses.Email3.EmailAddress; }
                                                 catch { }
 
                                                 if (email1 == null) email1 = string.Empty;
@@ -817,39 +811,39 @@ namespace QuadeRio
                                                     email1 != string.Empty && email2 != string.Empty && email3 != string.Empty
                                                     )
                                                 {
-                                                    string[] stringsemail = { System.Convert.ToString(miContact.ElectronicAddresses.Email1.EmailAddress), " ; ",
-                                                    System.Convert.ToString(miContact.ElectronicAddresses.Email2.EmailAddress), " ; ",
-                                                    System.Convert.ToString(miContact.ElectronicAddresses.Email3.EmailAddress),
+                                                    string[] emailParts = { miContact.ElectronicAddresses.Email1.EmailAddress, " ; ",
+                                                    miContact.ElectronicAddresses.Email2.EmailAddress, " ; ",
+                                                    miContact.ElectronicAddresses.Email3.EmailAddress,
                                                     };
 
-                                                    email = string.Concat(stringsemail);
+                                                    email = string.Concat(emailParts);
                                                 }
 
                                                 else if (
                                                     email1 != string.Empty && email2 != string.Empty && email3 == string.Empty
                                                     )
-                                                    email = System.Convert.ToString(miContact.ElectronicAddresses.Email1.EmailAddress) + " ; " + System.Convert.ToString(miContact.ElectronicAddresses.Email2.EmailAddress);
+                                                    email = miContact.ElectronicAddresses.Email1.EmailAddress + " ; " + miContact.ElectronicAddresses.Email2.EmailAddress;
 
                                                 else if (
                                                     email1 != string.Empty && email2 == string.Empty && email3 != string.Empty
                                                     )
-                                                    email = System.Convert.ToString(miContact.ElectronicAddresses.Email1.EmailAddress) + " ; " + System.Convert.ToString(miContact.ElectronicAddresses.Email3.EmailAddress);
+                                                    email = miContact.ElectronicAddresses.Email1.EmailAddress + " ; " + miContact.ElectronicAddresses.Email3.EmailAddress;
                                                 else if (
                                                     email1 == string.Empty && email2 != string.Empty && email3 != string.Empty
                                                     )
-                                                    email = System.Convert.ToString(miContact.ElectronicAddresses.Email2.EmailAddress) + " ; " + System.Convert.ToString(miContact.ElectronicAddresses.Email3.EmailAddress);
+                                                    email = miContact.ElectronicAddresses.Email2.EmailAddress + " ; " + miContact.ElectronicAddresses.Email3.EmailAddress;
                                                 else if (
                                                     email1 != string.Empty && email2 == string.Empty && email3 == string.Empty
                                                     )
-                                                    email = System.Convert.ToString(miContact.ElectronicAddresses.Email1.EmailAddress);
+                                                    email = miContact.ElectronicAddresses.Email1.EmailAddress;
                                                 else if (
                                                     email1 == string.Empty && email2 != string.Empty && email3 == string.Empty
                                                     )
-                                                    email = System.Convert.ToString(miContact.ElectronicAddresses.Email2.EmailAddress);
+                                                    email = miContact.ElectronicAddresses.Email2.EmailAddress;
                                                 else if (
                                                     email1 == string.Empty && email2 == string.Empty && email3 != string.Empty
                                                     )
-                                                    email = System.Convert.ToString(miContact.ElectronicAddresses.Email3.EmailAddress);
+                                                    email = miContact.ElectronicAddresses.Email3.EmailAddress;
                                                 else if (
                                                     email1 == string.Empty && email2 == string.Empty && email3 == string.Empty
                                                     )
@@ -871,10 +865,10 @@ namespace QuadeRio
                                                 catch { }
                                                 try { businessAddress = miContact.PhysicalAddresses.WorkAddress.Address; }
                                                 catch { }
-                                                try { businessPhoneNo = System.Convert.ToString(miContact.Telephones.BusinessTelephoneNumber); }
+                                                try { businessPhoneNo = miContact.Telephones.BusinessTelephoneNumber; }
                                                 catch { }
 
-                                                try { business2PhoneNo = System.Convert.ToString(miContact.Telephones.Business2TelephoneNumber); }
+                                                try { business2PhoneNo = miContact.Telephones.Business2TelephoneNumber; }
                                                 catch { }
 
                                                 string businessPhones = string.Empty;
@@ -893,9 +887,9 @@ namespace QuadeRio
                                                 string homePhoneNo = string.Empty;
                                                 string home2PhoneNo = string.Empty;
 
-                                                try { homePhoneNo = System.Convert.ToString(miContact.Telephones.HomeTelephoneNumber); }
+                                                try { homePhoneNo = miContact.Telephones.HomeTelephoneNumber; }
                                                 catch { }
-                                                try { home2PhoneNo = System.Convert.ToString(miContact.Telephones.Home2TelephoneNumber); }
+                                                try { home2PhoneNo = miContact.Telephones.Home2TelephoneNumber; }
                                                 catch { }
 
                                                 if (homePhoneNo == null) homePhoneNo = string.Empty;
@@ -914,11 +908,11 @@ namespace QuadeRio
                                                 string mobilePhoneNo = string.Empty;
                                                 string homeAddress = string.Empty;
 
-                                                try { businessFaxNo = System.Convert.ToString(miContact.ElectronicAddresses.BusinessFax.FaxNumber); }
+                                                try { businessFaxNo = miContact.ElectronicAddresses.BusinessFax.FaxNumber; }
                                                 catch { }
-                                                try { mobilePhoneNo = System.Convert.ToString(miContact.Telephones.MobileTelephoneNumber); }
+                                                try { mobilePhoneNo = miContact.Telephones.MobileTelephoneNumber; }
                                                 catch { }
-                                                try { homeAddress = System.Convert.ToString(miContact.PhysicalAddresses.HomeAddress.Address); }
+                                                try { homeAddress = miContact.PhysicalAddresses.HomeAddress.Address; }
                                                 catch { }
                                                 // Blank or whitespace-only values are shown as "-",
                                                 // so these grid cells are not left empty. Only the
@@ -953,21 +947,21 @@ namespace QuadeRio
                                                 if (homeAddress == null || homeAddress.Trim() == string.Empty)
                                                     homeAddress = "-";
 
-                                                obj.SNo = itemCount.ToString();
-                                                obj.FullName = fullname.Trim();
-                                                obj.Company = company.Trim();
-                                                obj.Email = email;
-                                                obj.JobTitle = jobTitle;
-                                                obj.WebPageAddress = webPageAddress;
-                                                obj.BusinessAddress = businessAddress;
-                                                obj.BusinessPhoneNo = businessPhones;
-                                                obj.HomePhoneNo = homePhones;
-                                                obj.BusinessFaxNo = businessFaxNo;
-                                                obj.BusinessFaxNo = businessFaxNo;
-                                                obj.MobilePhoneNo = mobilePhoneNo;
-                                                obj.HomeAddress = homeAddress;
+                                                contactRow.SNo = itemCount.ToString();
+                                                contactRow.FullName = fullname.Trim();
+                                                contactRow.Company = company.Trim();
+                                                contactRow.Email = email;
+                                                contactRow.JobTitle = jobTitle;
+                                                contactRow.WebPageAddress = webPageAddress;
+                                                contactRow.BusinessAddress = businessAddress;
+                                                contactRow.BusinessPhoneNo = businessPhones;
+                                                contactRow.HomePhoneNo = homePhones;
+                                                contactRow.BusinessFaxNo = businessFaxNo;
+                                                contactRow.BusinessFaxNo = businessFaxNo;
+                                                contactRow.MobilePhoneNo = mobilePhoneNo;
+                                                contactRow.HomeAddress = homeAddress;
 
-                                                UpdateContactsView(obj, itemCount);
+                                                UpdateContactsView(contactRow, itemCount);
 
 
                                                 itemFilePaths.Add(fileName);
@@ -1011,39 +1005,39 @@ namespace QuadeRio
                     // Any view not matched above is read as mail.
                     try
                     {
-                        string path01 = System.IO.Path.GetTempPath();
+                        string pathMail = System.IO.Path.GetTempPath();
 
-                        path01 += "\\PstPathTask";
+                        pathMail += "\\PstPathTask";
 
                         try
                         {
-                            if (System.IO.Directory.Exists(path01) == false)
+                            if (System.IO.Directory.Exists(pathMail) == false)
                             {
-                                System.IO.DirectoryInfo p1 = System.IO.Directory.CreateDirectory(path01);
+                                System.IO.Directory.CreateDirectory(pathMail);
                             }
                             else
                             {
-                                System.IO.Directory.Delete(path01, true);
+                                System.IO.Directory.Delete(pathMail, true);
 
-                                System.IO.DirectoryInfo p1 = System.IO.Directory.CreateDirectory(path01);
+                                System.IO.Directory.CreateDirectory(pathMail);
                             }
                         }
                         catch { }
 
-                        string path1 = path01;
+                        string pathMailTemp = pathMail;
 
-                        path1 += "\\temp";
+                        pathMailTemp += "\\temp";
 
                         try
                         {
-                            if (System.IO.Directory.Exists(path1) == false)
+                            if (System.IO.Directory.Exists(pathMailTemp) == false)
                             {
-                                System.IO.DirectoryInfo p11 = System.IO.Directory.CreateDirectory(path1);
+                                System.IO.Directory.CreateDirectory(pathMailTemp);
                             }
                             else
                             {
-                                System.IO.Directory.Delete(path1, true);
-                                System.IO.Directory.CreateDirectory(path1);
+                                System.IO.Directory.Delete(pathMailTemp, true);
+                                System.IO.Directory.CreateDirectory(pathMailTemp);
                             }
                         }
                         catch { }
@@ -1066,53 +1060,53 @@ namespace QuadeRio
                                     {
                                         // The first saved message is 0.eml and is listed as serial
                                         // 1.
-                                        fileName = path01 + "\\" + itemCount.ToString() + ".eml";
+                                        fileName = pathMail + "\\" + itemCount.ToString() + ".eml";
 
                                         Domino.NotesDocument notesDocument = notesViewEntry.Document;
 
-                                        string field0 = string.Empty;
-                                        string field1 = string.Empty;
-                                        string field2 = string.Empty;
-                                        string field3 = string.Empty;
-                                        string field4 = string.Empty;
-                                        string field5 = string.Empty;
-                                        string field6 = string.Empty;
-                                        string field7 = string.Empty;
+                                        string subject = string.Empty;
+                                        string sendTo = string.Empty;
+                                        string copyTo = string.Empty;
+                                        string fromText = string.Empty;
+                                        string body = string.Empty;
+                                        string sender = string.Empty;
+                                        string blindCopyTo = string.Empty;
+                                        string postedDateText = string.Empty;
 
                                         try
                                         {
-                                            Domino.NotesItem notesItem0 = notesDocument.GetFirstItem("Subject");
-                                            if (notesItem0.Text != null)
-                                                field0 = ((String)notesItem0.Text.ToString().Trim());
+                                            Domino.NotesItem subjectItem = notesDocument.GetFirstItem("Subject");
+                                            if (subjectItem.Text != null)
+                                                subject = subjectItem.Text.Trim();
                                         }
                                         catch { }
                                         try
                                         {
-                                            Domino.NotesItem notesItem1 = notesDocument.GetFirstItem("SendTo");
-                                            if (notesItem1.Text != null)
-                                                field1 = notesItem1.Text.ToString().Trim();
+                                            Domino.NotesItem sendToItem = notesDocument.GetFirstItem("SendTo");
+                                            if (sendToItem.Text != null)
+                                                sendTo = sendToItem.Text.Trim();
 
                                             // When the SendTo text begins with the pooled marker
                                             // string, the recipients are read again from an
                                             // alternative item. If that text still begins with the
                                             // marker, they are read from a second one.
-                                            if (field1.IndexOf(StringPool.DecodeString(17494), 0) == 0)
+                                            if (sendTo.IndexOf(StringPool.DecodeString(17494), 0) == 0)
                                             {
                                                 try
                                                 {
-                                                    notesItem1 = notesDocument.GetFirstItem(StringPool.DecodeString(17501));
-                                                    if (notesItem1.Text != null)
-                                                        field1 = notesItem1.Text.ToString().Trim();
+                                                    sendToItem = notesDocument.GetFirstItem(StringPool.DecodeString(17501));
+                                                    if (sendToItem.Text != null)
+                                                        sendTo = sendToItem.Text.Trim();
                                                 }
                                                 catch { }
 
-                                                if (field1.IndexOf(StringPool.DecodeString(17494), 0) == 0)
+                                                if (sendTo.IndexOf(StringPool.DecodeString(17494), 0) == 0)
                                                 {
                                                     try
                                                     {
-                                                        notesItem1 = notesDocument.GetFirstItem(StringPool.DecodeString(17522));
-                                                        if (notesItem1.Text != null)
-                                                            field1 = notesItem1.Text.ToString().Trim();
+                                                        sendToItem = notesDocument.GetFirstItem(StringPool.DecodeString(17522));
+                                                        if (sendToItem.Text != null)
+                                                            sendTo = sendToItem.Text.Trim();
                                                     }
                                                     catch { }
                                                 }
@@ -1122,19 +1116,19 @@ namespace QuadeRio
 
                                         try
                                         {
-                                            Domino.NotesItem notesItem2 = notesDocument.GetFirstItem("CopyTo");
-                                            if (notesItem2.Text != null)
-                                                field2 = notesItem2.Text.ToString().Trim();
+                                            Domino.NotesItem copyToItem = notesDocument.GetFirstItem("CopyTo");
+                                            if (copyToItem.Text != null)
+                                                copyTo = copyToItem.Text.Trim();
 
                                             // CC has one alternative item when its text begins
                                             // with the marker.
-                                            if (field2.IndexOf(StringPool.DecodeString(17494), 0) == 0)
+                                            if (copyTo.IndexOf(StringPool.DecodeString(17494), 0) == 0)
                                             {
                                                 try
                                                 {
-                                                    notesItem2 = notesDocument.GetFirstItem(StringPool.DecodeString(17570));
-                                                    if (notesItem2.Text != null)
-                                                        field2 = notesItem2.Text.ToString().Trim();
+                                                    copyToItem = notesDocument.GetFirstItem(StringPool.DecodeString(17570));
+                                                    if (copyToItem.Text != null)
+                                                        copyTo = copyToItem.Text.Trim();
                                                 }
                                                 catch { }
                                             }
@@ -1142,19 +1136,19 @@ namespace QuadeRio
                                         catch { }
                                         try
                                         {
-                                            Domino.NotesItem notesItem22 = notesDocument.GetFirstItem("BlindCopyTo");
-                                            if (notesItem22.Text != null)
-                                                field6 = notesItem22.Text.ToString().Trim();
+                                            Domino.NotesItem blindCopyToItem = notesDocument.GetFirstItem("BlindCopyTo");
+                                            if (blindCopyToItem.Text != null)
+                                                blindCopyTo = blindCopyToItem.Text.Trim();
 
                                             // BCC has one alternative item when its text begins
                                             // with the marker.
-                                            if (field6.IndexOf(StringPool.DecodeString(17494), 0) == 0)
+                                            if (blindCopyTo.IndexOf(StringPool.DecodeString(17494), 0) == 0)
                                             {
                                                 try
                                                 {
-                                                    notesItem22 = notesDocument.GetFirstItem(StringPool.DecodeString(17614));
-                                                    if (notesItem22.Text != null)
-                                                        field6 = notesItem22.Text.ToString().Trim();
+                                                    blindCopyToItem = notesDocument.GetFirstItem(StringPool.DecodeString(17614));
+                                                    if (blindCopyToItem.Text != null)
+                                                        blindCopyTo = blindCopyToItem.Text.Trim();
                                                 }
                                                 catch { }
                                             }
@@ -1163,29 +1157,29 @@ namespace QuadeRio
 
                                         try
                                         {
-                                            Domino.NotesItem notesItem3 = notesDocument.GetFirstItem("From");
-                                            if (notesItem3.Text != null)
-                                                field3 = ((String)notesItem3.Text.ToString().Trim());
+                                            Domino.NotesItem fromItem = notesDocument.GetFirstItem("From");
+                                            if (fromItem.Text != null)
+                                                fromText = fromItem.Text.Trim();
 
                                             // From uses two alternative items in turn, as SendTo
                                             // does.
-                                            if (field3.IndexOf(StringPool.DecodeString(17494), 0) == 0)
+                                            if (fromText.IndexOf(StringPool.DecodeString(17494), 0) == 0)
                                             {
                                                 try
                                                 {
-                                                    notesItem3 = notesDocument.GetFirstItem(StringPool.DecodeString(17654));
-                                                    if (notesItem3.Text != null)
-                                                        field3 = notesItem3.Text.ToString().Trim();
+                                                    fromItem = notesDocument.GetFirstItem(StringPool.DecodeString(17654));
+                                                    if (fromItem.Text != null)
+                                                        fromText = fromItem.Text.Trim();
                                                 }
                                                 catch { }
 
-                                                if (field3.IndexOf(StringPool.DecodeString(17494), 0) == 0)
+                                                if (fromText.IndexOf(StringPool.DecodeString(17494), 0) == 0)
                                                 {
                                                     try
                                                     {
-                                                        notesItem3 = notesDocument.GetFirstItem(StringPool.DecodeString(17522));
-                                                        if (notesItem3.Text != null)
-                                                            field3 = notesItem3.Text.ToString().Trim();
+                                                        fromItem = notesDocument.GetFirstItem(StringPool.DecodeString(17522));
+                                                        if (fromItem.Text != null)
+                                                            fromText = fromItem.Text.Trim();
                                                     }
                                                     catch { }
                                                 }
@@ -1195,25 +1189,25 @@ namespace QuadeRio
 
                                         try
                                         {
-                                            Domino.NotesItem notesItem4 = notesDocument.GetFirstItem("Sender");
-                                            if (notesItem4 != null && notesItem4.Text != null)
-                                                field5 = notesItem4.Text;
+                                            Domino.NotesItem senderItem = notesDocument.GetFirstItem("Sender");
+                                            if (senderItem != null && senderItem.Text != null)
+                                                sender = senderItem.Text;
                                         }
                                         catch { }
 
                                         try
                                         {
-                                            Domino.NotesItem notesItem5 = notesDocument.GetFirstItem("Body");
-                                            if (notesItem5.Text != null)
-                                                field4 = ((String)notesItem5.Text.ToString().Trim());
+                                            Domino.NotesItem bodyItem = notesDocument.GetFirstItem("Body");
+                                            if (bodyItem.Text != null)
+                                                body = bodyItem.Text.Trim();
                                         }
                                         catch { }
 
                                         try
                                         {
-                                            Domino.NotesItem notesItem7 = notesDocument.GetFirstItem("PostedDate");
-                                            if (notesItem7 != null && notesItem7.Text != null)
-                                                field7 = notesItem7.Text;
+                                            Domino.NotesItem postedDateItem = notesDocument.GetFirstItem("PostedDate");
+                                            if (postedDateItem != null && postedDateItem.Text != null)
+                                                postedDateText = postedDateItem.Text;
                                         }
                                         catch { }
 
@@ -1227,16 +1221,16 @@ namespace QuadeRio
                                         // Each header is set in its own try, so a value the
                                         // library rejects leaves the others in place. Absent items
                                         // arrive here as empty strings.
-                                        try { mailMessage.From = field3; } catch { }
-                                        try { mailMessage.To = field1; } catch { }
-                                        try { mailMessage.CC = field2; } catch { }
-                                        try { mailMessage.Bcc = field6; } catch { }
-                                        try { mailMessage.Sender = field5; } catch { }
-                                        try { mailMessage.Subject = field0; } catch { }
-                                        try { mailMessage.Body = field4; } catch { }
+                                        try { mailMessage.From = fromText; } catch { }
+                                        try { mailMessage.To = sendTo; } catch { }
+                                        try { mailMessage.CC = copyTo; } catch { }
+                                        try { mailMessage.Bcc = blindCopyTo; } catch { }
+                                        try { mailMessage.Sender = sender; } catch { }
+                                        try { mailMessage.Subject = subject; } catch { }
+                                        try { mailMessage.Body = body; } catch { }
                                         // An empty or unparsable PostedDate throws and leaves the
                                         // message date at its default.
-                                        try { mailMessage.Date = System.Convert.ToDateTime(field7); } catch { }
+                                        try { mailMessage.Date = System.Convert.ToDateTime(postedDateText); } catch { }
 
                                         foreach (Domino.NotesItem item in notesItems)
                                         {
@@ -1244,31 +1238,31 @@ namespace QuadeRio
                                             {
                                                 if (item.type == Domino.IT_TYPE.ATTACHMENT)
                                                 {
-                                                    string fieldVal41 = ((object[])item.Values)[0].ToString();
+                                                    string attachmentName = ((object[])item.Values)[0].ToString();
                                                     // The first entry of the item's Values is used as
                                                     // the attachment's file name.
-                                                    string tempPath1 = System.IO.Path.GetFullPath(path1 + "\\" + fieldVal41);
-                                                    string tempBase1 = System.IO.Path.GetFullPath(path1).TrimEnd(System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar;
+                                                    string attachmentPath = System.IO.Path.GetFullPath(pathMailTemp + "\\" + attachmentName);
+                                                    string attachmentFolderBase = System.IO.Path.GetFullPath(pathMailTemp).TrimEnd(System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar;
                                                     // A resolved path must stay inside the temp
                                                     // subfolder. The trailing separator on the base
                                                     // stops a sibling such as "temp2" from passing as
                                                     // "temp". An attachment named "..\x.txt" resolves to
                                                     // PstPathTask\x.txt and is skipped.
-                                                    if (!tempPath1.StartsWith(tempBase1, StringComparison.OrdinalIgnoreCase))
+                                                    if (!attachmentPath.StartsWith(attachmentFolderBase, StringComparison.OrdinalIgnoreCase))
                                                         continue;
 
                                                     // Create the file.
-                                                    if (!System.IO.File.Exists(tempPath1))
+                                                    if (!System.IO.File.Exists(attachmentPath))
                                                     {
                                                         // An existing file with the same name is reused.
                                                         // Messages in one run that carry attachments with
                                                         // the same name therefore point at one file in the
                                                         // temp subfolder.
-                                                        using (System.IO.FileStream fsGeneratePath1 =
-                                                            new System.IO.FileStream(tempPath1, System.IO.FileMode.OpenOrCreate
+                                                        using (System.IO.FileStream attachmentStream =
+                                                            new System.IO.FileStream(attachmentPath, System.IO.FileMode.OpenOrCreate
                                                             , System.IO.FileAccess.Write))
                                                         {
-                                                            using (System.IO.StreamWriter sw = new System.IO.StreamWriter(fsGeneratePath1))
+                                                            using (System.IO.StreamWriter sw = new System.IO.StreamWriter(attachmentStream))
                                                             {
                                                                 sw.Write("only test file");
                                                                 sw.Close();
@@ -1276,8 +1270,8 @@ namespace QuadeRio
                                                         }
                                                     }
 
-                                                    if (System.IO.File.Exists(tempPath1))
-                                                        mailMessage.Attachments.Add(new Attachment(tempPath1));
+                                                    if (System.IO.File.Exists(attachmentPath))
+                                                        mailMessage.Attachments.Add(new Attachment(attachmentPath));
                                                 }
                                             }
                                             catch { }
@@ -1300,11 +1294,11 @@ namespace QuadeRio
                                             MapiMessage.FromMailMessage(objMailMessage
                                             , MapiConversionOptions.UnicodeFormat);
 
-                                            string str0 = "No";
+                                            string attachmentFlag = "No";
 
                                             // One attachment or more shows as "Yes".
                                             if (objMapiMessage.Attachments.Count >= 1)
-                                                str0 = "Yes";
+                                                attachmentFlag = "Yes";
                                             itemCount++;
 
                                             string strSubject = objMapiMessage.Subject;
@@ -1312,13 +1306,13 @@ namespace QuadeRio
                                             // passed on as is.
                                             if (strSubject == string.Empty)
                                                 strSubject = "-";
-                                            InBoxClass obj = new InBoxClass
+                                            InBoxClass inboxRow = new InBoxClass
                                             {
-                                                Att = str0,
+                                                Att = attachmentFlag,
                                                 Serial = itemCount.ToString(),
                                                 Subject = strSubject
                                             };
-                                            UpdateInboxView(obj, itemCount);
+                                            UpdateInboxView(inboxRow, itemCount);
 
 
                                             itemFilePaths.Add(fileName);
