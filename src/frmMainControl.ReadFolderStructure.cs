@@ -44,10 +44,10 @@ namespace QuadeRio
 
                 // Copies of the caller's starting folder and path. The working variables are moved
                 // into subfolders for each view and reset from these copies.
-                FolderInfo folderInfok = folderInfo_Write;
-                FolderInfo folderInfobook = folderInfo_Write;
-                String bakfolderPathk = folderPath;
-                String orignalfolderPath = folderPath;
+                FolderInfo startFolderInfo = folderInfo_Write;
+                FolderInfo notesFolderInfo = folderInfo_Write;
+                String startFolderPath = folderPath;
+                String notesFolderPath = folderPath;
 
                 try
                 {
@@ -60,7 +60,6 @@ namespace QuadeRio
                     // Set before any view is read, so it holds the database file name even when
                     // every view later fails.
                     this.strSourceFilePath = db.FileName;
-                    Object Location = db.Views;
 
                     for (int j = 0; j < this.ListSelectedPath.Count; j++)
                     {
@@ -75,7 +74,7 @@ namespace QuadeRio
                         if (this.ListSelectedPath[j].IndexOf(strTreePath, 0) == 0)
                         {
                             bool blContact = false;
-                            bool blCalander = false;
+                            bool blCalendar = false;
                             bool blNoteBook = false;
 
                             // k counts the documents of this view only and starts again at 0 for
@@ -89,49 +88,49 @@ namespace QuadeRio
                             // different views cannot mix. Failures are ignored. If the folder
                             // cannot be made, the mail scratch files below cannot be written, and
                             // the mails of this view produce no output.
-                            string folderX1_ = Path.GetTempPath();
-                            folderX1_ += "\\" + "dortenor1_";
+                            string scratchFolder = Path.GetTempPath();
+                            scratchFolder += "\\" + "dortenor1_";
                             try
                             {
-                                if (!Directory.Exists(folderX1_))
+                                if (!Directory.Exists(scratchFolder))
                                 {
-                                    DirectoryInfo iff_SI_1 = Directory.CreateDirectory(folderX1_);
+                                    Directory.CreateDirectory(scratchFolder);
                                 }
                                 else
                                 {
                                     // Directory.Delete with true removes the folder and everything
                                     // in it. If a file in it is held open, Delete throws, the
                                     // catch ignores it, and the old contents stay.
-                                    Directory.Delete(folderX1_, true);
-                                    Directory.CreateDirectory(folderX1_);
+                                    Directory.Delete(scratchFolder, true);
+                                    Directory.CreateDirectory(scratchFolder);
                                 }
                             }
                             catch
                             {
                             }
 
-                            string folderX1 = folderX1_;
+                            string extractFolder = scratchFolder;
                             // Holds the attachments extracted from the Notes documents of this
                             // view. It is cleared together with its parent when the next view
                             // starts.
-                            folderX1 += "\\temppstFile";
+                            extractFolder += "\\temppstFile";
                             try
                             {
-                                if (!Directory.Exists(folderX1))
+                                if (!Directory.Exists(extractFolder))
                                 {
-                                    DirectoryInfo if_SI_1 = Directory.CreateDirectory(folderX1);
+                                    Directory.CreateDirectory(extractFolder);
                                 }
                                 else
                                 {
-                                    Directory.Delete(folderX1, true);
-                                    DirectoryInfo if_SI_1 = Directory.CreateDirectory(folderX1);
+                                    Directory.Delete(extractFolder, true);
+                                    Directory.CreateDirectory(extractFolder);
                                 }
                             }
                             catch
                             {
                             }
 
-                            string strTreePath1Str = string.Empty;
+                            string viewRelPath = string.Empty;
                             try
                             {
                                 // Strips the database path and one separator from the selected
@@ -139,36 +138,36 @@ namespace QuadeRio
                                 // "C:\m\a.nsf\Inbox\Work", the result is "Inbox\Work". An entry
                                 // equal to strTreePath itself puts the start index past the end,
                                 // Substring throws, and the result is empty.
-                                strTreePath1Str = this.ListSelectedPath[j].Substring(strTreePath.Length + 1, this.ListSelectedPath[j].Length - strTreePath.Length - 1);
+                                viewRelPath = this.ListSelectedPath[j].Substring(strTreePath.Length + 1, this.ListSelectedPath[j].Length - strTreePath.Length - 1);
                             }
                             catch
                             {
-                                strTreePath1Str = string.Empty;
+                                viewRelPath = string.Empty;
                             }
 
-                            string strTempPath2ToUploadTo = string.Empty;
-                            string strTempPath2ToUploadTo_dummy = string.Empty;
+                            string targetRelPath = string.Empty;
+                            string parentRelPath = string.Empty;
                             try
                             {
                                 // Drops the last segment, so "Inbox\Work" gives "Inbox". Without a
                                 // backslash, LastIndexOf returns -1, Substring(0, -1) throws, and
                                 // the value is left empty here.
-                                strTempPath2ToUploadTo_dummy = strTreePath1Str.Substring(0, strTreePath1Str.LastIndexOf("\\"));
+                                parentRelPath = viewRelPath.Substring(0, viewRelPath.LastIndexOf("\\"));
                             }
                             catch
                             {
-                                strTempPath2ToUploadTo_dummy = string.Empty;
+                                parentRelPath = string.Empty;
                             }
 
                             // A one-segment path such as "Inbox" is used as it is. Longer paths
                             // lose their last segment. The result is the relative folder path that
                             // all output of this view goes to.
-                            if (strTempPath2ToUploadTo_dummy.Length > 0)
-                                strTempPath2ToUploadTo = strTempPath2ToUploadTo_dummy;
+                            if (parentRelPath.Length > 0)
+                                targetRelPath = parentRelPath;
                             else
-                                strTempPath2ToUploadTo = strTreePath1Str;
+                                targetRelPath = viewRelPath;
 
-                            string strTagview = string.Empty;
+                            string firstDocForm = string.Empty;
 
                             try
                             {
@@ -180,27 +179,27 @@ namespace QuadeRio
                                 {
                                     Domino.NotesView notesView = db.GetView(this.ListSelectedTags[j]);
 
-                                    Domino.NotesViewNavigator NV = notesView.CreateViewNav(0);
+                                    Domino.NotesViewNavigator viewNav = notesView.CreateViewNav(0);
 
-                                    // v1 is the cursor of the document loop below and also
+                                    // viewEntry is the cursor of the document loop below and also
                                     // supplies the first document for the type check. In an empty
-                                    // view v1 is null: the type check falls back to the name tests
+                                    // view viewEntry is null: the type check falls back to the name tests
                                     // alone, the folders are still created, and the loop exports
                                     // nothing.
-                                    Domino.NotesViewEntry v1 = NV.GetFirstDocument();
+                                    Domino.NotesViewEntry viewEntry = viewNav.GetFirstDocument();
 
                                     Domino.NotesDocument doc;
 
                                     try
                                     {
-                                        doc = v1.Document;
+                                        doc = viewEntry.Document;
                                         // The Form item of the view's first document stands for
-                                        // the whole view. If reading it fails, strTagview stays
+                                        // the whole view. If reading it fails, firstDocForm stays
                                         // empty and only the name tests decide the type.
                                         Domino.NotesItem it = doc.GetFirstItem("Form");
 
                                         if (it.Text != null)
-                                            strTagview = it.Text.ToString().Trim();
+                                            firstDocForm = it.Text.Trim();
                                     }
                                     catch
                                     {
@@ -208,8 +207,6 @@ namespace QuadeRio
 
                                     try
                                     {
-                                        string test_dummycat = strTempPath2ToUploadTo;
-
                                         // The first matching test wins, in this order: contact
                                         // tests, then "cal", then "nb". A view therefore carries
                                         // at most one type. The tests look for substrings anywhere
@@ -221,12 +218,12 @@ namespace QuadeRio
                                         // joined to it, so not inside a word such as "inbox". When
                                         // no flag is set, every document of the view is exported
                                         // as mail.
-                                        if (test_dummycat.ToLower().Trim().Contains("contact") || test_dummycat.ToLower().Trim().Contains("basic contact") || test_dummycat.ToLower().Trim().Contains("personal") || test_dummycat.ToLower().Trim().Contains("cntct") ||
-                                          strTagview == "Person")
+                                        if (targetRelPath.ToLower().Trim().Contains("contact") || targetRelPath.ToLower().Trim().Contains("basic contact") || targetRelPath.ToLower().Trim().Contains("personal") || targetRelPath.ToLower().Trim().Contains("cntct") ||
+                                          firstDocForm == "Person")
                                             blContact = true;
-                                        else if (test_dummycat.ToLower().Trim().Contains("cal") || strTagview == "Appointment")
-                                            blCalander = true;
-                                        else if (System.Text.RegularExpressions.Regex.IsMatch(test_dummycat.ToLower().Trim(), @"(?<![a-z])nb(?![a-z])"))
+                                        else if (targetRelPath.ToLower().Trim().Contains("cal") || firstDocForm == "Appointment")
+                                            blCalendar = true;
+                                        else if (System.Text.RegularExpressions.Regex.IsMatch(targetRelPath.ToLower().Trim(), @"(?<![a-z])nb(?![a-z])"))
                                             blNoteBook = true;
                                     }
                                     catch
@@ -239,7 +236,7 @@ namespace QuadeRio
                                     // "Appointments". Views of other types pass this test.
                                     if (this.CprcheckBoxEvents.Checked == true)
                                     {
-                                        if (blCalander == true)
+                                        if (blCalendar == true)
                                             if (this.ListSelectedTags[j] != "Appointments")
                                                 continue;
                                     }
@@ -251,27 +248,25 @@ namespace QuadeRio
                                     // With checkBox_Notes on, only views classified as calendar
                                     // pass. Every other view is skipped here.
                                     if (this.checkBox_Notes.Checked == true)
-                                        if (blCalander == false)
+                                        if (blCalendar == false)
                                             continue;
 
                                     try
                                     {
-                                        string string_current_folder = strTempPath2ToUploadTo;
-
                                         // Resets the working folder and paths to the caller's
                                         // starting point for every view. The walks below move
                                         // folderInfo_Write and folderPath down into subfolders.
                                         // Without this reset, the second view would be created
-                                        // inside the folder of the first. folderInfobook and
-                                        // orignalfolderPath are reset for the same reason, so the
+                                        // inside the folder of the first. notesFolderInfo and
+                                        // notesFolderPath are reset for the same reason, so the
                                         // "Notes" copies always hang directly under the start
                                         // folder.
-                                        folderInfo_Write = folderInfok;
-                                        folderInfobook = folderInfok;
-                                        folderPath = bakfolderPathk;
-                                        orignalfolderPath = bakfolderPathk;
+                                        folderInfo_Write = startFolderInfo;
+                                        notesFolderInfo = startFolderInfo;
+                                        folderPath = startFolderPath;
+                                        notesFolderPath = startFolderPath;
 
-                                        strCurrentFolder = string_current_folder;
+                                        strCurrentFolder = targetRelPath;
 
                                         String string_current_folder_logging = strCurrentFolder;
 
@@ -290,11 +285,11 @@ namespace QuadeRio
 
                                         // memberStr is used up segment by segment by the walks
                                         // below and ends up holding the last segment only.
-                                        string memberStr = strTempPath2ToUploadTo;
+                                        string memberStr = targetRelPath;
 
                                         // Starting at 1 just lets the while loops below begin.
                                         // Each pass then sets it from IndexOf.
-                                        int intPos1 = 1;
+                                        int intPosSlash = 1;
 
                                         // PST target: the relative path is walked one segment at a
                                         // time, finding or creating each folder under the current
@@ -304,17 +299,17 @@ namespace QuadeRio
                                         // "Projects".
                                         if (iSavingType == 0)
                                         {
-                                            while (intPos1 != -1)
+                                            while (intPosSlash != -1)
                                             {
                                                 // Segments are split at backslashes. The last
                                                 // segment, after the final backslash, is handled by
                                                 // the else branch, which always leaves the loop with
                                                 // break.
-                                                intPos1 = memberStr.IndexOf('\\');
+                                                intPosSlash = memberStr.IndexOf('\\');
 
-                                                if (intPos1 != -1)
+                                                if (intPosSlash != -1)
                                                 {
-                                                    string strFolderName = memberStr.Substring(0, intPos1);
+                                                    string strFolderName = memberStr.Substring(0, intPosSlash);
 
                                                     #region strFolderName
 
@@ -329,25 +324,25 @@ namespace QuadeRio
                                                     // A segment is cut at its first '!', so "Inbox!1"
                                                     // becomes "Inbox". A segment that starts with '!'
                                                     // becomes empty.
-                                                    int intPos2 = strFolderName.IndexOf('!', 0);
-                                                    if (intPos2 != -1)
+                                                    int intPosBang = strFolderName.IndexOf('!', 0);
+                                                    if (intPosBang != -1)
                                                     {
-                                                        strFolderName = strFolderName.Remove(intPos2, strFolderName.Length - intPos2);
+                                                        strFolderName = strFolderName.Remove(intPosBang, strFolderName.Length - intPosBang);
                                                     }
                                                     #endregion strFolderName
 
-                                                    string dummy_str1_dest_folder_name = string.Empty;
+                                                    string mappedFolderName = string.Empty;
                                                     // With folder-name encoding on, MapExtension
                                                     // supplies the destination name, and an empty result
                                                     // keeps the name as read. The suffix tests below
                                                     // always use the name before mapping, so mapping
                                                     // cannot change the class a folder gets.
                                                     if (this.Im_Encode_Folder_Name.Checked)
-                                                        dummy_str1_dest_folder_name = MapExtension(strFolderName);
+                                                        mappedFolderName = MapExtension(strFolderName);
 
-                                                    string dummy_str_ori_folder = strFolderName;
-                                                    if (dummy_str1_dest_folder_name.Length > 0)
-                                                        strFolderName = dummy_str1_dest_folder_name;
+                                                    string originalFolderName = strFolderName;
+                                                    if (mappedFolderName.Length > 0)
+                                                        strFolderName = mappedFolderName;
 
                                                     // A folder of the same name that already exists is
                                                     // reused as it is, whatever its container class.
@@ -369,11 +364,11 @@ namespace QuadeRio
                                                         // the path, not only the last. The parent folders of
                                                         // a notebook, calendar or contact view are therefore
                                                         // created with that view's class.
-                                                        if (dummy_str_ori_folder.ToLower().EndsWith("_.db"))
+                                                        if (originalFolderName.ToLower().EndsWith("_.db"))
                                                             folderInfo_Write = folderInfo_Write.AddSubFolder(strFolderName, "IPF.StickyNote");
-                                                        else if (dummy_str_ori_folder.ToLower().EndsWith("nb") || blNoteBook)
+                                                        else if (originalFolderName.ToLower().EndsWith("nb") || blNoteBook)
                                                             folderInfo_Write = folderInfo_Write.AddSubFolder(strFolderName, "IPF.StickyNote");
-                                                        else if (dummy_str_ori_folder.ToLower().EndsWith("_c.ns"))
+                                                        else if (originalFolderName.ToLower().EndsWith("_c.ns"))
                                                         {
                                                             // Predefined folders are made only when the current
                                                             // folder is the PST root, compared by reference with
@@ -396,7 +391,7 @@ namespace QuadeRio
                                                             else
                                                                 folderInfo_Write = folderInfo_Write.AddSubFolder(strFolderName, "IPF.Appointment");
                                                         }
-                                                        else if (dummy_str_ori_folder.ToLower().EndsWith("_m.ns"))
+                                                        else if (originalFolderName.ToLower().EndsWith("_m.ns"))
                                                         {
                                                             if (folderInfo_Write == personalStorage.RootFolder)
                                                             {
@@ -417,7 +412,7 @@ namespace QuadeRio
                                                             else
                                                                 folderInfo_Write = folderInfo_Write.AddSubFolder(strFolderName, "IPF.Contact");
                                                         }
-                                                        else if (dummy_str_ori_folder.ToLower().EndsWith("_s.ns"))
+                                                        else if (originalFolderName.ToLower().EndsWith("_s.ns"))
                                                         {
                                                             if (folderInfo_Write == personalStorage.RootFolder)
                                                             {
@@ -433,7 +428,7 @@ namespace QuadeRio
                                                             else
                                                                 folderInfo_Write = folderInfo_Write.AddSubFolder(strFolderName, "IPF.StickyNote");
                                                         }
-                                                        else if (dummy_str_ori_folder.ToLower().EndsWith("_r.ns") || dummy_str_ori_folder.ToLower().EndsWith("_dr.ns"))
+                                                        else if (originalFolderName.ToLower().EndsWith("_r.ns") || originalFolderName.ToLower().EndsWith("_dr.ns"))
                                                         {
                                                             if (folderInfo_Write == personalStorage.RootFolder)
                                                             {
@@ -449,7 +444,7 @@ namespace QuadeRio
                                                             else
                                                                 folderInfo_Write = folderInfo_Write.AddSubFolder(strFolderName, "IPF.Note");
                                                         }
-                                                        else if (dummy_str_ori_folder.ToLower().EndsWith("_d.ns"))
+                                                        else if (originalFolderName.ToLower().EndsWith("_d.ns"))
                                                         {
                                                             if (folderInfo_Write == personalStorage.RootFolder)
                                                             {
@@ -465,9 +460,9 @@ namespace QuadeRio
                                                             else
                                                                 folderInfo_Write = folderInfo_Write.AddSubFolder(strFolderName, "IPF.Note");
                                                         }
-                                                        else if (dummy_str_ori_folder.ToLower().EndsWith("cal") || blCalander)
+                                                        else if (originalFolderName.ToLower().EndsWith("cal") || blCalendar)
                                                             folderInfo_Write = folderInfo_Write.AddSubFolder(strFolderName, "IPF.Appointment");
-                                                        else if (dummy_str_ori_folder.ToLower().EndsWith("cntct") || blContact)
+                                                        else if (originalFolderName.ToLower().EndsWith("cntct") || blContact)
                                                             folderInfo_Write = folderInfo_Write.AddSubFolder(strFolderName, "IPF.Contact");
                                                         else
                                                             folderInfo_Write = folderInfo_Write.AddSubFolder(strFolderName);
@@ -477,26 +472,26 @@ namespace QuadeRio
 
                                                     // Removes the handled segment and its backslash, so
                                                     // "Mail\Projects" continues as "Projects".
-                                                    memberStr = memberStr.Remove(0, intPos1 + 1);
+                                                    memberStr = memberStr.Remove(0, intPosSlash + 1);
                                                 }
                                                 else
                                                 {
                                                     // The last segment is cut at '!' and mapped through
                                                     // MapExtension in the same way as the others.
-                                                    int intPos2 = memberStr.IndexOf('!', 0);
-                                                    if (intPos2 != -1)
+                                                    int intPosBang = memberStr.IndexOf('!', 0);
+                                                    if (intPosBang != -1)
                                                     {
-                                                        memberStr = memberStr.Remove(intPos2, memberStr.Length - intPos2);
+                                                        memberStr = memberStr.Remove(intPosBang, memberStr.Length - intPosBang);
                                                     }
 
-                                                    string dummy_str1_dest_folder_name = string.Empty;
+                                                    string mappedFolderName = string.Empty;
                                                     if (this.Im_Encode_Folder_Name.Checked)
-                                                        dummy_str1_dest_folder_name = MapExtension(memberStr);
+                                                        mappedFolderName = MapExtension(memberStr);
 
-                                                    string dummy_str_ori_folder = memberStr;
+                                                    string originalFolderName = memberStr;
 
-                                                    if (dummy_str1_dest_folder_name.Length > 0)
-                                                        memberStr = dummy_str1_dest_folder_name;
+                                                    if (mappedFolderName.Length > 0)
+                                                        memberStr = mappedFolderName;
 
                                                     // Same lookup and class choice as for the earlier
                                                     // segments. Every branch ends in break because this
@@ -504,17 +499,17 @@ namespace QuadeRio
                                                     FolderInfo subFolder = folderInfo_Write.GetSubFolder(memberStr, true);
                                                     if (subFolder == null)
                                                     {
-                                                        if (dummy_str_ori_folder.ToLower().EndsWith("_.db"))
+                                                        if (originalFolderName.ToLower().EndsWith("_.db"))
                                                         {
                                                             folderInfo_Write = folderInfo_Write.AddSubFolder(memberStr, "IPF.StickyNote");
                                                             break;
                                                         }
-                                                        else if (dummy_str_ori_folder.ToLower().EndsWith("nb") || blNoteBook)
+                                                        else if (originalFolderName.ToLower().EndsWith("nb") || blNoteBook)
                                                         {
                                                             folderInfo_Write = folderInfo_Write.AddSubFolder(memberStr, "IPF.StickyNote");
                                                             break;
                                                         }
-                                                        else if (dummy_str_ori_folder.ToLower().EndsWith("_c.ns"))
+                                                        else if (originalFolderName.ToLower().EndsWith("_c.ns"))
                                                         {
                                                             if (folderInfo_Write == personalStorage.RootFolder)
                                                             {
@@ -531,7 +526,7 @@ namespace QuadeRio
                                                                 folderInfo_Write = folderInfo_Write.AddSubFolder(memberStr, "IPF.Appointment");
                                                             break;
                                                         }
-                                                        else if (dummy_str_ori_folder.ToLower().EndsWith("_m.ns"))
+                                                        else if (originalFolderName.ToLower().EndsWith("_m.ns"))
                                                         {
                                                             if (folderInfo_Write == personalStorage.RootFolder)
                                                             {
@@ -551,7 +546,7 @@ namespace QuadeRio
                                                                 folderInfo_Write = folderInfo_Write.AddSubFolder(memberStr, "IPF.Contact");
                                                             break;
                                                         }
-                                                        else if (dummy_str_ori_folder.ToLower().EndsWith("_s.ns"))
+                                                        else if (originalFolderName.ToLower().EndsWith("_s.ns"))
                                                         {
                                                             if (folderInfo_Write == personalStorage.RootFolder)
                                                             {
@@ -568,7 +563,7 @@ namespace QuadeRio
                                                                 folderInfo_Write = folderInfo_Write.AddSubFolder(memberStr, "IPF.StickyNote");
                                                             break;
                                                         }
-                                                        else if (dummy_str_ori_folder.ToLower().EndsWith("_r.ns") || dummy_str_ori_folder.ToLower().EndsWith("_dr.ns"))
+                                                        else if (originalFolderName.ToLower().EndsWith("_r.ns") || originalFolderName.ToLower().EndsWith("_dr.ns"))
                                                         {
                                                             if (folderInfo_Write == personalStorage.RootFolder)
                                                             {
@@ -585,7 +580,7 @@ namespace QuadeRio
                                                                 folderInfo_Write = folderInfo_Write.AddSubFolder(memberStr, "IPF.Note");
                                                             break;
                                                         }
-                                                        else if (dummy_str_ori_folder.ToLower().EndsWith("_d.ns"))
+                                                        else if (originalFolderName.ToLower().EndsWith("_d.ns"))
                                                         {
                                                             if (folderInfo_Write == personalStorage.RootFolder)
                                                             {
@@ -602,12 +597,12 @@ namespace QuadeRio
                                                                 folderInfo_Write = folderInfo_Write.AddSubFolder(memberStr, "IPF.Note");
                                                             break;
                                                         }
-                                                        else if (dummy_str_ori_folder.ToLower().EndsWith("cal") || blCalander)
+                                                        else if (originalFolderName.ToLower().EndsWith("cal") || blCalendar)
                                                         {
                                                             folderInfo_Write = folderInfo_Write.AddSubFolder(memberStr, "IPF.Appointment");
                                                             break;
                                                         }
-                                                        else if (dummy_str_ori_folder.ToLower().EndsWith("cntct") || blContact)
+                                                        else if (originalFolderName.ToLower().EndsWith("cntct") || blContact)
                                                         {
                                                             folderInfo_Write = folderInfo_Write.AddSubFolder(memberStr, "IPF.Contact");
                                                             break;
@@ -633,31 +628,31 @@ namespace QuadeRio
                                             // through MapExtension like the other folder names.
                                             if (this.CprcheckBoxEvents.Checked)
                                             {
-                                                if (blCalander == true)
+                                                if (blCalendar == true)
                                                 {
-                                                    string strTempPath2ToUploadToCal = "Notes";
-                                                    String dummy_str1_Phmiddlename = string.Empty;
+                                                    string notesFolderName = "Notes";
+                                                    String mappedNotesFolderName = string.Empty;
                                                     if (this.Im_Encode_Folder_Name.Checked)
-                                                        dummy_str1_Phmiddlename = MapExtension(strTempPath2ToUploadToCal);
+                                                        mappedNotesFolderName = MapExtension(notesFolderName);
 
-                                                    string str1_dummy_str_ori_folder = strTempPath2ToUploadToCal;
-                                                    if (dummy_str1_Phmiddlename.Length > 0)
-                                                        strTempPath2ToUploadToCal = dummy_str1_Phmiddlename;
+                                                    string originalNotesFolderName = notesFolderName;
+                                                    if (mappedNotesFolderName.Length > 0)
+                                                        notesFolderName = mappedNotesFolderName;
 
-                                                    // folderInfobook was reset to the start folder for
+                                                    // notesFolderInfo was reset to the start folder for
                                                     // this view, so "Notes" is always looked up at that
                                                     // level, not under the folder the walk reached.
-                                                    FolderInfo subFolder = folderInfobook.GetSubFolder(strTempPath2ToUploadToCal, true);
+                                                    FolderInfo subFolder = notesFolderInfo.GetSubFolder(notesFolderName, true);
                                                     if (subFolder == null)
                                                     {
-                                                        // blCalander is true in this branch, so a missing
+                                                        // blCalendar is true in this branch, so a missing
                                                         // "Notes" folder is always created here, with class
                                                         // IPF.Appointment.
-                                                        if (str1_dummy_str_ori_folder.ToLower().EndsWith("cal") || blCalander)
-                                                            folderInfobook = folderInfobook.AddSubFolder(strTempPath2ToUploadToCal, "IPF.Appointment");
+                                                        if (originalNotesFolderName.ToLower().EndsWith("cal") || blCalendar)
+                                                            notesFolderInfo = notesFolderInfo.AddSubFolder(notesFolderName, "IPF.Appointment");
                                                     }
                                                     else
-                                                        folderInfobook = subFolder;
+                                                        notesFolderInfo = subFolder;
                                                 }
                                             }
                                         }
@@ -669,19 +664,19 @@ namespace QuadeRio
                                             // it below then contain a doubled separator, which
                                             // Windows path handling accepts. A folderPath without
                                             // a backslash is left unchanged.
-                                            if ((iSavingType == 9) && (blCalander == true))
+                                            if ((iSavingType == 9) && (blCalendar == true))
                                             {
                                                 int intPosLast = folderPath.LastIndexOf('\\');
 
                                                 if (intPosLast != -1)
                                                 {
-                                                    string dummy_folder_move_last = folderPath.Substring(intPosLast + 1);
+                                                    string lastFolderName = folderPath.Substring(intPosLast + 1);
                                                     folderPath = folderPath.Remove(intPosLast, folderPath.Length - intPosLast);
-                                                    folderPath = folderPath + "\\" + dummy_folder_move_last + "\\";
+                                                    folderPath = folderPath + "\\" + lastFolderName + "\\";
 
                                                     if (!Directory.Exists(folderPath))
                                                     {
-                                                        DirectoryInfo if_SI_1 = Directory.CreateDirectory(folderPath);
+                                                        Directory.CreateDirectory(folderPath);
                                                     }
                                                 }
                                             }
@@ -691,13 +686,13 @@ namespace QuadeRio
                                             // Segment names are only cut at '!'. Unlike the PST
                                             // walk, they are not passed through MapExtension, and
                                             // the view type plays no part here.
-                                            while (intPos1 != -1)
+                                            while (intPosSlash != -1)
                                             {
-                                                intPos1 = memberStr.IndexOf('\\');
+                                                intPosSlash = memberStr.IndexOf('\\');
 
-                                                if (intPos1 != -1)
+                                                if (intPosSlash != -1)
                                                 {
-                                                    string strFolderName = memberStr.Substring(0, intPos1);
+                                                    string strFolderName = memberStr.Substring(0, intPosSlash);
 
                                                     #region strFolderName
 
@@ -709,10 +704,10 @@ namespace QuadeRio
                                                     {
                                                     }
 
-                                                    int intPos2 = strFolderName.IndexOf('!', 0);
-                                                    if (intPos2 != -1)
+                                                    int intPosBang = strFolderName.IndexOf('!', 0);
+                                                    if (intPosBang != -1)
                                                     {
-                                                        strFolderName = strFolderName.Remove(intPos2, strFolderName.Length - intPos2);
+                                                        strFolderName = strFolderName.Remove(intPosBang, strFolderName.Length - intPosBang);
                                                     }
                                                     #endregion strFolderName
 
@@ -721,27 +716,27 @@ namespace QuadeRio
                                                     if (!Directory.Exists(folderPath + '\\' + strFolderName))
                                                     {
                                                         folderPath = folderPath + '\\' + strFolderName;
-                                                        DirectoryInfo if_SI_1 = Directory.CreateDirectory(folderPath);
+                                                        Directory.CreateDirectory(folderPath);
                                                     }
                                                     else
                                                     {
                                                         folderPath = folderPath + '\\' + strFolderName;
                                                     }
 
-                                                    memberStr = memberStr.Remove(0, intPos1 + 1);
+                                                    memberStr = memberStr.Remove(0, intPosSlash + 1);
                                                 }
                                                 else
                                                 {
-                                                    int intPos2 = memberStr.IndexOf('!', 0);
-                                                    if (intPos2 != -1)
+                                                    int intPosBang = memberStr.IndexOf('!', 0);
+                                                    if (intPosBang != -1)
                                                     {
-                                                        memberStr = memberStr.Remove(intPos2, memberStr.Length - intPos2);
+                                                        memberStr = memberStr.Remove(intPosBang, memberStr.Length - intPosBang);
                                                     }
 
                                                     if (!Directory.Exists(folderPath + '\\' + memberStr))
                                                     {
                                                         folderPath = folderPath + '\\' + memberStr;
-                                                        DirectoryInfo if_SI_1 = Directory.CreateDirectory(folderPath);
+                                                        Directory.CreateDirectory(folderPath);
                                                     }
                                                     else
                                                     {
@@ -756,26 +751,29 @@ namespace QuadeRio
                                             }
                                         }
 
-                                        // Events option on disk: a calendar view also gets a
-                                        // "Notes" directory under the caller's start path, and its
-                                        // calendar files are written there a second time.
+                                        // Events option: a calendar view also gets a "Notes"
+                                        // directory under the caller's start path, and the file
+                                        // targets write its calendar files there a second time.
+                                        // This block runs for every target, PST included: a PST
+                                        // run passes an empty folderPath, so "\Notes" is created
+                                        // at the root of the current drive.
                                         if (this.CprcheckBoxEvents.Checked)
                                         {
-                                            if (blCalander == true)
+                                            if (blCalendar == true)
                                             {
-                                                string strTempPath2ToUploadToNotesBook_NO = "Notes";
+                                                string notesDirName = "Notes";
 
-                                                // orignalfolderPath was reset to the start path for
+                                                // notesFolderPath was reset to the start path for
                                                 // this view, so "Notes" is always created directly
                                                 // under it.
-                                                if (!Directory.Exists(orignalfolderPath + '\\' + strTempPath2ToUploadToNotesBook_NO))
+                                                if (!Directory.Exists(notesFolderPath + '\\' + notesDirName))
                                                 {
-                                                    orignalfolderPath = orignalfolderPath + '\\' + strTempPath2ToUploadToNotesBook_NO;
-                                                    DirectoryInfo if_SI_1 = Directory.CreateDirectory(orignalfolderPath);
+                                                    notesFolderPath = notesFolderPath + '\\' + notesDirName;
+                                                    Directory.CreateDirectory(notesFolderPath);
                                                 }
                                                 else
                                                 {
-                                                    orignalfolderPath = orignalfolderPath + '\\' + strTempPath2ToUploadToNotesBook_NO;
+                                                    notesFolderPath = notesFolderPath + '\\' + notesDirName;
                                                 }
                                             }
                                         }
@@ -789,24 +787,24 @@ namespace QuadeRio
                                     // stays null. Each write below then throws inside the
                                     // per-document catch, and the view produces no MBOX output
                                     // while the loop carries on.
-                                    MboxrdStorageWriter boxrdStorageWriter = null;
+                                    MboxrdStorageWriter mboxWriter = null;
                                     FileStream fileStreamMbox = null;
                                     try
                                     {
                                         if (iSavingType == 4)
                                         {
-                                            string dummy1FolderPath2Vcf23 = string.Empty;
+                                            string mboxBaseName = string.Empty;
 
-                                            int intPosForCheckingProgress = folderPath.LastIndexOf('\\');
-                                            if (intPosForCheckingProgress != -1)
+                                            int intPosLastSlash = folderPath.LastIndexOf('\\');
+                                            if (intPosLastSlash != -1)
                                             {
-                                                dummy1FolderPath2Vcf23 = folderPath.Substring(intPosForCheckingProgress + 1);
+                                                mboxBaseName = folderPath.Substring(intPosLastSlash + 1);
                                             }
                                             // One MBOX file per directory, named after the
                                             // directory itself: "D:\out\Inbox" gives
                                             // "D:\out\Inbox\Inbox.mbox". When folderPath has no
                                             // backslash, the file name is just ".mbox" inside it.
-                                            String strMBoxFilePath = folderPath + "\\" + dummy1FolderPath2Vcf23 + ".mbox";
+                                            String strMBoxFilePath = folderPath + "\\" + mboxBaseName + ".mbox";
 
                                             // Append mode lets several views that map to the same
                                             // directory add to one MBOX file instead of replacing
@@ -818,12 +816,12 @@ namespace QuadeRio
                                                 // FileAccess.Write, and it positions writes at the
                                                 // end of the existing file.
                                                 fileStreamMbox = new FileStream(strMBoxFilePath, FileMode.Append, FileAccess.Write);
-                                                boxrdStorageWriter = new MboxrdStorageWriter(fileStreamMbox, false);
+                                                mboxWriter = new MboxrdStorageWriter(fileStreamMbox, false);
                                             }
                                             else
                                             {
                                                 fileStreamMbox = new FileStream(strMBoxFilePath, FileMode.Create, FileAccess.Write);
-                                                boxrdStorageWriter = new MboxrdStorageWriter(fileStreamMbox, false);
+                                                mboxWriter = new MboxrdStorageWriter(fileStreamMbox, false);
                                             }
                                         }
                                     }
@@ -836,7 +834,7 @@ namespace QuadeRio
                                         // One pass per document, in view order. The step to the
                                         // next entry sits after the per-document try, so a failing
                                         // document is skipped and the loop carries on.
-                                        while (v1 != null)
+                                        while (viewEntry != null)
                                         {
                                             try
                                             {
@@ -860,10 +858,7 @@ namespace QuadeRio
                                                 // k is raised before the document is processed, so a
                                                 // document that fails still uses up its number.
                                                 // Numbered file names therefore stay distinct within
-                                                // the view. k1 keeps the value before the increment,
-                                                // so the k1 + 1 passed to GetMessageFileName equals
-                                                // k.
-                                                int k1 = k;
+                                                // the view.
                                                 k += 1;
 
                                                 // Progress receives the running count within the
@@ -879,7 +874,7 @@ namespace QuadeRio
                                                 {
                                                     try
                                                     {
-                                                        Domino.NotesDocument notesdoc_Contact = v1.Document;
+                                                        Domino.NotesDocument notesdoc_Contact = viewEntry.Document;
                                                         MapiContact contact = new MapiContact();
 
                                                         // Each field is copied in its own try, so a missing
@@ -1245,8 +1240,8 @@ namespace QuadeRio
                                                                     // to a single file, Calander_cal.ics, through
                                                                     // GetFormatted. Any other value writes nothing for
                                                                     // the contact.
-                                                                    int fftest_dummy = this.vcfFormatIndex;
-                                                                    if (fftest_dummy == 0)
+                                                                    int vcfFormat = this.vcfFormatIndex;
+                                                                    if (vcfFormat == 0)
                                                                     {
                                                                         string strMsgFileName = string.Empty;
 
@@ -1257,7 +1252,7 @@ namespace QuadeRio
                                                                         if (vcardContact != null)
                                                                             vcardContact.Save(strMsgFileName, ContactSaveFormat.VCard);
                                                                     }
-                                                                    else if (fftest_dummy == 1 || fftest_dummy == 2 || fftest_dummy == 3 || fftest_dummy == 4)
+                                                                    else if (vcfFormat == 1 || vcfFormat == 2 || vcfFormat == 3 || vcfFormat == 4)
                                                                     {
                                                                         string strMsgFileName = string.Empty;
                                                                         strMsgFileName = folderPath + '\\' + "Calander" + "_" + "cal" + ".ics";
@@ -1269,9 +1264,9 @@ namespace QuadeRio
                                                                         // header text.
                                                                         if (!File.Exists(strMsgFileName))
                                                                         {
-                                                                            if (fftest_dummy == 1)
+                                                                            if (vcfFormat == 1)
                                                                             {
-                                                                                string strhtmlbodyShowRee_1234 = @"BEGIN:VCALENDAR
+                                                                                string calendarHeader = @"BEGIN:VCALENDAR
 METHOD:REQUEST
 VERSION:2.0
 PRODID:Microsoft Exchange Server 2010
@@ -1279,47 +1274,47 @@ PRODID:Microsoft Exchange Server 2010
 
                                                                                 // File.WriteAllText creates the file and writes the
                                                                                 // header as UTF-8 without a byte order mark.
-                                                                                File.WriteAllText(strMsgFileName, strhtmlbodyShowRee_1234);
+                                                                                File.WriteAllText(strMsgFileName, calendarHeader);
                                                                             }
-                                                                            else if (fftest_dummy == 2)
+                                                                            else if (vcfFormat == 2)
                                                                             {
-                                                                                string strhtmlbodyShowRee_1234 = @"BEGIN:VCALENDAR
+                                                                                string calendarHeader = @"BEGIN:VCALENDAR
 METHOD:REQUEST
 VERSION:2.0
 PRODID:Microsoft Exchange Server 2010
 ";
 
-                                                                                File.WriteAllText(strMsgFileName, strhtmlbodyShowRee_1234);
+                                                                                File.WriteAllText(strMsgFileName, calendarHeader);
                                                                             }
-                                                                            else if (fftest_dummy == 3)
+                                                                            else if (vcfFormat == 3)
                                                                             {
-                                                                                string strhtmlbodyShowRee_1234 = @"BEGIN:VCALENDAR
+                                                                                string calendarHeader = @"BEGIN:VCALENDAR
 METHOD:REQUEST
 VERSION:2.0
 PRODID:Microsoft Exchange Server 2010
 ";
 
-                                                                                File.WriteAllText(strMsgFileName, strhtmlbodyShowRee_1234);
+                                                                                File.WriteAllText(strMsgFileName, calendarHeader);
                                                                             }
-                                                                            else if (fftest_dummy == 4)
+                                                                            else if (vcfFormat == 4)
                                                                             {
-                                                                                string strhtmlbodyShowRee_1234 = @"BEGIN:VCALENDAR
+                                                                                string calendarHeader = @"BEGIN:VCALENDAR
 METHOD:REQUEST
 VERSION:2.0
 PRODID:Microsoft Exchange Server 2010
 ";
 
-                                                                                File.WriteAllText(strMsgFileName, strhtmlbodyShowRee_1234);
+                                                                                File.WriteAllText(strMsgFileName, calendarHeader);
                                                                             }
                                                                         }
 
-                                                                        string strhtmlbodyShowRee = string.Empty;
+                                                                        string contactText = string.Empty;
                                                                         // GetFormatted gives the text for the chosen format
                                                                         // index. That text is appended to the shared file of
                                                                         // the directory.
-                                                                        strhtmlbodyShowRee = GetFormatted(vcardContact, fftest_dummy);
+                                                                        contactText = GetFormatted(vcardContact, vcfFormat);
 
-                                                                        File.AppendAllText(strMsgFileName, strhtmlbodyShowRee);
+                                                                        File.AppendAllText(strMsgFileName, contactText);
                                                                     }
                                                                 }
                                                             }
@@ -1329,16 +1324,16 @@ PRODID:Microsoft Exchange Server 2010
                                                     {
                                                     }
                                                 }
-                                                else if (blCalander)
+                                                else if (blCalendar)
                                                 {
                                                     try
                                                     {
                                                         // Scratch file for this event in the view's temp
                                                         // folder, named after the document number, for
                                                         // example 7.ics.
-                                                        String strPath2 = folderX1_ + "\\" + k + ".ics";
+                                                        String scratchIcsPath = scratchFolder + "\\" + k + ".ics";
 
-                                                        Domino.NotesDocument notesdoc_Cal = v1.Document;
+                                                        Domino.NotesDocument notesdoc_Cal = viewEntry.Document;
 
                                                         string subject = string.Empty;
                                                         string startDateStr = string.Empty;
@@ -1346,11 +1341,11 @@ PRODID:Microsoft Exchange Server 2010
                                                         string body = string.Empty;
                                                         string location = string.Empty;
                                                         string repeats = string.Empty;
-                                                        string repeatnotime = string.Empty;
+                                                        string repeatFor = string.Empty;
                                                         string repeatfreq = string.Empty;
-                                                        string repeatweedate = string.Empty;
+                                                        string repeatRangeEnd = string.Empty;
                                                         string repeatInstances = string.Empty;
-                                                        int repeatnotimeCount = 0;
+                                                        int repeatInstanceCount = 0;
                                                         string repeatendType = string.Empty;
                                                         string sensitivityStr = string.Empty;
                                                         string repeatduration = string.Empty;
@@ -1363,7 +1358,7 @@ PRODID:Microsoft Exchange Server 2010
                                                         {
                                                             Domino.NotesItem item = notesdoc_Cal.GetFirstItem("Subject");
                                                             if (item.Text != null)
-                                                                subject = item.Text.ToString().Trim();
+                                                                subject = item.Text.Trim();
                                                         }
                                                         catch
                                                         {
@@ -1399,7 +1394,7 @@ PRODID:Microsoft Exchange Server 2010
                                                             // item.
                                                             Domino.NotesItem item = notesdoc_Cal.GetFirstItem("From");
                                                             if (item.Text != null)
-                                                                location = item.Text.ToString().Trim();
+                                                                location = item.Text.Trim();
                                                         }
                                                         catch
                                                         {
@@ -1409,7 +1404,7 @@ PRODID:Microsoft Exchange Server 2010
                                                         {
                                                             Domino.NotesItem item = notesdoc_Cal.GetFirstItem("Body");
                                                             if (item.Text != null)
-                                                                body = item.Text.ToString().Trim();
+                                                                body = item.Text.Trim();
                                                         }
                                                         catch
                                                         {
@@ -1419,7 +1414,7 @@ PRODID:Microsoft Exchange Server 2010
                                                         {
                                                             Domino.NotesItem item = notesdoc_Cal.GetFirstItem("EventType");
                                                             if (item.Text != null)
-                                                                repeats = item.Text.ToString().Trim();
+                                                                repeats = item.Text.Trim();
                                                         }
                                                         catch
                                                         {
@@ -1429,7 +1424,7 @@ PRODID:Microsoft Exchange Server 2010
                                                         {
                                                             Domino.NotesItem item = notesdoc_Cal.GetFirstItem("OrgConfidential");
                                                             if (item.Text != null)
-                                                                sensitivityStr = item.Text.ToString().Trim();
+                                                                sensitivityStr = item.Text.Trim();
                                                         }
                                                         catch
                                                         {
@@ -1439,7 +1434,7 @@ PRODID:Microsoft Exchange Server 2010
                                                         {
                                                             Domino.NotesItem item = notesdoc_Cal.GetFirstItem("RepeatEndType");
                                                             if (item.Text != null)
-                                                                repeatendType = item.Text.ToString().Trim();
+                                                                repeatendType = item.Text.Trim();
                                                         }
                                                         catch
                                                         {
@@ -1449,7 +1444,7 @@ PRODID:Microsoft Exchange Server 2010
                                                         {
                                                             Domino.NotesItem item = notesdoc_Cal.GetFirstItem("RepeatFor");
                                                             if (item.Text != null)
-                                                                repeatnotime = item.Text.ToString().Trim();
+                                                                repeatFor = item.Text.Trim();
                                                         }
                                                         catch
                                                         {
@@ -1488,13 +1483,13 @@ PRODID:Microsoft Exchange Server 2010
                                                                         intPos2 = repeatInstances.IndexOf(';');
                                                                         if (intPos2 != -1)
                                                                         {
-                                                                            repeatnotimeCount += 1;
+                                                                            repeatInstanceCount += 1;
 
                                                                             repeatInstances = repeatInstances.Remove(0, intPos2 + 1);
                                                                         }
                                                                         else
                                                                         {
-                                                                            repeatnotimeCount += 1;
+                                                                            repeatInstanceCount += 1;
                                                                         }
                                                                     }
                                                                 }
@@ -1530,7 +1525,7 @@ PRODID:Microsoft Exchange Server 2010
                                                             Domino.NotesItem item = notesdoc_Cal.GetFirstItem("RepeatRangeEnd");
                                                             if (item != null)
                                                                 if (item.Text != null)
-                                                                    repeatweedate = item.Text;
+                                                                    repeatRangeEnd = item.Text;
                                                         }
                                                         catch
                                                         {
@@ -1545,18 +1540,18 @@ PRODID:Microsoft Exchange Server 2010
                                                         // read, it throws and the calendar catch takes over.
                                                         // The document then produces no output in any
                                                         // format, including PST and DXL.
-                                                        Aspose.Email.Calendar.Appointment apointment = new Appointment(location, Convert.ToDateTime(startDateStr), Convert.ToDateTime(endDateStr), (MailAddress)null, mailAddrCollection);
+                                                        Aspose.Email.Calendar.Appointment appointment = new Appointment(location, Convert.ToDateTime(startDateStr), Convert.ToDateTime(endDateStr), (MailAddress)null, mailAddrCollection);
 
                                                         try
                                                         {
-                                                            apointment.Summary = subject;
+                                                            appointment.Summary = subject;
                                                         }
                                                         catch
                                                         {
                                                         }
                                                         try
                                                         {
-                                                            apointment.Description = body;
+                                                            appointment.Description = body;
                                                         }
                                                         catch
                                                         {
@@ -1564,7 +1559,7 @@ PRODID:Microsoft Exchange Server 2010
 
                                                         try
                                                         {
-                                                            apointment.Save(strPath2, AppointmentSaveFormat.Ics);
+                                                            appointment.Save(scratchIcsPath, AppointmentSaveFormat.Ics);
                                                         }
                                                         catch
                                                         { }
@@ -1574,34 +1569,34 @@ PRODID:Microsoft Exchange Server 2010
                                                         // attached further down. Any EventType other than
                                                         // DAILY, WEEKLY, MONTHLY or YEARLY leaves the event
                                                         // without recurrence.
-                                                        Aspose.Email.Mapi.MapiCalendarDailyRecurrencePattern strRepeatRecurrance = new MapiCalendarDailyRecurrencePattern();
+                                                        Aspose.Email.Mapi.MapiCalendarDailyRecurrencePattern dailyPattern = new MapiCalendarDailyRecurrencePattern();
 
                                                         try
                                                         {
                                                             if (repeats == "DAILY")
                                                             {
-                                                                strRepeatRecurrance.PatternType = Aspose.Email.Mapi.MapiCalendarRecurrencePatternType.Day;
+                                                                dailyPattern.PatternType = Aspose.Email.Mapi.MapiCalendarRecurrencePatternType.Day;
 
                                                                 if (repeatfreq.Length > 0)
-                                                                    strRepeatRecurrance.Period = (uint)Convert.ToInt16(repeatfreq);
+                                                                    dailyPattern.Period = (uint)Convert.ToInt16(repeatfreq);
                                                                 else
-                                                                    strRepeatRecurrance.Period = 1;
+                                                                    dailyPattern.Period = 1;
 
-                                                                // RepeatFor sets a count first, and a non-empty
-                                                                // RepeatInstances then replaces it. Convert.ToInt16
+                                                                // RepeatFor sets a count first, and any RepeatInstances
+                                                                // item, even an empty one, then replaces it. Convert.ToInt16
                                                                 // throws on text that is not a whole number in the
                                                                 // Int16 range. That ends this try with the pattern
                                                                 // only partly set, and the event is still exported
                                                                 // with it.
-                                                                if (repeatnotime.Length > 0)
+                                                                if (repeatFor.Length > 0)
                                                                 {
-                                                                    strRepeatRecurrance.EndType = Aspose.Email.Mapi.MapiCalendarRecurrenceEndType.EndAfterNOccurrences;
-                                                                    strRepeatRecurrance.OccurrenceCount = (uint)Convert.ToInt16(repeatnotime);
+                                                                    dailyPattern.EndType = Aspose.Email.Mapi.MapiCalendarRecurrenceEndType.EndAfterNOccurrences;
+                                                                    dailyPattern.OccurrenceCount = (uint)Convert.ToInt16(repeatFor);
                                                                 }
-                                                                if (repeatnotimeCount > 0)
+                                                                if (repeatInstanceCount > 0)
                                                                 {
-                                                                    strRepeatRecurrance.OccurrenceCount = (uint)repeatnotimeCount;
-                                                                    strRepeatRecurrance.EndType = Aspose.Email.Mapi.MapiCalendarRecurrenceEndType.EndAfterNOccurrences;
+                                                                    dailyPattern.OccurrenceCount = (uint)repeatInstanceCount;
+                                                                    dailyPattern.EndType = Aspose.Email.Mapi.MapiCalendarRecurrenceEndType.EndAfterNOccurrences;
                                                                 }
                                                             }
                                                         }
@@ -1609,107 +1604,107 @@ PRODID:Microsoft Exchange Server 2010
                                                         {
                                                         }
 
-                                                        Aspose.Email.Mapi.MapiCalendarWeeklyRecurrencePattern strRepeatRecurrance1 = new MapiCalendarWeeklyRecurrencePattern();
+                                                        Aspose.Email.Mapi.MapiCalendarWeeklyRecurrencePattern weeklyPattern = new MapiCalendarWeeklyRecurrencePattern();
                                                         try
                                                         {
                                                             if (repeats == "WEEKLY")
                                                             {
-                                                                strRepeatRecurrance1.PatternType = Aspose.Email.Mapi.MapiCalendarRecurrencePatternType.Week;
+                                                                weeklyPattern.PatternType = Aspose.Email.Mapi.MapiCalendarRecurrencePatternType.Week;
 
                                                                 if (repeatfreq.Length > 0)
-                                                                    strRepeatRecurrance1.Period = (uint)Convert.ToInt16(repeatfreq);
+                                                                    weeklyPattern.Period = (uint)Convert.ToInt16(repeatfreq);
                                                                 else
-                                                                    strRepeatRecurrance1.Period = 1;
+                                                                    weeklyPattern.Period = 1;
 
-                                                                if (repeatnotime.Length > 0)
+                                                                if (repeatFor.Length > 0)
                                                                 {
-                                                                    strRepeatRecurrance1.EndType = Aspose.Email.Mapi.MapiCalendarRecurrenceEndType.EndAfterNOccurrences;
-                                                                    strRepeatRecurrance1.OccurrenceCount = (uint)Convert.ToInt16(repeatnotime);
+                                                                    weeklyPattern.EndType = Aspose.Email.Mapi.MapiCalendarRecurrenceEndType.EndAfterNOccurrences;
+                                                                    weeklyPattern.OccurrenceCount = (uint)Convert.ToInt16(repeatFor);
                                                                 }
-                                                                if (repeatnotimeCount > 0)
+                                                                if (repeatInstanceCount > 0)
                                                                 {
-                                                                    strRepeatRecurrance1.OccurrenceCount = (uint)repeatnotimeCount;
-                                                                    strRepeatRecurrance1.EndType = Aspose.Email.Mapi.MapiCalendarRecurrenceEndType.EndAfterNOccurrences;
+                                                                    weeklyPattern.OccurrenceCount = (uint)repeatInstanceCount;
+                                                                    weeklyPattern.EndType = Aspose.Email.Mapi.MapiCalendarRecurrenceEndType.EndAfterNOccurrences;
                                                                 }
 
                                                                 // Weeks start on Sunday. RepeatRangeEnd is matched
                                                                 // as a three-letter day code. Codes other than SUN
                                                                 // to SAT leave DayOfWeek as the pattern was
                                                                 // constructed.
-                                                                strRepeatRecurrance1.WeekStartDay = System.DayOfWeek.Sunday;
+                                                                weeklyPattern.WeekStartDay = System.DayOfWeek.Sunday;
 
-                                                                if (repeatweedate == "SUN")
-                                                                    strRepeatRecurrance1.DayOfWeek = Aspose.Email.Mapi.MapiCalendarDayOfWeek.Sunday;
-                                                                else if (repeatweedate == "MON")
-                                                                    strRepeatRecurrance1.DayOfWeek = Aspose.Email.Mapi.MapiCalendarDayOfWeek.Monday;
-                                                                else if (repeatweedate == "TUE")
-                                                                    strRepeatRecurrance1.DayOfWeek = Aspose.Email.Mapi.MapiCalendarDayOfWeek.Tuesday;
-                                                                else if (repeatweedate == "WED")
-                                                                    strRepeatRecurrance1.DayOfWeek = Aspose.Email.Mapi.MapiCalendarDayOfWeek.Wednesday;
-                                                                else if (repeatweedate == "THU")
-                                                                    strRepeatRecurrance1.DayOfWeek = Aspose.Email.Mapi.MapiCalendarDayOfWeek.Thursday;
-                                                                else if (repeatweedate == "FRI")
-                                                                    strRepeatRecurrance1.DayOfWeek = Aspose.Email.Mapi.MapiCalendarDayOfWeek.Friday;
-                                                                else if (repeatweedate == "SAT")
-                                                                    strRepeatRecurrance1.DayOfWeek = Aspose.Email.Mapi.MapiCalendarDayOfWeek.Saturday;
+                                                                if (repeatRangeEnd == "SUN")
+                                                                    weeklyPattern.DayOfWeek = Aspose.Email.Mapi.MapiCalendarDayOfWeek.Sunday;
+                                                                else if (repeatRangeEnd == "MON")
+                                                                    weeklyPattern.DayOfWeek = Aspose.Email.Mapi.MapiCalendarDayOfWeek.Monday;
+                                                                else if (repeatRangeEnd == "TUE")
+                                                                    weeklyPattern.DayOfWeek = Aspose.Email.Mapi.MapiCalendarDayOfWeek.Tuesday;
+                                                                else if (repeatRangeEnd == "WED")
+                                                                    weeklyPattern.DayOfWeek = Aspose.Email.Mapi.MapiCalendarDayOfWeek.Wednesday;
+                                                                else if (repeatRangeEnd == "THU")
+                                                                    weeklyPattern.DayOfWeek = Aspose.Email.Mapi.MapiCalendarDayOfWeek.Thursday;
+                                                                else if (repeatRangeEnd == "FRI")
+                                                                    weeklyPattern.DayOfWeek = Aspose.Email.Mapi.MapiCalendarDayOfWeek.Friday;
+                                                                else if (repeatRangeEnd == "SAT")
+                                                                    weeklyPattern.DayOfWeek = Aspose.Email.Mapi.MapiCalendarDayOfWeek.Saturday;
                                                             }
                                                         }
                                                         catch
                                                         {
                                                         }
 
-                                                        MapiCalendarMonthlyRecurrencePattern strRepeatRecurrance2 = new MapiCalendarMonthlyRecurrencePattern();
+                                                        MapiCalendarMonthlyRecurrencePattern monthlyPattern = new MapiCalendarMonthlyRecurrencePattern();
                                                         try
                                                         {
                                                             if (repeats == "MONTHLY")
                                                             {
-                                                                strRepeatRecurrance2.PatternType = Aspose.Email.Mapi.MapiCalendarRecurrencePatternType.Month;
+                                                                monthlyPattern.PatternType = Aspose.Email.Mapi.MapiCalendarRecurrencePatternType.Month;
 
                                                                 if (repeatfreq.Length > 0)
-                                                                    strRepeatRecurrance2.Period = (uint)Convert.ToInt16(repeatfreq);
+                                                                    monthlyPattern.Period = (uint)Convert.ToInt16(repeatfreq);
                                                                 else
-                                                                    strRepeatRecurrance2.Period = 1;
+                                                                    monthlyPattern.Period = 1;
 
-                                                                if (repeatnotime.Length > 0)
+                                                                if (repeatFor.Length > 0)
                                                                 {
-                                                                    strRepeatRecurrance2.EndType = Aspose.Email.Mapi.MapiCalendarRecurrenceEndType.EndAfterNOccurrences;
-                                                                    strRepeatRecurrance2.OccurrenceCount = (uint)Convert.ToInt16(repeatnotime);
+                                                                    monthlyPattern.EndType = Aspose.Email.Mapi.MapiCalendarRecurrenceEndType.EndAfterNOccurrences;
+                                                                    monthlyPattern.OccurrenceCount = (uint)Convert.ToInt16(repeatFor);
                                                                 }
-                                                                if (repeatnotimeCount > 0)
+                                                                if (repeatInstanceCount > 0)
                                                                 {
-                                                                    strRepeatRecurrance2.OccurrenceCount = (uint)repeatnotimeCount;
-                                                                    strRepeatRecurrance2.EndType = Aspose.Email.Mapi.MapiCalendarRecurrenceEndType.EndAfterNOccurrences;
+                                                                    monthlyPattern.OccurrenceCount = (uint)repeatInstanceCount;
+                                                                    monthlyPattern.EndType = Aspose.Email.Mapi.MapiCalendarRecurrenceEndType.EndAfterNOccurrences;
                                                                 }
 
                                                                 // The day of month is set only when RepeatEndType is
                                                                 // "MTH_First", from RepeatRangeEnd read as a number.
-                                                                if (repeatendType == "MTH_First" && repeatweedate.Length > 0)
-                                                                    strRepeatRecurrance2.Day = (uint)Convert.ToInt16(repeatweedate);
+                                                                if (repeatendType == "MTH_First" && repeatRangeEnd.Length > 0)
+                                                                    monthlyPattern.Day = (uint)Convert.ToInt16(repeatRangeEnd);
                                                             }
                                                         }
                                                         catch
                                                         {
                                                         }
 
-                                                        Aspose.Email.Mapi.MapiCalendarRecurrencePattern strRepeatRecurrance3 = new MapiCalendarMonthlyRecurrencePattern();
+                                                        Aspose.Email.Mapi.MapiCalendarRecurrencePattern yearlyPattern = new MapiCalendarMonthlyRecurrencePattern();
                                                         try
                                                         {
                                                             if (repeats == "YEARLY")
                                                             {
                                                                 // A yearly event is expressed as a monthly pattern
                                                                 // with a period of 12 months.
-                                                                strRepeatRecurrance3.PatternType = Aspose.Email.Mapi.MapiCalendarRecurrencePatternType.Month;
-                                                                strRepeatRecurrance3.Period = 12;
+                                                                yearlyPattern.PatternType = Aspose.Email.Mapi.MapiCalendarRecurrencePatternType.Month;
+                                                                yearlyPattern.Period = 12;
 
-                                                                if (repeatnotime.Length > 0)
+                                                                if (repeatFor.Length > 0)
                                                                 {
-                                                                    strRepeatRecurrance3.EndType = Aspose.Email.Mapi.MapiCalendarRecurrenceEndType.EndAfterNOccurrences;
-                                                                    strRepeatRecurrance3.OccurrenceCount = (uint)Convert.ToInt16(repeatnotime);
+                                                                    yearlyPattern.EndType = Aspose.Email.Mapi.MapiCalendarRecurrenceEndType.EndAfterNOccurrences;
+                                                                    yearlyPattern.OccurrenceCount = (uint)Convert.ToInt16(repeatFor);
                                                                 }
-                                                                if (repeatnotimeCount > 0)
+                                                                if (repeatInstanceCount > 0)
                                                                 {
-                                                                    strRepeatRecurrance3.OccurrenceCount = (uint)repeatnotimeCount;
-                                                                    strRepeatRecurrance3.EndType = Aspose.Email.Mapi.MapiCalendarRecurrenceEndType.EndAfterNOccurrences;
+                                                                    yearlyPattern.OccurrenceCount = (uint)repeatInstanceCount;
+                                                                    yearlyPattern.EndType = Aspose.Email.Mapi.MapiCalendarRecurrenceEndType.EndAfterNOccurrences;
                                                                 }
                                                             }
                                                         }
@@ -1720,20 +1715,20 @@ PRODID:Microsoft Exchange Server 2010
                                                         // appointment built above. Summary and Description
                                                         // must therefore be set on the appointment before
                                                         // this line.
-                                                        MapiCalendar mapiCalendar = new MapiCalendar(apointment.Location, apointment.Summary, apointment.Description, apointment.StartDate, apointment.EndDate);
+                                                        MapiCalendar mapiCalendar = new MapiCalendar(appointment.Location, appointment.Summary, appointment.Description, appointment.StartDate, appointment.EndDate);
 
                                                         try
                                                         {
                                                             // The comparisons are exact and case-sensitive, so
                                                             // "Daily" gets no recurrence.
                                                             if (repeats == "DAILY")
-                                                                mapiCalendar.Recurrence = new MapiCalendarEventRecurrence() { RecurrencePattern = strRepeatRecurrance };
+                                                                mapiCalendar.Recurrence = new MapiCalendarEventRecurrence() { RecurrencePattern = dailyPattern };
                                                             else if (repeats == "WEEKLY")
-                                                                mapiCalendar.Recurrence = new MapiCalendarEventRecurrence() { RecurrencePattern = strRepeatRecurrance1 };
+                                                                mapiCalendar.Recurrence = new MapiCalendarEventRecurrence() { RecurrencePattern = weeklyPattern };
                                                             else if (repeats == "MONTHLY")
-                                                                mapiCalendar.Recurrence = new MapiCalendarEventRecurrence() { RecurrencePattern = strRepeatRecurrance2 };
+                                                                mapiCalendar.Recurrence = new MapiCalendarEventRecurrence() { RecurrencePattern = monthlyPattern };
                                                             else if (repeats == "YEARLY")
-                                                                mapiCalendar.Recurrence = new MapiCalendarEventRecurrence() { RecurrencePattern = strRepeatRecurrance3 };
+                                                                mapiCalendar.Recurrence = new MapiCalendarEventRecurrence() { RecurrencePattern = yearlyPattern };
                                                         }
                                                         catch
                                                         {
@@ -1771,7 +1766,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                 {
                                                                     try
                                                                     {
-                                                                        folderInfobook.AddMapiMessageItem(mapiCalendar);
+                                                                        notesFolderInfo.AddMapiMessageItem(mapiCalendar);
                                                                     }
                                                                     catch { }
                                                                 }
@@ -1796,7 +1791,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                 // written into the "Notes" directory.
                                                                 if (this.CprcheckBoxEvents.Checked)
                                                                 {
-                                                                    strMsgFileName_Cal = orignalfolderPath + '\\' + "Doc" + "_" + k + ".dxl";
+                                                                    strMsgFileName_Cal = notesFolderPath + '\\' + "Doc" + "_" + k + ".dxl";
 
                                                                     try
                                                                     {
@@ -1818,8 +1813,8 @@ PRODID:Microsoft Exchange Server 2010
 
                                                                 strMsgFileName = folderPath + '\\' + "Doc" + "_" + k + ".ics";
 
-                                                                String strFileNamePath1 = string.Empty;
-                                                                strFileNamePath1 = folderPath + '\\' + "Calendar" + ".ics";
+                                                                String calendarIcsPath = string.Empty;
+                                                                calendarIcsPath = folderPath + '\\' + "Calendar" + ".ics";
 
                                                                 if (mapiCalendar != null)
                                                                 {
@@ -1829,14 +1824,14 @@ PRODID:Microsoft Exchange Server 2010
                                                                     // single Doc_k.ics may stay beside Calendar.ics.
                                                                     try
                                                                     {
-                                                                        byte[] bytes11 = File.ReadAllBytes(strMsgFileName);
+                                                                        byte[] icsBytes = File.ReadAllBytes(strMsgFileName);
 
                                                                         // The file is decoded as UTF-8. File.AppendAllText
                                                                         // creates Calendar.ics on first use and writes UTF-8
                                                                         // without a byte order mark.
-                                                                        string mailString11 = System.Text.Encoding.UTF8.GetString(bytes11);
+                                                                        string icsText = System.Text.Encoding.UTF8.GetString(icsBytes);
 
-                                                                        File.AppendAllText(strFileNamePath1, mailString11);
+                                                                        File.AppendAllText(calendarIcsPath, icsText);
 
                                                                         File.Delete(strMsgFileName);
                                                                     }
@@ -1850,10 +1845,10 @@ PRODID:Microsoft Exchange Server 2010
                                                                 // own Calendar.ics.
                                                                 if (this.CprcheckBoxEvents.Checked)
                                                                 {
-                                                                    strMsgFileName = orignalfolderPath + '\\' + "Doc" + "_" + k + ".ics";
+                                                                    strMsgFileName = notesFolderPath + '\\' + "Doc" + "_" + k + ".ics";
 
-                                                                    strFileNamePath1 = string.Empty;
-                                                                    strFileNamePath1 = orignalfolderPath + '\\' + "Calendar" + ".ics";
+                                                                    calendarIcsPath = string.Empty;
+                                                                    calendarIcsPath = notesFolderPath + '\\' + "Calendar" + ".ics";
 
                                                                     if (mapiCalendar != null)
                                                                     {
@@ -1861,11 +1856,11 @@ PRODID:Microsoft Exchange Server 2010
 
                                                                         try
                                                                         {
-                                                                            byte[] bytes11 = File.ReadAllBytes(strMsgFileName);
+                                                                            byte[] icsBytes = File.ReadAllBytes(strMsgFileName);
 
-                                                                            string mailString11 = System.Text.Encoding.UTF8.GetString(bytes11);
+                                                                            string icsText = System.Text.Encoding.UTF8.GetString(icsBytes);
 
-                                                                            File.AppendAllText(strFileNamePath1, mailString11);
+                                                                            File.AppendAllText(calendarIcsPath, icsText);
 
                                                                             File.Delete(strMsgFileName);
                                                                         }
@@ -1886,18 +1881,18 @@ PRODID:Microsoft Exchange Server 2010
                                                     // Notebook entries are exported as MAPI tasks.
                                                     try
                                                     {
-                                                        Domino.NotesDocument notesdoc_Notes = v1.Document;
+                                                        Domino.NotesDocument notesdoc_Notes = viewEntry.Document;
 
                                                         string subject = string.Empty;
-                                                        string startDateStr = string.Empty;
-                                                        string endDateStr = string.Empty;
+                                                        string categoriesText = string.Empty;
+                                                        string colorText = string.Empty;
                                                         string body = string.Empty;
 
                                                         try
                                                         {
                                                             Domino.NotesItem item = notesdoc_Notes.GetFirstItem("Subject");
                                                             if (item.Text != null)
-                                                                subject = item.Text.ToString().Trim();
+                                                                subject = item.Text.Trim();
                                                         }
                                                         catch
                                                         {
@@ -1908,7 +1903,7 @@ PRODID:Microsoft Exchange Server 2010
                                                             Domino.NotesItem item = notesdoc_Notes.GetFirstItem("$Categories");
                                                             if (item != null)
                                                                 if (item.Text != null)
-                                                                    startDateStr = item.Text;
+                                                                    categoriesText = item.Text;
                                                         }
                                                         catch
                                                         {
@@ -1919,7 +1914,7 @@ PRODID:Microsoft Exchange Server 2010
                                                             Domino.NotesItem item = notesdoc_Notes.GetFirstItem("$Color");
                                                             if (item != null)
                                                                 if (item.Text != null)
-                                                                    endDateStr = item.Text;
+                                                                    colorText = item.Text;
                                                         }
                                                         catch
                                                         {
@@ -1929,7 +1924,7 @@ PRODID:Microsoft Exchange Server 2010
                                                         {
                                                             Domino.NotesItem item = notesdoc_Notes.GetFirstItem("Body");
                                                             if (item.Text != null)
-                                                                body = item.Text.ToString().Trim();
+                                                                body = item.Text.Trim();
                                                         }
                                                         catch
                                                         {
@@ -1938,25 +1933,25 @@ PRODID:Microsoft Exchange Server 2010
                                                         // Values that cannot be parsed stay at
                                                         // DateTime.MinValue instead of skipping the entry,
                                                         // so the note is exported even without usable dates.
-                                                        DateTime time1 = System.DateTime.MinValue;
-                                                        DateTime time2 = System.DateTime.MinValue;
+                                                        DateTime startDate = System.DateTime.MinValue;
+                                                        DateTime dueDate = System.DateTime.MinValue;
                                                         try
                                                         {
-                                                            time1 = Convert.ToDateTime(startDateStr);
+                                                            startDate = Convert.ToDateTime(categoriesText);
                                                         }
                                                         catch
                                                         {
                                                         }
                                                         try
                                                         {
-                                                            time2 = Convert.ToDateTime(endDateStr);
+                                                            dueDate = Convert.ToDateTime(colorText);
                                                         }
                                                         catch
                                                         {
                                                         }
                                                         // The task takes the subject, body and both dates
                                                         // read above.
-                                                        Aspose.Email.Mapi.MapiTask mapiTask = new Aspose.Email.Mapi.MapiTask(subject, body, time1, time2);
+                                                        Aspose.Email.Mapi.MapiTask mapiTask = new Aspose.Email.Mapi.MapiTask(subject, body, startDate, dueDate);
 
                                                         // Type 0 adds the task to the PST folder, and type
                                                         // 10 writes the DXL of the Notes document. Type 9
@@ -2004,17 +1999,17 @@ PRODID:Microsoft Exchange Server 2010
                                                     // Each mail is first built as an Aspose MailMessage
                                                     // from the Notes items, converted to MAPI, saved to
                                                     // this scratch file, and loaded again. Every target
-                                                    // below starts from the reloaded copy, email1.
-                                                    String strPath2 = folderX1_ + "\\" + k + ".eml";
+                                                    // below starts from the reloaded copy, reloadedEmail.
+                                                    String scratchMailPath = scratchFolder + "\\" + k + ".eml";
 
                                                     // Unlike the other branches, the mail branch has no
                                                     // try of its own at this level. A failure while
                                                     // reading the document is caught by the per-document
                                                     // catch, and the document is skipped.
-                                                    Domino.NotesDocument notesdoc = v1.Document;
+                                                    Domino.NotesDocument notesdoc = viewEntry.Document;
 
                                                     string subject = string.Empty;
-                                                    string from1 = string.Empty;
+                                                    string sendTo = string.Empty;
                                                     string from = string.Empty;
                                                     string cc = string.Empty;
                                                     string bcc = string.Empty;
@@ -2026,7 +2021,7 @@ PRODID:Microsoft Exchange Server 2010
                                                     {
                                                         Domino.NotesItem item = notesdoc.GetFirstItem("Subject");
                                                         if (item.Text != null)
-                                                            subject = item.Text.ToString().Trim();
+                                                            subject = item.Text.Trim();
                                                     }
                                                     catch
                                                     {
@@ -2037,26 +2032,26 @@ PRODID:Microsoft Exchange Server 2010
                                                     {
                                                         Domino.NotesItem item = notesdoc.GetFirstItem("SendTo");
                                                         if (item.Text != null)
-                                                            from1 = item.Text.ToString().Trim();
-                                                        if (from1.IndexOf("CN=", 0) == 0)
+                                                            sendTo = item.Text.Trim();
+                                                        if (sendTo.IndexOf("CN=", 0) == 0)
                                                         {
                                                             try
                                                             {
                                                                 item = notesdoc.GetFirstItem("SendTo");
                                                                 if (item.Text != null)
-                                                                    from1 = item.Text.ToString().Trim();
+                                                                    sendTo = item.Text.Trim();
                                                             }
                                                             catch
                                                             {
                                                             }
 
-                                                            if (from1.IndexOf("CN=", 0) == 0)
+                                                            if (sendTo.IndexOf("CN=", 0) == 0)
                                                             {
                                                                 try
                                                                 {
                                                                     item = notesdoc.GetFirstItem("SendTo");
                                                                     if (item.Text != null)
-                                                                        from1 = item.Text.ToString().Trim();
+                                                                        sendTo = item.Text.Trim();
                                                                 }
                                                                 catch
                                                                 {
@@ -2072,14 +2067,14 @@ PRODID:Microsoft Exchange Server 2010
                                                     {
                                                         Domino.NotesItem item = notesdoc.GetFirstItem("CopyTo");
                                                         if (item.Text != null)
-                                                            cc = item.Text.ToString().Trim();
+                                                            cc = item.Text.Trim();
                                                         if (cc.IndexOf("CN=", 0) == 0)
                                                         {
                                                             try
                                                             {
                                                                 item = notesdoc.GetFirstItem("CopyTo");
                                                                 if (item.Text != null)
-                                                                    cc = item.Text.ToString().Trim();
+                                                                    cc = item.Text.Trim();
                                                             }
                                                             catch
                                                             {
@@ -2094,14 +2089,14 @@ PRODID:Microsoft Exchange Server 2010
                                                     {
                                                         Domino.NotesItem item = notesdoc.GetFirstItem("BlindCopyTo");
                                                         if (item.Text != null)
-                                                            bcc = item.Text.ToString().Trim();
+                                                            bcc = item.Text.Trim();
                                                         if (bcc.IndexOf("CN=", 0) == 0)
                                                         {
                                                             try
                                                             {
                                                                 item = notesdoc.GetFirstItem("BlindCopyTo");
                                                                 if (item.Text != null)
-                                                                    bcc = item.Text.ToString().Trim();
+                                                                    bcc = item.Text.Trim();
                                                             }
                                                             catch
                                                             {
@@ -2116,14 +2111,14 @@ PRODID:Microsoft Exchange Server 2010
                                                     {
                                                         Domino.NotesItem item = notesdoc.GetFirstItem("From");
                                                         if (item.Text != null)
-                                                            from = item.Text.ToString().Trim();
+                                                            from = item.Text.Trim();
                                                         if (from.IndexOf("CN=", 0) == 0)
                                                         {
                                                             try
                                                             {
                                                                 item = notesdoc.GetFirstItem("From");
                                                                 if (item.Text != null)
-                                                                    from = item.Text.ToString().Trim();
+                                                                    from = item.Text.Trim();
                                                             }
                                                             catch
                                                             {
@@ -2135,7 +2130,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                 {
                                                                     item = notesdoc.GetFirstItem("INetFrom");
                                                                     if (item.Text != null)
-                                                                        from = item.Text.ToString().Trim();
+                                                                        from = item.Text.Trim();
                                                                 }
                                                                 catch
                                                                 {
@@ -2162,7 +2157,7 @@ PRODID:Microsoft Exchange Server 2010
                                                     {
                                                         Domino.NotesItem item = notesdoc.GetFirstItem("Body");
                                                         if (item.Text != null)
-                                                            body = item.Text.ToString().Trim();
+                                                            body = item.Text.Trim();
                                                     }
                                                     catch
                                                     {
@@ -2196,7 +2191,7 @@ PRODID:Microsoft Exchange Server 2010
                                                     }
                                                     try
                                                     {
-                                                        email.To = (MailAddressCollection)from1;
+                                                        email.To = (MailAddressCollection)sendTo;
                                                     }
                                                     catch
                                                     {
@@ -2252,35 +2247,35 @@ PRODID:Microsoft Exchange Server 2010
                                                     // Only items of type ATTACHMENT are used. The first
                                                     // value of such an item is taken as the attachment's
                                                     // file name within the document.
-                                                    foreach (Object item31 in Items)
+                                                    foreach (Object itemObject in Items)
                                                     {
                                                         try
                                                         {
                                                             // The cast can fail for a value that is not a
                                                             // NotesItem. The catch then skips that entry and the
                                                             // scan goes on.
-                                                            Domino.NotesItem nItem = (Domino.NotesItem)item31;
+                                                            Domino.NotesItem nItem = (Domino.NotesItem)itemObject;
                                                             if (nItem.type == IT_TYPE.ATTACHMENT)
                                                             {
-                                                                String filename2 = ((Object[])nItem.Values)[0].ToString();
+                                                                String attachmentName = ((Object[])nItem.Values)[0].ToString();
 
                                                                 // Path.GetFileName keeps the extracted file inside
                                                                 // the temp attachment folder even when the stored
                                                                 // name contains directory parts.
-                                                                String dummyAttach = folderX1 + "\\" + Path.GetFileName(filename2);
+                                                                String attachmentPath = extractFolder + "\\" + Path.GetFileName(attachmentName);
 
                                                                 // Attachment files are keyed by bare name inside the
                                                                 // view's temp folder. A file of the same name left by
                                                                 // an earlier document of the view is deleted first, so
                                                                 // it is never attached in place of this one.
-                                                                File.Delete(dummyAttach);
-                                                                ((Domino.NotesEmbeddedObject)notesdoc.GetAttachment(filename2)).ExtractFile(dummyAttach);
+                                                                File.Delete(attachmentPath);
+                                                                notesdoc.GetAttachment(attachmentName).ExtractFile(attachmentPath);
 
                                                                 // An attachment is added only if its file is
                                                                 // actually present after extraction. A failed
                                                                 // extraction drops just that attachment.
-                                                                if (File.Exists(dummyAttach))
-                                                                    email.Attachments.Add(new Aspose.Email.Attachment(dummyAttach));
+                                                                if (File.Exists(attachmentPath))
+                                                                    email.Attachments.Add(new Aspose.Email.Attachment(attachmentPath));
                                                             }
                                                         }
                                                         catch
@@ -2292,9 +2287,9 @@ PRODID:Microsoft Exchange Server 2010
                                                     {
                                                         // The message is converted to Unicode MAPI form and
                                                         // marked read, then saved to the scratch file.
-                                                        Aspose.Email.Mapi.MapiMessage message3 = Aspose.Email.Mapi.MapiMessage.FromMailMessage(email, Aspose.Email.Mapi.MapiConversionOptions.UnicodeFormat);
-                                                        message3.SetMessageFlags(MapiMessageFlags.MSGFLAG_READ);
-                                                        message3.Save(strPath2);
+                                                        Aspose.Email.Mapi.MapiMessage mapiMessage = Aspose.Email.Mapi.MapiMessage.FromMailMessage(email, Aspose.Email.Mapi.MapiConversionOptions.UnicodeFormat);
+                                                        mapiMessage.SetMessageFlags(MapiMessageFlags.MSGFLAG_READ);
+                                                        mapiMessage.Save(scratchMailPath);
                                                     }
                                                     catch
                                                     { }
@@ -2304,18 +2299,18 @@ PRODID:Microsoft Exchange Server 2010
                                                     // mail produces no output in any target format, PST
                                                     // included, because every branch below starts from
                                                     // the reloaded copy.
-                                                    if (File.Exists(strPath2))
+                                                    if (File.Exists(scratchMailPath))
                                                     {
                                                         try
                                                         {
-                                                            Aspose.Email.MailMessage email1 = Aspose.Email.MailMessage.Load(strPath2);
-                                                            Aspose.Email.Mapi.MapiMessage message3 = Aspose.Email.Mapi.MapiMessage.FromMailMessage(email1, Aspose.Email.Mapi.MapiConversionOptions.UnicodeFormat);
+                                                            Aspose.Email.MailMessage reloadedEmail = Aspose.Email.MailMessage.Load(scratchMailPath);
+                                                            Aspose.Email.Mapi.MapiMessage mapiMessage = Aspose.Email.Mapi.MapiMessage.FromMailMessage(reloadedEmail, Aspose.Email.Mapi.MapiConversionOptions.UnicodeFormat);
 
                                                             // Type 0 adds the message to the current PST folder.
                                                             // Every other type writes files below folderPath.
                                                             if (iSavingType == 0)
                                                             {
-                                                                folderInfo_Write.AddMessage(message3);
+                                                                folderInfo_Write.AddMessage(mapiMessage);
                                                             }
                                                             else if (iSavingType == 1)
                                                             {
@@ -2323,7 +2318,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                 String strMsgFileName = string.Empty;
                                                                 // GetMessageFileName derives the base file name from
                                                                 // the message and its number k.
-                                                                strMsgFileName = GetMessageFileName(email1, k1 + 1);
+                                                                strMsgFileName = GetMessageFileName(reloadedEmail, k);
 
                                                                 strFileNamePath = folderPath + '\\' + strMsgFileName + ".msg";
 
@@ -2346,15 +2341,15 @@ PRODID:Microsoft Exchange Server 2010
                                                                 // output below.
                                                                 try
                                                                 {
-                                                                    FileStream fileeStream = File.Create(strFileNamePath);
+                                                                    FileStream probeStream = File.Create(strFileNamePath);
                                                                     try
                                                                     {
                                                                         File.Create(strFileNamePath).Close();
                                                                     }
                                                                     finally
                                                                     {
-                                                                        if (fileeStream != null)
-                                                                            ((System.IDisposable)fileeStream).Dispose();
+                                                                        if (probeStream != null)
+                                                                            probeStream.Dispose();
                                                                     }
                                                                 }
                                                                 catch
@@ -2368,7 +2363,7 @@ PRODID:Microsoft Exchange Server 2010
 
                                                                 // DefaultMsgUnicode writes the message as a Unicode
                                                                 // MSG file.
-                                                                email1.Save(strFileNamePath, Aspose.Email.SaveOptions.DefaultMsgUnicode);
+                                                                reloadedEmail.Save(strFileNamePath, Aspose.Email.SaveOptions.DefaultMsgUnicode);
                                                             }
                                                             else if (iSavingType == 3)
                                                             {
@@ -2378,7 +2373,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                 {
                                                                     String strFileNamePath = string.Empty;
                                                                     String strMsgFileName = string.Empty;
-                                                                    strMsgFileName = GetMessageFileName(email1, k1 + 1);
+                                                                    strMsgFileName = GetMessageFileName(reloadedEmail, k);
 
                                                                     strFileNamePath = folderPath + '\\' + strMsgFileName + ".mhtml";
 
@@ -2390,15 +2385,15 @@ PRODID:Microsoft Exchange Server 2010
 
                                                                     try
                                                                     {
-                                                                        FileStream fileeStream = File.Create(strFileNamePath);
+                                                                        FileStream probeStream = File.Create(strFileNamePath);
                                                                         try
                                                                         {
                                                                             File.Create(strFileNamePath).Close();
                                                                         }
                                                                         finally
                                                                         {
-                                                                            if (fileeStream != null)
-                                                                                ((System.IDisposable)fileeStream).Dispose();
+                                                                            if (probeStream != null)
+                                                                                probeStream.Dispose();
                                                                         }
                                                                     }
                                                                     catch
@@ -2410,67 +2405,67 @@ PRODID:Microsoft Exchange Server 2010
                                                                     else
                                                                         strFileNamePath = folderPath + '\\' + k + ".mhtml";
 
-                                                                    email1.Save(strFileNamePath, Aspose.Email.SaveOptions.DefaultMhtml);
+                                                                    reloadedEmail.Save(strFileNamePath, Aspose.Email.SaveOptions.DefaultMhtml);
                                                                 }
                                                                 else
                                                                 {
                                                                     // The HTML path goes through a temporary k.msg. It
                                                                     // is loaded again and deleted once the HTML is
                                                                     // written.
-                                                                    String MSG_File_Path221 = folderPath + '\\' + k + ".msg";
-                                                                    email1.Save(MSG_File_Path221, Aspose.Email.SaveOptions.DefaultMsgUnicode);
+                                                                    String tempMsgPath = folderPath + '\\' + k + ".msg";
+                                                                    reloadedEmail.Save(tempMsgPath, Aspose.Email.SaveOptions.DefaultMsgUnicode);
 
                                                                     try
                                                                     {
-                                                                        Aspose.Email.MailMessage email11 = Aspose.Email.MailMessage.Load(MSG_File_Path221);
+                                                                        Aspose.Email.MailMessage htmlEmail = Aspose.Email.MailMessage.Load(tempMsgPath);
 
                                                                         String strMsgFileName = string.Empty;
-                                                                        String MSG_File_Path2 = string.Empty;
+                                                                        String htmlPath = string.Empty;
                                                                         // The same base name rules as for MSG apply, with
                                                                         // ".html" as the extension.
-                                                                        strMsgFileName = GetMessageFileName(email1, k1 + 1);
+                                                                        strMsgFileName = GetMessageFileName(reloadedEmail, k);
 
-                                                                        MSG_File_Path2 = folderPath + '\\' + strMsgFileName + ".html";
+                                                                        htmlPath = folderPath + '\\' + strMsgFileName + ".html";
 
-                                                                        if (File.Exists(MSG_File_Path2))
+                                                                        if (File.Exists(htmlPath))
                                                                         {
-                                                                            MSG_File_Path2 = string.Empty;
-                                                                            MSG_File_Path2 = folderPath + '\\' + strMsgFileName + "_" + k + ".html";
+                                                                            htmlPath = string.Empty;
+                                                                            htmlPath = folderPath + '\\' + strMsgFileName + "_" + k + ".html";
                                                                         }
 
                                                                         try
                                                                         {
-                                                                            FileStream fileeStream = File.Create(MSG_File_Path2);
+                                                                            FileStream probeStream = File.Create(htmlPath);
                                                                             try
                                                                             {
-                                                                                File.Create(MSG_File_Path2).Close();
+                                                                                File.Create(htmlPath).Close();
                                                                             }
                                                                             finally
                                                                             {
-                                                                                if (fileeStream != null)
-                                                                                    ((System.IDisposable)fileeStream).Dispose();
+                                                                                if (probeStream != null)
+                                                                                    probeStream.Dispose();
                                                                             }
                                                                         }
                                                                         catch
                                                                         {
                                                                         }
 
-                                                                        if (File.Exists(MSG_File_Path2))
-                                                                            File.Delete(MSG_File_Path2);
+                                                                        if (File.Exists(htmlPath))
+                                                                            File.Delete(htmlPath);
                                                                         else
-                                                                            MSG_File_Path2 = folderPath + '\\' + k + ".html";
+                                                                            htmlPath = folderPath + '\\' + k + ".html";
 
-                                                                        email11.Save(MSG_File_Path2, Aspose.Email.SaveOptions.DefaultHtml);
+                                                                        htmlEmail.Save(htmlPath, Aspose.Email.SaveOptions.DefaultHtml);
 
-                                                                        if (File.Exists(MSG_File_Path221))
-                                                                            File.Delete(MSG_File_Path221);
+                                                                        if (File.Exists(tempMsgPath))
+                                                                            File.Delete(tempMsgPath);
 
                                                                         // The bytes are the HTML exactly as Aspose wrote it.
                                                                         // They are read back before the same file is
                                                                         // overwritten with the header block below.
-                                                                        byte[] bytes = File.ReadAllBytes(MSG_File_Path2);
+                                                                        byte[] bytes = File.ReadAllBytes(htmlPath);
 
-                                                                        Aspose.Email.Mapi.MapiMessage message4 = Aspose.Email.Mapi.MapiMessage.FromMailMessage(email11, Aspose.Email.Mapi.MapiConversionOptions.UnicodeFormat);
+                                                                        Aspose.Email.Mapi.MapiMessage htmlMapiMessage = Aspose.Email.Mapi.MapiMessage.FromMailMessage(htmlEmail, Aspose.Email.Mapi.MapiConversionOptions.UnicodeFormat);
 
                                                                         string email_details = String.Empty;
 
@@ -2481,27 +2476,27 @@ PRODID:Microsoft Exchange Server 2010
                                                                         // FileName. Each name is followed by a comma, so two
                                                                         // attachments read "a.pdf,b.doc,". Attachments with
                                                                         // no name at all are not listed.
-                                                                        foreach (Aspose.Email.Mapi.MapiAttachment attch in message4.Attachments)
+                                                                        foreach (Aspose.Email.Mapi.MapiAttachment attch in htmlMapiMessage.Attachments)
                                                                         {
-                                                                            string fileName12 = string.Empty;
+                                                                            string attachmentName = string.Empty;
                                                                             if (attch.LongFileName != null)
-                                                                                fileName12 = attch.LongFileName;
+                                                                                attachmentName = attch.LongFileName;
                                                                             else if (attch.DisplayName != null)
-                                                                                fileName12 = attch.DisplayName;
+                                                                                attachmentName = attch.DisplayName;
                                                                             else if (attch.FileName != null)
-                                                                                fileName12 = attch.FileName;
+                                                                                attachmentName = attch.FileName;
 
-                                                                            if (fileName12.Length > 0)
+                                                                            if (attachmentName.Length > 0)
                                                                             {
-                                                                                attachmentStr += fileName12;
+                                                                                attachmentStr += attachmentName;
                                                                                 attachmentStr += ',';
                                                                             }
                                                                         }
 
-                                                                        string emailBody1 = string.Empty;
+                                                                        string charset = string.Empty;
                                                                         try
                                                                         {
-                                                                            emailBody1 = "utf-8";
+                                                                            charset = "utf-8";
                                                                         }
                                                                         catch
                                                                         {
@@ -2512,27 +2507,27 @@ PRODID:Microsoft Exchange Server 2010
                                                                         // HTML Aspose wrote, then "</body></html>". Fields
                                                                         // whose text is empty, or whose read throws, are
                                                                         // left out.
-                                                                        email_details = "<head><meta http-equiv=" + "Content-Type content=" + "text/html; charset=" + emailBody1 + "" + ">";
+                                                                        email_details = "<head><meta http-equiv=" + "Content-Type content=" + "text/html; charset=" + charset + ">";
                                                                         try
                                                                         {
-                                                                            if (email11.Date.ToString().Length > 0)
-                                                                                email_details = email_details + "<b>" + "Date" + ":" + "</b>" + " " + email11.Date.ToString() + "<br>";
+                                                                            if (htmlEmail.Date.ToString().Length > 0)
+                                                                                email_details = email_details + "<b>" + "Date" + ":" + "</b>" + " " + htmlEmail.Date.ToString() + "<br>";
                                                                         }
                                                                         catch
                                                                         {
                                                                         }
                                                                         try
                                                                         {
-                                                                            if ((email11.From).ToString().Length > 0)
-                                                                                email_details = email_details + "<b>" + "From" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.From).ToString()) + "<br>";
+                                                                            if ((htmlEmail.From).ToString().Length > 0)
+                                                                                email_details = email_details + "<b>" + "From" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((htmlEmail.From).ToString()) + "<br>";
                                                                         }
                                                                         catch
                                                                         {
                                                                         }
                                                                         try
                                                                         {
-                                                                            if ((email11.To).ToString().Length > 0)
-                                                                                email_details = email_details + "<b>" + "To" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.To).ToString()) + "<br>";
+                                                                            if ((htmlEmail.To).ToString().Length > 0)
+                                                                                email_details = email_details + "<b>" + "To" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((htmlEmail.To).ToString()) + "<br>";
                                                                         }
                                                                         catch
                                                                         {
@@ -2542,16 +2537,16 @@ PRODID:Microsoft Exchange Server 2010
                                                                         {
                                                                             // CC and BCC lines are added only when their
                                                                             // collections have entries.
-                                                                            if ((email11.CC).Count > 0)
-                                                                                email_details = email_details + "<b>" + "CC" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.CC).ToString()) + "<br>";
+                                                                            if ((htmlEmail.CC).Count > 0)
+                                                                                email_details = email_details + "<b>" + "CC" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((htmlEmail.CC).ToString()) + "<br>";
                                                                         }
                                                                         catch
                                                                         {
                                                                         }
                                                                         try
                                                                         {
-                                                                            if ((email11.Bcc).Count > 0)
-                                                                                email_details = email_details + "<b>" + "BCC" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.Bcc).ToString()) + "<br>";
+                                                                            if ((htmlEmail.Bcc).Count > 0)
+                                                                                email_details = email_details + "<b>" + "BCC" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((htmlEmail.Bcc).ToString()) + "<br>";
                                                                         }
                                                                         catch
                                                                         {
@@ -2559,15 +2554,15 @@ PRODID:Microsoft Exchange Server 2010
 
                                                                         try
                                                                         {
-                                                                            if (email11.Subject.ToString().Length > 0)
-                                                                                email_details = email_details + "<b>" + "Subject" + ":" + "</b>" + " " + email11.Subject.ToString() + "<br>";
+                                                                            if (htmlEmail.Subject.Length > 0)
+                                                                                email_details = email_details + "<b>" + "Subject" + ":" + "</b>" + " " + htmlEmail.Subject.ToString() + "<br>";
                                                                         }
                                                                         catch
                                                                         {
                                                                         }
 
                                                                         if (attachmentStr.Length > 0)
-                                                                            email_details = email_details + "<b>" + "Attachments" + ":" + "</b>" + " " + attachmentStr.ToString() + "<br>";
+                                                                            email_details = email_details + "<b>" + "Attachments" + ":" + "</b>" + " " + attachmentStr + "<br>";
 
                                                                         email_details += "</head>";
 
@@ -2577,7 +2572,7 @@ PRODID:Microsoft Exchange Server 2010
 
                                                                         // Overwrites the HTML file in place with the header
                                                                         // block followed by the original HTML.
-                                                                        File.WriteAllBytes(MSG_File_Path2, System.Text.Encoding.UTF8.GetBytes(email_details));
+                                                                        File.WriteAllBytes(htmlPath, System.Text.Encoding.UTF8.GetBytes(email_details));
                                                                     }
                                                                     catch
                                                                     {
@@ -2586,137 +2581,120 @@ PRODID:Microsoft Exchange Server 2010
                                                             }
                                                             else if (iSavingType == 2)
                                                             {
-                                                                String dummy1FolderPath2Eml = string.Empty;
-                                                                String dummyPstFile1 = string.Empty;
-                                                                dummy1FolderPath2Eml = GetMessageFileName(email1, k1 + 1);
-                                                                dummyPstFile1 = folderPath + '\\' + dummy1FolderPath2Eml + ".eml";
+                                                                String strMsgFileName = string.Empty;
+                                                                String strFileNamePath = string.Empty;
+                                                                strMsgFileName = GetMessageFileName(reloadedEmail, k);
+                                                                strFileNamePath = folderPath + '\\' + strMsgFileName + ".eml";
 
-                                                                if (File.Exists(dummyPstFile1))
+                                                                if (File.Exists(strFileNamePath))
                                                                 {
-                                                                    dummyPstFile1 = string.Empty;
-                                                                    dummyPstFile1 = folderPath + '\\' + dummy1FolderPath2Eml + "_" + k + ".eml";
+                                                                    strFileNamePath = string.Empty;
+                                                                    strFileNamePath = folderPath + '\\' + strMsgFileName + "_" + k + ".eml";
                                                                 }
 
                                                                 try
                                                                 {
-                                                                    FileStream fileeStream = File.Create(dummyPstFile1);
+                                                                    FileStream probeStream = File.Create(strFileNamePath);
                                                                     try
                                                                     {
-                                                                        File.Create(dummyPstFile1).Close();
+                                                                        File.Create(strFileNamePath).Close();
                                                                     }
                                                                     finally
                                                                     {
-                                                                        if (fileeStream != null)
-                                                                            ((System.IDisposable)fileeStream).Dispose();
+                                                                        if (probeStream != null)
+                                                                            probeStream.Dispose();
                                                                     }
                                                                 }
                                                                 catch
                                                                 {
                                                                 }
-                                                                if (File.Exists(dummyPstFile1))
-                                                                    File.Delete(dummyPstFile1);
+                                                                if (File.Exists(strFileNamePath))
+                                                                    File.Delete(strFileNamePath);
                                                                 else
-                                                                    dummyPstFile1 = folderPath + '\\' + k + ".eml";
+                                                                    strFileNamePath = folderPath + '\\' + k + ".eml";
 
                                                                 // emailFormatIndex 3 adds ".tnef" after the
                                                                 // extension, giving "Report.eml.tnef". The content
                                                                 // is still saved with the default EML options.
                                                                 if (this.emailFormatIndex == 3)
-                                                                    dummyPstFile1 += ".tnef";
+                                                                    strFileNamePath += ".tnef";
 
-                                                                email1.Save(dummyPstFile1, Aspose.Email.SaveOptions.DefaultEml);
+                                                                reloadedEmail.Save(strFileNamePath, Aspose.Email.SaveOptions.DefaultEml);
                                                             }
                                                             else if (iSavingType == 4)
-                                                                boxrdStorageWriter.WriteMessage(email1);
+                                                                mboxWriter.WriteMessage(reloadedEmail);
                                                             else if (iSavingType == 5)
                                                             {
                                                                 // Type 5 PDF: the mail goes through a temporary
                                                                 // k.msg and then k.html carrying the header block.
                                                                 // The HTML converter turns that into a PDF, and
                                                                 // attachments are embedded afterwards.
-                                                                String MSG_File_Path22 = folderPath + '\\' + k + ".msg";
-                                                                email1.Save(MSG_File_Path22, Aspose.Email.SaveOptions.DefaultMsgUnicode);
+                                                                String tempMsgPath = folderPath + '\\' + k + ".msg";
+                                                                reloadedEmail.Save(tempMsgPath, Aspose.Email.SaveOptions.DefaultMsgUnicode);
 
                                                                 try
                                                                 {
-                                                                    Aspose.Email.MailMessage email11 = Aspose.Email.MailMessage.Load(MSG_File_Path22);
-                                                                    String MSG_File_Path2 = folderPath + '\\' + k + ".html";
-                                                                    email11.Save(MSG_File_Path2, Aspose.Email.SaveOptions.DefaultHtml);
+                                                                    Aspose.Email.MailMessage htmlEmail = Aspose.Email.MailMessage.Load(tempMsgPath);
+                                                                    String htmlPath = folderPath + '\\' + k + ".html";
+                                                                    htmlEmail.Save(htmlPath, Aspose.Email.SaveOptions.DefaultHtml);
 
-                                                                    if (File.Exists(MSG_File_Path22))
-                                                                        File.Delete(MSG_File_Path22);
+                                                                    if (File.Exists(tempMsgPath))
+                                                                        File.Delete(tempMsgPath);
 
-                                                                    byte[] bytes = File.ReadAllBytes(MSG_File_Path2);
+                                                                    byte[] bytes = File.ReadAllBytes(htmlPath);
 
-                                                                    Aspose.Email.Mapi.MapiMessage message4 = Aspose.Email.Mapi.MapiMessage.FromMailMessage(email11, Aspose.Email.Mapi.MapiConversionOptions.UnicodeFormat);
+                                                                    Aspose.Email.Mapi.MapiMessage htmlMapiMessage = Aspose.Email.Mapi.MapiMessage.FromMailMessage(htmlEmail, Aspose.Email.Mapi.MapiConversionOptions.UnicodeFormat);
 
                                                                     string email_details = String.Empty;
 
                                                                     string attachmentStr = string.Empty;
 
-                                                                    foreach (Aspose.Email.Mapi.MapiAttachment attch in message4.Attachments)
+                                                                    foreach (Aspose.Email.Mapi.MapiAttachment attch in htmlMapiMessage.Attachments)
                                                                     {
-                                                                        string fileName12 = string.Empty;
+                                                                        string attachmentName = string.Empty;
                                                                         if (attch.LongFileName != null)
-                                                                            fileName12 = attch.LongFileName;
+                                                                            attachmentName = attch.LongFileName;
                                                                         else if (attch.DisplayName != null)
-                                                                            fileName12 = attch.DisplayName;
+                                                                            attachmentName = attch.DisplayName;
                                                                         else if (attch.FileName != null)
-                                                                            fileName12 = attch.FileName;
+                                                                            attachmentName = attch.FileName;
 
-                                                                        if (fileName12.Length > 0)
+                                                                        if (attachmentName.Length > 0)
                                                                         {
-                                                                            attachmentStr += fileName12;
+                                                                            attachmentStr += attachmentName;
                                                                             attachmentStr += ',';
                                                                         }
                                                                     }
 
-                                                                    string emailBody1 = string.Empty;
+                                                                    string charset = string.Empty;
                                                                     try
                                                                     {
-                                                                        emailBody1 = "utf-8";
+                                                                        charset = "utf-8";
                                                                     }
                                                                     catch
                                                                     {
                                                                     }
-                                                                    email_details = "<head><meta http-equiv=" + "Content-Type content=" + "text/html; charset=" + emailBody1 + "" + ">";
+                                                                    email_details = "<head><meta http-equiv=" + "Content-Type content=" + "text/html; charset=" + charset + ">";
                                                                     try
                                                                     {
-                                                                        if (email11.Date.ToString().Length > 0)
-                                                                            email_details = email_details + "<b>" + "Date" + ":" + "</b>" + " " + email11.Date.ToString() + "<br>";
-                                                                    }
-                                                                    catch
-                                                                    {
-                                                                    }
-                                                                    try
-                                                                    {
-                                                                        if ((email11.From).ToString().Length > 0)
-                                                                            email_details = email_details + "<b>" + "From" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.From).ToString()) + "<br>";
+                                                                        if (htmlEmail.Date.ToString().Length > 0)
+                                                                            email_details = email_details + "<b>" + "Date" + ":" + "</b>" + " " + htmlEmail.Date.ToString() + "<br>";
                                                                     }
                                                                     catch
                                                                     {
                                                                     }
                                                                     try
                                                                     {
-                                                                        if ((email11.To).ToString().Length > 0)
-                                                                            email_details = email_details + "<b>" + "To" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.To).ToString()) + "<br>";
-                                                                    }
-                                                                    catch
-                                                                    {
-                                                                    }
-
-                                                                    try
-                                                                    {
-                                                                        if ((email11.CC).Count > 0)
-                                                                            email_details = email_details + "<b>" + "CC" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.CC).ToString()) + "<br>";
+                                                                        if ((htmlEmail.From).ToString().Length > 0)
+                                                                            email_details = email_details + "<b>" + "From" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((htmlEmail.From).ToString()) + "<br>";
                                                                     }
                                                                     catch
                                                                     {
                                                                     }
                                                                     try
                                                                     {
-                                                                        if ((email11.Bcc).Count > 0)
-                                                                            email_details = email_details + "<b>" + "BCC" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.Bcc).ToString()) + "<br>";
+                                                                        if ((htmlEmail.To).ToString().Length > 0)
+                                                                            email_details = email_details + "<b>" + "To" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((htmlEmail.To).ToString()) + "<br>";
                                                                     }
                                                                     catch
                                                                     {
@@ -2724,15 +2702,32 @@ PRODID:Microsoft Exchange Server 2010
 
                                                                     try
                                                                     {
-                                                                        if (email11.Subject.ToString().Length > 0)
-                                                                            email_details = email_details + "<b>" + "Subject" + ":" + "</b>" + " " + email11.Subject.ToString() + "<br>";
+                                                                        if ((htmlEmail.CC).Count > 0)
+                                                                            email_details = email_details + "<b>" + "CC" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((htmlEmail.CC).ToString()) + "<br>";
+                                                                    }
+                                                                    catch
+                                                                    {
+                                                                    }
+                                                                    try
+                                                                    {
+                                                                        if ((htmlEmail.Bcc).Count > 0)
+                                                                            email_details = email_details + "<b>" + "BCC" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((htmlEmail.Bcc).ToString()) + "<br>";
+                                                                    }
+                                                                    catch
+                                                                    {
+                                                                    }
+
+                                                                    try
+                                                                    {
+                                                                        if (htmlEmail.Subject.Length > 0)
+                                                                            email_details = email_details + "<b>" + "Subject" + ":" + "</b>" + " " + htmlEmail.Subject.ToString() + "<br>";
                                                                     }
                                                                     catch
                                                                     {
                                                                     }
 
                                                                     if (attachmentStr.Length > 0)
-                                                                        email_details = email_details + "<b>" + "Attachments" + ":" + "</b>" + " " + attachmentStr.ToString() + "<br>";
+                                                                        email_details = email_details + "<b>" + "Attachments" + ":" + "</b>" + " " + attachmentStr + "<br>";
 
                                                                     email_details += "</head>";
 
@@ -2740,14 +2735,14 @@ PRODID:Microsoft Exchange Server 2010
 
                                                                     email_details += "</body></html>";
 
-                                                                    File.WriteAllBytes(MSG_File_Path2, System.Text.Encoding.UTF8.GetBytes(email_details));
+                                                                    File.WriteAllBytes(htmlPath, System.Text.Encoding.UTF8.GetBytes(email_details));
 
                                                                     String strMsgFileName = string.Empty;
                                                                     String strFileNamePath = string.Empty;
                                                                     // The PDF is named from the reloaded message, with
                                                                     // the same clash and probe rules as the other named
                                                                     // outputs.
-                                                                    strMsgFileName = GetMessageFileName(email11, k1 + 1);
+                                                                    strMsgFileName = GetMessageFileName(htmlEmail, k);
 
                                                                     strFileNamePath = folderPath + '\\' + strMsgFileName + ".pdf";
 
@@ -2759,15 +2754,15 @@ PRODID:Microsoft Exchange Server 2010
 
                                                                     try
                                                                     {
-                                                                        FileStream fileeStream = File.Create(strFileNamePath);
+                                                                        FileStream probeStream = File.Create(strFileNamePath);
                                                                         try
                                                                         {
                                                                             File.Create(strFileNamePath).Close();
                                                                         }
                                                                         finally
                                                                         {
-                                                                            if (fileeStream != null)
-                                                                                ((System.IDisposable)fileeStream).Dispose();
+                                                                            if (probeStream != null)
+                                                                                probeStream.Dispose();
                                                                         }
                                                                     }
                                                                     catch
@@ -2779,14 +2774,14 @@ PRODID:Microsoft Exchange Server 2010
                                                                     else
                                                                         strFileNamePath = folderPath + '\\' + k + ".pdf";
 
-                                                                    String MSG_File_Path_dummy = strFileNamePath;
+                                                                    String pdfRenderPath = strFileNamePath;
 
                                                                     // With attachments, the HTML is first rendered to
                                                                     // temp_file.pdf, because the stamper below reads one
                                                                     // file while writing another. Without attachments,
                                                                     // it is rendered straight to the final name.
-                                                                    if (message4.Attachments.Count > 0)
-                                                                        MSG_File_Path_dummy = folderPath + '\\' + "temp_file" + ".pdf";
+                                                                    if (htmlMapiMessage.Attachments.Count > 0)
+                                                                        pdfRenderPath = folderPath + '\\' + "temp_file" + ".pdf";
 
                                                                     // The HTML converter renders the HTML file written
                                                                     // above, including the header block.
@@ -2794,7 +2789,7 @@ PRODID:Microsoft Exchange Server 2010
 
                                                                     try
                                                                     {
-                                                                        htmlToPdf.GeneratePdfFromFile(MSG_File_Path2, null, MSG_File_Path_dummy);
+                                                                        htmlToPdf.GeneratePdfFromFile(htmlPath, null, pdfRenderPath);
                                                                     }
                                                                     catch
                                                                     {
@@ -2805,32 +2800,32 @@ PRODID:Microsoft Exchange Server 2010
                                                                     // directory. This retry has no try of its own, so a
                                                                     // second failure skips the whole message through the
                                                                     // catch below.
-                                                                    if (!File.Exists(MSG_File_Path_dummy))
+                                                                    if (!File.Exists(pdfRenderPath))
                                                                     {
-                                                                        String tempPath = Path.GetTempPath();
-                                                                        String tempPath1 = Path.GetTempPath();
-                                                                        tempPath1 = tempPath1 + "temp_file" + ".pdf";
+                                                                        String tempHtmlPath = Path.GetTempPath();
+                                                                        String tempPdfPath = Path.GetTempPath();
+                                                                        tempPdfPath = tempPdfPath + "temp_file" + ".pdf";
 
-                                                                        tempPath = tempPath + "temp_file" + ".html";
+                                                                        tempHtmlPath = tempHtmlPath + "temp_file" + ".html";
 
-                                                                        if (File.Exists(MSG_File_Path2))
-                                                                            File.Copy(MSG_File_Path2, tempPath, true);
+                                                                        if (File.Exists(htmlPath))
+                                                                            File.Copy(htmlPath, tempHtmlPath, true);
 
-                                                                        htmlToPdf.GeneratePdfFromFile(tempPath, null, tempPath1);
-                                                                        if (File.Exists(tempPath1))
-                                                                            File.Copy(tempPath1, MSG_File_Path_dummy, true);
+                                                                        htmlToPdf.GeneratePdfFromFile(tempHtmlPath, null, tempPdfPath);
+                                                                        if (File.Exists(tempPdfPath))
+                                                                            File.Copy(tempPdfPath, pdfRenderPath, true);
 
-                                                                        File.Delete(tempPath);
-                                                                        File.Delete(tempPath1);
+                                                                        File.Delete(tempHtmlPath);
+                                                                        File.Delete(tempPdfPath);
                                                                     }
 
                                                                     // The stamper always writes temp_file1.pdf. With
                                                                     // attachments, that copy becomes the final file.
                                                                     // Without attachments it is deleted, and the PDF
                                                                     // rendered directly stays.
-                                                                    String MSG_File_Path_dummy1 = folderPath + '\\' + "temp_file1" + ".pdf";
-                                                                    iTextSharp.text.pdf.PdfReader reader = new iTextSharp.text.pdf.PdfReader(MSG_File_Path_dummy);
-                                                                    FileStream fileStream = new FileStream(MSG_File_Path_dummy1, FileMode.Create);
+                                                                    String stampedPdfPath = folderPath + '\\' + "temp_file1" + ".pdf";
+                                                                    iTextSharp.text.pdf.PdfReader reader = new iTextSharp.text.pdf.PdfReader(pdfRenderPath);
+                                                                    FileStream fileStream = new FileStream(stampedPdfPath, FileMode.Create);
 
                                                                     iTextSharp.text.pdf.PdfStamper stamper = new iTextSharp.text.pdf.PdfStamper(reader, fileStream);
                                                                     PdfWriter writer = stamper.Writer;
@@ -2838,25 +2833,25 @@ PRODID:Microsoft Exchange Server 2010
                                                                     // The names are resolved in the same order as for
                                                                     // the header: LongFileName, then DisplayName, then
                                                                     // FileName.
-                                                                    foreach (Aspose.Email.Mapi.MapiAttachment attch in message4.Attachments)
+                                                                    foreach (Aspose.Email.Mapi.MapiAttachment attch in htmlMapiMessage.Attachments)
                                                                     {
-                                                                        string fileName12 = string.Empty;
+                                                                        string attachmentName = string.Empty;
                                                                         if (attch.LongFileName != null)
-                                                                            fileName12 = attch.LongFileName;
+                                                                            attachmentName = attch.LongFileName;
                                                                         else if (attch.DisplayName != null)
-                                                                            fileName12 = attch.DisplayName;
+                                                                            attachmentName = attch.DisplayName;
                                                                         else if (attch.FileName != null)
-                                                                            fileName12 = attch.FileName;
+                                                                            attachmentName = attch.FileName;
 
                                                                         try
                                                                         {
-                                                                            if (fileName12 != null)
+                                                                            if (attachmentName != null)
                                                                             {
                                                                                 // Each attachment is saved beside the output under
                                                                                 // its bare name, embedded into the PDF under that
                                                                                 // path, and then deleted. An attachment that fails
                                                                                 // is left out without stopping the others.
-                                                                                String sFile = folderPath + '\\' + Path.GetFileName(fileName12);
+                                                                                String sFile = folderPath + '\\' + Path.GetFileName(attachmentName);
                                                                                 attch.Save(sFile);
                                                                                 PdfFileSpecification fs = PdfFileSpecification.FileEmbedded(writer, sFile, sFile, null);
                                                                                 writer.AddFileAttachment(sFile, fs);
@@ -2872,27 +2867,27 @@ PRODID:Microsoft Exchange Server 2010
                                                                     // that file is copied or deleted below.
                                                                     stamper.Close();
 
-                                                                    if (File.Exists(MSG_File_Path_dummy1) && message4.Attachments.Count > 0)
+                                                                    if (File.Exists(stampedPdfPath) && htmlMapiMessage.Attachments.Count > 0)
                                                                     {
-                                                                        if (File.Exists(MSG_File_Path_dummy))
-                                                                            File.Delete(MSG_File_Path_dummy);
+                                                                        if (File.Exists(pdfRenderPath))
+                                                                            File.Delete(pdfRenderPath);
 
                                                                         // The final name was freed by the probe above, so
                                                                         // this copy without overwrite does not meet an
                                                                         // existing file of that name.
-                                                                        File.Copy(MSG_File_Path_dummy1, strFileNamePath);
-                                                                        File.Delete(MSG_File_Path_dummy1);
+                                                                        File.Copy(stampedPdfPath, strFileNamePath);
+                                                                        File.Delete(stampedPdfPath);
                                                                     }
                                                                     else
                                                                     {
-                                                                        if (File.Exists(MSG_File_Path_dummy1))
-                                                                            File.Delete(MSG_File_Path_dummy1);
+                                                                        if (File.Exists(stampedPdfPath))
+                                                                            File.Delete(stampedPdfPath);
                                                                     }
 
                                                                     // The intermediate HTML is removed, so only the PDF
                                                                     // stays in the directory.
-                                                                    if (File.Exists(MSG_File_Path2))
-                                                                        File.Delete(MSG_File_Path2);
+                                                                    if (File.Exists(htmlPath))
+                                                                        File.Delete(htmlPath);
                                                                 }
                                                                 catch
                                                                 {
@@ -2904,37 +2899,37 @@ PRODID:Microsoft Exchange Server 2010
                                                                 // k.eml and k.html. MailPrinter then prints it from
                                                                 // the message whose HTML body carries the header
                                                                 // block.
-                                                                String MSG_File_Path = folderPath + '\\' + k + ".eml";
-                                                                email1.Save(MSG_File_Path, Aspose.Email.SaveOptions.DefaultEml);
+                                                                String tempEmlPath = folderPath + '\\' + k + ".eml";
+                                                                reloadedEmail.Save(tempEmlPath, Aspose.Email.SaveOptions.DefaultEml);
 
                                                                 try
                                                                 {
-                                                                    Aspose.Email.MailMessage email11 = Aspose.Email.MailMessage.Load(MSG_File_Path);
-                                                                    String MSG_File_Path2 = folderPath + '\\' + k + ".html";
-                                                                    email11.Save(MSG_File_Path2, Aspose.Email.SaveOptions.DefaultHtml);
+                                                                    Aspose.Email.MailMessage htmlEmail = Aspose.Email.MailMessage.Load(tempEmlPath);
+                                                                    String htmlPath = folderPath + '\\' + k + ".html";
+                                                                    htmlEmail.Save(htmlPath, Aspose.Email.SaveOptions.DefaultHtml);
 
-                                                                    if (File.Exists(MSG_File_Path))
-                                                                        File.Delete(MSG_File_Path);
+                                                                    if (File.Exists(tempEmlPath))
+                                                                        File.Delete(tempEmlPath);
 
-                                                                    byte[] bytes = File.ReadAllBytes(MSG_File_Path2);
+                                                                    byte[] bytes = File.ReadAllBytes(htmlPath);
 
-                                                                    Aspose.Email.Mapi.MapiMessage message4 = Aspose.Email.Mapi.MapiMessage.FromMailMessage(email11, Aspose.Email.Mapi.MapiConversionOptions.UnicodeFormat);
+                                                                    Aspose.Email.Mapi.MapiMessage htmlMapiMessage = Aspose.Email.Mapi.MapiMessage.FromMailMessage(htmlEmail, Aspose.Email.Mapi.MapiConversionOptions.UnicodeFormat);
 
                                                                     string email_details = String.Empty;
 
                                                                     string attachmentStr = string.Empty;
 
-                                                                    foreach (Aspose.Email.Mapi.MapiAttachment attch in message4.Attachments)
+                                                                    foreach (Aspose.Email.Mapi.MapiAttachment attch in htmlMapiMessage.Attachments)
                                                                     {
-                                                                        string fileName12 = string.Empty;
+                                                                        string attachmentName = string.Empty;
                                                                         if (attch.LongFileName != null)
-                                                                            fileName12 = attch.LongFileName;
+                                                                            attachmentName = attch.LongFileName;
                                                                         else if (attch.DisplayName != null)
-                                                                            fileName12 = attch.DisplayName;
+                                                                            attachmentName = attch.DisplayName;
                                                                         else if (attch.FileName != null)
-                                                                            fileName12 = attch.FileName;
+                                                                            attachmentName = attch.FileName;
 
-                                                                        fileName12 = Path.GetFileName(fileName12);
+                                                                        attachmentName = Path.GetFileName(attachmentName);
 
                                                                         // Attachments for this format are saved into
                                                                         // "attachements_temp" under the output directory and
@@ -2943,81 +2938,64 @@ PRODID:Microsoft Exchange Server 2010
                                                                         // "a.pdf" saved again by document 7 becomes
                                                                         // "7_a.pdf". That prefixed name is the one listed in
                                                                         // the header.
-                                                                        String fileName1_22 = folderPath + "\\attachements_temp";
+                                                                        String attachmentsFolder = folderPath + "\\attachements_temp";
 
-                                                                        if (!Directory.Exists(fileName1_22))
+                                                                        if (!Directory.Exists(attachmentsFolder))
                                                                         {
-                                                                            DirectoryInfo df11 = Directory.CreateDirectory(fileName1_22);
+                                                                            Directory.CreateDirectory(attachmentsFolder);
                                                                         }
 
-                                                                        String filepath3 = fileName1_22 + '\\' + fileName12;
+                                                                        String attachmentPath = attachmentsFolder + '\\' + attachmentName;
 
-                                                                        if (File.Exists(filepath3))
+                                                                        if (File.Exists(attachmentPath))
                                                                         {
                                                                             // The number prefix makes the name distinct only
                                                                             // against the first file of that name. A third copy
                                                                             // within the same document overwrites the second.
-                                                                            string temp1Str = k + "_" + fileName12;
-                                                                            fileName12 = temp1Str; filepath3 = fileName1_22 + '\\' + fileName12;
+                                                                            attachmentName = k + "_" + attachmentName;
+                                                                            attachmentPath = attachmentsFolder + '\\' + attachmentName;
                                                                         }
 
-                                                                        attch.Save(filepath3);
+                                                                        attch.Save(attachmentPath);
 
-                                                                        if (fileName12.Length > 0)
+                                                                        if (attachmentName.Length > 0)
                                                                         {
-                                                                            attachmentStr += fileName12;
+                                                                            attachmentStr += attachmentName;
                                                                             attachmentStr += ',';
                                                                         }
                                                                     }
 
-                                                                    string emailBody1 = string.Empty;
+                                                                    string charset = string.Empty;
                                                                     try
                                                                     {
                                                                         // The charset is fixed to utf-8, which matches the
                                                                         // UTF-8 bytes written to the HTML file below.
-                                                                        emailBody1 = "utf-8";
+                                                                        charset = "utf-8";
                                                                     }
                                                                     catch
                                                                     {
                                                                     }
-                                                                    email_details = "<head><meta http-equiv=" + "Content-Type content=" + "text/html; charset=" + emailBody1 + "" + ">";
+                                                                    email_details = "<head><meta http-equiv=" + "Content-Type content=" + "text/html; charset=" + charset + ">";
                                                                     try
                                                                     {
-                                                                        if (email11.Date.ToString().Length > 0)
-                                                                            email_details = email_details + "<b>" + "Date" + ":" + "</b>" + " " + email11.Date.ToString() + "<br>";
-                                                                    }
-                                                                    catch
-                                                                    {
-                                                                    }
-                                                                    try
-                                                                    {
-                                                                        if ((email11.From).ToString().Length > 0)
-                                                                            email_details = email_details + "<b>" + "From" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.From).ToString()) + "<br>";
+                                                                        if (htmlEmail.Date.ToString().Length > 0)
+                                                                            email_details = email_details + "<b>" + "Date" + ":" + "</b>" + " " + htmlEmail.Date.ToString() + "<br>";
                                                                     }
                                                                     catch
                                                                     {
                                                                     }
                                                                     try
                                                                     {
-                                                                        if ((email11.To).ToString().Length > 0)
-                                                                            email_details = email_details + "<b>" + "To" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.To).ToString()) + "<br>";
-                                                                    }
-                                                                    catch
-                                                                    {
-                                                                    }
-
-                                                                    try
-                                                                    {
-                                                                        if ((email11.CC).Count > 0)
-                                                                            email_details = email_details + "<b>" + "CC" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.CC).ToString()) + "<br>";
+                                                                        if ((htmlEmail.From).ToString().Length > 0)
+                                                                            email_details = email_details + "<b>" + "From" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((htmlEmail.From).ToString()) + "<br>";
                                                                     }
                                                                     catch
                                                                     {
                                                                     }
                                                                     try
                                                                     {
-                                                                        if ((email11.Bcc).Count > 0)
-                                                                            email_details = email_details + "<b>" + "BCC" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.Bcc).ToString()) + "<br>";
+                                                                        if ((htmlEmail.To).ToString().Length > 0)
+                                                                            email_details = email_details + "<b>" + "To" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((htmlEmail.To).ToString()) + "<br>";
                                                                     }
                                                                     catch
                                                                     {
@@ -3025,8 +3003,25 @@ PRODID:Microsoft Exchange Server 2010
 
                                                                     try
                                                                     {
-                                                                        if (email11.Subject.ToString().Length > 0)
-                                                                            email_details = email_details + "<b>" + "Subject" + ":" + "</b>" + " " + email11.Subject.ToString() + "<br>";
+                                                                        if ((htmlEmail.CC).Count > 0)
+                                                                            email_details = email_details + "<b>" + "CC" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((htmlEmail.CC).ToString()) + "<br>";
+                                                                    }
+                                                                    catch
+                                                                    {
+                                                                    }
+                                                                    try
+                                                                    {
+                                                                        if ((htmlEmail.Bcc).Count > 0)
+                                                                            email_details = email_details + "<b>" + "BCC" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((htmlEmail.Bcc).ToString()) + "<br>";
+                                                                    }
+                                                                    catch
+                                                                    {
+                                                                    }
+
+                                                                    try
+                                                                    {
+                                                                        if (htmlEmail.Subject.Length > 0)
+                                                                            email_details = email_details + "<b>" + "Subject" + ":" + "</b>" + " " + htmlEmail.Subject.ToString() + "<br>";
                                                                     }
                                                                     catch
                                                                     {
@@ -3035,7 +3030,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                     try
                                                                     {
                                                                         if (attachmentStr.Length > 0)
-                                                                            email_details = email_details + "<b>" + "Attachments" + ":" + "</b>" + " " + attachmentStr.ToString() + "<br>";
+                                                                            email_details = email_details + "<b>" + "Attachments" + ":" + "</b>" + " " + attachmentStr + "<br>";
                                                                     }
                                                                     catch
                                                                     {
@@ -3050,53 +3045,53 @@ PRODID:Microsoft Exchange Server 2010
                                                                     // The printer works from the message object, so the
                                                                     // header block and the saved HTML become its HTML
                                                                     // body before printing.
-                                                                    email11.HtmlBody = email_details;
+                                                                    htmlEmail.HtmlBody = email_details;
 
-                                                                    File.WriteAllBytes(MSG_File_Path2, System.Text.Encoding.UTF8.GetBytes(email_details));
+                                                                    File.WriteAllBytes(htmlPath, System.Text.Encoding.UTF8.GetBytes(email_details));
 
                                                                     String strMsgFileName = string.Empty;
-                                                                    String MSG_File_Path_dummy = string.Empty;
-                                                                    strMsgFileName = GetMessageFileName(email11, k1 + 1);
+                                                                    String strFileNamePath = string.Empty;
+                                                                    strMsgFileName = GetMessageFileName(htmlEmail, k);
 
-                                                                    MSG_File_Path_dummy = folderPath + '\\' + strMsgFileName + ".pdf";
+                                                                    strFileNamePath = folderPath + '\\' + strMsgFileName + ".pdf";
 
-                                                                    if (File.Exists(MSG_File_Path_dummy))
+                                                                    if (File.Exists(strFileNamePath))
                                                                     {
-                                                                        MSG_File_Path_dummy = string.Empty;
-                                                                        MSG_File_Path_dummy = folderPath + '\\' + strMsgFileName + "_" + k + ".pdf";
+                                                                        strFileNamePath = string.Empty;
+                                                                        strFileNamePath = folderPath + '\\' + strMsgFileName + "_" + k + ".pdf";
                                                                     }
 
                                                                     try
                                                                     {
-                                                                        FileStream fileeStream = File.Create(MSG_File_Path_dummy);
+                                                                        FileStream probeStream = File.Create(strFileNamePath);
                                                                         try
                                                                         {
-                                                                            File.Create(MSG_File_Path_dummy).Close();
+                                                                            File.Create(strFileNamePath).Close();
                                                                         }
                                                                         finally
                                                                         {
-                                                                            if (fileeStream != null)
-                                                                                ((System.IDisposable)fileeStream).Dispose();
+                                                                            if (probeStream != null)
+                                                                                probeStream.Dispose();
                                                                         }
                                                                     }
                                                                     catch
                                                                     {
                                                                     }
 
-                                                                    if (File.Exists(MSG_File_Path_dummy))
-                                                                        File.Delete(MSG_File_Path_dummy);
+                                                                    if (File.Exists(strFileNamePath))
+                                                                        File.Delete(strFileNamePath);
                                                                     else
-                                                                        MSG_File_Path_dummy = folderPath + '\\' + k + ".pdf";
+                                                                        strFileNamePath = folderPath + '\\' + k + ".pdf";
 
                                                                     Aspose.Email.Printing.MailPrinter print = new Aspose.Email.Printing.MailPrinter();
                                                                     print.FormattingFlags = Aspose.Email.Printing.MessageFormattingFlags.None;
 
                                                                     // MailPrinter writes the PDF straight to the final
                                                                     // name that the probe freed.
-                                                                    print.Print(email11, MSG_File_Path_dummy, Aspose.Email.Printing.PrintFormat.Pdf);
+                                                                    print.Print(htmlEmail, strFileNamePath, Aspose.Email.Printing.PrintFormat.Pdf);
 
-                                                                    if (File.Exists(MSG_File_Path2))
-                                                                        File.Delete(MSG_File_Path2);
+                                                                    if (File.Exists(htmlPath))
+                                                                        File.Delete(htmlPath);
                                                                 }
                                                                 catch
                                                                 {
@@ -3108,108 +3103,91 @@ PRODID:Microsoft Exchange Server 2010
                                                                 // UseOffice converts the rewritten HTML file.
                                                                 // Attachments are saved into "attachements_temp"
                                                                 // rather than embedded.
-                                                                String MSG_File_Path = folderPath + '\\' + k + ".eml";
-                                                                email1.Save(MSG_File_Path, Aspose.Email.SaveOptions.DefaultEml);
+                                                                String tempEmlPath = folderPath + '\\' + k + ".eml";
+                                                                reloadedEmail.Save(tempEmlPath, Aspose.Email.SaveOptions.DefaultEml);
 
                                                                 try
                                                                 {
-                                                                    Aspose.Email.MailMessage email11 = Aspose.Email.MailMessage.Load(MSG_File_Path);
-                                                                    String MSG_File_Path2 = folderPath + '\\' + k + ".html";
-                                                                    email11.Save(MSG_File_Path2, Aspose.Email.SaveOptions.DefaultHtml);
+                                                                    Aspose.Email.MailMessage htmlEmail = Aspose.Email.MailMessage.Load(tempEmlPath);
+                                                                    String htmlPath = folderPath + '\\' + k + ".html";
+                                                                    htmlEmail.Save(htmlPath, Aspose.Email.SaveOptions.DefaultHtml);
 
-                                                                    if (File.Exists(MSG_File_Path))
-                                                                        File.Delete(MSG_File_Path);
+                                                                    if (File.Exists(tempEmlPath))
+                                                                        File.Delete(tempEmlPath);
 
-                                                                    byte[] bytes = File.ReadAllBytes(MSG_File_Path2);
+                                                                    byte[] bytes = File.ReadAllBytes(htmlPath);
 
-                                                                    Aspose.Email.Mapi.MapiMessage message4 = Aspose.Email.Mapi.MapiMessage.FromMailMessage(email11, Aspose.Email.Mapi.MapiConversionOptions.UnicodeFormat);
+                                                                    Aspose.Email.Mapi.MapiMessage htmlMapiMessage = Aspose.Email.Mapi.MapiMessage.FromMailMessage(htmlEmail, Aspose.Email.Mapi.MapiConversionOptions.UnicodeFormat);
 
                                                                     string email_details = String.Empty;
 
                                                                     string attachmentStr = string.Empty;
 
-                                                                    foreach (Aspose.Email.Mapi.MapiAttachment attch in message4.Attachments)
+                                                                    foreach (Aspose.Email.Mapi.MapiAttachment attch in htmlMapiMessage.Attachments)
                                                                     {
-                                                                        string fileName12 = string.Empty;
+                                                                        string attachmentName = string.Empty;
                                                                         if (attch.LongFileName != null)
-                                                                            fileName12 = attch.LongFileName;
+                                                                            attachmentName = attch.LongFileName;
                                                                         else if (attch.DisplayName != null)
-                                                                            fileName12 = attch.DisplayName;
+                                                                            attachmentName = attch.DisplayName;
                                                                         else if (attch.FileName != null)
-                                                                            fileName12 = attch.FileName;
+                                                                            attachmentName = attch.FileName;
 
-                                                                        fileName12 = Path.GetFileName(fileName12);
+                                                                        attachmentName = Path.GetFileName(attachmentName);
 
-                                                                        String fileName1_22 = folderPath + "\\attachements_temp";
+                                                                        String attachmentsFolder = folderPath + "\\attachements_temp";
 
-                                                                        if (!Directory.Exists(fileName1_22))
+                                                                        if (!Directory.Exists(attachmentsFolder))
                                                                         {
-                                                                            DirectoryInfo df11 = Directory.CreateDirectory(fileName1_22);
+                                                                            Directory.CreateDirectory(attachmentsFolder);
                                                                         }
 
-                                                                        String filepath3 = fileName1_22 + '\\' + fileName12;
+                                                                        String attachmentPath = attachmentsFolder + '\\' + attachmentName;
 
-                                                                        if (File.Exists(filepath3))
+                                                                        if (File.Exists(attachmentPath))
                                                                         {
-                                                                            string temp1Str = k + "_" + fileName12;
-                                                                            fileName12 = temp1Str; filepath3 = fileName1_22 + '\\' + fileName12;
+                                                                            attachmentName = k + "_" + attachmentName;
+                                                                            attachmentPath = attachmentsFolder + '\\' + attachmentName;
                                                                         }
 
-                                                                        attch.Save(filepath3);
+                                                                        attch.Save(attachmentPath);
 
-                                                                        if (fileName12.Length > 0)
+                                                                        if (attachmentName.Length > 0)
                                                                         {
-                                                                            attachmentStr += fileName12;
+                                                                            attachmentStr += attachmentName;
                                                                             attachmentStr += ',';
                                                                         }
                                                                     }
 
-                                                                    string emailBody1 = string.Empty;
+                                                                    string charset = string.Empty;
                                                                     try
                                                                     {
-                                                                        emailBody1 = "utf-8";
+                                                                        charset = "utf-8";
                                                                     }
                                                                     catch
                                                                     {
                                                                     }
-                                                                    email_details = "<head><meta http-equiv=" + "Content-Type content=" + "text/html; charset=" + emailBody1 + "" + ">";
+                                                                    email_details = "<head><meta http-equiv=" + "Content-Type content=" + "text/html; charset=" + charset + ">";
                                                                     try
                                                                     {
-                                                                        if (email11.Date.ToString().Length > 0)
-                                                                            email_details = email_details + "<b>" + "Date" + ":" + "</b>" + " " + email11.Date.ToString() + "<br>";
-                                                                    }
-                                                                    catch
-                                                                    {
-                                                                    }
-                                                                    try
-                                                                    {
-                                                                        if ((email11.From).ToString().Length > 0)
-                                                                            email_details = email_details + "<b>" + "From" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.From).ToString()) + "<br>";
+                                                                        if (htmlEmail.Date.ToString().Length > 0)
+                                                                            email_details = email_details + "<b>" + "Date" + ":" + "</b>" + " " + htmlEmail.Date.ToString() + "<br>";
                                                                     }
                                                                     catch
                                                                     {
                                                                     }
                                                                     try
                                                                     {
-                                                                        if ((email11.To).ToString().Length > 0)
-                                                                            email_details = email_details + "<b>" + "To" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.To).ToString()) + "<br>";
-                                                                    }
-                                                                    catch
-                                                                    {
-                                                                    }
-
-                                                                    try
-                                                                    {
-                                                                        if ((email11.CC).Count > 0)
-                                                                            email_details = email_details + "<b>" + "CC" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.CC).ToString()) + "<br>";
+                                                                        if ((htmlEmail.From).ToString().Length > 0)
+                                                                            email_details = email_details + "<b>" + "From" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((htmlEmail.From).ToString()) + "<br>";
                                                                     }
                                                                     catch
                                                                     {
                                                                     }
                                                                     try
                                                                     {
-                                                                        if ((email11.Bcc).Count > 0)
-                                                                            email_details = email_details + "<b>" + "BCC" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.Bcc).ToString()) + "<br>";
+                                                                        if ((htmlEmail.To).ToString().Length > 0)
+                                                                            email_details = email_details + "<b>" + "To" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((htmlEmail.To).ToString()) + "<br>";
                                                                     }
                                                                     catch
                                                                     {
@@ -3217,8 +3195,25 @@ PRODID:Microsoft Exchange Server 2010
 
                                                                     try
                                                                     {
-                                                                        if (email11.Subject.ToString().Length > 0)
-                                                                            email_details = email_details + "<b>" + "Subject" + ":" + "</b>" + " " + email11.Subject.ToString() + "<br>";
+                                                                        if ((htmlEmail.CC).Count > 0)
+                                                                            email_details = email_details + "<b>" + "CC" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((htmlEmail.CC).ToString()) + "<br>";
+                                                                    }
+                                                                    catch
+                                                                    {
+                                                                    }
+                                                                    try
+                                                                    {
+                                                                        if ((htmlEmail.Bcc).Count > 0)
+                                                                            email_details = email_details + "<b>" + "BCC" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((htmlEmail.Bcc).ToString()) + "<br>";
+                                                                    }
+                                                                    catch
+                                                                    {
+                                                                    }
+
+                                                                    try
+                                                                    {
+                                                                        if (htmlEmail.Subject.Length > 0)
+                                                                            email_details = email_details + "<b>" + "Subject" + ":" + "</b>" + " " + htmlEmail.Subject.ToString() + "<br>";
                                                                     }
                                                                     catch
                                                                     {
@@ -3227,7 +3222,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                     try
                                                                     {
                                                                         if (attachmentStr.Length > 0)
-                                                                            email_details = email_details + "<b>" + "Attachments" + ":" + "</b>" + " " + attachmentStr.ToString() + "<br>";
+                                                                            email_details = email_details + "<b>" + "Attachments" + ":" + "</b>" + " " + attachmentStr + "<br>";
                                                                     }
                                                                     catch
                                                                     {
@@ -3239,51 +3234,51 @@ PRODID:Microsoft Exchange Server 2010
 
                                                                     email_details += "</body></html>";
 
-                                                                    email11.HtmlBody = email_details;
+                                                                    htmlEmail.HtmlBody = email_details;
 
-                                                                    File.WriteAllBytes(MSG_File_Path2, System.Text.Encoding.UTF8.GetBytes(email_details));
+                                                                    File.WriteAllBytes(htmlPath, System.Text.Encoding.UTF8.GetBytes(email_details));
 
                                                                     String strMsgFileName = string.Empty;
-                                                                    String MSG_File_Path_dummy = string.Empty;
-                                                                    strMsgFileName = GetMessageFileName(email11, k1 + 1);
+                                                                    String strFileNamePath = string.Empty;
+                                                                    strMsgFileName = GetMessageFileName(htmlEmail, k);
 
-                                                                    MSG_File_Path_dummy = folderPath + '\\' + strMsgFileName + ".doc";
+                                                                    strFileNamePath = folderPath + '\\' + strMsgFileName + ".doc";
 
-                                                                    if (File.Exists(MSG_File_Path_dummy))
+                                                                    if (File.Exists(strFileNamePath))
                                                                     {
-                                                                        MSG_File_Path_dummy = string.Empty;
-                                                                        MSG_File_Path_dummy = folderPath + '\\' + strMsgFileName + "_" + k + ".doc";
+                                                                        strFileNamePath = string.Empty;
+                                                                        strFileNamePath = folderPath + '\\' + strMsgFileName + "_" + k + ".doc";
                                                                     }
 
                                                                     try
                                                                     {
-                                                                        FileStream fileeStream = File.Create(MSG_File_Path_dummy);
+                                                                        FileStream probeStream = File.Create(strFileNamePath);
                                                                         try
                                                                         {
-                                                                            File.Create(MSG_File_Path_dummy).Close();
+                                                                            File.Create(strFileNamePath).Close();
                                                                         }
                                                                         finally
                                                                         {
-                                                                            if (fileeStream != null)
-                                                                                ((System.IDisposable)fileeStream).Dispose();
+                                                                            if (probeStream != null)
+                                                                                probeStream.Dispose();
                                                                         }
                                                                     }
                                                                     catch
                                                                     {
                                                                     }
 
-                                                                    if (File.Exists(MSG_File_Path_dummy))
-                                                                        File.Delete(MSG_File_Path_dummy);
+                                                                    if (File.Exists(strFileNamePath))
+                                                                        File.Delete(strFileNamePath);
                                                                     else
-                                                                        MSG_File_Path_dummy = folderPath + '\\' + k + ".doc";
+                                                                        strFileNamePath = folderPath + '\\' + k + ".doc";
 
                                                                     // ConvertFile reads the HTML file from disk, so the
                                                                     // rewrite with the header block must come before
                                                                     // this call.
-                                                                    useOffice.ConvertFile(MSG_File_Path2, MSG_File_Path_dummy, eDirection.HTML_to_DOC);
+                                                                    useOffice.ConvertFile(htmlPath, strFileNamePath, eDirection.HTML_to_DOC);
 
-                                                                    if (File.Exists(MSG_File_Path2))
-                                                                        File.Delete(MSG_File_Path2);
+                                                                    if (File.Exists(htmlPath))
+                                                                        File.Delete(htmlPath);
                                                                 }
                                                                 catch
                                                                 {
@@ -3293,106 +3288,89 @@ PRODID:Microsoft Exchange Server 2010
                                                             {
                                                                 // Type 8 DOCX: the same build as type 7, converted
                                                                 // with HTML_to_DOCX.
-                                                                String MSG_File_Path = folderPath + '\\' + k + ".eml";
-                                                                email1.Save(MSG_File_Path, Aspose.Email.SaveOptions.DefaultEml);
+                                                                String tempEmlPath = folderPath + '\\' + k + ".eml";
+                                                                reloadedEmail.Save(tempEmlPath, Aspose.Email.SaveOptions.DefaultEml);
 
                                                                 try
                                                                 {
-                                                                    Aspose.Email.MailMessage email11 = Aspose.Email.MailMessage.Load(MSG_File_Path);
-                                                                    String MSG_File_Path2 = folderPath + '\\' + k + ".html";
-                                                                    email11.Save(MSG_File_Path2, Aspose.Email.SaveOptions.DefaultHtml);
+                                                                    Aspose.Email.MailMessage htmlEmail = Aspose.Email.MailMessage.Load(tempEmlPath);
+                                                                    String htmlPath = folderPath + '\\' + k + ".html";
+                                                                    htmlEmail.Save(htmlPath, Aspose.Email.SaveOptions.DefaultHtml);
 
-                                                                    if (File.Exists(MSG_File_Path))
-                                                                        File.Delete(MSG_File_Path);
+                                                                    if (File.Exists(tempEmlPath))
+                                                                        File.Delete(tempEmlPath);
 
-                                                                    byte[] bytes = File.ReadAllBytes(MSG_File_Path2);
+                                                                    byte[] bytes = File.ReadAllBytes(htmlPath);
 
-                                                                    Aspose.Email.Mapi.MapiMessage message4 = Aspose.Email.Mapi.MapiMessage.FromMailMessage(email11, Aspose.Email.Mapi.MapiConversionOptions.UnicodeFormat);
+                                                                    Aspose.Email.Mapi.MapiMessage htmlMapiMessage = Aspose.Email.Mapi.MapiMessage.FromMailMessage(htmlEmail, Aspose.Email.Mapi.MapiConversionOptions.UnicodeFormat);
 
                                                                     string email_details = String.Empty;
 
                                                                     string attachmentStr = string.Empty;
 
-                                                                    foreach (Aspose.Email.Mapi.MapiAttachment attch in message4.Attachments)
+                                                                    foreach (Aspose.Email.Mapi.MapiAttachment attch in htmlMapiMessage.Attachments)
                                                                     {
-                                                                        string fileName12 = string.Empty;
+                                                                        string attachmentName = string.Empty;
                                                                         if (attch.LongFileName != null)
-                                                                            fileName12 = attch.LongFileName;
+                                                                            attachmentName = attch.LongFileName;
                                                                         else if (attch.DisplayName != null)
-                                                                            fileName12 = attch.DisplayName;
+                                                                            attachmentName = attch.DisplayName;
                                                                         else if (attch.FileName != null)
-                                                                            fileName12 = attch.FileName;
+                                                                            attachmentName = attch.FileName;
 
-                                                                        fileName12 = Path.GetFileName(fileName12);
+                                                                        attachmentName = Path.GetFileName(attachmentName);
 
-                                                                        String fileName1_22 = folderPath + "\\attachements_temp";
+                                                                        String attachmentsFolder = folderPath + "\\attachements_temp";
 
-                                                                        if (!Directory.Exists(fileName1_22))
-                                                                            Directory.CreateDirectory(fileName1_22);
+                                                                        if (!Directory.Exists(attachmentsFolder))
+                                                                            Directory.CreateDirectory(attachmentsFolder);
 
-                                                                        String filepath3 = fileName1_22 + '\\' + fileName12;
+                                                                        String attachmentPath = attachmentsFolder + '\\' + attachmentName;
 
-                                                                        if (File.Exists(filepath3))
+                                                                        if (File.Exists(attachmentPath))
                                                                         {
-                                                                            string temp1Str = k + "_" + fileName12;
-                                                                            fileName12 = temp1Str; filepath3 = fileName1_22 + '\\' + fileName12;
+                                                                            attachmentName = k + "_" + attachmentName;
+                                                                            attachmentPath = attachmentsFolder + '\\' + attachmentName;
                                                                         }
 
-                                                                        attch.Save(filepath3);
+                                                                        attch.Save(attachmentPath);
 
-                                                                        if (fileName12.Length > 0)
+                                                                        if (attachmentName.Length > 0)
                                                                         {
-                                                                            attachmentStr += fileName12;
+                                                                            attachmentStr += attachmentName;
                                                                             attachmentStr += ',';
                                                                         }
                                                                     }
 
-                                                                    string emailBody1 = string.Empty;
+                                                                    string charset = string.Empty;
                                                                     try
                                                                     {
-                                                                        emailBody1 = "utf-8";
+                                                                        charset = "utf-8";
                                                                     }
                                                                     catch
                                                                     {
                                                                     }
-                                                                    email_details = "<head><meta http-equiv=" + "Content-Type content=" + "text/html; charset=" + emailBody1 + "" + ">";
+                                                                    email_details = "<head><meta http-equiv=" + "Content-Type content=" + "text/html; charset=" + charset + ">";
                                                                     try
                                                                     {
-                                                                        if (email11.Date.ToString().Length > 0)
-                                                                            email_details = email_details + "<b>" + "Date" + ":" + "</b>" + " " + email11.Date.ToString() + "<br>";
-                                                                    }
-                                                                    catch
-                                                                    {
-                                                                    }
-                                                                    try
-                                                                    {
-                                                                        if ((email11.From).ToString().Length > 0)
-                                                                            email_details = email_details + "<b>" + "From" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.From).ToString()) + "<br>";
+                                                                        if (htmlEmail.Date.ToString().Length > 0)
+                                                                            email_details = email_details + "<b>" + "Date" + ":" + "</b>" + " " + htmlEmail.Date.ToString() + "<br>";
                                                                     }
                                                                     catch
                                                                     {
                                                                     }
                                                                     try
                                                                     {
-                                                                        if ((email11.To).ToString().Length > 0)
-                                                                            email_details = email_details + "<b>" + "To" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.To).ToString()) + "<br>";
-                                                                    }
-                                                                    catch
-                                                                    {
-                                                                    }
-
-                                                                    try
-                                                                    {
-                                                                        if ((email11.CC).Count > 0)
-                                                                            email_details = email_details + "<b>" + "CC" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.CC).ToString()) + "<br>";
+                                                                        if ((htmlEmail.From).ToString().Length > 0)
+                                                                            email_details = email_details + "<b>" + "From" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((htmlEmail.From).ToString()) + "<br>";
                                                                     }
                                                                     catch
                                                                     {
                                                                     }
                                                                     try
                                                                     {
-                                                                        if ((email11.Bcc).Count > 0)
-                                                                            email_details = email_details + "<b>" + "BCC" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((email11.Bcc).ToString()) + "<br>";
+                                                                        if ((htmlEmail.To).ToString().Length > 0)
+                                                                            email_details = email_details + "<b>" + "To" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((htmlEmail.To).ToString()) + "<br>";
                                                                     }
                                                                     catch
                                                                     {
@@ -3400,8 +3378,25 @@ PRODID:Microsoft Exchange Server 2010
 
                                                                     try
                                                                     {
-                                                                        if (email11.Subject.ToString().Length > 0)
-                                                                            email_details = email_details + "<b>" + "Subject" + ":" + "</b>" + " " + email11.Subject.ToString() + "<br>";
+                                                                        if ((htmlEmail.CC).Count > 0)
+                                                                            email_details = email_details + "<b>" + "CC" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((htmlEmail.CC).ToString()) + "<br>";
+                                                                    }
+                                                                    catch
+                                                                    {
+                                                                    }
+                                                                    try
+                                                                    {
+                                                                        if ((htmlEmail.Bcc).Count > 0)
+                                                                            email_details = email_details + "<b>" + "BCC" + ":" + "</b>" + " " + System.Net.WebUtility.HtmlEncode((htmlEmail.Bcc).ToString()) + "<br>";
+                                                                    }
+                                                                    catch
+                                                                    {
+                                                                    }
+
+                                                                    try
+                                                                    {
+                                                                        if (htmlEmail.Subject.Length > 0)
+                                                                            email_details = email_details + "<b>" + "Subject" + ":" + "</b>" + " " + htmlEmail.Subject.ToString() + "<br>";
                                                                     }
                                                                     catch
                                                                     {
@@ -3410,7 +3405,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                     try
                                                                     {
                                                                         if (attachmentStr.Length > 0)
-                                                                            email_details = email_details + "<b>" + "Attachments" + ":" + "</b>" + " " + attachmentStr.ToString() + "<br>";
+                                                                            email_details = email_details + "<b>" + "Attachments" + ":" + "</b>" + " " + attachmentStr + "<br>";
                                                                     }
                                                                     catch
                                                                     {
@@ -3422,50 +3417,48 @@ PRODID:Microsoft Exchange Server 2010
 
                                                                     email_details += "</body></html>";
 
-                                                                    email11.HtmlBody = email_details;
+                                                                    htmlEmail.HtmlBody = email_details;
 
-                                                                    File.WriteAllBytes(MSG_File_Path2, System.Text.Encoding.UTF8.GetBytes(email_details));
+                                                                    File.WriteAllBytes(htmlPath, System.Text.Encoding.UTF8.GetBytes(email_details));
 
                                                                     String strMsgFileName = string.Empty;
-                                                                    String MSG_File_Path_dummy = string.Empty;
-                                                                    strMsgFileName = GetMessageFileName(email11, k1 + 1);
+                                                                    String strFileNamePath = string.Empty;
+                                                                    strMsgFileName = GetMessageFileName(htmlEmail, k);
 
-                                                                    MSG_File_Path_dummy = folderPath + '\\' + strMsgFileName + ".docx";
+                                                                    strFileNamePath = folderPath + '\\' + strMsgFileName + ".docx";
 
-                                                                    if (File.Exists(MSG_File_Path_dummy))
+                                                                    if (File.Exists(strFileNamePath))
                                                                     {
-                                                                        MSG_File_Path_dummy = string.Empty;
-                                                                        MSG_File_Path_dummy = folderPath + '\\' + strMsgFileName + "_" + k + ".docx";
+                                                                        strFileNamePath = string.Empty;
+                                                                        strFileNamePath = folderPath + '\\' + strMsgFileName + "_" + k + ".docx";
                                                                     }
 
                                                                     try
                                                                     {
-                                                                        FileStream fileeStream = File.Create(MSG_File_Path_dummy);
+                                                                        FileStream probeStream = File.Create(strFileNamePath);
                                                                         try
                                                                         {
-                                                                            File.Create(MSG_File_Path_dummy).Close();
+                                                                            File.Create(strFileNamePath).Close();
                                                                         }
                                                                         finally
                                                                         {
-                                                                            if (fileeStream != null)
-                                                                                ((System.IDisposable)fileeStream).Dispose();
+                                                                            if (probeStream != null)
+                                                                                probeStream.Dispose();
                                                                         }
                                                                     }
                                                                     catch
                                                                     {
                                                                     }
 
-                                                                    if (File.Exists(MSG_File_Path_dummy))
-                                                                        File.Delete(MSG_File_Path_dummy);
+                                                                    if (File.Exists(strFileNamePath))
+                                                                        File.Delete(strFileNamePath);
                                                                     else
-                                                                        MSG_File_Path_dummy = folderPath + '\\' + k + ".docx";
+                                                                        strFileNamePath = folderPath + '\\' + k + ".docx";
 
-                                                                    // The result code of the conversion is kept in nc111
-                                                                    // but not checked.
-                                                                    int nc111 = useOffice.ConvertFile(MSG_File_Path2, MSG_File_Path_dummy, eDirection.HTML_to_DOCX);
+                                                                    useOffice.ConvertFile(htmlPath, strFileNamePath, eDirection.HTML_to_DOCX);
 
-                                                                    if (File.Exists(MSG_File_Path2))
-                                                                        File.Delete(MSG_File_Path2);
+                                                                    if (File.Exists(htmlPath))
+                                                                        File.Delete(htmlPath);
                                                                 }
                                                                 catch
                                                                 {
@@ -3478,7 +3471,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                 String strFileNamePath = string.Empty;
                                                                 String strMsgFileName = string.Empty;
 
-                                                                strMsgFileName = GetMessageFileName(email1, k1 + 1);
+                                                                strMsgFileName = GetMessageFileName(reloadedEmail, k);
 
                                                                 strFileNamePath = folderPath + '\\' + strMsgFileName + ".eml";
 
@@ -3490,15 +3483,15 @@ PRODID:Microsoft Exchange Server 2010
 
                                                                 try
                                                                 {
-                                                                    FileStream fileeStream = File.Create(strFileNamePath);
+                                                                    FileStream probeStream = File.Create(strFileNamePath);
                                                                     try
                                                                     {
                                                                         File.Create(strFileNamePath).Close();
                                                                     }
                                                                     finally
                                                                     {
-                                                                        if (fileeStream != null)
-                                                                            ((System.IDisposable)fileeStream).Dispose();
+                                                                        if (probeStream != null)
+                                                                            probeStream.Dispose();
                                                                     }
                                                                 }
                                                                 catch
@@ -3510,7 +3503,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                 else
                                                                     strFileNamePath = folderPath + '\\' + k + ".eml";
 
-                                                                email1.Save(strFileNamePath, Aspose.Email.SaveOptions.DefaultEml);
+                                                                reloadedEmail.Save(strFileNamePath, Aspose.Email.SaveOptions.DefaultEml);
                                                             }
                                                             else if (iSavingType == 10)
                                                             {
@@ -3520,7 +3513,7 @@ PRODID:Microsoft Exchange Server 2010
                                                                 String strFileNamePath = string.Empty;
                                                                 String strMsgFileName = string.Empty;
 
-                                                                strMsgFileName = GetMessageFileName(email1, k1 + 1);
+                                                                strMsgFileName = GetMessageFileName(reloadedEmail, k);
 
                                                                 strFileNamePath = folderPath + '\\' + strMsgFileName + ".dxl";
 
@@ -3532,15 +3525,15 @@ PRODID:Microsoft Exchange Server 2010
 
                                                                 try
                                                                 {
-                                                                    FileStream fileeStream = File.Create(strFileNamePath);
+                                                                    FileStream probeStream = File.Create(strFileNamePath);
                                                                     try
                                                                     {
                                                                         File.Create(strFileNamePath).Close();
                                                                     }
                                                                     finally
                                                                     {
-                                                                        if (fileeStream != null)
-                                                                            ((System.IDisposable)fileeStream).Dispose();
+                                                                        if (probeStream != null)
+                                                                            probeStream.Dispose();
                                                                     }
                                                                 }
                                                                 catch
@@ -3578,7 +3571,7 @@ PRODID:Microsoft Exchange Server 2010
                                             // finished, so the document order of the view is kept.
                                             try
                                             {
-                                                v1 = NV.GetNextDocument(v1);
+                                                viewEntry = viewNav.GetNextDocument(viewEntry);
                                             }
                                             catch
                                             {
@@ -3588,19 +3581,19 @@ PRODID:Microsoft Exchange Server 2010
                                         // The MBOX file stays open for appending while the view's
                                         // documents are written and is released here, once per
                                         // view.
-                                        if (iSavingType == 4 && boxrdStorageWriter != null)
+                                        if (iSavingType == 4 && mboxWriter != null)
                                         {
                                             fileStreamMbox.Close();
-                                            boxrdStorageWriter.Dispose();
+                                            mboxWriter.Dispose();
                                         }
                                     }
                                     catch
                                     {
                                     }
 
-                                    if ((object)NV != null)
-                                        NV = null;
-                                    if ((object)notesView != null)
+                                    if (viewNav != null)
+                                        viewNav = null;
+                                    if (notesView != null)
                                         notesView = null;
                                 }
                             }
@@ -3610,7 +3603,7 @@ PRODID:Microsoft Exchange Server 2010
                         }
                     }
 
-                    if ((System.Object)db != null)
+                    if (db != null)
                         db = null;
                 }
                 catch
