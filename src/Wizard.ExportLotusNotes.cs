@@ -548,16 +548,16 @@ namespace QuadeRio
 
                                         try
                                         {
-                                            Domino.NotesItem contactsNotesItem1Lotus = contactsNotesDocumentLotus.GetFirstItem("FirstName");
-                                            if (contactsNotesItem1Lotus != null && contactsNotesItem1Lotus.Text != null)
-                                                contactLotus.NameInfo.GivenName = contactsNotesItem1Lotus.Text;
+                                            Domino.NotesItem firstNameItemLotus = contactsNotesDocumentLotus.GetFirstItem("FirstName");
+                                            if (firstNameItemLotus != null && firstNameItemLotus.Text != null)
+                                                contactLotus.NameInfo.GivenName = firstNameItemLotus.Text;
                                         }
                                         catch { }
                                         try
                                         {
-                                            Domino.NotesItem contactsNotesItem2Lotus = contactsNotesDocumentLotus.GetFirstItem("LastName");
-                                            if (contactsNotesItem2Lotus != null && contactsNotesItem2Lotus.Text != null)
-                                                contactLotus.NameInfo.Surname = contactsNotesItem2Lotus.Text;
+                                            Domino.NotesItem lastNameItemLotus = contactsNotesDocumentLotus.GetFirstItem("LastName");
+                                            if (lastNameItemLotus != null && lastNameItemLotus.Text != null)
+                                                contactLotus.NameInfo.Surname = lastNameItemLotus.Text;
                                         }
                                         catch { }
                                         try

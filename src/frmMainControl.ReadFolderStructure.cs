@@ -1473,19 +1473,19 @@ PRODID:Microsoft Exchange Server 2010
                                                                 {
                                                                     repeatInstances = item.Text;
 
-                                                                    int intPos2 = 0;
+                                                                    int intPosSemicolon = 0;
                                                                     // Each ';' found adds one and drops the text up to
                                                                     // and including it. The final pass finds no ';',
                                                                     // adds one for the remaining entry, and ends the
                                                                     // loop with -1.
-                                                                    while (intPos2 != -1)
+                                                                    while (intPosSemicolon != -1)
                                                                     {
-                                                                        intPos2 = repeatInstances.IndexOf(';');
-                                                                        if (intPos2 != -1)
+                                                                        intPosSemicolon = repeatInstances.IndexOf(';');
+                                                                        if (intPosSemicolon != -1)
                                                                         {
                                                                             repeatInstanceCount += 1;
 
-                                                                            repeatInstances = repeatInstances.Remove(0, intPos2 + 1);
+                                                                            repeatInstances = repeatInstances.Remove(0, intPosSemicolon + 1);
                                                                         }
                                                                         else
                                                                         {
